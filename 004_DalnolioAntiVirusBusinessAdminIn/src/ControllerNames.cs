@@ -1,0 +1,7 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure
+{
+    public static class ControllerNames
+    {
+        public const string DefaultView = "Controller_DefaultView";
+    }
+}

@@ -1,0 +1,17 @@
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions
+{
+    public static class DialogButtonExtensions
+    {
+        /// <summary>
+        /// True only for Ok, Yes and Apply. Every other button counts as not committing.
+        /// </summary>
+        public static bool IsCommit(this UIVisualizerService.DialogButton button)
+        {
+            return (button == UIVisualizerService.DialogButton.Ok ||
+                    button == UIVisualizerService.DialogButton.Yes ||
+                    button == UIVisualizerService.DialogButton.Apply);
+        }
+    }
+}

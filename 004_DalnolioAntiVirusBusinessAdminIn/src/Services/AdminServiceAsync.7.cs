@@ -1,0 +1,585 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.ServiceModel;
+using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ReportManager;
+
+/// <summary>
+/// Provides asynchronous implementation of the admin service (IAdminService).
+/// This is used only for the server communication at the moment.
+/// This class is only for the lowest level communication between server and client.
+/// </summary>
+internal sealed partial class AdminServiceAsync : IAdminServiceAsync
+{
+    /// <summary>
+    /// Begins an asynchronous task to add as value to anti-spam black- or whitelist on server.
+    /// </summary>
+    /// <param name="param">Value to add.</param>
+    /// <param name="c">Callback.</param>
+    /// <param name="s">State.</param>
+    /// <returns>Task in progress.</returns>
+    public IAsyncResult BeginAddToAntiSpamBlackWhitelist(AddToAntiSpamBlackWhitelistParam param, AsyncCallback c, object s)
+    {
+        // The state argument is unboxed as the CancellationToken for Task.Run, so callers must
+        // pass a token there. Null or any other object makes the cast throw here, before a task is
+        // started. The token only reaches the scheduler: a token already cancelled keeps the
+        // server call from running, but cancelling after the call has started does not interrupt
+        // it. The state object is not kept, so the returned task's AsyncState is null.
+        var task = Task<bool>.Run(() =>
+        {
+            // The server call runs on a thread-pool thread, and anything it throws is captured in
+            // the task instead of escaping from this method.
+            this._adminService.AddToAntiSpamBlackWhitelist(param);
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        // Without a callback the task still runs, and the caller has to wait on or poll the
+        // returned task itself.
+        if (c != null)
+        {
+            // The continuation gets no token and no options, so it runs once the task ends in any
+            // state, faulted and cancelled included. It also runs if the task has already finished
+            // by the time it is attached. The callback receives the task itself, which is what the
+            // matching End method expects.
+            task.ContinueWith(t => c(t));
+        }
+
+        // The task serves as the IAsyncResult, so its IsCompleted and AsyncWaitHandle follow the
+        // server call.
+        return task;
+    }
+
+    /// <summary>
+    /// Ends asynchronous task to add as value to anti-spam black- or whitelist on server.
+    /// </summary>
+    /// <param name="r">IAsyncResult value.</param>
+    public void EndAddToAntiSpamBlackWhitelist(IAsyncResult r)
+    {
+    }
+
+    /// <summary>
+    /// Begins an asynchronous task to load report children on server.
+    /// </summary>
+    /// <param name="reportId">Parent report id.</param>
+    /// <param name="c">Callback.</param>
+    /// <param name="s">State.</param>
+    /// <returns>Task in progress.</returns>
+    public IAsyncResult BeginLoadReportChildren(IDParam reportId, AsyncCallback c, object s)
+    {
+        var task = Task<List<ReportItem>>.Run(() =>
+        {
+            return this._adminService.LoadReportChildren(reportId);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    /// <summary>
+    /// Ends asynchronous task to load report children on server.
+    /// </summary>
+    /// <param name="r">IAsyncResult value.</param>
+    /// <returns>The result list.</returns>
+    public List<ReportItem> EndLoadReportChildren(IAsyncResult r)
+    {
+        // The as cast yields null unless r is a Task of exactly this result type, so r must come
+        // from the matching Begin method. A result from a method with another result type reaches
+        // HandleException as null.
+        var l = HandleException<List<ReportItem>>(r as Task<List<ReportItem>>);
+
+        return l;
+    }
+
+    /// <summary>
+    /// The statistic toplists below follow the same Begin/End shape, and each End method must
+    /// receive the task returned by its own Begin method.
+    /// </summary>
+    public IAsyncResult BeginGetToplistInfectedClients(StatisticParam param, AsyncCallback c, object s)
+    {
+        var task = Task<List<InfectionInfo>>.Run(() =>
+        {
+            return this._adminService.GetToplistInfectedClients(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<InfectionInfo> EndGetToplistInfectedClients(IAsyncResult r)
+    {
+        var l = HandleException<List<InfectionInfo>>(r as Task<List<InfectionInfo>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginGetToplistVirusNames(StatisticParam param, AsyncCallback c, object s)
+    {
+        var task = Task<List<ItemPair<string, int>>>.Run(() =>
+        {
+            return this._adminService.GetToplistVirusNames(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<ItemPair<string, int>> EndGetToplistVirusNames(IAsyncResult r)
+    {
+        var l = HandleException<List<ItemPair<string, int>>>(r as Task<List<ItemPair<string, int>>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginGetToplistSenders(StatisticParam param, AsyncCallback c, object s)
+    {
+        var task = Task<Dictionary<Sender, int>>.Run(() =>
+        {
+            return this._adminService.GetToplistSenders(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public Dictionary<Sender, int> EndGetToplistSenders(IAsyncResult r)
+    {
+        var l = HandleException<Dictionary<Sender, int>>(r as Task<Dictionary<Sender, int>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginGetReportItems(NetgroupIDSettingsContainer<GetReportItemsParam> param, AsyncCallback c, object s)
+    {
+        var task = Task<PagedDataResult<ReportItem>>.Run(() =>
+        {
+            return this._adminService.GetReportItems(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public PagedDataResult<ReportItem> EndGetReportItems(IAsyncResult r)
+    {
+        var l = HandleException<PagedDataResult<ReportItem>>(r as Task<PagedDataResult<ReportItem>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginGetReportItemsById(IDsParam param, AsyncCallback c, object s)
+    {
+        var task = Task<List<ReportItem>>.Run(() =>
+        {
+            return this._adminService.GetReportItemsById(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<ReportItem> EndGetReportItemsById(IAsyncResult r)
+    {
+        // The result type is the same as in EndLoadReportChildren, so the cast also accepts a task
+        // from BeginLoadReportChildren without yielding null.
+        var l = HandleException<List<ReportItem>>(r as Task<List<ReportItem>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginSetReportsAsRead(ItemPair<IDsParam, bool> idsAndRead, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.SetReportsAsRead(idsAndRead);
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndSetReportsAsRead(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginSetLogsAsRead(ItemPair<IDsParam, bool> idsAndRead, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.SetLogsAsRead(idsAndRead);
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndSetLogsAsRead(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginDeleteQuarantaineFile(DeleteReportsParam param, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.DeleteQuarantaineFile(param);
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndDeleteQuarantaineFile(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginDeleteReports(DeleteReportsParam param, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.DeleteReports(param);
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndDeleteReports(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginExportReportItems(IDsParam param, AsyncCallback c, object s)
+    {
+        var task = Task<List<ExportReportItem>>.Run(() =>
+        {
+            return this._adminService.ExportReportItems(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<ExportReportItem> EndExportReportItems(IAsyncResult r)
+    {
+        var l = HandleException<List<ExportReportItem>>(r as Task<List<ExportReportItem>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginAddTestAlert(AddTestAlertParam param, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.AddTestAlert(param);
+
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndAddTestAlert(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginEditComments(EditCommentsParam param, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.EditComments(param);
+
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndEditComments(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginGetCommentHistory(IDParam reportId, AsyncCallback c, object s)
+    {
+        var task = Task<List<CommentItem>>.Run(() =>
+        {
+            return this._adminService.GetCommentHistory(reportId);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<CommentItem> EndGetCommentHistory(IAsyncResult r)
+    {
+        var l = HandleException<List<CommentItem>>(r as Task<List<CommentItem>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginDownloadQuarantineFile(IDParam param, AsyncCallback c, object s)
+    {
+        var task = Task<string>.Run(() =>
+        {
+            return this._adminService.DownloadQuarantineFile(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public string EndDownloadQuarantineFile(IAsyncResult r)
+    {
+        var str = HandleException<string>(r as Task<string>);
+        return str;
+    }
+
+    public IAsyncResult BeginDeleteReportHistoryItems(IDsParam p, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.DeleteReportHistoryItems(p);
+
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndDeleteReportHistoryItems(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginExecuteReportNow(IDsParam param, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.ExecuteReportNow(param);
+
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndExecuteReportNow(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginGetExecutedReport(IDParam param, AsyncCallback c, object s)
+    {
+        var task = Task<string>.Run(() =>
+        {
+            return this._adminService.GetExecutedReport(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public string EndGetExecutedReport(IAsyncResult r)
+    {
+        var str = HandleException<string>(r as Task<string>);
+        return str;
+    }
+
+    public IAsyncResult BeginGetReportHistory(IDParam param, AsyncCallback c, object s)
+    {
+        var task = Task<List<ReportHistoryItem>>.Run(() =>
+        {
+            return this._adminService.GetReportHistory(param);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<ReportHistoryItem> EndGetReportHistory(IAsyncResult r)
+    {
+        var l = HandleException<List<ReportHistoryItem>>(r as Task<List<ReportHistoryItem>>);
+
+        return l;
+    }
+
+    public IAsyncResult BeginUpdateReportDefinition(UpdateReportDefinitionParam report, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            // Unlike the other update and delete calls, this one passes the server's own result
+            // through rather than a placeholder true, so EndUpdateReportDefinition can return
+            // false.
+            return this._adminService.UpdateReportDefinition(report);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public bool EndUpdateReportDefinition(IAsyncResult r)
+    {
+        var res = HandleException<bool>(r as Task<bool>);
+        return res;
+    }
+
+    public IAsyncResult BeginUpdateReportDefinitionByStartupWizard(UpdateReportDefinitionByGuid definition, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.UpdateReportDefinitionByStartupWizard(definition);
+
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndUpdateReportDefinitionByStartupWizard(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginDeleteMailGroups(IDsParam items, AsyncCallback c, object s)
+    {
+        var task = Task<List<IDParam>>.Run(() =>
+        {
+            return this._adminService.DeleteMailGroups(items);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public List<IDParam> EndDeleteMailGroups(IAsyncResult r)
+    {
+        var items = HandleException<List<IDParam>>(r as Task<List<IDParam>>);
+        return items;
+    }
+
+    public IAsyncResult BeginAddMailGroups(AddMailGroupItemsParam items, AsyncCallback c, object s)
+    {
+        var task = Task<bool>.Run(() =>
+        {
+            this._adminService.AddMailGroups(items);
+
+            // Return true as no specific value is needed.
+            return true;
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public void EndAddMailGroups(IAsyncResult r)
+    {
+    }
+
+    public IAsyncResult BeginGetReportDefinition(GetReportDefinitionParam id, AsyncCallback c, object s)
+    {
+        var task = Task<GetReportDefinitionResult>.Run(() =>
+        {
+            return this._adminService.GetReportDefinition(id);
+        }, (CancellationToken)s);
+        if (c != null)
+        {
+            task.ContinueWith(t => c(t));
+        }
+
+        return task;
+    }
+
+    public GetReportDefinitionResult EndGetReportDefinition(IAsyncResult r)
+    {
+        var res = HandleException<GetReportDefinitionResult>(r as Task<GetReportDefinitionResult>);
+        return res;
+    }
+}

@@ -1,0 +1,18 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public sealed class DeviceInfoResult
+    {
+        [DataMember]
+        public BrowseClientResultError Error { get; set; }
+
+        /// <summary>
+        /// Not initialised here, so it stays null until a producer assigns it.
+        /// </summary>
+        [DataMember]
+        public List<DeviceInfoItem> Items { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Holds file details and an error status side by side; neither is set here.
+    /// </summary>
+    [DataContract]
+    public sealed class FileInfoResult
+    {
+        [DataMember]
+        public FileInfoItem FileInfo { get; set; }
+
+        [DataMember]
+        public BrowseClientResultError Error { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Dashboard
+{
+    /// <summary>
+    /// The get toplist infected clients param.
+    /// </summary>
+    [DataContract(Namespace = "http://contracts.example/mms")]
+    public sealed class GetToplistInfectedClientsParam
+    {
+        /// <summary>
+        /// Gets or sets the Count.
+        /// </summary>
+        [DataMember]
+        public int Count { get; set; }
+        /// <summary>
+        /// Gets or sets the From.
+        /// </summary>
+        [DataMember]
+        public DateTime? From { get; set; }
+        /// <summary>
+        /// Gets or sets the NetgroupIds.
+        /// </summary>
+        [DataMember]
+        public List<int> NetgroupIds { get; set; }
+        /// <summary>
+        /// Gets or sets the To.
+        /// </summary>
+        [DataMember]
+        public DateTime? To { get; set; }
+    }
+}

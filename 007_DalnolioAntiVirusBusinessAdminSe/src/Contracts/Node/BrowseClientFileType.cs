@@ -1,0 +1,12 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
+{
+	public enum BrowseClientFileType
+	{
+		/// <summary>
+		/// None is 0 and so the default value.
+		/// </summary>
+		None,
+		Exe,
+		Arc,
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
+{
+	[Serializable]
+	public enum BrowseClientResultError
+	{
+		/// <summary>
+		/// None is 0, so an unset result holds it.
+		/// </summary>
+		None,
+		DuplicateMachineName,
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection
+{
+	[Serializable]
+	public enum ProtectionTechnology
+	{
+		/// <summary>
+		/// ExploitProtection is 0 and so the default value.
+		/// </summary>
+		ExploitProtection,
+		AntiRansomware
+	}
+}

@@ -1,0 +1,15 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
+{
+    using System;
+
+    /// <summary>
+    /// Running is 0, so a default or unset value reads as Running.
+    /// </summary>
+    [Serializable]
+    public enum ClientSearchResult
+    {
+        Running,
+        Success,
+        Error
+    }
+}

@@ -1,0 +1,15 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
+{
+    /// <summary>
+    /// System is 0 and so the default; not marked Serializable.
+    /// </summary>
+    public enum ProxyType
+    {
+        
+        System = 0,
+        
+        UserOrSystem = 1,
+        
+        Custom = 2,
+    }
+}

@@ -1,0 +1,20 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
+{
+    /*
+     * This class implements all constants constants defined in table deviceidentity
+     */
+	public static class TabDeviceidentity
+	{
+		/// <summary>
+		/// Initial, 0, is also the value of an unset field.
+		/// </summary>
+		[System.Serializable]
+		public enum UnauthorizedReason
+		{
+			Initial = 0,
+			Manually = 1,
+			ForgottenAccessKey = 2,
+			ForgottenAesKey = 3,
+		}
+	}
+}

@@ -1,0 +1,28 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
+{
+    /*
+     * This class implements all constants constants defined in table login
+     */
+	public static class TabLogin
+	{
+		/// <summary>
+		/// Rights rise with the number: Read 0, ReadWrite 1, ReadWriteBackup 2.
+		/// </summary>
+		[System.Serializable]
+		public enum Access
+		{
+			Read = 0,
+			ReadWrite = 1,
+			ReadWriteBackup = 2,
+		}
+
+		[System.Serializable]
+		public enum LoginType
+		{
+			WinUser = 1,
+			WinGroup = 2,
+			MmsUser = 3,
+			Wmi = 4,
+		}
+	}
+}
