@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

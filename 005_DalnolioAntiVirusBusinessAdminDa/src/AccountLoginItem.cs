@@ -2,7 +2,7 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using System.Linq;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using AuditingDataType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log.AuditingDataType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure

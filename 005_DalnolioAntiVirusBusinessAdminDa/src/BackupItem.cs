@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
 using xml = System.Xml;
 using ser = System.Xml.Serialization;
 using TabBackupjob = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using ServerInfrastructure = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure

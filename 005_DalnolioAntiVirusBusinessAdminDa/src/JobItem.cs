@@ -3,8 +3,8 @@ using System.Runtime.Serialization;
 using System.Text;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Jobs;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using JobType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob.Type;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMms;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMms;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabInstallinfo;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabInstallinfo;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.ReportManager;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportdocumentconfig;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportdocumentconfig;
 using ReportScheduleType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule.Type;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure

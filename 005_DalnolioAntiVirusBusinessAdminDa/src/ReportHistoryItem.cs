@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.ReportManager;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportdocumentconfig;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportdocumentconfig;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportmoduleconfig;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportmoduleconfig;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Contracts = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Schedule;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Schedule;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure

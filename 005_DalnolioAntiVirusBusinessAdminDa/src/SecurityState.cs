@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDeviceidentity;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDeviceidentity;
 
 using ClientSecurityStateResult = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection.ClientSecurityStateResult;
 

@@ -10,7 +10,7 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.LegacyAd
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Login;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database
 {

@@ -47,8 +47,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                         {
                             // Import rebuilds this same key, so the two formats must stay in step.
                             // For example, base "C:\res" and "C:\res\meta\mimedetails2.resx" give
-                            // "meta.mimedetails2@title".
-                            string key = Path.ChangeExtension(path, null).Substring(basePath.Length).Trim('\\').Replace(Path.DirectorySeparatorChar, '.');
+                            // "meta.mimedetails2@title". Either separator is trimmed, so the key is the
+                            // same on Windows and Unix.
+                            string key = Path.ChangeExtension(path, null).Substring(basePath.Length).Trim('\\', '/').Replace(Path.DirectorySeparatorChar, '.');
                             // Line endings are sent to translators as LF only.
                             this.Add(outputDocFile, key + '@' + rawKey, value.Replace("\r\n", "\n"));
                         }

@@ -42,9 +42,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                     {
                         string rawKey = node.Attributes["name"].Value;
                         string value = node["value"].FirstChild.Value;
-                        // This must match the key format from Export. Here the one character after
-                        // basePath is assumed to be the separator.
-                        string key = Path.ChangeExtension(path, null).Substring(basePath.Length + 1).Replace(Path.DirectorySeparatorChar, '.') + '@' + rawKey;
+                        // This must match the key format from Export, separators trimmed the same way.
+                        string key = Path.ChangeExtension(path, null).Substring(basePath.Length).Trim('\\', '/').Replace(Path.DirectorySeparatorChar, '.') + '@' + rawKey;
                         // On a match, value is replaced by the translated text and the source text
                         // read above is discarded.
                         if (translations.TryGetValue(key, out value))

@@ -1,4 +1,4 @@
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMailoptions;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMailoptions;
 using System.Windows.Input;
 
 namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels

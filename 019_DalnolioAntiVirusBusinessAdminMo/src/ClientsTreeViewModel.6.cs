@@ -17,7 +17,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Default.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Views;
 using Newtonsoft.Json;
 using Telerik.Windows.Controls;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 {

@@ -2,7 +2,7 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmoverule;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmoverule;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 {

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels;
 using Res = Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Resources.Res;
 

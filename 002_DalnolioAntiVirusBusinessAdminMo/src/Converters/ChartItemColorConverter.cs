@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.Converters
 {

@@ -21,7 +21,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Module.Patching.Views;
 using Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
 {

@@ -18,7 +18,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
     using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
     using Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels;
     using Dalnolio.AntiVirus.Business.Admin.Module.Patching.Views;
-    using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
+    using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

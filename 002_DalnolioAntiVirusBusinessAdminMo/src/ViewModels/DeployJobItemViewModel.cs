@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxdeployjob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxdeployjob;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels
 {

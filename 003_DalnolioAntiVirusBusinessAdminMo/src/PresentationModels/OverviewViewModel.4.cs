@@ -25,8 +25,8 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Views;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels

@@ -17,8 +17,8 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 

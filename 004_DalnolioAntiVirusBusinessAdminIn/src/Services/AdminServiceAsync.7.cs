@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.ServiceModel;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic;

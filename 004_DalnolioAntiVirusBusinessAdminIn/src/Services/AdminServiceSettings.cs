@@ -7,7 +7,7 @@ using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
     /// <summary>

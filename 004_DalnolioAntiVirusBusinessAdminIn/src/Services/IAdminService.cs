@@ -9,7 +9,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
     using Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructure;
     using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Admin;
     using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-    using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+    using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 
     /// <summary>
     /// Because of CallbackContract, the service can call IAdminServiceCallback on the connected

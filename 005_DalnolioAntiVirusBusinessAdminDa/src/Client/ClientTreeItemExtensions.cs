@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client
 {

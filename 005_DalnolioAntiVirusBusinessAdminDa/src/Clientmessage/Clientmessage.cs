@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmessage;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmessage;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Clientmessage
 {

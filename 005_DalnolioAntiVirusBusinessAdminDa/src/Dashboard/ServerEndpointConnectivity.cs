@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Search;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Dashboard

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangefilteraction;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangefilteraction;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange
 {

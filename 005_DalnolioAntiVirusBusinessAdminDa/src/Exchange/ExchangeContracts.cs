@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Exchange;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Dashboard;
 using ServerExchange = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Exchange;
 

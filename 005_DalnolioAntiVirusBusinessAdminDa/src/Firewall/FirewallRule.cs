@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall
 {

@@ -1,5 +1,5 @@
 using System;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 {

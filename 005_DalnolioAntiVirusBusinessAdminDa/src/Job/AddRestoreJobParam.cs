@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabRestorejob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabRestorejob;
 using _Contracts = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Jobs;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Job

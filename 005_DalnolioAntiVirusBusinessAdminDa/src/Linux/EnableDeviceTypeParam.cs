@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevice;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevice;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
 using Type = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice.Type;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux

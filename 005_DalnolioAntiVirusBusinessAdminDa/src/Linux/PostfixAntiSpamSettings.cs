@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPostfixsettings;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPostfixsettings;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux
 {

@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPostfixsettings;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPostfixsettings;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux
 {

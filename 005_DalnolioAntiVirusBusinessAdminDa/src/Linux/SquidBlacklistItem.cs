@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabSquidblacklistitem;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabSquidblacklistitem;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux
 {

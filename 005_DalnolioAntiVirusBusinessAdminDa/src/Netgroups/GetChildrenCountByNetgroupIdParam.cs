@@ -1,4 +1,4 @@
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 

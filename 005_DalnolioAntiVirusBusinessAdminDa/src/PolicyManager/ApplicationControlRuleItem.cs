@@ -1,5 +1,5 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;

@@ -1,5 +1,5 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabProfile;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabProfile;
 using System;
 using System.Runtime.Serialization;
 using _Contracts = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy;

@@ -1,5 +1,5 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevicewhitelist;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevicewhitelist;
 using System.Runtime.Serialization;
 using _Contracts = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy;
 

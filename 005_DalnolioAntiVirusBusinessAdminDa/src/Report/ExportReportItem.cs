@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report
 {

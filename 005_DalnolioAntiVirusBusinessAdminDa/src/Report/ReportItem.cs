@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report
 {

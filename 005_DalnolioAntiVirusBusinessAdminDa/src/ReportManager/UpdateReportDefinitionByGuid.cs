@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Report;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ReportManager
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Reportschedule
 {

@@ -1,7 +1,7 @@
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDeviceidentity;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMms;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDeviceidentity;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMms;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog;
 using EndPointState = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog.State;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Serverlog

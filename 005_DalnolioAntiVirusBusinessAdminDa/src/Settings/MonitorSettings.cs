@@ -4,8 +4,8 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientextended;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientextended;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
 {

@@ -4,7 +4,7 @@ using System.ServiceModel;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Exchange;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangesettings;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangesettings;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers
 {

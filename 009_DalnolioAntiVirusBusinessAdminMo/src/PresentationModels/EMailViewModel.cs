@@ -13,7 +13,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Misc;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;

@@ -21,7 +21,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Res = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels

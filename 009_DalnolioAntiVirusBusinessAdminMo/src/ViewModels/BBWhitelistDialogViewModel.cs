@@ -21,7 +21,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Dialogs;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels

@@ -10,7 +10,7 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using SWC = System.Windows.Controls;
 
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 {

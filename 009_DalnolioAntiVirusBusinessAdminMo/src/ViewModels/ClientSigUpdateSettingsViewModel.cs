@@ -1,7 +1,7 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 {

@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Dialogs;
 using SWC = System.Windows.Controls;
 using C = Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using TabClient = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels

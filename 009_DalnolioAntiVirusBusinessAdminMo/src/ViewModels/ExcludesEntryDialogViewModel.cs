@@ -22,7 +22,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 {

@@ -16,14 +16,14 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Models;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.ErrorHandling;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Windows;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Requests;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabSettings;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient_Legacy;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientextended;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabSettings;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient_Legacy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientextended;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.License;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels

@@ -17,8 +17,8 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangefilteraction;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangefilteraction;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange;
 

@@ -8,7 +8,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportmoduleconfig;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportmoduleconfig;
 using Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.Converters;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels

@@ -4,7 +4,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Firewall;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Job;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Jobs;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Result;
 using JobItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.JobItem;
 using AddBackupJobParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.AddBackupJobParam;

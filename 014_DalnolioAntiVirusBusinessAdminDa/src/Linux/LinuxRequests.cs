@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Linux;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPostfixsettings;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPostfixsettings;
 using AntiSpamListItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.AntiSpamListItem;
 using DiffNetgroupItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.DiffNetgroupItem;
 using PostfixAntiSpamSettings = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux.PostfixAntiSpamSettings;

@@ -7,7 +7,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using System;
 using System.Collections;
 using System.Collections.Generic;

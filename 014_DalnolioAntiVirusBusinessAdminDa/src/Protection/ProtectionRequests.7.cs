@@ -9,7 +9,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
     using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
-    using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+    using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 
     using Contracts = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 

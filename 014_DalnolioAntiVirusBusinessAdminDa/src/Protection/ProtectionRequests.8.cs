@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using System;
 using Generic = global::System.Collections.Generic;
 using ClientExtendedParam = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection.ClientExtendedParam;

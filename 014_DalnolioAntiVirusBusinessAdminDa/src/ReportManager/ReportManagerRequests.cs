@@ -8,8 +8,8 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Report;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.ReportManager;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportmoduleconfig;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportmoduleconfig;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
 
 using ReportScheduleItem = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Report.ReportScheduleItem;
 using Type = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule.Type;

@@ -18,7 +18,7 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using SyncSettings = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.SyncSettings;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Server

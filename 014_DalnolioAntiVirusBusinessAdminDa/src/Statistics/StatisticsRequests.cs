@@ -2,7 +2,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Dashboard;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -17,7 +17,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Views;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Resources;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationModels;

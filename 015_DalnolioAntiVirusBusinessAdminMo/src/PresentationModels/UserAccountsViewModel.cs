@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
 using System.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
@@ -18,7 +18,7 @@ using LocRes = Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Resources
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels;
 using System.Windows.Input;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationModels
 {

@@ -1,6 +1,6 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
 {

@@ -18,7 +18,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
 {

@@ -11,7 +11,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
     using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
     using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Resources;
     using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Views;
-    using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+    using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.Linq;

@@ -18,7 +18,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
 {

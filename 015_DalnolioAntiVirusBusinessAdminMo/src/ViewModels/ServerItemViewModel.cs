@@ -8,8 +8,8 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ServerSettings;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMms;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabMms;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
 {

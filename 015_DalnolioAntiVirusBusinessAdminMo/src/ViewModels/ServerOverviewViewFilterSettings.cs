@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDeviceidentity;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDeviceidentity;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels

@@ -1,7 +1,7 @@
 using System;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 

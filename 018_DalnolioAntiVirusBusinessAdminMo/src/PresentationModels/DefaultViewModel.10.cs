@@ -21,7 +21,7 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView.SearchFiltering;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 {

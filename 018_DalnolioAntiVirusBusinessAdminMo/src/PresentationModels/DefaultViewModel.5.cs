@@ -20,7 +20,7 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Util;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers.ItemsControls;
 using Res = Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources.Res;
 using ResControls = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;

@@ -16,10 +16,10 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabScanjob;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabTree;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabScanjob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabTree;
 using Telerik.Windows.Data;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {

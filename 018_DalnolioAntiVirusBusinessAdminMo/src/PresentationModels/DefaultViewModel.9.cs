@@ -16,7 +16,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Views.Windows;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Capabilities;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Capabilities;
 using CommonServerSettings = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.CommonServerSettings;
 using JobHistory = Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels.JobHistory;
 

@@ -19,7 +19,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabRestorejob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabRestorejob;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 {

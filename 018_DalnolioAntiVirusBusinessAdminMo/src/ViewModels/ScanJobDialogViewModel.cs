@@ -14,8 +14,8 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Dialogs;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using CommonRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 using JobsRes = Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources.Res;
 

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Dialogs;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 {

@@ -17,7 +17,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Views;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -23,7 +23,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Views;
 using Res = Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Resources.Res;
 using ControlsRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Dialogs;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
 {

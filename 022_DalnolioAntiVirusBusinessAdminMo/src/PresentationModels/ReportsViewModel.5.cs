@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;

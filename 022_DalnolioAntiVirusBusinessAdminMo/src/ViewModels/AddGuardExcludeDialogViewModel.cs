@@ -5,7 +5,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 {

@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Beast;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels

@@ -15,7 +15,7 @@ using System.Text;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
 using Res = Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources.Res;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using Control = System.Windows.Controls.Control;
 using System;
 using System.ComponentModel.Composition;

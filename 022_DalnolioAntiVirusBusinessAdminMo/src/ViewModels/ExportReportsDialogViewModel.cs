@@ -16,7 +16,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Dialogs;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels

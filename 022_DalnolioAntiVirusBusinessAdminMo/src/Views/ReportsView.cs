@@ -5,7 +5,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 using System.Windows;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
 

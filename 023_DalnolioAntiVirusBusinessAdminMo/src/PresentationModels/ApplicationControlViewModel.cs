@@ -29,8 +29,8 @@ using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Views;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using Res = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationModels

@@ -1,7 +1,7 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevice;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevice;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Converters;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels

@@ -1,7 +1,7 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManager;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Converters;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabProfile;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabProfile;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 {

@@ -2,7 +2,7 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Converters;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels

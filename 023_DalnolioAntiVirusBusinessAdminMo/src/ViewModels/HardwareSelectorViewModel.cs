@@ -8,7 +8,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -14,7 +14,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using ResM = Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Data;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxpls;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.Converters
 {

@@ -7,7 +7,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmessage;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmessage;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Schedule;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Schedule;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels

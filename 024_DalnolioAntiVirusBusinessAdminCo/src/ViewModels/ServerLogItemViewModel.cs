@@ -10,7 +10,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Serverlog;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
-    using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog;
+    using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog;
 
     public sealed class ServerLogItemViewModel : ViewModelBase
     {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabRestorejob;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabRestorejob;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJob;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Jobs
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServerlog;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log
 {

@@ -1,7 +1,7 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport;
 using System;
 using System.Linq;
 using System.Text;
