@@ -104,7 +104,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
     {
       AuthEvent = false;
       AuthEventInterval = 1;
-      AuthMode = SmtpAuthMode.SmtpAuthNo;
+      AuthMode = SmtpAuthMode.None;
       PopServer = null;
       UserName = null;
       UserPassword = null;

@@ -5,6 +5,7 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Exchange;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangesettings;
+using Capabilities = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangesettings.Capabilities;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers
 {

@@ -43,6 +43,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			EwsNotification = 1 << 14,
 			// bit 3: AntiSpam filter
 			AntiSpam = 1 << 15,
+			// bit 4: scan jobs
+			SupportsExchangeScanJob = 1 << 16,
 			/// <summary>
 			/// 2 + 32 + 64 + 128 + 4096 = 4322.
 			/// </summary>

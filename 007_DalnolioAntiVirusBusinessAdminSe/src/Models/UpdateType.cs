@@ -2,6 +2,29 @@ using System.Collections.Generic;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 
+[System.Serializable]
+public enum UpdateType
+{
+	ClientPgm = 0,
+	MmsPgm = 1,
+	BitDefender = 2,
+	FProt = 3,
+	Avast = 4,
+	Avast5 = 5,
+	WhiteList = 6,
+	Exchange = 7,
+	BB = 8,
+	DalnoLio = 9,
+	SysSec = 10,
+	DALNOLIORemoteEngine = 11,
+	BitDefender64Bit = 12,
+	BitDefenderArm64 = 13,
+
+	Program = MmsPgm,
+	VdfEngines64bitX64Bit = BitDefender64Bit,
+	SigEnginesSysSec = SysSec,
+}
+
 /// <summary>
 /// Values without a case fall to default and return an empty string rather than throwing. A new
 /// UpdateType member therefore needs a case here to get a component string.

@@ -1,5 +1,4 @@
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Outbreak;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
