@@ -10,6 +10,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
     {
         Running,
         Success,
-        Error
+        Error,
+
+        // Other names for the members above
+        Complete = Success,
+
+        Canceled = 3,
     }
 }

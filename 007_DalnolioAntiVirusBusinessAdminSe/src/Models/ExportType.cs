@@ -36,5 +36,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         XMLExportSettingAll = 4095,
         
         XMLExportConfigReport = 4096,
+
+        // Other names for the members above
+        ExportReportManager = XMLExportConfigReport,
     }
 }

@@ -36,5 +36,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         XMLImportPolicySettingAll = 4095,
         
         XMLImportConfigReport = 4096,
+
+        // Other names for the members above
+        ImportReportManager = XMLImportConfigReport,
+
+        None = 0,
     }
 }

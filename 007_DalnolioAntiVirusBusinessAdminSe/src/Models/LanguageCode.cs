@@ -39,5 +39,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         zh_CN = 13,
         
         qps_ploc = 14,
+
+        // Other names for the members above
+        de_DE = de,
+        en_US = en,
+        en_UK = en,
     }
 }

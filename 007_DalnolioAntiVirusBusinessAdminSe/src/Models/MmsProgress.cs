@@ -62,5 +62,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         CleanTables = 24,
         
         UpdateRow = 25,
+
+        // Other names for the members above
+        Invalid = Unknown,
+        MmsFinished = Finished,
+        BootPaused = Finished,
+        MmsFinishedErrorsDetected_LastReleaseSetted = FinishedWithErrors,
+        ServicesPaused = FinishedWithErrors,
+        MmsInstallFailed = Error,
+        SpecialSingleUser = DbInSingleUserMode,
+        BootError = DbPaused,
+
+        MmsAsyncFinished = 26,
+        MmsFilesystemError = 27,
     }
 }

@@ -31,5 +31,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         DbError = 9,
         
         MasterServerTenantLogonFailed = 10,
+
+        // Other names for the members above
+        None = Success,
+        NoError = Success,
+        Ok = Success,
+        ServerConnectionError = ConnectionFailed,
+        Login = AuthenticationFailed,
+        AccessDenied = AuthenticationFailed,
+        CommunicationException = ConnectionAborted,
+        OutdatedProductVersion = MmsServiceOutOfDate,
+
+        NoLicense = 11,
+        LicenseNoLongerValid = 12,
+        RequestFailed = 13,
+        NotConnected = 14,
     }
 }

@@ -40,5 +40,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         UnAuthExchange = 4096,
         
         All = 8191,
+
+        // Other names for the members above
+        Requests = Request,
+        Logs = Log,
+        LogsUpdated = Log,
+        AntiVirusSignature = Signatures,
     }
 }

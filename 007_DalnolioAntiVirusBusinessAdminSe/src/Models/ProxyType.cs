@@ -11,5 +11,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         UserOrSystem = 1,
         
         Custom = 2,
+
+        // Other names for the members above
+        UserSettings = System,
+        LocalSettings = UserOrSystem,
+        Static = Custom,
     }
 }

@@ -16,5 +16,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         Mac = 2,
         
         All = 3,
+
+        Unknown = -1,
     }
 }

@@ -36,6 +36,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             So = 512,
             
             All = 1016,
+
+            // Other names for the members above
+            Monday = Mo,
+            Tuesday = Tu,
+            Wednesday = We,
+            Thursday = Th,
+            Friday = Fr,
+            Saturday = Sa,
+            Sunday = So,
         }
         
         /// <summary>
@@ -56,6 +65,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             Once = 6,
             
             Immediately = 7,
+
+            // Other names for the members above
+            NoSchedule = ModeNone,
+            Off = ModeNone,
+            OncePerWeek = Weekly,
+
+            WhileActive = 4,
         }
     }
 }

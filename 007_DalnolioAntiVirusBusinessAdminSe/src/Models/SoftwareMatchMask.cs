@@ -15,5 +15,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         MatchProduct = 2,
         
         MatchVersion = 4,
+
+        // Other names for the members above
+        Vendor = MatchVendor,
+        Product = MatchProduct,
+        Version = MatchVersion,
     }
 }

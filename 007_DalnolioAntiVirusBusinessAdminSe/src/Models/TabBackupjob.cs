@@ -74,6 +74,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             CheckIntegrity = 262144,
             
             CheckIntegrityRestore = 524288,
+
+            AllOptions = Verify | ScanVirus | CryptArchive | ReplaceFiles | CheckIntegrity | CheckIntegrityRestore,
         }
         
         /// <summary>
@@ -93,6 +95,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             Cancel = 4,
             
             StartImmediatelyDiff = 8,
+
+            // Other names for the members above
+            Enable = Enabled,
+            Start = StartImmediately,
+            CancellationPending = Cancel,
+
+            Logging = 16,
         }
         
         /// <summary>
@@ -118,6 +127,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             Uploaded = 9,
             
             CanNotUpload = 10,
+
+            // Other names for the members above
+            FinishedSuccesfully = Finished,
+            Uploaded_With_Errors = CanNotUpload,
         }
         
         /// <summary>
@@ -167,6 +180,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             ManualRestoreFull = 40,
             
             ManualRestorePartial = 41,
+
+            // Other names for the members above
+            Created = Manual,
         }
         
         [Serializable()]
@@ -198,6 +214,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             DontShow = 4,
             
             BackupImport = 5,
+
+            // Other names for the members above
+            Full = BackupFull,
         }
     }
 }

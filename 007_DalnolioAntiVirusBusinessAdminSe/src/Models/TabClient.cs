@@ -41,10 +41,21 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			File = 1 << 2,
 			Process = 1 << 3,
 			Drive = 1 << 4,
+			Directory = Folder,
+			FileMask = Extension,
+			DriveLetter = Drive,
 			/// <summary>
 			/// 1 + 2 + 4 + 8 + 16 = 31.
 			/// </summary>
-			All = Extension | Folder | File | Process | Drive
+			All = Extension | Folder | File | Process | Drive,
+
+			Path = Folder,
+
+			// Which scanners an exclude applies to
+			TYPE_ON_ACCESS_SCANNING = 1 << 5,
+			TYPE_DIRECT_SCANNING = 1 << 6,
+			TYPE_BEHAVIOUR_BLOCKER = 1 << 7,
+			TYPE_WHITELIST = 1 << 8,
 		}
 
 		[System.Serializable]
@@ -52,6 +63,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		{
 			AllFileTypes = 0,
 			ProgramFilesAndDocsOnly = 1,
+
+			// Other names for the members above
+			Default = AllFileTypes,
 		}
 
 		/// <summary>
@@ -232,6 +246,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			ScheduleHourly = 1,
 			ScheduleDaily = 2,
 			ScheduleOnStartUp = 3,
+
+			// Other names for the members above
+			Daily = ScheduleDaily,
 		}
 
 		/// <summary>
@@ -307,6 +324,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			ErrNoUpdateOnServer = 101,
 			ErrWhileDoing = 102,
 			ErrEngineUpdate = 200,
+
+			// Other names for the members above
+			Unkown = Invalid,
 		}
 
 		[System.Serializable]
@@ -314,7 +334,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		{
 			UpdateSmart = 0,
 			UpdateMms = 1,
-			UpdateSelf = 2
+			UpdateSelf = 2,
+
+			// Other names for the members above
+			MmsUpdate = UpdateMms,
 		}
 	}
 }

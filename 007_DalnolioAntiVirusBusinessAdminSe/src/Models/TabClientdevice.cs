@@ -15,6 +15,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			DenyRead = 1,   // still possible to write to drive
 			DenyWrite = 2,  // still possible to read from drive
 			DenyBoth = 3,   // deny read and write
+
+			// Other names for the members above
+			NONE = AllowAll,
+			READ = DenyWrite,
 		}
 	}
 }

@@ -9,7 +9,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		public enum AntiRansomwareAction
 		{
 			Report = 0,
-			Block = 1
+			Block = 1,
+
+			// Other names for the members above
+			Log = Report,
+			BlockAndReport = Block,
 		}
 
 		[System.Flags]
@@ -48,6 +52,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		{
 			Report = 0,
 			Block = 1,
+
+			// Other names for the members above
+			Log = Report,
+			BlockProcess = Block,
 		}
 
 		[System.Flags]

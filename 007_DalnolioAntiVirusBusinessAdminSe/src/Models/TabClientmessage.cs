@@ -14,6 +14,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Generic = 0,
 			Allow = 1,
 			Deny = 2,
+			MESSAGE_TYPE_CHAT = Generic,
+
+			Info = Allow,
+			MessageAllow = Allow,
+			Warn = Deny,
+			MessageDeny = Deny,
 		}
 	}
 }

@@ -16,6 +16,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			/// 1 + 2 + 8 = 11. Bit 2 (value 4) is not assigned.
 			/// </summary>
 			All = Workstation | Server | Laptop,
+
+			// Operating systems
+			Windows = 1 << 4,
+			Linux = 1 << 5,
+			MacOS = 1 << 6,
 		}
 
 		/// <summary>

@@ -15,6 +15,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Manually = 1,
 			ForgottenAccessKey = 2,
 			ForgottenAesKey = 3,
+
+			// Other names for the members above
+			RevokeAuthFlag = Manually,
+			RegistryAccessKeyMissing = ForgottenAccessKey,
+			RegistryAesKeyMissing = ForgottenAesKey,
 		}
 	}
 }

@@ -12,6 +12,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Quarantine = 1,
 			DeleteOrReject = 2,
 			MoveToJunkFolder = 3,
+
+			// Other names for the members above
+			agBlock = DeleteOrReject,
 		}
 
 		/// <summary>

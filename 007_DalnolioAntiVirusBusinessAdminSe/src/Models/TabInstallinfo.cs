@@ -30,7 +30,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			SQL_SETUP_FAILED_REBOOT_REQUIRED,
 			SQL_SETUP_SUCCEEDED_REBOOT_REQUIRED,
 			SQL_SETUP_FAILED_ENABLING_NETFX3,
-			SQL_SETUP_FAILED_MISSING_REQUIREMENTS
+			SQL_SETUP_FAILED_MISSING_REQUIREMENTS,
+
+			// Other names for the members above
+			Success = SUCCESS,
+			ErrorRequireDomainAdmin = REQUIRE_DOMAINADMIN,
+			ErrorCannotCreateSqlUser = CANNOT_CREATE_NEW_ACCOUNT,
+			ErrorCannotDisableExpirePolicy = CANNOT_DISABLE_PWD_EXPIRE_POLICY,
 		}
 
 		[System.Serializable]
@@ -48,6 +54,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			B2BInstaller = 9,
 			LiMaInstaller = 10,
 			B2BInstallerWinError = 11,
+
+			// Other names for the members above
+			Snapin = SetupMMS,
+			Task = SetupSVC,
+			Msi = MSIInstaller,
+			MsiB2B = DCInstaller,
 		}
 
 
@@ -136,6 +148,56 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			ErrorLinuxRepoMissing = 139,
 			ErrorLiMaAuthenticationFailed = 140,
 			ErrorNoValidUpdateLogin = 141,
+
+			// Other names for the members above
+			InstallSuccess = Success,
+			SuccessRemoteNeedReboot = SuccessRemoteNeedsReboot,
+			SuccessSelfactivation = SuccessSelfActivation,
+			AlreadyInstalled = SuccessAlreadyInstalled,
+			IErrInvalidCredentials = WrongPassword,
+			IErrInstallPath = InstallPath,
+			IErrNoAccess = NoAccess,
+			InstallUac = UserModeUAC,
+			IErrCopyFiles = CopyFiles,
+			IErrThisMustBeNT = ThisMustBeNt,
+			IErrAvkClientExists = AvkClientExists,
+			IErrReadSystemInfoFromClientReg = ReadSystemInfoFromClientReg,
+			IErrSetClientRegestrien = SetClientRegistry,
+			IErrFilesInUse = FilesInUse,
+			IErrForceWinNtReboot = NoRebootAfterUninst,
+			IErrWin95NotSupported = Win95NotSupported,
+			IErrWinNtNotSupported = WinntNotSupported,
+			IErrIntern = InternError,
+			IErrFileNotFound = FileNotFound,
+			IErrNotClientConnected = NotClientConnected,
+			sisNoConnection = NotClientConnected,
+			IErrHostNotFound = HostNotFound,
+			IErrAuthenticationFailed = AuthenticationFailed,
+			IErrCsFirewallNoClientInstall = CsFirewallNoClientInstall,
+			IErrCsFirewallAllreadyInstalled = CsFirewallAllreadyInstalled,
+			IErrCsOsServer = CsOsServer,
+			IErrDynError = ProcessingError,
+			WaitTimeout = TimeoutError,
+			Wait = Pending,
+			sisPlanned = Pending,
+			Progress = Started,
+			sisTerminated = Aborted,
+			Unistalled = Uninstalled,
+			sisUninstall = Uninstalled,
+			InstallingMsi = InstallingMSI,
+			InstallingSql = InstallingSQL,
+			Error = InstallError,
+			sisFailed = InstallError,
+			DownloadPrerequisites = DownloadingPrereq,
+			DownloadRepository = DownloadingSetupFiles,
+			IErrNtLogin = LoginError,
+			InstallServiceFailed = ErrorServiceShutdown,
+			InstallRequirementCheckFailed = ErrorSystemRequirements,
+			InstallRepositoryError = ErrorLinuxRepoMissing,
+			InstallLiMaAuthenticationFailed = ErrorLiMaAuthenticationFailed,
+			InstallLicenceAgreementFailed = ErrorNoValidUpdateLogin,
+
+			sisUserlogon = 150,
 		}
 
 		/// <summary>
@@ -154,6 +216,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			WindowsLightAgent = 11,
 			LinuxLightAgent = 12,
 			RemoteScanServer = 14,
+
+			// Other names for the members above
+			ClientSecurity = AvClient,
+			Client = AvClient,
+			Server = AvClient,
+			Standard = AvClient,
+			sitNone = AvClient,
+			SubnetServer = SubNet,
+			ExchangePlugIn = ExchangePlugin,
+			Mac = MacClient,
+			Linux = LinuxClient,
+			LightClient = WindowsLightAgent,
+			LightServer = WindowsLightAgent,
+
+			ServerAverproxy = 15,
+			Mobile = 16,
+			Simple = 17,
+			sitWebGui = 18,
+			sitUpdateClient = 19,
+			sitRestoreClient = 20,
+			sitRepairClient = 21,
+			sitCheckEnvironment = 22,
 		}
 
 		/// <summary>
@@ -182,6 +266,27 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			InvalidUsername,
 			CantCreateSetupSvc,
 			CantStartSetupSvc,
+
+			// Other names for the members above
+			Success = SUCCESS_INSTALL,
+			InitializeInstall = INIT,
+			ConnectRegistry = CONNECT_REGISTRY,
+			CopyFiles = COPY_FILES,
+			ConfigMms = CONFIG_MMS,
+			DotNetVersion = DOTNET_VERSION,
+			NoAccess = NO_ACCESS,
+			WinNtOnly = THIS_MUST_BE_NT,
+			GdmmsAlreadyInstalled = GDMMS_IS_INSTALLED,
+			Reboot2Install = REBOOT_2_INSTALL,
+			InValidCredentials = IMPERSONATION_FAILED,
+			ConnectTarget = NO_CONNECTION_TO_TARGET,
+			InValidUsername = InvalidUsername,
+			InValidCreateService = CantCreateSetupSvc,
+			InValidStartService = CantStartSetupSvc,
+
+			RemoveInstall = 19,
+			RunInstall = 20,
+			OpenTargetService = 21,
 		}
 	}
 }

@@ -93,7 +93,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			PriorityHigh = 0,
 			PriorityMedium = 1,
 			PriorityLow = 2,
-			DontUseAllCPUS = 0x80000000
+			DontUseAllCPUS = 0x80000000,
+
+			// Other names for the members above
+			High = PriorityHigh,
+			Medium = PriorityMedium,
+			Standard = PriorityMedium,
+			Low = PriorityLow,
 		}
 
 		/// <summary>
@@ -168,7 +174,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 
 			Working = 6,
 
-			Stop = 7
+			Stop = 7,
+
+			// Other names for the members above
+			Waiting = Ready,
+			Stopped = Stop,
 		}
 
 		/// <summary>
@@ -183,7 +193,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			LocalDrives = 1,
 			CdRom = 2,
 			Disks = 4,
-			MemAndStartup = 0x10000
+			MemAndStartup = 0x10000,
+
+			// Other names for the members above
+			Folders = UserDefined,
 		}
 
 		/// <summary>
@@ -203,6 +216,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			ExchangePeriodic = 12,
 			BlockKeyboard = 13,
 			Undef = 32,
+
+			// Other names for the members above
+			ScanOnce = Once,
+			ScanPeriodic = Periodic,
+			BackupExchangeOnce = ExchangeOnce,
+			BackupExchangePeriodic = ExchangePeriodic,
+
+			Sweep = 14,
+			DatabaseUpdate = 15,
 		}
 	}
 }

@@ -14,6 +14,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Read = 0,
 			ReadWrite = 1,
 			ReadWriteBackup = 2,
+
+			// Other names for the members above
+			ReadOnly = Read,
+			Modify = ReadWrite,
+			Write = ReadWrite,
+			AddClients = ReadWrite,
+			FullAccess = ReadWriteBackup,
+			ReadWrittenBackup = ReadWriteBackup,
+
+			None = -1,
+			NoAccess = None,
+			Local = 3,
 		}
 
 		[System.Serializable]
@@ -23,6 +35,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			WinGroup = 2,
 			MmsUser = 3,
 			Wmi = 4,
+
+			// Other names for the members above
+			Windowsaccount = WinUser,
+			Windowsgroupaccount = WinGroup,
+			Mmsaccount = MmsUser,
+
+			BuiltIn = 0,
 		}
 	}
 }

@@ -14,6 +14,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Undef = 0,
 			Deny = 1,
 			Permit = 2,
+
+			// Other names for the members above
+			Allow = Permit,
 		}
 
 		[System.Serializable]
@@ -23,6 +26,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Inbound = 1,
 			Outbound = 2,
 			Both = 3,
+
+			// Other names for the members above
+			In = Inbound,
+			InBound = Inbound,
+			Out = Outbound,
+			OutBound = Outbound,
+			InOut = Both,
 		}
 
 		/// <summary>
@@ -40,6 +50,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			PUP = 16,
 			IDP = 32,
 			GRE = 64,
+
+			All = TCP_UDP | IGMP | GGP | PUP | IDP | GRE,
+
+			// Application protocols
+			ICMP = 128,
+			DNS = 256,
+			POP3 = 512,
+			SMTP = 1024,
+			HTTP = 2048,
 		}
 
 		/// <summary>
@@ -70,6 +89,32 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			ExploitProtectionWhitelist = 1 << 17,
 			BehaviourBlockerWhitelist = 1 << 19,
 			AntiRansomwareWhitelist = 1 << 20,
+
+			// Other names for the members above
+			ApplicationControl = Application,
+			TimeWindow = TimeRange,
+			IPRange = IpFrom,
+			RangeIp = IpTo,
+			IPv4 = Ipv4,
+			IPv6 = Ipv6,
+			DNS = Dns,
+			VendorRules = Vendor,
+			AllowVendor = Vendor,
+			VendorWhiteList = Vendor,
+			Hash = File,
+			AllowFiles = File,
+			FileWhiteList = File,
+			BlockFiles = FileExclude,
+			AllowDirectories = Folder,
+			WhiteListFolder = Folder,
+			BlockDirectories = FolderExclude,
+
+			Protocol = 1 << 21,
+			FWCase_If_apply = 1 << 22,
+			RedAndAfterHours = 1 << 23,
+			VendorBlacklist = 1 << 24,
+			BlackListVendorDefined = 1 << 25,
+			WhiteListVendorUnDefined = 1 << 26,
 		}
 	}
 }

@@ -12,7 +12,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		public enum AntiSpamAction
 		{
 			Mark = 0,
-			Block = 1
+			Block = 1,
+
+			// Other names for the members above
+			Infect = Mark,
 		}
 
 		[System.Serializable]

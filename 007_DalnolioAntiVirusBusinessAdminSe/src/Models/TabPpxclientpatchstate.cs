@@ -19,7 +19,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			PatchedNeedsReboot = 5,
 			Patched = 6,
 			UninstalledNeedsReboot = 7,
-			NotPatched = 8
+			NotPatched = 8,
+
+			// Other names for the members above
+			Detecting = DetectInProgress,
+			Installing = DeployInProgress,
+			Uninstalling = UninstallInProgress,
+			NA = NotApplicable,
+			InstalledNeedsReboot = PatchedNeedsReboot,
+			Installed = Patched,
+			DeInstalledNeedsReboot = UninstalledNeedsReboot,
+			NotInstalled = NotPatched,
 		}
 	}
 }

@@ -24,6 +24,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Prepare = 1,
 			Disabled = 2,
 			Done = 3,
+
+			// Other names for the members above
+			ClientPreparesFinishing = Prepare,
+			Aborted = Disabled,
+			Finished = Done,
 		}
 	}
 }

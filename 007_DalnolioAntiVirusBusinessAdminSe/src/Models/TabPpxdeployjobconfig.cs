@@ -14,6 +14,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			At = 0,
 			AtBoot = 1,
 			AtLogin = 2,
+
+			// Other names for the members above
+			Default = At,
 		}
 	}
 }

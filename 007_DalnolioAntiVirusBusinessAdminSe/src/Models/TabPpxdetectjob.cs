@@ -13,6 +13,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			NotPatched = 2,
 			NotApplicable = 3,
 			Error = 4,
+
+			// Other names for the members above
+			NA = NotApplicable,
+
+			Go = 5,
 		}
 
 		/// <summary>
@@ -24,6 +29,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Enabled = 0,
 			Disabled = 1,
 			Done = 2,
+
+			// Other names for the members above
+			RUNNING = Enabled,
+			ABORTED = Disabled,
+			TERMINATED = Done,
 		}
 	}
 }

@@ -35,7 +35,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		{
 			Low = 0,
 			Normal = 1,
-			High = 2
+			High = 2,
+
+			// Other names for the members above
+			Medium = Normal,
+			Mid = Normal,
 		}
 
 		[System.Serializable]
@@ -81,7 +85,36 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			JAPANESE_NEC = 24,
 			ARABIC = 25,
 			HEBREW = 26,
-			MULTI_LANG = 255
+			MULTI_LANG = 255,
+
+			// Other names for the members above
+			English = ENGLISH,
+			Portuguese = PORTUGUESE_PTG,
+			PortugueseBrazil = PORTUGUESE,
+			French = FRENCH,
+			Italian = ITALIAN,
+			German = GERMAN,
+			Spanish = SPANISH,
+			Dutch = DUTCH,
+			Finnish = FINNISH,
+			Swedish = SWEDISH,
+			Korean = KOREAN,
+			Japanese = JAPANESE,
+			ChineseSimplified = CHINESE_CHS,
+			ChineseTraditional = CHINESE_CHT,
+			Czech = CZECH,
+			Danish = DANISH,
+			Hungarian = HUNGARIAN,
+			Norwegian = NORWEGIAN,
+			Polish = POLISH,
+			Turkish = TURKISH,
+			Russian = RUSSIAN,
+			Greek = GREEK,
+			ChineseInternational = CHINESE_CHH,
+			JapaneseNEC = JAPANESE_NEC,
+			Arabic = ARABIC,
+			Hebrew = HEBREW,
+			All = MULTI_LANG,
 		}
 
 		[System.Serializable]

@@ -40,6 +40,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			DefaultBlacklist = 128,
 			BehaviourBlockerWhitelist = 256,
 			WebIMWhitelist = 512,
+
+			// Other names for the members above
+			Content_Whitelist = Whitelist,
+			Content_Blacklist = Blacklist,
+
+			WebControlList = 1024,
 		}
 	}
 }

@@ -418,6 +418,10 @@ public static class TabServer
 	{
 		Hour = 0,
 		Day = 1,
+
+		// Other names for the members above
+		Hours = Hour,
+		Days = Day,
 	}
 
 	[Serializable]

@@ -90,5 +90,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log
 		IdleScanFoldersAdded = 47,
 		IdleScanFoldersDeleted = 48,
 		#endregion
+
+		#region Other names for the members above
+		Undefined = Undefinded,
+		DeleteItems = AntiRansomwareWhiteListDeleted,
+		BBWhitelistEntryDeleted = BehaviorBlockerWhiteListDeleted,
+		WhitelistBBItemAdded = BehaviorBlockerWhiteListAdded,
+		DeleteWhiteListBeast = BeastWhiteListDeleted,
+		FalsePositivesAddedToBeastWhitelist = BeastWhiteListAdded,
+		WebWhitelistsRemovalSettingsChanged = WebProtectionWhitelistDeleted,
+		WebWhitelistsAdditionSettingsChanged = WebProtectionWhitelistAdded,
+		WebWhitelistsModificationSettingsChanged = WebProtectionWhitelistChanged,
+		ClientGeneralSettings = General,
+		ClientUpdateSettings = Updates,
+		ClientProxyServerSettings = ProxyServer,
+		ClientAllowedFunctions = ClientFunctions,
+		ClientScanjobExcludes = ScanJobExcludesAdded,
+		ClientScanjobExcludesDeleted = ScanJobExcludesDeleted,
+		ClientIdleScanEnabled = IdleScan,
+		ClientIdleScanPathInclude = IdleScanFoldersAdded,
+		ClientIdleScanPathIncludeDeleted = IdleScanFoldersDeleted,
+		#endregion
 	}
 }

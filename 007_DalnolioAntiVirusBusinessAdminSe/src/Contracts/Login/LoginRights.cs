@@ -21,5 +21,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Logi
 		/// An AllAccess user has full access and can do everything.
 		/// </summary>
 		AllAccess = byte.MaxValue,
+
+		// Other names for the members above
+		Readable = ReadOnly,
+		Modifiable = ReadWrite,
+		Full = AllAccess,
+
+		None = -1,
 	}
 }

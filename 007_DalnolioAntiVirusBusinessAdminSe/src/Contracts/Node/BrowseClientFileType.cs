@@ -8,5 +8,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
 		None,
 		Exe,
 		Arc,
+
+		DIR = 3,
+		FILES = 4,
+		DIR_AND_FILES = 5,
 	}
 }

@@ -10,5 +10,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
 		/// </summary>
 		None,
 		DuplicateMachineName,
+
+		// Other names for the members above
+		NONE = None,
+		NO_ERROR = None,
+		Success = None,
+		NotClearlyIdentifiable = DuplicateMachineName,
 	}
 }

@@ -51,6 +51,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
 		/// above it shifts it.
 		/// </summary>
 		VoyagerMigration,
+		ADASSIGNMENTGROUP = WindowsLimaADGroup,
+		ADPERMANENTASSIGNMENT = 1040,
 
 		#region required for MmsClients
 

@@ -27,5 +27,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
 		LinuxClient,
 		LinuxFileServer,
 		Mac,
+
+		Windows11 = 21,
+		WindowsServer2016 = 22,
+		WindowsServer2019 = 23,
+		WindowsServer2022 = 24,
+		WindowsServer2025 = 25,
 	}
 }

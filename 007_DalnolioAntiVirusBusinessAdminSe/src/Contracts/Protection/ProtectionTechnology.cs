@@ -9,6 +9,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Prot
 		/// ExploitProtection is 0 and so the default value.
 		/// </summary>
 		ExploitProtection,
-		AntiRansomware
+		AntiRansomware,
+
+		// Other names for the members above
+		Exploit = ExploitProtection,
+		Ransomware = AntiRansomware,
 	}
 }

@@ -10,5 +10,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Serv
 		/// </summary>
 		Backup,
 		Quarantine,
+
+		// Other names for the members above
+		BackupFile = Backup,
+		QuarantineFile = Quarantine,
 	}
 }
