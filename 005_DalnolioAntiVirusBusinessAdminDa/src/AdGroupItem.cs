@@ -1,4 +1,3 @@
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Netgroup;
 using System.Runtime.Serialization;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure

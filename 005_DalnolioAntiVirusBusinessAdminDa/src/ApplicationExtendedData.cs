@@ -55,11 +55,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// Converts this instance to its <see cref="Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy.ApplicationExtendedData"/> equivalent.
         /// </summary>
         /// <returns>The <see cref="Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy.ApplicationExtendedData"/> equivalent.</returns>
-        public Server.Infrastructure.Contracts.Policy.ApplicationExtendedData Convert()
+        public Admin.Server.Infrastructure.Contracts.Policy.ApplicationExtendedData Convert()
         {
             // All seven strings are copied as they are. A new property must be added here and in
             // the static Convert below.
-            return new Server.Infrastructure.Contracts.Policy.ApplicationExtendedData
+            return new Admin.Server.Infrastructure.Contracts.Policy.ApplicationExtendedData
                        {
                            Checksum = Checksum,
                            Copyright = Copyright,
@@ -78,7 +78,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// <param name="value">The <see cref="Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy.ApplicationExtendedData"/> instance to convert.</param>
         /// <returns>An instance of the <see cref="Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ApplicationExtendedData"/> class.</returns>
         public static ApplicationExtendedData Convert(
-            Server.Infrastructure.Contracts.Policy.ApplicationExtendedData value)
+            Admin.Server.Infrastructure.Contracts.Policy.ApplicationExtendedData value)
         {
             // A null value throws NullReferenceException. The contract type has the same simple
             // name, so it is always written fully qualified.

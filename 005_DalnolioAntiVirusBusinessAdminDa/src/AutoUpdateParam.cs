@@ -43,7 +43,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 
         /// <summary>
         /// The default turns on program and virus database updates and client updates, with
-        /// RebootModeType.Window.
+        /// RebootModeType.DisplayMessageWindow.
         /// </summary>
         public static AutoUpdateParam GetDefault()
         {
@@ -52,7 +52,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
                            AutoUpdateProgram = true,
                            AutoUpdateVirusDB = true,
                            AllowClientIUpdate = true,
-                           RebootMode = RebootModeType.Window
+                           RebootMode = RebootModeType.DisplayMessageWindow
                        };
         }
 

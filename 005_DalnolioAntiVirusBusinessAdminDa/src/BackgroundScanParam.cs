@@ -15,15 +15,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         public bool? BackgroundScanEnabled { get; set; }
 
         [DataMember]        
-        [CompareProperties(truncateMilliseconds:true, propertiesToIgnore:"")]
+        [CompareProperties]
         public List<ExcludeViewItem> FilesToScan { get; set; }
 
         [DataMember]
-        [CompareProperties(truncateMilliseconds: true, propertiesToIgnore: "")]
+        [CompareProperties]
         public List<ExcludeViewItem> FilesToScanAdd { get; set; }
 
         [DataMember]
-        [CompareProperties(truncateMilliseconds: true, propertiesToIgnore: "")]
+        [CompareProperties]
         public List<ExcludeViewItem> FilesToScanDelete { get; set; }
               
         [DataMember]

@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using System.Diagnostics;
 using System.Xml.Serialization;
+using OsType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.OsType;
 
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;

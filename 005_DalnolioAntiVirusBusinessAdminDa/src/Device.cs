@@ -11,10 +11,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
     public class DeviceInfoItem
     {
         [DataMember]
-        public Server.Infrastructure.Models.TabDevice.BusType BusType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabDevice.BusType BusType { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.TabDevice.Type DeviceType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabDevice.Type DeviceType { get; set; }
 
         [DataMember]
         public UInt32 ValidFlags { get; set; }
@@ -48,9 +48,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         public string ServerName { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.TabDevice.Type DeviceType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabDevice.Type DeviceType { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.TabDevice.BusType BusType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabDevice.BusType BusType { get; set; }
     }
 }

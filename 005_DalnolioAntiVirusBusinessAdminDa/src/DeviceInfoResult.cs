@@ -2,6 +2,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {
     using System.Collections.Generic;
     using System.Runtime.Serialization;
+    using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 
     [DataContract]
     public sealed class DeviceInfoResult

@@ -25,7 +25,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         public int NetgroupID { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.TabNetgroup.NetgroupType NetgroupType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType NetgroupType { get; set; }
 
         [DataMember]
         public string ServerName { get; set; }
@@ -44,7 +44,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// <summary>
         /// ServerName comes from the caller, not from the source item; TenantName is left null.
         /// </summary>
-        public static DiffNetgroupItem Convert(Server.Infrastructure.Contracts.DiffNetgroupItem item, string serverName)
+        public static DiffNetgroupItem Convert(Admin.Server.Infrastructure.Contracts.DiffNetgroupItem item, string serverName)
         {
             return new DiffNetgroupItem
             {

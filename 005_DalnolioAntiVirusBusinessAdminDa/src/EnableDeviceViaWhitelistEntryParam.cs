@@ -36,7 +36,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 			return new UnblockDeviceViaWhitelistParam
 			{
 				NetgroupIds = netgrouIds,
-				Access = Flag.Access,
+				Access = (TabClientdevicewhitelist.Flags)Flag.Access,
 				Description = Description,
 				DeviceType = DeviceType,
 				Type = Type,

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.ReportJobManager;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

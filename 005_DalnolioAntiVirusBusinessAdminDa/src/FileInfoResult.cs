@@ -1,6 +1,7 @@
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {
     using System.Runtime.Serialization;
+    using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 
     /// <summary>
     /// Holds file details and an error status side by side; neither is set here.

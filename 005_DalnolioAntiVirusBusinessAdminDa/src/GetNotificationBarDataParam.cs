@@ -17,6 +17,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         public DateTime DateFrom { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.NotificationType NotificationTypes { get; set; }
+        public Admin.Server.Infrastructure.Models.NotificationType NotificationTypes { get; set; }
     }
 }

@@ -79,9 +79,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// Maps to the server contract; ServerName is not copied, and Type is passed as its
         /// underlying int.
         /// </summary>
-        public Server.Infrastructure.Contracts.Install.InstallPackage Convert()
+        public Admin.Server.Infrastructure.Contracts.Install.InstallPackage Convert()
         {
-            return new Server.Infrastructure.Contracts.Install.InstallPackage
+            return new Admin.Server.Infrastructure.Contracts.Install.InstallPackage
             {
                 PackageId = PackageId,
                 Port = Port,
@@ -108,7 +108,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// validation, so an unknown number passes through as an undefined InstallPackageType
         /// value.
         /// </summary>
-        public static InstallPackage Convert(Server.Infrastructure.Contracts.Install.InstallPackage other, string serverName)
+        public static InstallPackage Convert(Admin.Server.Infrastructure.Contracts.Install.InstallPackage other, string serverName)
         {
             return new InstallPackage
             {

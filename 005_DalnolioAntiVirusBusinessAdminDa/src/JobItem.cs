@@ -205,7 +205,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
                 Periodic = DateTime.Now,
                 JobType = scanJobType,
                 Target = (Target)ScanJobTarget.Directory,
-                State = Server.Infrastructure.Models.TabJob.State.None,
+                State = Admin.Server.Infrastructure.Models.TabJob.State.None,
                 StartDate = DateTime.Now,
                 UserContextUserName = string.Empty,
                 UserContextPassword = string.Empty

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using ClientParamEMailOptionsModusDLType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection.ClientParamEMailOptionsModusDLType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

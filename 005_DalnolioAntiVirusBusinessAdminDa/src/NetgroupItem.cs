@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using OsType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.OsType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

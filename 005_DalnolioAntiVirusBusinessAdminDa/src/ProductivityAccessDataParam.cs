@@ -52,7 +52,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 
             var result = new ProductivityAccessDataParam
             {
-                Settings = (UserType?)Server.Infrastructure.Models.UserType.Default,
+                Settings = (UserType?)Admin.Server.Infrastructure.Models.UserType.Default,
                 ActivateUsingTime = false,
                 MaxMonth = MaxMonthMin,
                 MaxWeek = MaxWeekMin,

@@ -27,7 +27,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// <summary>
         /// A null source throws NullReferenceException. TenantId keeps its null.
         /// </summary>
-        public static RemoteScanServer Convert(Server.Infrastructure.Contracts.Protection.RemoteScanServer source)
+        public static RemoteScanServer Convert(Admin.Server.Infrastructure.Contracts.Protection.RemoteScanServer source)
         {
             return new RemoteScanServer
                        {

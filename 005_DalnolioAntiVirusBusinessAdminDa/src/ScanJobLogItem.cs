@@ -62,7 +62,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// <param name="source"></param>
         /// <param name="serverName"></param>
         /// <returns></returns>
-        public static ScanJobLogItem Convert(Server.Infrastructure.Contracts.Jobs.ScanJobLogItem source, string serverName)
+        public static ScanJobLogItem Convert(Admin.Server.Infrastructure.Contracts.Jobs.ScanJobLogItem source, string serverName)
         {
             var item = new ScanJobLogItem
             {

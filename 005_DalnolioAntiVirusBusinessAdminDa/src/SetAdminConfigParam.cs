@@ -8,6 +8,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
     {
         public string ServerName { get; set; }
 
-        public Server.Infrastructure.Contracts.Admin.AdminConfigDto AdminConfig { get; set; }
+        public Admin.Server.Infrastructure.Contracts.Admin.AdminConfigDto AdminConfig { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+using ListType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangespamfilterlist.ListType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 {

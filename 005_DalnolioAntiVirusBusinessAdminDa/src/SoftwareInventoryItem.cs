@@ -28,6 +28,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
             }
         }
 
+        private IDParam? _idParam;
+
         /// <summary>
         /// Refers to another inventory row by ID; it may be null.
         /// </summary>

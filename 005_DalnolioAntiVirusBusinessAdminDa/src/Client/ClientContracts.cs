@@ -5,12 +5,12 @@ using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using NetgroupType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using System.Text;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.SecurityProfile;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client
@@ -227,7 +227,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client
                 ServerName = serverName,
                 MachineName = row.MachineName,
                 Alias = row.Alias,
-                NetgroupType = row.NetgroupType,
+                NetgroupType = (NetgroupType)row.NetgroupType,
                 Engine1Date = row.Engine1Date,
                 Engine2Date = row.Engine2Date,
                 ProgramVersion = row.ProgramVersion,

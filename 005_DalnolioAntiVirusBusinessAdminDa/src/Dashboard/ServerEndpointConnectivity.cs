@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Search;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;

@@ -124,9 +124,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange
         /// Null item lists become empty lists. The actions are cast to int?, so a null action stays
         /// null and a set one passes its numeric enum value.
         /// </summary>
-        public Server.Infrastructure.Contracts.Exchange.ExchangeAntiSpamSettings Convert()
+        public Admin.Server.Infrastructure.Contracts.Exchange.ExchangeAntiSpamSettings Convert()
         {
-            return new Server.Infrastructure.Contracts.Exchange.ExchangeAntiSpamSettings
+            return new Admin.Server.Infrastructure.Contracts.Exchange.ExchangeAntiSpamSettings
             {
                 BlacklistItems = BlacklistItems?.Select(item => item.Convert()).ToList() ?? new(),
                 WhitelistItems = WhitelistItems?.Select(item => item.Convert()).ToList() ?? new(),

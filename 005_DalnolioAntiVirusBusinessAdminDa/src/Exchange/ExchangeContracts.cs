@@ -9,6 +9,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Dashboard;
 using ServerExchange = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Exchange;
+using ProxySettings = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.ProxySettings;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+    using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange
 {

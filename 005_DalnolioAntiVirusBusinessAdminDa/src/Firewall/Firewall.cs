@@ -3,9 +3,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Model;
-    using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Model.Firewall;
-    using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Model.Policy;
 
     /// <summary>
     /// Request for firewall rule sets. It carries the server names and a tenant id, which may be

@@ -217,7 +217,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 			prop.SetValue(instance, value);
 		}
 
-		public static T CreateDiff<T>(T oldItem, T newItem) where T : class, new()
+		public static T CreateDiff<T>(this T oldItem, T newItem) where T : class, new()
 		{
 			return CreateDiff(oldItem, newItem, typeof(T)) as T;
 		}

@@ -1,5 +1,5 @@
 using System;
-using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
+using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 {

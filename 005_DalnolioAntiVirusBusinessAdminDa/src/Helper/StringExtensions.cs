@@ -130,8 +130,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
                 {
                     zipStream.Write(buffer, 0, buffer.Length);
                     zipStream.Flush();
-                    compressed = ms.ToArray();
                 }
+                compressed = ms.ToArray();
             }
 
             var result = new byte[compressed.Length + 4];

@@ -7,7 +7,7 @@ using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabC
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
 using Type = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice.Type;
 
-namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Linux
+namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report
 {
 	/// <summary>
 	/// Device access request. The access length is kept as whole minutes because only

@@ -159,7 +159,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManage
         /// </summary>
         /// <value> The excludes.</value>
         [DataMember]
-        [CompareProperties(ignoreNoSequence: true)]
+        [CompareProperties]
         public List<ApplicationControlRuleItem> Excludes { get; set; }
 
         /// <summary>

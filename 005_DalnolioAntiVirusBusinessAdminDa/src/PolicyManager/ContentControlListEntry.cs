@@ -28,7 +28,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManage
         public bool? Deleted { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.TabProfile.Type ListType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabProfile.Type ListType { get; set; }
 
         [DataMember]
         public long? TenantId { get; set; }
@@ -131,7 +131,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManage
                 Comment = value.Comment,
                 IsUndef = value.IsUndef,
                 TenantId = value.TenantId,
-                ListType = (Server.Infrastructure.Models.TabProfile.Type)value.ListType,
+                ListType = (Admin.Server.Infrastructure.Models.TabProfile.Type)value.ListType,
                 Url = value.Url,
             };
         }

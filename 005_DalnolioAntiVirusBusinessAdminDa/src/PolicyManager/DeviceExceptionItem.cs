@@ -22,7 +22,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManage
         public Type Type { get; set; }
 
         [DataMember]
-        public Server.Infrastructure.Models.TabDevice.Type DeviceType { get; set; }
+        public Admin.Server.Infrastructure.Models.TabDevice.Type DeviceType { get; set; }
 
         [DataMember]
         public string Description { get; set; }
@@ -170,7 +170,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManage
                 Deleted = value.Deleted,
                 Added = value.Added,
                 Type = (Type)value.Type,
-                DeviceType = (Server.Infrastructure.Models.TabDevice.Type)value.DeviceType,
+                DeviceType = (Admin.Server.Infrastructure.Models.TabDevice.Type)value.DeviceType,
                 DatabaseHash = value.DatabaseHash,
                 ExceptionID = value.ExceptionId,
                 Identities = value.Identities,

@@ -25,7 +25,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report
         /// Null input gives null rather than an empty item. CommentDate maps to Date and is copied
         /// as is, with no time zone conversion.
         /// </summary>
-        public static CommentItem Convert(Server.Infrastructure.Contracts.Log.CommentItem commentItem)
+        public static CommentItem Convert(Admin.Server.Infrastructure.Contracts.Log.CommentItem commentItem)
         {
             if (commentItem == null)
             {

@@ -4,6 +4,7 @@ using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule;
+using Type = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule.Type;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Reportschedule
 {

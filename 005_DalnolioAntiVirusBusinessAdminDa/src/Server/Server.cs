@@ -7,6 +7,7 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabInstallinfo;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using NetgroupType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabServer;
 using System;
 using System.Collections.Generic;

@@ -58,11 +58,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
         }
 
         /// <summary>
-        /// The list is never cleared, so each call appends the subclass entries again. A second
-        /// call returns every entry twice.
+        /// Each call builds the entries anew, so a second call returns fresh entries, not every
+        /// entry twice.
         /// </summary>
         public IEnumerable<AuditingData> GetAuditingData()
         {
+            this._auditingDataList.Clear();
             this.WriteImplementationAuditingDataToList();
             return this._auditingDataList;
         }

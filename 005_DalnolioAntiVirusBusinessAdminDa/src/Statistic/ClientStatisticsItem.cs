@@ -103,7 +103,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic
         /// source must not be null. A member added to this class stays at its default unless it is
         /// also added here.
         /// </summary>
-        public static ClientStatisticsItem Convert(Server.Infrastructure.Contracts.Dashboard.ClientStatisticsDto source, string serverName)
+        public static ClientStatisticsItem Convert(Admin.Server.Infrastructure.Contracts.Dashboard.ClientStatisticsDto source, string serverName)
         {
             return new ClientStatisticsItem
             {

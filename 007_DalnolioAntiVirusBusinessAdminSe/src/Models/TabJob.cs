@@ -179,6 +179,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			// Other names for the members above
 			Waiting = Ready,
 			Stopped = Stop,
+			None = Open,
 		}
 
 		/// <summary>
@@ -224,6 +225,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			BackupExchangePeriodic = ExchangePeriodic,
 
 			Sweep = 14,
+			RequestReports = 2,
+			SendReports = 3,
 			DatabaseUpdate = 15,
 		}
 	}

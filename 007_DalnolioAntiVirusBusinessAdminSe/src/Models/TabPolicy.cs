@@ -108,6 +108,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			AllowDirectories = Folder,
 			WhiteListFolder = Folder,
 			BlockDirectories = FolderExclude,
+			FlagApplication = Application,
+			FlagFilenameExtension = File,
+			FlagInstaller = Vendor,
+			FlagFolderOutlook = Folder,
+			FlagFolderUser = FolderExclude,
 
 			Protocol = 1 << 21,
 			FWCase_If_apply = 1 << 22,

@@ -22,7 +22,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		public enum AntiVirusAction
 		{
 			RemoveInfected = 0,
-			Quarantine = 1
+			Quarantine = 1,
+			Notify = 2
 		}
 	}
 }

@@ -39,11 +39,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructur
 		[DataMember]
 		public TabProfile.Type ProfileType { get; set; }
 
-		public Server.Infrastructure.Contracts.Policy.AddContentCtrlWhiteBlacklistParam Convert(int[] netgroupIds)
+		public Admin.Server.Infrastructure.Contracts.Policy.AddContentCtrlWhiteBlacklistParam Convert(int[] netgroupIds)
 		{
 			// ProfileType is sent as its underlying integer, so the enum values must match the
 			// server's profile codes. Netgroup ids come from the argument, not from NetgroupIds.
-			return new Server.Infrastructure.Contracts.Policy.AddContentCtrlWhiteBlacklistParam
+			return new Admin.Server.Infrastructure.Contracts.Policy.AddContentCtrlWhiteBlacklistParam
 			{
 				Description = Description,
 				Url = Url,

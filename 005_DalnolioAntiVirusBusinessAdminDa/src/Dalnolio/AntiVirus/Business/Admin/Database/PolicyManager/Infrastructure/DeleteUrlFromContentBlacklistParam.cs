@@ -28,11 +28,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructur
 		/// Converts this instance.
 		/// </summary>
 		/// <returns></returns>
-		public Server.Infrastructure.Contracts.Policy.DeleteUrlFromContentBlacklistParam Convert(int[] netgroupIds)
+		public Admin.Server.Infrastructure.Contracts.Policy.DeleteUrlFromContentBlacklistParam Convert(int[] netgroupIds)
 		{
 			// The server request takes netgroup ids from the argument as given; NetgroupIds is not
 			// read here.
-			return new Server.Infrastructure.Contracts.Policy.DeleteUrlFromContentBlacklistParam
+			return new Admin.Server.Infrastructure.Contracts.Policy.DeleteUrlFromContentBlacklistParam
 			{
 				Url = Url,
 				NetgroupIds = netgroupIds

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
+using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching
+{
+    /// <summary>
+    /// Adds deploy jobs, or rollback jobs, for the patches listed per client.
+    /// </summary>
+    [DataContract]
+    public class AddDeployJobsByPatchIDParam
+    {
+        [DataMember] public Dictionary<NameParam, List<int>> IDs { get; set; }
+
+        [DataMember] public string Name { get; set; }
+
+        [DataMember] public DateTime DateTime { get; set; }
+
+        [DataMember] public TabPpxdeployjobconfig.Option Option { get; set; }
+
+        [DataMember] public int OptionMinutes { get; set; }
+
+        [DataMember] public bool IsRollback { get; set; }
+    }
+}

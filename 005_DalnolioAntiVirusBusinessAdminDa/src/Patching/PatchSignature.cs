@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
+using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching
+{
+    /// <summary>
+    /// One patch known to the server.
+    /// </summary>
+    [DataContract]
+    public class PatchSignature
+    {
+        [DataMember] public int ID { get; set; }
+
+        [DataMember] public string ServerName { get; set; }
+
+        [DataMember] public string Title { get; set; }
+
+        [DataMember] public string Description { get; set; }
+
+        [DataMember] public string Vendor { get; set; }
+
+        [DataMember] public string Product { get; set; }
+
+        [DataMember] public string Hyperlink { get; set; }
+
+        [DataMember] public string LicenseUrl { get; set; }
+
+        [DataMember] public string MD5 { get; set; }
+
+        [DataMember] public TabPpxpls.Language Language { get; set; }
+
+        [DataMember] public TabPpxpls.Platform Platform { get; set; }
+
+        [DataMember] public TabPpxpls.Architecture Architecture { get; set; }
+
+        [DataMember] public TabPpxpls.Criticality Criticality { get; set; }
+
+        [DataMember] public DateTime ReleaseDate { get; set; }
+
+        [DataMember] public bool Blacklisted { get; set; }
+
+        /// <summary>
+        /// Built from ServerName and ID on each read. Not serialized.
+        /// </summary>
+        [IgnoreDataMember, XmlIgnore]
+        public IDParam IDParam => new IDParam(ServerName, ID);
+    }
+}
