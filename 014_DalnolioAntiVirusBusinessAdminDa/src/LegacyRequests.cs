@@ -142,13 +142,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 		public GetServerStateResult GetServerState(string serverName)
 		{
 			var result = RequestManager.Service.Execute(serverName, (IMmsServiceAdminWcfController s) => s.GetServerState(
-				new Server.Infrastructure.Contracts.LegacyAdminService.GetServerStateParam()), false, false);
+				new Admin.Server.Infrastructure.Contracts.LegacyAdminService.GetServerStateParam()), false, false);
 			// If the result is null, Error, ErrorDetails and State are all null.
 			return new GetServerStateResult
 			{
 				Error = result.Value?.Error,
 				ErrorDetails = result.Value?.Details,
-				State = (Server.Infrastructure.Models.MmsProgress?)result.Value?.State,
+				State = (Admin.Server.Infrastructure.Models.MmsProgress?)result.Value?.State,
 			};
 		}
 	}

@@ -52,7 +52,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 						// enum expects text such as "2". An empty string falls through to the
 						// default.
 						var temp = ValueConverter.ParseValue(Type.GetTypeCode(Enum.GetUnderlyingType(t)), data[(int)index]);
-						if (t.IsValid(temp))
+						if (EnumExtensions.IsValid(t, temp))
 						{
 							return Enum.ToObject(t, temp);
 						}

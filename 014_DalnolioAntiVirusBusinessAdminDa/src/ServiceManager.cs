@@ -148,7 +148,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
                         return _provider;
                     }
 
-                    IServiceProvider newProvider = new ServiceProvider();
+                    IServiceProvider newProvider = CreateProvider();
                     // A provider that fails to open is never stored, so the next call tries again.
                     if (!newProvider.Open(Server))
                     {

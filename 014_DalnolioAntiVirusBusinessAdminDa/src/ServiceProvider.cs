@@ -212,9 +212,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 			try
 			{
 				if (typeof(TService) == typeof(IMmsServiceAdminWcfController))
-					service = GetService(_mmsService);
+					service = (TService)GetService(_mmsService);
 				else if (typeof(TService) == typeof(IMmsFileServiceAdminWcfController))
-					service = GetService(_mmsFileService);
+					service = (TService)GetService(_mmsFileService);
 				else
 					service = GetService((dynamic)_adminServices[typeof(TService)]);
 
@@ -263,9 +263,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 			try
 			{
 				if (typeof(TService) == typeof(IMmsServiceAdminWcfController))
-					service = GetService(_mmsService);
+					service = (TService)GetService(_mmsService);
 				else if (typeof(TService) == typeof(IMmsFileServiceAdminWcfController))
-					service = GetService(_mmsFileService);
+					service = (TService)GetService(_mmsFileService);
 				else
 					service = GetService((dynamic)_adminServices[typeof(TService)]);
 

@@ -1,5 +1,6 @@
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Dashboard
 {
+    using Server = Dalnolio.AntiVirus.Business.Admin.Server;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -8,7 +9,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Dashboard
     using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Dashboard;
     using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Dashboard;
-    using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Mms;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
     using InfectionInfo = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic.InfectionInfo;
@@ -331,7 +331,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Dashboard
                     {
                         Server = item.Server,
                         Name = innerItem.Name,
-                        Result = innerItem.Result
+                        Result = (ServerEndpointConnectivityResult)innerItem.Result
                     }));
         }
     }

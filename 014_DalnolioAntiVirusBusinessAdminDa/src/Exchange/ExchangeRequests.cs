@@ -29,14 +29,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Exchange
                 var param = new BrowseExchangeFilesParam
                 {
                     NetgroupIds = ids.IDs,
-                    Type = (int)ExchangeType.Mailbox,
+                    Type = (int)ExchangeFilesType.MailBoxes,
                 };
                 var taskResult = RequestManager.Service.Execute<IExchangeWcfController, List<BrowseExchangeFilesResult>>(ids.ServerName, s =>
                    s.BrowseExchangeFiles(param));
                 // A browse that finished but reported an error yields only the error; its items
                 // and machine name are dropped. Every other outcome keeps the error together with
                 // the items and machine name.
-                result.AddRange(taskResult.Value.Select(i => i.State == (int)ClientBrowse.Succeeded && i.Error != BrowseClientResultError.Success
+                result.AddRange(taskResult.Value.Select(i => i.State == (int)TabClientBrowsefilestate.FINISHED && i.Error != BrowseClientResultError.Success
                     ? new GetExchangeMailboxResult
                     {
                         Error = i.Error
@@ -55,7 +55,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Exchange
             var actionParam = new BrowseExchangeFilesParam
             {
                 NetgroupIds = new List<int> { param.ID },
-                Type = (int)ExchangeType.PublicFolder,
+                Type = (int)ExchangeFilesType.PublicFolders,
             };
             var taskResult = RequestManager.Service.Execute<IExchangeWcfController, List<BrowseExchangeFilesResult>>(param.ServerName, s =>
                    s.BrowseExchangeFiles(actionParam));

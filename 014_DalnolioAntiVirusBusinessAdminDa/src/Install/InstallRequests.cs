@@ -23,14 +23,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Install
 
         public CreateInstallPackageResult CreateWindowsInstallPackage(CreateWindowsInstallPackageParam param)
         {
-            // Single-server calls pass failIfOffline and failIfVersionIncompatible; the
+            // Single-server calls pass useToken and throwError; the
             // multi-server batches below do not.
-            return RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.CreateInstallPackageResult>(param.ServerName, s => s.CreateWindowsInstallPackage(param.Convert()), failIfOffline: true, failIfVersionIncompatible: true).Value;
+            return (CreateInstallPackageResult)RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.CreateInstallPackageResult>(param.ServerName, s => s.CreateWindowsInstallPackage(param.Convert()), true, true).Value;
         }
 
         public CreateInstallPackageResult CreateLiMaInstallScript(CreateLiMaInstallScriptParam param)
         {
-            return RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.CreateInstallPackageResult>(param.ServerName, s => s.CreateLiMaInstallScript(param.Convert()), failIfOffline: true, failIfVersionIncompatible: true).Value;
+            return (CreateInstallPackageResult)RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.CreateInstallPackageResult>(param.ServerName, s => s.CreateLiMaInstallScript(param.Convert()), true, true).Value;
         }
 
         /// <summary>
@@ -38,12 +38,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Install
         /// </summary>
         public CreateInstallPackageResult CreateMacInstallPackage(CreateLiMaInstallScriptParam param)
         {
-            return RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.CreateInstallPackageResult>(param.ServerName, s => s.CreateMacInstallPackage(param.Convert()), failIfOffline: true, failIfVersionIncompatible: true).Value;
+            return (CreateInstallPackageResult)RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.CreateInstallPackageResult>(param.ServerName, s => s.CreateMacInstallPackage(param.Convert()), true, true).Value;
         }
 
         public string GetInstallLog(IDParam param)
         {
-            return RequestManager.Service.Execute(param.ServerName, (IInstallWcfController s) => s.GetInstallLog(param.ID), failIfOffline: true, failIfVersionIncompatible: true).Value;
+            return RequestManager.Service.Execute(param.ServerName, (IInstallWcfController s) => s.GetInstallLog(param.ID), true, true).Value;
         }
 
         public void DeleteInstallPackages(List<InstallPackage> param)
@@ -89,7 +89,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Install
 
         public InstallConfigInfoItem GetInstallConfigInfo(IDParam netgroupId)
         {
-            var result = RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.InstallConfigInfo>(netgroupId.ServerName, s => s.GetInstallConfigInfo(netgroupId.ID), failIfOffline: true, failIfVersionIncompatible: true);
+            var result = RequestManager.Service.Execute<IInstallWcfController, Admin.Server.Infrastructure.Contracts.Install.InstallConfigInfo>(netgroupId.ServerName, s => s.GetInstallConfigInfo(netgroupId.ID), true, true);
             // Returns null when either the result or its Value is null.
             return result?.Value != null ? InstallConfigInfoItem.Convert(result.Value, netgroupId.ServerName) : null;
         }

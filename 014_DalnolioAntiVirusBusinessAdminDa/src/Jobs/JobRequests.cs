@@ -7,7 +7,6 @@ using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Jobs;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Result;
 using JobItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.JobItem;
 using AddBackupJobParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.AddBackupJobParam;
 using AddScanJobsParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.AddScanJobsParam;
@@ -17,6 +16,8 @@ using ScanJobLogItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Jobs
 {
+    using Server = Dalnolio.AntiVirus.Business.Admin.Server;
+
     /// <summary>
     /// Each method turns its input into one WCF task per server, or one direct call for
     /// single-server operations, and passes it to RequestManager.Service.Execute. Items read back

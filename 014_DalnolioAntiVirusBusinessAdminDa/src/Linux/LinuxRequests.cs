@@ -19,6 +19,8 @@ using GetSquidSettingsResult = Dalnolio.AntiVirus.Business.Admin.Database.Infras
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
 {
+  using Server = Dalnolio.AntiVirus.Business.Admin.Server;
+
   /// <summary>
   /// Sends mail-filter and web-proxy settings to Linux clients through each management server's
   /// ILinuxWcfController, and reads them back merged over all servers.

@@ -11,10 +11,13 @@ using CommentItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Re
 using EditCommentsParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.EditCommentsParam;
 using ExportReportItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.ExportReportItem;
 using GetReportIncidentSourceInfoParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetReportIncidentSourceInfoParam;
+using GetReportItemsParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetReportItemsParam;
 using ReportItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.ReportItem;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Log
 {
+	using Server = Dalnolio.AntiVirus.Business.Admin.Server;
+
 	/// <summary>
 	/// Sends each log and report request to every management server named in the parameters, one
 	/// task per server, and tags each merged item with the server it came from.
@@ -347,7 +350,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Log
 
 					// The order of these checks decides the group: a sender that matches several
 					// checks lands in the first. Senders that match none are dropped.
-					if (sender.IsInfoAndError())
+					if (sender.IsInfoAndError(sender.IsExchange()))
 					{
 						reportIdsGroupedBySender[ReportSenderGroup.InfoAndErrors].Add(reportId);
 					}
@@ -355,7 +358,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Log
 					{
 						reportIdsGroupedBySender[ReportSenderGroup.Virus].Add(reportId);
 					}
-					else if (sender.IsQuarantine(state))
+					else if (ReportSenderExtension.IsQuarantine(sender, state))
 					{
 						reportIdsGroupedBySender[ReportSenderGroup.Quarantine].Add(reportId);
 					}

@@ -23,10 +23,15 @@ using HardwareInventoryItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrast
 using MoveClientSettings = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.MoveClientSettings;
 using NetgroupItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.NetgroupItem;
 using NetgroupType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType;
+using AddGroupParam = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.AddGroupParam;
+using MoveGroupParam = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.MoveGroupParam;
+using RemoteScanServerInfo = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.RemoteScanServerInfo;
 using SoftwareInventoryItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.SoftwareInventoryItem;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 {
+    using Server = Dalnolio.AntiVirus.Business.Admin.Server;
+
     /// <summary>
     /// Client and group operations sent through RequestManager.Service to the management servers.
     /// Single-server calls take a server name. Multi-server calls build one task per server entry,
@@ -40,7 +45,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 
         public List<int> GetIdsOfUsedRssAndTheContainingGroups(string serverName) =>
             RequestManager.Service.Execute(serverName,
-                s => s.GetIdsOfUsedRssAndTheContainingGroups()).Value;
+                (INodeWcfController s) => s.GetIdsOfUsedRssAndTheContainingGroups()).Value;
 
         public void DeleteNodes(IDsParam netgroupIds)
         {
@@ -99,7 +104,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
             };
             var files = new List<FileFolderResultItem>();
             var r = RequestManager.Service.Execute(param.MachineName.ServerName,
-                s => s.BrowseClientFiles(p));
+                (INodeWcfController s) => s.BrowseClientFiles(p));
             // A finished browse that reports an error returns an empty list that carries the error
             // code.
             if (r.Value.State == (int)TabClientBrowsefilestate.FINISHED && r.Value.Error != BrowseClientResultError.NO_ERROR)
@@ -154,7 +159,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                 Path = param.Path
             };
             var r = RequestManager.Service.Execute(param.MachineName.ServerName,
-                s => s.BrowseClientFileInfo(p));
+                (INodeWcfController s) => s.BrowseClientFileInfo(p));
             // A finished request with an error returns a result that has only Error set.
             if (r.Value.State == (int)TabClientBrowsefileinfostate.FINISHED && r.Value.Error != BrowseClientResultError.NO_ERROR)
             {
@@ -194,7 +199,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         {
             foreach (var item in names)
                 RequestManager.Service.Execute(item.ServerName,
-                    s => s.SyncSubnetServer(item.Names.ToList()));
+                    (INodeWcfController s) => s.SyncSubnetServer(item.Names.ToList()));
         }
         public DeviceInfoResult GetDeviceInfo(DeviceInfoQuery param)
         {
@@ -206,7 +211,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
             };
             var infos = new List<DeviceInfoItem>();
             var r = RequestManager.Service.Execute(param.ServerName,
-                s => s.BrowseClientDeviceInfo(p));
+                (INodeWcfController s) => s.BrowseClientDeviceInfo(p));
             // A finished request with an error returns an empty Items list together with the
             // error.
             if (r.Value.State == (int)TabClientDevicesstate.FINISHED && r.Value.Error != BrowseClientResultError.NO_ERROR)
@@ -240,7 +245,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         }
 
         public void UpdateAdDomain(AdLoginItem login) =>
-            RequestManager.Service.Execute(login.ServerName, s =>
+            RequestManager.Service.Execute(login.ServerName, (INodeWcfController s) =>
             s.UpdateADDomain(new UpdateADDomainParam
             {
                 EncodedPassword = RequestManager.LegacyRequests.Convert(login.Password, true),
@@ -259,12 +264,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                 Password = credentials.Password
             };
             return (AdCheckServerDomainResultEnum)RequestManager.Service.
-                Execute(credentials.ServerName, s => s.AdCheckServerDomain(adDomainParam)).Value.AdCheckResult;
+                Execute(credentials.ServerName, (INodeWcfController s) => s.AdCheckServerDomain(adDomainParam)).Value.AdCheckResult;
         }
 
         public AssignAdGroupState AssignGroup(AssignAdGroupParam param)
         {
-            var r = RequestManager.Service.Execute(param.ServerName, s =>
+            var r = RequestManager.Service.Execute(param.ServerName, (INodeWcfController s) =>
             s.AssignAdGroup(new Server.Infrastructure.Contracts.Node.AssignAdGroupParam
             {
                 Server = param.AdServer,
@@ -286,7 +291,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public AdLoginItem GetAdServerDomain(IDParam id)
         {
             var r = RequestManager.Service.Execute(id.ServerName,
-                s => s.GetAdServerDomain(id.ID));
+                (INodeWcfController s) => s.GetAdServerDomain(id.ID));
             return new AdLoginItem
             {
                 ServerName = id.ServerName,
@@ -473,7 +478,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                 AdGroupItems = new List<AdGroupItem>()
             };
             var response = RequestManager.Service.Execute(serverName,
-                s => s.GetAdGroupsWithForcedSync(serverDomainId));
+                (INodeWcfController s) => s.GetAdGroupsWithForcedSync(serverDomainId));
 
             foreach (var item in response.Value.AdGroupItems)
             {
@@ -496,7 +501,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
             int[] serverDomainIds)
         {
             var response = RequestManager.Service.Execute(serverName,
-                s => s.GetAdGroups(serverDomainIds));
+                (INodeWcfController s) => s.GetAdGroups(serverDomainIds));
 
             var result = new Dictionary<int, GetAdGroupsResult>();
             foreach (var domainResponse in response.Value)
@@ -596,7 +601,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 
         public NetgroupItem GetNetgroupItem(IDParam param)
         {
-            var r = RequestManager.Service.Execute(param.ServerName, s => s.GetNode(param.ID));
+            var r = RequestManager.Service.Execute(param.ServerName, (INodeWcfController s) => s.GetNode(param.ID));
             var result = new NetgroupItem
             {
                 ServerName = r.Server,
@@ -670,7 +675,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 
         public NetgroupAdItem GetActiveDirectorySettings(IDParam netgroupId)
         {
-            var r = RequestManager.Service.Execute(netgroupId.ServerName, s => s.GetActiveDirectorySettings(netgroupId.ID));
+            var r = RequestManager.Service.Execute(netgroupId.ServerName, (INodeWcfController s) => s.GetActiveDirectorySettings(netgroupId.ID));
             return new NetgroupAdItem
             {
                 Guid = r.Value.Guid,
@@ -687,7 +692,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 
         public List<AdServerDomainItem> GetAdServerDomain(string serverName)
         {
-            var r = RequestManager.Service.Execute(serverName, s => s.GetAdServerDomains());
+            var r = RequestManager.Service.Execute(serverName, (INodeWcfController s) => s.GetAdServerDomains());
             var result = new List<AdServerDomainItem>();
             foreach (var item in r.Value)
                 result.Add(new AdServerDomainItem
@@ -737,7 +742,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                         SubnetMms = currentNode.SubnetServer,
                         TenantId = currentNode.TenantId,
                         HasBeastCapability = currentNode.HasBeastCapability,
-                        Type = currentNode.NetgroupType,
+                        Type = (NetgroupType)currentNode.NetgroupType,
                         BatteryStatus = (BatteryStatus)currentNode.BatteryStatus,
                         OsProductType = currentNode.OsProductType,
                         OsBuildNumber = currentNode.OsBuildNumber,
@@ -803,12 +808,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public MoveClientSettings GetMoveClientSettings(string serverName) =>
             MoveClientSettings.Convert(
                 RequestManager.Service.Execute(serverName,
-              s => s.GetAutoMoveClientSettings()).Value);
+              (INodeWcfController s) => s.GetAutoMoveClientSettings()).Value);
 
         public int GetChildrenCountByNetgroupId(IDParam param,
             IEnumerable<NetgroupType> netgroupTypes) =>
             RequestManager.Service.Execute(param.ServerName,
-            s => s.GetChildrenCountbyNetgroupId(param.ID,
+            (INodeWcfController s) => s.GetChildrenCountbyNetgroupId(param.ID,
             netgroupTypes.Cast<int>())).Value;
         public int GetChildrenCountByTenantId(List<string> serverNames,
             IEnumerable<long> tenantIds, NetgroupType[] netgroupTypes)
@@ -835,7 +840,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public SearchClientsResult StartClientSearch(SearchClientsParam p)
         {
             var r = RequestManager.Service.Execute(p.ServerName,
-                s => s.StartClientSearch(new StartClientSearchParam
+                (INodeWcfController s) => s.StartClientSearch(new StartClientSearchParam
                 {
                     PingTimeoutMS = p.TimeoutMS,
                     StartIP = p.StartIP,
@@ -850,7 +855,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public GetClientSearchStateResult GetClientSearchData(GetClientSearchStateParam p)
         {
             var r = RequestManager.Service.Execute(p.ServerName,
-                s => s.GetClientSearchStatus(p.Guid));
+                (INodeWcfController s) => s.GetClientSearchStatus(p.Guid));
             return new GetClientSearchStateResult
             {
                 Result = (Server.Infrastructure.Models.ClientSearchResult)r.Value.Result,
@@ -878,7 +883,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                 rule.ClientPattern = rule.ClientPattern.ParseExplorerToLike();
                 rule.GroupPattern = rule.GroupPattern.ParseExplorerToLike();
             }
-            RequestManager.Service.Execute(param.Key, s =>
+            RequestManager.Service.Execute(param.Key, (INodeWcfController s) =>
             s.TriggerAutoMoveClients(new TriggerAutoMoveClientsParam
             {
                 MoveOnlySelfActivated = param.Value.MoveOnlySelfActivated,
@@ -903,7 +908,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                 rule.ClientPattern = rule.ClientPattern.ParseExplorerToLike();
                 rule.GroupPattern = rule.GroupPattern.ParseExplorerToLike();
             }
-            RequestManager.Service.Execute(param.Key, s =>
+            RequestManager.Service.Execute(param.Key, (INodeWcfController s) =>
             s.SetAutoMoveClientsSettings(new SetAutoMoveClientsSettingsParam
             {
                 ClientAutoMoveInterval = (int)param.Value.Interval,
@@ -923,7 +928,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         }
         public List<NetgroupMmsItem> GetAssignedClients(IDParam param)
         {
-            var r = RequestManager.Service.Execute(param.ServerName, s => s.GetAssignedClients(param.ID));
+            var r = RequestManager.Service.Execute(param.ServerName, (INodeWcfController s) => s.GetAssignedClients(param.ID));
             var list = new List<NetgroupMmsItem>();
             foreach (var item in r.Value)
             {
@@ -949,14 +954,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                     NetgroupId = netgroupId
                 };
                 return RequestManager.Service.Execute(serverName,
-                    s => s.ActivateClient(param)).Value.MachineNames.Select(item =>
+                    (INodeWcfController s) => s.ActivateClient(param)).Value.MachineNames.Select(item =>
                     new ItemPair<string, int>(item.Key, item.Value)).ToList();
             }
             return new List<ItemPair<string, int>>();
         }
         public List<NetgroupMmsItem> GetClientServerMapping(string serverName)
         {
-            var r = RequestManager.Service.Execute(serverName, s => s.GetClientServerMapping());
+            var r = RequestManager.Service.Execute(serverName, (INodeWcfController s) => s.GetClientServerMapping());
             var list = new List<NetgroupMmsItem>();
             foreach (var item in r.Value)
             {
@@ -973,7 +978,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public void AddADDomain(AdLoginItem login)
         {
             RequestManager.Service.Execute(login.ServerName,
-                s => s.AddAdDomain(new AdDomainParam
+                (INodeWcfController s) => s.AddAdDomain(new AdDomainParam
                 {
                     Server = login.ADServerName,
                     Domain = login.Domain,
@@ -983,7 +988,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         }
         public void SyncAD(string serverName, int netgroupId)
         {
-            RequestManager.Service.Execute(serverName, s => s.SyncAd(netgroupId));
+            RequestManager.Service.Execute(serverName, (INodeWcfController s) => s.SyncAd(netgroupId));
         }
         public void SetComment(IDsParam param, string comment)
         {
@@ -1005,7 +1010,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         {
             // The request goes to the server of the source IDs. Only the ID of targetNetgroupId is
             // sent, so the target is resolved on that same server and its ServerName is not used.
-            RequestManager.Service.Execute(netgroupIDs.ServerName, s => s.MoveClients(new MoveClientsParam
+            RequestManager.Service.Execute(netgroupIDs.ServerName, (INodeWcfController s) => s.MoveClients(new MoveClientsParam
             {
                 NetgroupIds = netgroupIDs.IDs,
                 TargetNetgroupId = targetNetgroupId.ID,
@@ -1016,7 +1021,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public void MoveGroup(string serverName,
           int netgroupId, int targetNetgroupId)
         {
-            RequestManager.Service.Execute(serverName, s => s.MoveGroup(new MoveGroupParam
+            RequestManager.Service.Execute(serverName, (INodeWcfController s) => s.MoveGroup(new MoveGroupParam
             {
                 NetgroupId = netgroupId,
                 TargetNetgroupId = targetNetgroupId
@@ -1024,7 +1029,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         }
         public void UpdateMachineName(IDParam netgroupId, string machineName)
         {
-            RequestManager.Service.Execute(netgroupId.ServerName, s => s.UpdateMachineName(new UpdateMachineNameParam
+            RequestManager.Service.Execute(netgroupId.ServerName, (INodeWcfController s) => s.UpdateMachineName(new UpdateMachineNameParam
             {
                 MachineName = machineName,
                 NetgroupId = netgroupId.ID
@@ -1058,7 +1063,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         }
         public void UnbindActiveDirectory(string serverName, int netgroupId)
         {
-            RequestManager.Service.Execute(serverName, s => s.UnbindActiveDirectory(netgroupId));
+            RequestManager.Service.Execute(serverName, (INodeWcfController s) => s.UnbindActiveDirectory(netgroupId));
         }
 
         /// <summary>
@@ -1067,7 +1072,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public int AddGroup(string serverName,
             string name, int parentId, bool assignParentSettings) =>
             RequestManager.Service.Execute(serverName,
-            s => s.AddGroup(new AddGroupParam
+            (INodeWcfController s) => s.AddGroup(new AddGroupParam
             {
                 AssignParentSettings = assignParentSettings,
                 GroupName = name,
@@ -1078,7 +1083,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         {
             // Sent only to the server that owns netgroupIDs, with the subnet server given by its
             // netgroup ID on that server.
-            RequestManager.Service.Execute(netgroupIDs.ServerName, s =>
+            RequestManager.Service.Execute(netgroupIDs.ServerName, (INodeWcfController s) =>
             s.AssignSubnetServer(new AssignSubnetServerParam
             {
                 NetgroupIds = netgroupIDs.IDs,
@@ -1099,7 +1104,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public GetSoftwareInventoryUpdatesResult GetSoftwareInventoryUpdates(IDParam param)
         {
             var r = RequestManager.Service.Execute(param.ServerName,
-                s => s.GetSoftwareInventoryUpdates(param.ID));
+                (INodeWcfController s) => s.GetSoftwareInventoryUpdates(param.ID));
             return new GetSoftwareInventoryUpdatesResult
             {
                 Updates = r.Value.Select(row => new SoftwareInventoryItem

@@ -9,6 +9,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using DeleteUrlFromContentBlacklistParam = Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructure.DeleteUrlFromContentBlacklistParam;
+using EnableApplicationParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.EnableApplicationParam;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager
 {

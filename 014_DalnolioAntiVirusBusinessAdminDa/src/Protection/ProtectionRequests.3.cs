@@ -6,7 +6,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Database.Log;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Log;
 using ClientExtendedParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ClientExtendedParam;
 using GetWebSettingsResult = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings.GetWebSettingsResult;
 using WebSettings = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings.WebSettings;
@@ -15,6 +14,8 @@ using ApplyWebWhitelistItemsParam = Dalnolio.AntiVirus.Business.Admin.Server.Inf
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
 {
+    using Server = Dalnolio.AntiVirus.Business.Admin.Server;
+
     public sealed partial class ProtectionRequests : MmsRequestClient
     {
         /// <summary>

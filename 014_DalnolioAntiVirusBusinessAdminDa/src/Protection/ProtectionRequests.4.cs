@@ -1,11 +1,6 @@
-using Dalnolio.AntiVirus.Business.Admin.Database.Constants;
-using Dalnolio.AntiVirus.Business.Admin.Database.Funccounting;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Funccount;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Logging;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
-using Dalnolio.AntiVirus.Business.Admin.Database.Requests;
 using Dalnolio.AntiVirus.Business.Admin.Database.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using System;

@@ -2,17 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers.Configuration.Scheduler;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers.Configuration.Scheduler.Contracts;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers.Configuration.Scheduler.Contracts.Events;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers.Licensing;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers.Licensing.Huki;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers.Statistics;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
 {

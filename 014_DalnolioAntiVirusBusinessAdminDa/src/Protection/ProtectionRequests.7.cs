@@ -1,10 +1,10 @@
 namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
 {
+    using Server = Dalnolio.AntiVirus.Business.Admin.Server;
     using System.Collections.Generic;
     using System.Linq;
 
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-    using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Database;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;

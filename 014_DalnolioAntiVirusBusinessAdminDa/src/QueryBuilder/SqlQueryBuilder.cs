@@ -1687,6 +1687,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.QueryBuilder
                         value = new SqlLiteral("&" + val + "=0");
                         break;
                 }
+
+                statement.Append("@" + name + "@");
             }
             else
             {
@@ -1701,7 +1703,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.QueryBuilder
                     statement.Append(" ESCAPE '\\'");
             }
 
-            if (Values.ContainsKey(name))
+            if (Values.ContainsKey("@" + name + "@"))
                 throw new InvalidOperationException("You shall append #1,etc... to unify entries");
 
             this[name] = value;

@@ -13,6 +13,9 @@ using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabR
 
 using ReportScheduleItem = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Report.ReportScheduleItem;
 using Type = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReportschedule.Type;
+using GetReportDefinitionParam = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.ReportManager.GetReportDefinitionParam;
+using GetReportDefinitionPreviewParam = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.ReportManager.GetReportDefinitionPreviewParam;
+using UpdateReportDefinitionByGuid = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ReportManager.UpdateReportDefinitionByGuid;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.ReportManager
 {

@@ -64,7 +64,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
                     Access       = (int)accountLoginItem.AccessType
                 };
 
-                var r = RequestManager.Service.Execute<IServerWcfController, long>(accountLoginItem.ServerName, s => s.CreateLogin(param), throwOnInvalid: true, throwOnError: true);
+                var r = RequestManager.Service.Execute<IServerWcfController, long>(accountLoginItem.ServerName, s => s.CreateLogin(param), true, true);
                 // The ids are in the same order as the input items.
                 result.Add(r.Value);
             }
@@ -84,7 +84,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
                 Access     = (int)item.AccessType
             };
 
-            RequestManager.Service.Execute<IServerWcfController>(item.ServerName, s => s.UpdateLogin(param), throwOnInvalid: true, throwOnError: true);
+            RequestManager.Service.Execute<IServerWcfController>(item.ServerName, s => s.UpdateLogin(param), true, true);
         }
 
         public void UpdateAccountLoginPassword(AccountLoginItem item)
@@ -98,7 +98,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
                 Password   = item.Password
             };
 
-            RequestManager.Service.Execute<IServerWcfController>(item.ServerName, s => s.UpdateLogin(param), throwOnInvalid: true, throwOnError: true);
+            RequestManager.Service.Execute<IServerWcfController>(item.ServerName, s => s.UpdateLogin(param), true, true);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
         /// </summary>
         public bool CheckPathForArchive(ItemPair<string,string> path)
         {
-            return RequestManager.Service.Execute<IServerWcfController, bool>(path.Key, s => s.CheckPathForArchive(path.Value), throwOnInvalid: true, throwOnError: true).Value;
+            return RequestManager.Service.Execute<IServerWcfController, bool>(path.Key, s => s.CheckPathForArchive(path.Value), true, true).Value;
         }
 
         private IDictionary<string,int> GetClientCount(IEnumerable<string> serverNames, NodeType type)
@@ -292,9 +292,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
             };
 
             var items = new List<BackupArchiveEntryItem>();
-            var value = RequestManager.Service.Execute<IServerWcfController, BrowseBackupArchiveFilesResult>(serverName, s => s.BrowseBackupArchiveFiles(param), throwOnInvalid: true, throwOnError: true).Value;
+            var value = RequestManager.Service.Execute<IServerWcfController, BrowseBackupArchiveFilesResult>(serverName, s => s.BrowseBackupArchiveFiles(param), true, true).Value;
             // A listing that is not OK, or has no items, gives an empty list instead of an error.
-            if (value.State != BackupArchiveEntriesListingState.OK || value.Items == null)
+            if (value.State != (int)BackupArchiveEntriesListingState.OK || value.Items == null)
             {
                 return items;
             }
@@ -416,17 +416,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
 
         public int GetUsedLicenses(string serverName)
         {
-            return RequestManager.Service.Execute<IServerWcfController, int>(serverName, s => s.GetUsedLicenses(), throwOnInvalid: true, throwOnError: true).Value;
+            return RequestManager.Service.Execute<IServerWcfController, int>(serverName, s => s.GetUsedLicenses(), true, true).Value;
         }
 
         public LicenseResult GetLicenseInfoForTenant(string serverName)
         {
-            return LicenseResult.Convert(RequestManager.Service.Execute<IServerWcfController, GetLicenseInfoForTenantResult>(serverName, s => s.GetLicenseInfoForTenant(), throwOnInvalid: true, throwOnError: true).Value);
+            return LicenseResult.Convert(RequestManager.Service.Execute<IServerWcfController, GetLicenseInfoForTenantResult>(serverName, s => s.GetLicenseInfoForTenant(), true, true).Value);
         }
 
         public string GetDefaultBackupArchivePath(IDParam param)
         {
-            return RequestManager.Service.Execute<IServerWcfController, string>(param.ServerName, s => s.GetDefaultBackupArchivePath(param.ID), throwOnInvalid: true, throwOnError: true).Value;
+            return RequestManager.Service.Execute<IServerWcfController, string>(param.ServerName, s => s.GetDefaultBackupArchivePath(param.ID), true, true).Value;
         }
 
         /// <summary>
@@ -445,12 +445,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate")]
         public string GetLocalIp(string serverName)
         {
-            return RequestManager.Service.Execute<IServerWcfController, string>(serverName, s => s.GetLocalIP(), throwOnInvalid: true, throwOnError: true).Value;
+            return RequestManager.Service.Execute<IServerWcfController, string>(serverName, s => s.GetLocalIP(), true, true).Value;
         }
 
         public SyncSettings GetSyncSettings(IDParam idParam)
         {
-            return SyncSettings.Convert(RequestManager.Service.Execute<IServerWcfController, Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server.SyncSettings>(idParam.ServerName, s => s.GetSyncSettings(idParam.ID), throwOnInvalid: true, throwOnError: true).Value);
+            return SyncSettings.Convert(RequestManager.Service.Execute<IServerWcfController, Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Server.SyncSettings>(idParam.ServerName, s => s.GetSyncSettings(idParam.ID), true, true).Value);
         }
 
         public ServerSettingsCleanUpItem GetCleanUpSettings(IEnumerable<string> serverNames)
@@ -514,13 +514,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Server
 
         public string GetBackupPassword(string serverName)
         {
-            return RequestManager.Service.Execute<IServerWcfController, GetBackupPasswordResult>(serverName, s => s.GetBackupPassword(), throwOnInvalid: true, throwOnError: true).Value.Password;
+            return RequestManager.Service.Execute<IServerWcfController, GetBackupPasswordResult>(serverName, s => s.GetBackupPassword(), true, true).Value.Password;
         }
 
         public void SetSyncSettings(IDParam idParam, SyncSettings syncSettings)
         {
             // The netgroup id comes from idParam.ID and the target server from idParam.ServerName.
-            RequestManager.Service.Execute<IServerWcfController>(idParam.ServerName, s => s.SetSyncSettings(new SyncSettingsParam { NetgroupId = idParam.ID, SyncSettings = syncSettings.Convert() }), throwOnInvalid: true, throwOnError: true);
+            RequestManager.Service.Execute<IServerWcfController>(idParam.ServerName, s => s.SetSyncSettings(new SyncSettingsParam { NetgroupId = idParam.ID, SyncSettings = syncSettings.Convert() }), true, true);
         }
 
         public void SetCleanUpSettings(List<string> serverNames, ServerSettingsCleanUpItem settings)

@@ -91,7 +91,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Update
 
         public DateTime GetLastSignatureUpdateTime(string serverName)
         {
-            var result = RequestManager.Service.Execute(serverName, s => s.GetLastSignatureUpdateTime(), true, true).Value;
+            var result = RequestManager.Service.Execute(serverName, (IUpdateWcfController s) => s.GetLastSignatureUpdateTime(), true, true).Value;
             // When the server reports the minimum time, the date is taken from the newer of the
             // 64-bit VDF engine version and the SysSec signature version.
             if (result.IsMinValue())
@@ -155,14 +155,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Update
 
         public RollbackSettings GetEngineRollbackSettings(string server)
         {
-            var saveCount = RequestManager.Service.Execute(server, s => s.GetUpdateRollback(), true, true);
-            var engineInfos = RequestManager.Service.Execute(server, s => s.GetAvailableEngines(), true, true);
+            var saveCount = RequestManager.Service.Execute(server, (IUpdateWcfController s) => s.GetUpdateRollback(), true, true);
+            var engineInfos = RequestManager.Service.Execute(server, (IUpdateWcfController s) => s.GetAvailableEngines(), true, true);
             var result = new RollbackSettings { RollbackSaveCount = saveCount.Value, RollbackItems = new List<RollbackItem>() };
             // The union asks about an engine listed in both A and B only once. Each engine then
             // costs one call, made in sequence.
             foreach (var engine in engineInfos.Value.AvailableEnginesA.Union(engineInfos.Value.AvailableEnginesB))
             {
-                var item = RequestManager.Service.Execute(server, s => s.GetReleasedUpdates((int)engine), true, true);
+                var item = RequestManager.Service.Execute(server, (IUpdateWcfController s) => s.GetReleasedUpdates((int)engine), true, true);
                 result.RollbackItems.Add(
                     new RollbackItem
                     {
@@ -188,7 +188,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Update
             // A null save count leaves the server's current value unchanged.
             if (settings.RollbackSaveCount != null)
             {
-                RequestManager.Service.Execute(server, s => s.SetUpdateRollback(settings.RollbackSaveCount.Value), true, true);
+                RequestManager.Service.Execute(server, (IUpdateWcfController s) => s.SetUpdateRollback(settings.RollbackSaveCount.Value), true, true);
             }
             // A null item list sends no released-update changes at all.
             if (settings.RollbackItems != null)
@@ -198,7 +198,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Update
                     // Sends one call per engine. Versions whose Invalid is null are left out, and
                     // a null Items list is sent as null.
                     RequestManager.Service.Execute(server,
-                        s => s.UpdateReleasedUpdates(new UpdateReleasedUpdatesParam
+                        (IUpdateWcfController s) => s.UpdateReleasedUpdates(new UpdateReleasedUpdatesParam
                         {
                             InvalidateNew = item.BlockUpdateEnabled,
                             InvalidateUntil = item.BlockUpdateDate,
@@ -219,7 +219,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Update
 
         private string GetUpdateVersion(string serverName, UpdateType type)
         {
-            return RequestManager.Service.Execute(serverName, s => s.GetUpdateVersion((int)type), true, true).Value;
+            return RequestManager.Service.Execute(serverName, (IUpdateWcfController s) => s.GetUpdateVersion((int)type), true, true).Value;
         }
 
         public ApplicationFilesUpdateSettingsItem GetApplicationFilesUpdateSettings(List<string> serverNames)
@@ -246,7 +246,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Update
         public UpdateServerSettings GetSettingUpdateAuth(string serverName, bool isSecondaryMms = false)
         {
             return UpdateServerSettings.Convert(
-                RequestManager.Service.Execute(serverName, s => s.GetUpdateServerSettings(isSecondaryMms), true, true).Value);
+                RequestManager.Service.Execute(serverName, (IUpdateWcfController s) => s.GetUpdateServerSettings(isSecondaryMms), true, true).Value);
         }
 
         public void ApplyUpdateServerSettings(UpdateServerSettings settings, List<string> serverNames)
