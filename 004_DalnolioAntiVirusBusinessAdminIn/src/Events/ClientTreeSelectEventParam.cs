@@ -4,6 +4,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Resource;
+using Tenant = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events

@@ -1,4 +1,4 @@
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions
 {

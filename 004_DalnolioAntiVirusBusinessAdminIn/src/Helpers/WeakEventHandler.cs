@@ -5,40 +5,6 @@ using SystemWeakReference = System.WeakReference;
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
 {
     /// <summary>
-    /// Describes the interface of a weak event handler.
-    /// </summary>
-    /// <typeparam name="T">The event argument.</typeparam>
-    public interface IWeakEventHandler<T> where T : EventArgs
-    {
-        /// <summary>
-        /// Gets the handler delegate method.
-        /// </summary>
-        EventHandler<T> Handler { get; }
-        /// <summary>
-        /// Gets the target object.
-        /// </summary>
-        Object Target { get; }
-    }
-    /// <summary>
-    /// Describes the interface of a weak event liftetime.
-    /// </summary>
-    internal interface IWeakEventLifetime
-    {
-        /// <summary>
-        /// Go through a list of things that can be disposed, and dispose them.
-        /// </summary>
-        Boolean UnregisterIfNecessary();
-    }
-
-    /// <summary>
-    /// This public delegate method summarizes a exception.
-    /// </summary>
-    /// <typeparam name="T">The event argument.</typeparam>
-    /// <param name="sender">The sender who causes this exception.</param>
-    /// <param name="handler">The possible handler which was disposed.</param>
-    /// <returns>Return true if the object is responsible, otherwise false.</returns>
-    public delegate Boolean UnregisterEventHandler<T>(Object sender, EventHandler<T> handler) where T : EventArgs;
-    /// <summary>
     /// Helps in dealing with weak event handlers.
     /// </summary>
     public static class WeakEventHandlerExtensions

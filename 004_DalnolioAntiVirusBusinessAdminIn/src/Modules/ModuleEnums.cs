@@ -27,7 +27,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
         Updates,
         Server,
         Postfix,
-        Squid
+        Squid,
+        None
     }
 
     /// <summary>

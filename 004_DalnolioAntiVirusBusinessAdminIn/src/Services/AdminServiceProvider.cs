@@ -112,7 +112,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// It stops at the first faulted or cancelled task. The returned task is cancelled in that
         /// case and gets true once the sequence is exhausted.
         /// </summary>
-        public Task InvokeAsync(IEnumerable<Task> tasks, out Guid taskId, Action action)
+        public Task InvokeAsync(IEnumerable<Task> tasks, ref Guid taskId, Action action)
         {
             var token = CreateTask(out taskId);
             var guid = taskId;
@@ -205,8 +205,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Task InvokeAsync(IEnumerable<Task> tasks, Action action)
         {
-            Guid id;
-            return InvokeAsync(tasks, out id, action);
+            Guid id = Guid.Empty;
+            return InvokeAsync(tasks, ref id, action);
         }
         #endregion
 
@@ -410,13 +410,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         #region Invokes service client
         /// <summary>
         /// Overloads that take currentTaskId cancel that task first. Overloads without it cancel
-        /// nothing. The out taskId lets the caller cancel the request later.
+        /// nothing. The ref taskId lets the caller cancel the request later.
         /// </summary>
         public Task InvokeAsync<TInput, TResult>(Guid currentTaskId,
             Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Func<IAsyncResult, TResult>> end,
             TInput param,
-            out Guid taskId,
+            ref Guid taskId,
             Action<TResult> action)
         {
             return InvokeServiceAsync(currentTaskId, begin, end, param, out taskId, action);
@@ -425,7 +425,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public Task InvokeAsync<TInput, TResult>(Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Func<IAsyncResult, TResult>> end,
             TInput param,
-            out Guid taskId,
+            ref Guid taskId,
             Action<TResult> action)
         {
             return InvokeServiceAsync(Guid.Empty, begin, end, param, out taskId, action);
@@ -440,11 +440,32 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             return InvokeServiceAsync(Guid.Empty, begin, end, param, out id, action);
         }
 
+        /// <summary>
+        /// Cancels the task that taskId holds, then stores the new request's id in it.
+        /// </summary>
+        public Task InvokeAsync<TInput, TResult>(ref Guid taskId,
+            Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
+            Func<IAdminServiceAsync, Func<IAsyncResult, TResult>> end,
+            TInput param,
+            Action<TResult> action)
+        {
+            return InvokeServiceAsync(taskId, begin, end, param, out taskId, action);
+        }
+
+        public Task InvokeAsync<TInput>(ref Guid taskId,
+            Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
+            Func<IAdminServiceAsync, Action<IAsyncResult>> end,
+            TInput param,
+            Action action)
+        {
+            return InvokeServiceAsync(taskId, begin, end, param, out taskId, action);
+        }
+
         public Task InvokeAsync<TInput>(Guid currentTaskId,
             Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Action<IAsyncResult>> end,
             TInput param,
-            out Guid taskId,
+            ref Guid taskId,
             Action action)
         {
             return InvokeServiceAsync(currentTaskId, begin, end, param, out taskId, action);
@@ -453,7 +474,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public Task InvokeAsync<TInput>(Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Action<IAsyncResult>> end,
             TInput param,
-            out Guid taskId,
+            ref Guid taskId,
             Action action)
         {
             return InvokeServiceAsync(Guid.Empty, begin, end, param, out taskId, action);
@@ -472,7 +493,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public Task InvokeAsync<TResult>(Guid currentTaskId,
             Func<IAdminServiceAsync, Func<AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Func<IAsyncResult, TResult>> end,
-            out Guid taskId,
+            ref Guid taskId,
             Action<TResult> action)
         {
             return InvokeServiceAsync(currentTaskId, begin, end, out taskId, action);
@@ -480,7 +501,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Task InvokeAsync<TResult>(Func<IAdminServiceAsync, Func<AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Func<IAsyncResult, TResult>> end,
-            out Guid taskId,
+            ref Guid taskId,
             Action<TResult> action)
         {
             return InvokeServiceAsync(Guid.Empty, begin, end, out taskId, action);
@@ -498,7 +519,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public Task InvokeAsync(Guid currentTaskId,
             Func<IAdminServiceAsync, Func<AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Action<IAsyncResult>> end,
-            out Guid taskId,
+            ref Guid taskId,
             Action action)
         {
             return InvokeServiceAsync(currentTaskId, begin, end, out taskId, action);
@@ -506,7 +527,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Task InvokeAsync(Func<IAdminServiceAsync, Func<AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Action<IAsyncResult>> end,
-            out Guid taskId,
+            ref Guid taskId,
             Action action)
         {
             return InvokeServiceAsync(Guid.Empty, begin, end, out taskId, action);

@@ -6,7 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
-using Dalnolio.AntiVirus.Business.Admin.Database.ServiceManager;
+using static Dalnolio.AntiVirus.Business.Admin.Database.ServiceManager;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {

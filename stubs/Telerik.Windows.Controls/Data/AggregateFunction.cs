@@ -1,0 +1,17 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Collections.Generic;
+
+namespace Telerik.Windows.Data
+{
+    /// <summary>
+    /// A function over the values of a column, such as a count or a sum.
+    /// </summary>
+    public abstract class AggregateFunction
+    {
+        public string Caption { get; set; }
+
+        public string ResultFormatString { get; set; }
+
+        public abstract object Calculate(IEnumerable<object> values);
+    }
+}

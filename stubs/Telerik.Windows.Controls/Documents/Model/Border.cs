@@ -1,0 +1,13 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+namespace Telerik.Windows.Documents.Model
+{
+    public class Border
+    {
+        public Border(BorderStyle style)
+        {
+            Style = style;
+        }
+
+        public BorderStyle Style { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+namespace Telerik.Windows.Documents.Model
+{
+    public enum BorderStyle
+    {
+        None,
+        Single
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+namespace Telerik.Windows.DragDrop
+{
+    public delegate void DragEventHandler(object sender, DragEventArgs e);
+}

@@ -1,0 +1,15 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System;
+
+namespace Telerik.Windows.Controls.GridView
+{
+    public class GroupRowEventArgs : EventArgs
+    {
+        public GroupRowEventArgs(GridViewGroupRow row)
+        {
+            Row = row;
+        }
+
+        public GridViewGroupRow Row { get; }
+    }
+}

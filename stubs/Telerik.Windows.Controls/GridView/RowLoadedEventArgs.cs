@@ -1,0 +1,18 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System;
+
+namespace Telerik.Windows.Controls.GridView
+{
+    public class RowLoadedEventArgs : EventArgs
+    {
+        public RowLoadedEventArgs(GridViewRow row, object dataElement)
+        {
+            Row = row;
+            DataElement = dataElement;
+        }
+
+        public GridViewRow Row { get; }
+
+        public object DataElement { get; }
+    }
+}

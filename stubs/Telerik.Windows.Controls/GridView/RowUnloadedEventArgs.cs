@@ -1,0 +1,15 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System;
+
+namespace Telerik.Windows.Controls.GridView
+{
+    public class RowUnloadedEventArgs : EventArgs
+    {
+        public RowUnloadedEventArgs(GridViewRow row)
+        {
+            Row = row;
+        }
+
+        public GridViewRow Row { get; }
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Collections.ObjectModel;
+
+namespace Telerik.Windows.Controls
+{
+    /// <summary>
+    /// The columns of a grid; each column learns which grid holds it.
+    /// </summary>
+    public class GridViewColumnCollection : ObservableCollection<GridViewColumn>
+    {
+        private readonly GridViewDataControl _owner;
+
+        internal GridViewColumnCollection(GridViewDataControl owner)
+        {
+            _owner = owner;
+        }
+
+        protected override void InsertItem(int index, GridViewColumn item)
+        {
+            item.DataControl = _owner;
+            base.InsertItem(index, item);
+        }
+
+        protected override void SetItem(int index, GridViewColumn item)
+        {
+            this[index].DataControl = null;
+            item.DataControl = _owner;
+            base.SetItem(index, item);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].DataControl = null;
+            base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (var column in this)
+            {
+                column.DataControl = null;
+            }
+
+            base.ClearItems();
+        }
+    }
+}
