@@ -186,7 +186,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application
             var settings = Resolver.Resolve<IAdminSettings>();
             settings?.Save();
 
-            Resolver.Resolve<IAdminServiceProvider>().InvokeAsync((s) => s.BeginLogout, (s) => s.EndLogout);
+            Resolver.Resolve<IAdminServiceProvider>().InvokeAsync((s) => s.BeginLogout, (s) => s.EndLogout, null);
         }
 
         private void ActivateShell()
@@ -250,6 +250,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application
             manager.Register("Server", new ModuleInfo(ModuleType.Server, "Admin.Module.ServerSettings.dll", "Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ServerModuleInit, Admin.Module.ServerSettings"));
             manager.Register("Postfix", new ModuleInfo(ModuleType.Postfix, "Admin.Module.Linux.dll", "Dalnolio.AntiVirus.Business.Admin.Module.Linux.PostfixModuleInit, Admin.Module.Linux"));
             manager.Register("Squid", new ModuleInfo(ModuleType.Squid, "Admin.Module.Linux.dll", "Dalnolio.AntiVirus.Business.Admin.Module.Linux.SquidModuleInit, Admin.Module.Linux"));
+            manager.Register("Patching", new ModuleInfo(ModuleType.Patching, "Admin.Module.Patching.dll", "Dalnolio.AntiVirus.Business.Admin.Module.Patching.ModuleInit, Admin.Module.Patching"));
 
             manager.LoadModule("Default", ModuleLoaded);
         }

@@ -7,13 +7,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
     /// <summary>
     /// Reads the dates that the server writes into engine and signature versions.
     /// </summary>
-    internal static class Converter
+    public static class Converter
     {
         /// <summary>
         /// The newest date any of the versions carries as yyyyMMdd_HHmm (the form of the
         /// signature versions); DateTimeEx.MinValue when none carries one.
         /// </summary>
-        internal static DateTime GetNewestEngineDate(params string[] versions)
+        public static DateTime GetNewestEngineDate(params string[] versions)
         {
             var newest = DateTimeEx.MinValue;
             foreach (var version in versions)

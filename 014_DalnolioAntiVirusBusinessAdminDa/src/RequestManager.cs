@@ -10,6 +10,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Jobs;
 using Dalnolio.AntiVirus.Business.Admin.Database.Linux;
 using Dalnolio.AntiVirus.Business.Admin.Database.Log;
 using Dalnolio.AntiVirus.Business.Admin.Database.Node;
+using Dalnolio.AntiVirus.Business.Admin.Database.Patching;
 using Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager;
 using Dalnolio.AntiVirus.Business.Admin.Database.Protection;
 using Dalnolio.AntiVirus.Business.Admin.Database.Quarantine;
@@ -45,6 +46,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
             LinuxRequests = new LinuxRequests(this);
             LogRequests = new LogRequests(this);
             NodeRequests = new NodeRequests(this);
+            PatchingRequests = new PatchingRequests(this);
             PolicyManagerRequests = new PolicyManagerRequests(this);
             ProtectionRequests = new ProtectionRequests(this);
             QuarantineRequests = new QuarantineRequests(this);
@@ -74,6 +76,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
         public LogRequests LogRequests { get; }
 
         public NodeRequests NodeRequests { get; }
+
+        public PatchingRequests PatchingRequests { get; }
 
         public PolicyManagerRequests PolicyManagerRequests { get; }
 

@@ -52,6 +52,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 			{ typeof(IFirewallWcfController), new Item<IFirewallWcfController>() },
 			{ typeof(IJobWcfController), new Item<IJobWcfController>() },
 			{ typeof(INodeWcfController), new Item<INodeWcfController>() },
+			{ typeof(IPatchingWcfController), new Item<IPatchingWcfController>() },
 			{ typeof(IInstallWcfController), new Item<IInstallWcfController>() },
 			{ typeof(IPolicyWcfController), new Item<IPolicyWcfController>() },
 			{ typeof(IProtectionWcfController), new Item<IProtectionWcfController>() },

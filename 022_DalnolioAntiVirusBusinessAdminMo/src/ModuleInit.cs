@@ -51,7 +51,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports
                                 if (vm != null) moduleView = vm.View;
                                 break;
                             }
-                        case ReportsModule.Log:
+                        case ReportsModule.Logs:
                             {
                                 var vm = _container.Resolve<ILogsViewModel>();
                                 if (vm != null)

@@ -5,6 +5,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
+using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls

@@ -1,5 +1,6 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace Telerik.Windows.Controls
 {
@@ -14,6 +15,11 @@ namespace Telerik.Windows.Controls
         {
             _owner = owner;
         }
+
+        /// <summary>
+        /// The column with the given UniqueName, or null.
+        /// </summary>
+        public GridViewColumn this[string uniqueName] => this.FirstOrDefault(column => column.UniqueName == uniqueName);
 
         protected override void InsertItem(int index, GridViewColumn item)
         {

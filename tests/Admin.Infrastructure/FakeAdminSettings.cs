@@ -76,6 +76,26 @@ namespace Dalnolio.AntiVirus.Business.Tests.Infrastructure
         public int? InfectedTileState { get; set; }
         public int? ConnectionsTileState { get; set; }
         public int? StatusTileState { get; set; }
+        public double? OverviewChartsHeight { get; set; }
+        public double? PatchChartsHeight { get; set; }
+        public int? PatchesOverviewVendorTileState { get; set; }
+        public int? PatchesOverviewProductTileState { get; set; }
+        public int? PatchesOverviewMachineNameTileState { get; set; }
+        public int? PatchesOverviewPriorityTileState { get; set; }
+        public int? PatchesVendorTileState { get; set; }
+        public int? PatchesProductTileState { get; set; }
+        public int? PatchesReleaseTileState { get; set; }
+        public int? PatchesPriorityTileState { get; set; }
+        public int PatchesOverviewVendorTilePosition { get; set; }
+        public int PatchesOverviewProductTilePosition { get; set; }
+        public int PatchesOverviewMachineNameTilePosition { get; set; }
+        public int PatchesOverviewPriorityTilePosition { get; set; }
+        public int PatchesVendorTilePosition { get; set; }
+        public int PatchesProductTilePosition { get; set; }
+        public int PatchesReleaseTilePosition { get; set; }
+        public int PatchesPriorityTilePosition { get; set; }
+        public double? ReleaseChartHorizontalZoomStart { get; set; }
+        public double? ReleaseChartHorizontalZoomEnd { get; set; }
         public bool SearchCompPing { get; set; }
         public DateTime? ReportsDateFrom { get; set; }
         public DateTime? ReportsDateTo { get; set; }

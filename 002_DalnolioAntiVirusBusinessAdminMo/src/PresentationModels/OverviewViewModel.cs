@@ -25,6 +25,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Patching.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Patching.Views;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 using State = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxclientpatchstate.State;
@@ -306,7 +307,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels {
         // Superseded patches are fetched only once, while the row has no children yet.
         if (model.Children == null || !model.Children.Any()) {
           IsBusy = true;
-          _adminService.InvokeAsync(s => s.BeginGetSupersededOverview,
+          _adminService.InvokeAsync<GetSupersededOverviewParam, List<PatchingOverviewItem>>(s => s.BeginGetSupersededOverview,
                                     e => e.EndGetSupersededOverview,
                                     new GetSupersededOverviewParam() {NetgroupID = model.PatchingOverviewItem.NetgroupID, ServerName = model.ServerName, PatchID = model.PatchID},
                                     a => {
@@ -346,7 +347,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels {
       PageIndex = 1;
 
       OnRefresh(null);
-      _adminService.InvokeAsync(s => s.BeginHasDisabledPatchManagement,
+      _adminService.InvokeAsync<IDsParam, bool>(s => s.BeginHasDisabledPatchManagement,
                                 e => e.EndHasDisabledPatchManagement,
                                 _currentTreeItem.SelectedWindowsNodes.ToIDsParam(),
                                 r => ShowWarning = r);
@@ -559,7 +560,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels {
     }
 
     private void OnShowDetails(object obj) {
-      _adminService.InvokeAsync(s => s.BeginGetPatchSignaturesByIDs,
+      _adminService.InvokeAsync<IDsParam, List<PatchSignature>>(s => s.BeginGetPatchSignaturesByIDs,
                                 e => e.EndGetPatchSignaturesByIDs,
                                 new IDsParam(SelectedItems.First().PatchIDParam),
                                 a => {
@@ -616,7 +617,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels {
         yield break;
       }
 
-      yield return _adminService.InvokeAsync(s => s.BeginGetPatchingOverview,
+      yield return _adminService.InvokeAsync<GetPatchingOverviewParam, GetPatchingOverviewResult>(s => s.BeginGetPatchingOverview,
                                           e => e.EndGetPatchingOverview,
                                           new GetPatchingOverviewParam() {
                                             NetgroupIDs = _currentTreeItem.SelectedWindowsNodes.ToIDsParam(),

@@ -31,6 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
     using Telerik.Windows.Controls;
     using Telerik.Windows.Data;
     using TabPpxpdeployjobconfig = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPpxdeployjobconfig;
+    using ClientTreeItemType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType;
 
     [Export(typeof(IPatchesViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
     public sealed class PatchesViewModel : PagingGridViewModel<PatchSignatureItemViewModel>, IAttachable, IPatchesViewModel
@@ -533,7 +534,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                 {
                     IsBusy = true;
 
-                    _adminService.InvokeAsync(f => f.BeginGetSupersededPatches, f => f.EndGetSupersededPatches,
+                    _adminService.InvokeAsync<ItemPair<IDParam, GetPatchSignaturesParam>, List<PatchSignature>>(f => f.BeginGetSupersededPatches, f => f.EndGetSupersededPatches,
                         new ItemPair<IDParam, GetPatchSignaturesParam>(item.IDParam, new GetPatchSignaturesParam { TitleVisible = TitleVisible, DescriptionVisible = DescriptionVisible, HyperlinkVisible = HyperlinkVisible, LanguageVisible = LanguageVisible, LicenseUrlVisible = LicenseUrlVisible, MD5Visible = MD5Visible, ArchitectureVisible = ArchitectureVisible, PlatformVisible = PlatformVisible }), 
                         a =>
                         {
@@ -605,7 +606,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
 
             // This runs in parallel with the list load. It only drives the
             // disabled-patch-management warning.
-            _adminService.InvokeAsync(s => s.BeginHasDisabledPatchManagement, s => s.EndHasDisabledPatchManagement, _currentTreeItem.SelectedWindowsNodes.ToIDsParam(), r => ShowWarning = r);
+            _adminService.InvokeAsync<IDsParam, bool>(s => s.BeginHasDisabledPatchManagement, s => s.EndHasDisabledPatchManagement, _currentTreeItem.SelectedWindowsNodes.ToIDsParam(), r => ShowWarning = r);
 
             // IsWriteMode is computed from the selected nodes, so bindings must be told it changed
             // with every new selection.
@@ -951,7 +952,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
             // pre-incremented) and sends no page size. In manual mode, the current PageIndex and
             // PageSize are sent. Deprecated signatures are always excluded, and the visibility
             // flags make the server fill only the columns the grid shows.
-            yield return _adminService.InvokeAsync(f => f.BeginGetPatchSignatures, f => f.EndGetPatchSignatures, new NetgroupPagingContainer<GetPatchSignaturesParam> { Payload = new GetPatchSignaturesParam { TitleVisible = TitleVisible, DescriptionVisible = DescriptionVisible, HyperlinkVisible = HyperlinkVisible, LanguageVisible = LanguageVisible, LicenseUrlVisible = LicenseUrlVisible, MD5Visible = MD5Visible, ArchitectureVisible = ArchitectureVisible, PlatformVisible = PlatformVisible, ExcludeDeprecated = true }, PageIndex = AutoLoadGrids ? ++_lastPageIndex : PageIndex, PageSize = AutoLoadGrids ? null : (int?)PageSize, NetgroupIDs = _currentTreeItem.SelectedWindowsNodes.ToIDsParam() }, r => { result = r; });
+            yield return _adminService.InvokeAsync<NetgroupPagingContainer<GetPatchSignaturesParam>, GetPatchSignaturesResult>(f => f.BeginGetPatchSignatures, f => f.EndGetPatchSignatures, new NetgroupPagingContainer<GetPatchSignaturesParam> { Payload = new GetPatchSignaturesParam { TitleVisible = TitleVisible, DescriptionVisible = DescriptionVisible, HyperlinkVisible = HyperlinkVisible, LanguageVisible = LanguageVisible, LicenseUrlVisible = LicenseUrlVisible, MD5Visible = MD5Visible, ArchitectureVisible = ArchitectureVisible, PlatformVisible = PlatformVisible, ExcludeDeprecated = true }, PageIndex = AutoLoadGrids ? ++_lastPageIndex : PageIndex, PageSize = AutoLoadGrids ? null : (int?)PageSize, NetgroupIDs = _currentTreeItem.SelectedWindowsNodes.ToIDsParam() }, r => { result = r; });
 
             yield return _uiSync.Execute(() =>
                 {
@@ -978,7 +979,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
 
         private void OnShowDetails(object obj)
         {
-            _adminService.InvokeAsync(s => s.BeginGetPatchSignaturesByIDs, s => s.EndGetPatchSignaturesByIDs, new IDsParam(SelectedSignatureItems.Select(item => item.IDParam)), a =>
+            _adminService.InvokeAsync<IDsParam, List<PatchSignature>>(s => s.BeginGetPatchSignaturesByIDs, s => s.EndGetPatchSignaturesByIDs, new IDsParam(SelectedSignatureItems.Select(item => item.IDParam)), a =>
             {
                 // The details dialog opens only when the server returns exactly one signature.
                 if ((a != null) && (a.Count == 1))

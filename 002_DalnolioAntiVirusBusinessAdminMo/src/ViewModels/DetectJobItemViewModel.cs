@@ -1,6 +1,5 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Module.Patching.Resources;

@@ -2,7 +2,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using System;

@@ -13,7 +13,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.Views
 	public partial class DefaultView : UserControl
 	{
 		/// <summary>
-		/// Placeholder view whose markup holds only an empty Grid.
+		/// The list of patching pages above the region that PatchingViewController fills.
 		/// </summary>
 		public DefaultView()
 		{

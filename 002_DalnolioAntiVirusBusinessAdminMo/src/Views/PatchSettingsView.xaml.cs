@@ -9,7 +9,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.Views
 	public partial class PatchSettingsView : UserControl
 	{
 		/// <summary>
-		/// The checkboxes bind Enabled and AllowReject on whatever DataContext this view receives.
+		/// The checkboxes bind the patch management and reject options of the view model's Settings.
 		/// </summary>
 		public PatchSettingsView()
 		{

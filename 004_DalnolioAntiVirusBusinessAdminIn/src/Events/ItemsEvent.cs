@@ -8,7 +8,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
         /// <summary>
         /// Either value may be null; both are fixed at construction.
         /// </summary>
-        public ItemsEvent(int? selected, int? count)
+        public ItemsEvent(int? selected, int? count = null)
         {
             Selected = selected;
             Count = count;

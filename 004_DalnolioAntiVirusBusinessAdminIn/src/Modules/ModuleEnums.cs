@@ -28,7 +28,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
         Server,
         Postfix,
         Squid,
-        None
+        None,
+        Patching,
+
+        // The names the module tabs and the notification bar use, each for the module that shows
+        // it
+        Dashboard = Status,
+        ClientsOverview = Clients,
+        Computers = Clients,
+        ClientSettings = Settings,
+        Tasks = Jobs,
+        Android = AndroidManager,
+        CustomerSpecificSettings = MailProtection365,
+        PostfixGateway = Postfix,
+        SquidGateway = Squid,
+        ServerOverview = Server,
+        Servers = Server,
+        ServerUpdate = Updates,
+        NetUpdateMgr = Updates,
+        LandingPageServerLicenseManagement = LicenseView,
+        Events = Reports,
+        Requests = Reports,
+        LongTerm = Patching + 1
     }
 
     /// <summary>
@@ -40,13 +61,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
         Application,
         Device,
         Content,
-        Internet
+        Internet,
+
+        // Other names for the members above
+        AppControl = Application,
+        DeviceControl = Device,
+        WebContentControl = Content,
+        InternetUsageTime = Internet
     }
 
     public enum ReportsModule
     {
         Reports,
-        Logs
+        Logs,
+
+        // Other names for the members above
+        Evnetlog = Reports,
+        Servicelog = Logs
     }
 
     public enum ReportManagerModule
@@ -60,7 +91,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
         Monitor,
         EMail,
         Web,
-        AntiSpam
+        AntiSpam,
+
+        // Other names for the members above
+        Common = Settings,
+        Pcs = Monitor,
+        Email = EMail,
+        Antispam = AntiSpam
     }
 
     public enum StatisticModule
@@ -78,7 +115,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
         ApplicationFilesUpdate,
         LoginData,
         Rollback,
-        UpdateServerSettings
+        UpdateServerSettings,
+
+        // Other names for the members above
+        Program = StepwiseProgramUpdates,
+        Signature = SignatureFilesUpdates,
+        Application = ApplicationFilesUpdate,
+        DebitorData = LoginData
     }
 
     public enum ServerModule
@@ -94,7 +137,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
         CleanUp,
         Sync,
         Backup,
-        ServerAlert
+        ServerAlert,
+
+        // Other names for the members above
+        Alert = ServerAlert
     }
 
     public enum PostfixModule
@@ -106,5 +152,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules
     public enum SquidModule
     {
         Common
+    }
+
+    /// <summary>
+    /// The pages of the patching module. Pages and Statistics are the names its frame lists them
+    /// under.
+    /// </summary>
+    public enum PatchingModule
+    {
+        Overview,
+        Patching,
+        Settings,
+
+        // Other names for the members above
+        Pages = Overview,
+        Statistics = Patching
     }
 }

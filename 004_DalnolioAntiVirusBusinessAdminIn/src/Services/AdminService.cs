@@ -4,6 +4,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Dashboard;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ReportManager;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic;
@@ -1133,5 +1134,54 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client.GetSoftwareInventoryUpdatesResult GetSoftwareInventoryUpdates(IDParam softwareInventoryId) => Db.NodeRequests.GetSoftwareInventoryUpdates(softwareInventoryId);
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PagedDataResult<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.HardwareInventoryItem> GetHardwareInventory( NetgroupIDSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetHardwareInventoryParam> param) => Db.NodeRequests.GetHardwareInventory(param);
+
+        public GetPatchingOverviewResult GetPatchingOverview(GetPatchingOverviewParam param) => Db.PatchingRequests.GetPatchingOverview(param);
+
+        public System.Collections.Generic.List<PatchingOverviewItem> GetSupersededOverview(GetSupersededOverviewParam param) => Db.PatchingRequests.GetSupersededOverview(param);
+
+        public bool HasDisabledPatchManagement(IDsParam netgroupIDs) => Db.PatchingRequests.HasDisabledPatchManagement(netgroupIDs);
+
+        public GetPatchSignaturesResult GetPatchSignatures(NetgroupPagingContainer<GetPatchSignaturesParam> param) => Db.PatchingRequests.GetPatchSignatures(param);
+
+        public System.Collections.Generic.List<PatchSignature> GetPatchSignaturesByIDs(IDsParam ids) => Db.PatchingRequests.GetPatchSignaturesByIDs(ids);
+
+        public System.Collections.Generic.List<PatchSignature> GetSupersededPatches(ItemPair<IDParam, GetPatchSignaturesParam> param) => Db.PatchingRequests.GetSupersededPatches(param.Key, param.Value);
+
+        public void BlacklistPatches(BlacklistPatchParam param)
+        {
+            Db.PatchingRequests.BlacklistPatches(param);
+        }
+
+        public void SetPatchPriority(SetPatchPriorityParam param)
+        {
+            Db.PatchingRequests.SetPatchPriority(param);
+        }
+
+        public GetPatchSettingsResult GetPatchSettings(GetSettingsParam param) => Db.PatchingRequests.GetPatchSettings(param);
+
+        public void ApplyPatchSettings(ApplySettingsByIDParam<PatchSettings> param)
+        {
+            Db.PatchingRequests.ApplyPatchSettings(param);
+        }
+
+        public void AddNewDeployJobs(System.Collections.Generic.List<AddDeployJobsParam> jobs)
+        {
+            Db.PatchingRequests.AddNewDeployJobs(jobs);
+        }
+
+        public void AddDeployJobsByPatchID(AddDeployJobsByPatchIDParam param)
+        {
+            Db.PatchingRequests.AddDeployJobsByPatchID(param);
+        }
+
+        public void AddNewDetectJobs(System.Collections.Generic.List<AddDetectJobsParam> jobs)
+        {
+            Db.PatchingRequests.AddNewDetectJobs(jobs);
+        }
+
+        public void AddDetectJobsByPatchID(AddDetectJobsByPatchIDParam param)
+        {
+            Db.PatchingRequests.AddDetectJobsByPatchID(param);
+        }
     }
 }

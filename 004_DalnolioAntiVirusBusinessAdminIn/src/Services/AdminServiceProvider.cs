@@ -483,7 +483,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public Task InvokeAsync<TInput>(Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin,
             Func<IAdminServiceAsync, Action<IAsyncResult>> end,
             TInput param,
-            Action action)
+            Action action = null)
         {
             Guid id;
             return InvokeServiceAsync(Guid.Empty, begin, end, param, out id, action);

@@ -3,6 +3,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Dashboard;
+    using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ReportManager;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
     using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic;
@@ -1108,5 +1109,51 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
             NetgroupIDSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetHardwareInventoryParam> param);
 
         #endregion Software/Hardware-Inventory
+
+        #region Patching
+
+        [OperationContract]
+        GetPatchingOverviewResult GetPatchingOverview(GetPatchingOverviewParam param);
+
+        [OperationContract]
+        System.Collections.Generic.List<PatchingOverviewItem> GetSupersededOverview(GetSupersededOverviewParam param);
+
+        [OperationContract]
+        bool HasDisabledPatchManagement(IDsParam netgroupIDs);
+
+        [OperationContract]
+        GetPatchSignaturesResult GetPatchSignatures(NetgroupPagingContainer<GetPatchSignaturesParam> param);
+
+        [OperationContract]
+        System.Collections.Generic.List<PatchSignature> GetPatchSignaturesByIDs(IDsParam ids);
+
+        [OperationContract]
+        System.Collections.Generic.List<PatchSignature> GetSupersededPatches(ItemPair<IDParam, GetPatchSignaturesParam> param);
+
+        [OperationContract]
+        void BlacklistPatches(BlacklistPatchParam param);
+
+        [OperationContract]
+        void SetPatchPriority(SetPatchPriorityParam param);
+
+        [OperationContract]
+        GetPatchSettingsResult GetPatchSettings(GetSettingsParam param);
+
+        [OperationContract]
+        void ApplyPatchSettings(ApplySettingsByIDParam<PatchSettings> param);
+
+        [OperationContract]
+        void AddNewDeployJobs(System.Collections.Generic.List<AddDeployJobsParam> jobs);
+
+        [OperationContract]
+        void AddDeployJobsByPatchID(AddDeployJobsByPatchIDParam param);
+
+        [OperationContract]
+        void AddNewDetectJobs(System.Collections.Generic.List<AddDetectJobsParam> jobs);
+
+        [OperationContract]
+        void AddDetectJobsByPatchID(AddDetectJobsByPatchIDParam param);
+
+        #endregion Patching
     }
 }

@@ -4,6 +4,7 @@ using System.CodeDom.Compiler;
 using System.Windows;
 using System.Xml.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using ClientTreeItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ClientTreeItem;
@@ -1613,5 +1614,61 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 	    /// binding's receive quota.
 	    /// </summary>
 	    PagedDataResult<HardwareInventoryItem> EndGetHardwareInventory(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginGetPatchingOverview(GetPatchingOverviewParam param, System.AsyncCallback c, object s);
+	    GetPatchingOverviewResult EndGetPatchingOverview(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginGetSupersededOverview(GetSupersededOverviewParam param, System.AsyncCallback c, object s);
+	    System.Collections.Generic.List<PatchingOverviewItem> EndGetSupersededOverview(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginHasDisabledPatchManagement(IDsParam netgroupIDs, System.AsyncCallback c, object s);
+	    bool EndHasDisabledPatchManagement(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginGetPatchSignatures(NetgroupPagingContainer<GetPatchSignaturesParam> param, System.AsyncCallback c, object s);
+	    GetPatchSignaturesResult EndGetPatchSignatures(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginGetPatchSignaturesByIDs(IDsParam ids, System.AsyncCallback c, object s);
+	    System.Collections.Generic.List<PatchSignature> EndGetPatchSignaturesByIDs(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginGetSupersededPatches(ItemPair<IDParam, GetPatchSignaturesParam> param, System.AsyncCallback c, object s);
+	    System.Collections.Generic.List<PatchSignature> EndGetSupersededPatches(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginBlacklistPatches(BlacklistPatchParam param, System.AsyncCallback c, object s);
+	    void EndBlacklistPatches(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginSetPatchPriority(SetPatchPriorityParam param, System.AsyncCallback c, object s);
+	    void EndSetPatchPriority(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginGetPatchSettings(GetSettingsParam param, System.AsyncCallback c, object s);
+	    GetPatchSettingsResult EndGetPatchSettings(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginApplyPatchSettings(ApplySettingsByIDParam<PatchSettings> param, System.AsyncCallback c, object s);
+	    void EndApplyPatchSettings(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginAddNewDeployJobs(System.Collections.Generic.List<AddDeployJobsParam> jobs, System.AsyncCallback c, object s);
+	    void EndAddNewDeployJobs(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginAddDeployJobsByPatchID(AddDeployJobsByPatchIDParam param, System.AsyncCallback c, object s);
+	    void EndAddDeployJobsByPatchID(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginAddNewDetectJobs(System.Collections.Generic.List<AddDetectJobsParam> jobs, System.AsyncCallback c, object s);
+	    void EndAddNewDetectJobs(System.IAsyncResult r);
+
+	    [System.ServiceModel.OperationContractAttribute(AsyncPattern=true)]
+	    System.IAsyncResult BeginAddDetectJobsByPatchID(AddDetectJobsByPatchIDParam param, System.AsyncCallback c, object s);
+	    void EndAddDetectJobsByPatchID(System.IAsyncResult r);
     }
 }

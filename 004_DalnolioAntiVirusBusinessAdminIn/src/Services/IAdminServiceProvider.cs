@@ -31,7 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         Task InvokeAsync<TInput>(Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin, Func<IAdminServiceAsync, Action<IAsyncResult>> end, TInput param, ref Guid taskId, Action action);
 
-        Task InvokeAsync<TInput>(Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin, Func<IAdminServiceAsync, Action<IAsyncResult>> end, TInput param, Action action);
+        Task InvokeAsync<TInput>(Func<IAdminServiceAsync, Func<TInput, AsyncCallback, Object, IAsyncResult>> begin, Func<IAdminServiceAsync, Action<IAsyncResult>> end, TInput param, Action action = null);
 
         Task InvokeAsync<TResult>(Guid currentTaskId, Func<IAdminServiceAsync, Func<AsyncCallback, Object, IAsyncResult>> begin, Func<IAdminServiceAsync, Func<IAsyncResult, TResult>> end, ref Guid taskId, Action<TResult> action);
 

@@ -74,6 +74,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         int? InfectedTileState { get; set; }
         int? ConnectionsTileState { get; set; }
         int? StatusTileState { get; set; }
+        double? OverviewChartsHeight { get; set; }
+        double? PatchChartsHeight { get; set; }
+        int? PatchesOverviewVendorTileState { get; set; }
+        int? PatchesOverviewProductTileState { get; set; }
+        int? PatchesOverviewMachineNameTileState { get; set; }
+        int? PatchesOverviewPriorityTileState { get; set; }
+        int? PatchesVendorTileState { get; set; }
+        int? PatchesProductTileState { get; set; }
+        int? PatchesReleaseTileState { get; set; }
+        int? PatchesPriorityTileState { get; set; }
+        int PatchesOverviewVendorTilePosition { get; set; }
+        int PatchesOverviewProductTilePosition { get; set; }
+        int PatchesOverviewMachineNameTilePosition { get; set; }
+        int PatchesOverviewPriorityTilePosition { get; set; }
+        int PatchesVendorTilePosition { get; set; }
+        int PatchesProductTilePosition { get; set; }
+        int PatchesReleaseTilePosition { get; set; }
+        int PatchesPriorityTilePosition { get; set; }
+        double? ReleaseChartHorizontalZoomStart { get; set; }
+        double? ReleaseChartHorizontalZoomEnd { get; set; }
         bool SearchCompPing { get; set; }
         DateTime? ReportsDateFrom { get; set; }
         DateTime? ReportsDateTo { get; set; }

@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.Linq.Expressions;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
 {
@@ -40,6 +42,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
     public void AddRule(string propertyName, IValidateRule rule)
     {
       _validation.AddRule(propertyName, rule);
+    }
+
+    public void AddRule(string propertyName, params IValidateRule[] rules)
+    {
+      foreach (IValidateRule rule in rules)
+        _validation.AddRule(propertyName, rule);
+    }
+
+    public void AddRule<T>(Expression<Func<T>> property, params IValidateRule[] rules)
+    {
+      AddRule(GetPropertyName(property), rules);
+    }
+
+    protected bool Validate<T>(Expression<Func<T>> property)
+    {
+      return Validate(GetPropertyName(property));
     }
 
     protected bool Validate(params string[] propertyName)

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
 {
@@ -6,6 +9,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
   {
     private Dictionary<string, object> _values;
 
+    [OverloadResolutionPriority(1)]
     protected bool SetValue<T>(string propertyName, T value)
     {
       if (_values is null)
@@ -21,6 +25,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
       return false;
     }
 
+    [OverloadResolutionPriority(1)]
     protected T GetValue<T>(string propertyName, T defaultValue)
     {
       if (_values is null)
@@ -31,9 +36,40 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
       return defaultValue;
     }
 
-    protected T GetValue<T>(string propertyName)
+    protected T GetValue<T>([CallerMemberName] string propertyName = null)
     {
       return GetValue<T>(propertyName, default(T));
+    }
+
+    /// <summary>
+    /// The value stored under the calling property's name, or defaultValue when unset.
+    /// </summary>
+    protected T GetValue<T>(T defaultValue, [CallerMemberName] string propertyName = null)
+    {
+      return GetValue(propertyName, defaultValue);
+    }
+
+    /// <summary>
+    /// Stores the value under the calling property's name, as SetValue(string, T) does.
+    /// </summary>
+    protected bool SetValue<T>(T value, [CallerMemberName] string propertyName = null)
+    {
+      return SetValue(propertyName, value);
+    }
+
+    protected T GetValue<T>(Expression<Func<T>> property)
+    {
+      return GetValue<T>(GetPropertyName(property));
+    }
+
+    protected T GetValue<T>(Expression<Func<T>> property, T defaultValue)
+    {
+      return GetValue(GetPropertyName(property), defaultValue);
+    }
+
+    protected bool SetValue<T>(Expression<Func<T>> property, T value)
+    {
+      return SetValue(GetPropertyName(property), value);
     }
   }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.Linq.Expressions;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
 {
@@ -24,6 +26,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
           this.PropertyChanged(this, new PropertyChangedEventArgs(s));
         }
       }
+    }
+
+    /// <summary>
+    /// Raises one event per property, named by expressions such as () => Name.
+    /// </summary>
+    public void NotifyPropertyChanged(params Expression<Func<object>>[] properties)
+    {
+      NotifyPropertyChanged(Array.ConvertAll(properties, p => GetPropertyName(p)));
+    }
+
+    /// <summary>
+    /// The name of the property that an expression such as () => Name reads.
+    /// </summary>
+    protected static string GetPropertyName(LambdaExpression property)
+    {
+      var body = property.Body is UnaryExpression unary ? unary.Operand : property.Body;
+      return ((MemberExpression)body).Member.Name;
     }
   }
 }

@@ -380,6 +380,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
             return new List<T>();
         }
 
+        public static void AddRange<TSource>(this IList<TSource> source, IEnumerable<TSource> items)
+        {
+            foreach (var item in items)
+            {
+                source.Add(item);
+            }
+        }
+
         public static void ReplaceRange<TSource>(this IList<TSource> source, IEnumerable<TSource> items)
         {
             // After this call, source holds exactly the items, in enumeration order.

@@ -102,5 +102,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
             second = second ^ value;
             value = value ^ second;
         }
+
+        /// <summary>
+        /// Seconds since 1970-01-01 UTC, as local time.
+        /// </summary>
+        public static System.DateTime FromEpochToDateTime(this long seconds)
+        {
+            return System.DateTimeOffset.FromUnixTimeSeconds(seconds).LocalDateTime;
+        }
     }
 }

@@ -43,6 +43,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Patching
 
         [DataMember] public bool Blacklisted { get; set; }
 
+        [DataMember] public bool IsPatch { get; set; }
+
+        [DataMember] public bool HasDetails { get; set; }
+
         /// <summary>
         /// Built from ServerName and ID on each read. Not serialized.
         /// </summary>

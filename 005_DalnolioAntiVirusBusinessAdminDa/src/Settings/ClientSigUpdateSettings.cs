@@ -26,6 +26,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
 
         [DataMember] public bool? UseMmsLogin { get; set; }
 
+        public ClientSigUpdateSettings()
+        {
+        }
+
+        public ClientSigUpdateSettings(ClientSigUpdateSettings other)
+        {
+            if (other == null)
+            {
+                return;
+            }
+            CheckVersion = other.CheckVersion;
+            LoginPassword = other.LoginPassword;
+            LoginUserName = other.LoginUserName;
+            ParamUnknow = other.ParamUnknow;
+            ScheduleTime = other.ScheduleTime;
+            ScheduleType = other.ScheduleType;
+            UpdateType = other.UpdateType;
+            UseMmsLogin = other.UseMmsLogin;
+        }
+
         /// <summary>
         /// Daily updates from the management server; the rest stays unset.
         /// </summary>

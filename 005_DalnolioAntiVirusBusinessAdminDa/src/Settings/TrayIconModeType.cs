@@ -8,5 +8,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
         Ever = 0,
         OnlyFirstLogin = 1,
         Never = 2,
+
+        // Other names for the members above
+        OnFirstLogon = OnlyFirstLogin,
+        Hidden = Never,
     }
 }

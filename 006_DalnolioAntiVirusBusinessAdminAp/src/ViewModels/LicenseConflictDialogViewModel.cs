@@ -119,7 +119,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
             // any other name, Navigate does nothing and shows nothing.
             if (_serviceSettings.Server.ContainsKey(server) && _serviceSettings.Server[server].IsConnected)
             {
-                _adminService.InvokeAsync(
+                _adminService.InvokeAsync<string, GetLicenseInfoLinkParamsResult>(
                     m => m.BeginGetLicenseInfoLinkParams,
                     m => m.EndGetLicenseInfoLinkParams,
                     server,

@@ -423,7 +423,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
 
         private void OnGetLogFile(object obj)
         {
-            _adminService.InvokeAsync(p => p.BeginGetServerStatusLogFile, p => p.EndGetServerStatusLogFile, LoginServer,
+            _adminService.InvokeAsync<string, string>(p => p.BeginGetServerStatusLogFile, p => p.EndGetServerStatusLogFile, LoginServer,
                 r =>
                 {
                     // An empty or whitespace-only log is reported as "no log" instead of opening
@@ -459,7 +459,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
             // Stopped while the request is pending so ticks cannot overlap. The callback decides
             // whether to restart.
             _timer.Stop();
-            _adminService.InvokeAsync(p => p.BeginGetServerState, p => p.EndGetServerState,
+            _adminService.InvokeAsync<ItemPair<string, bool>, GetServerStateResult>(p => p.BeginGetServerState, p => p.EndGetServerState,
                 new ItemPair<string, bool>(LoginServer, _settings.Param.UseTestLinks), r =>
                 {
                     // A reply without a state is accepted only if the server was not busy or the

@@ -39,5 +39,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 
         // Other names for the members above
         ExportReportManager = XMLExportConfigReport,
+        All = XMLExportSettingAll,
     }
 }

@@ -46,5 +46,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
         LicenseNoLongerValid = 12,
         RequestFailed = 13,
         NotConnected = 14,
+        CertificateExpired = 15,
     }
 }

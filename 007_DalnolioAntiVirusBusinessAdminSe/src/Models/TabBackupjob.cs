@@ -50,6 +50,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             RegistryFiles = 64,
             
             Default = 127,
+
+            // Other names for the members above
+            PersonalFilesSysFiles = Default,
         }
         
         /// <summary>
@@ -100,8 +103,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             Enable = Enabled,
             Start = StartImmediately,
             CancellationPending = Cancel,
+            Canceled = Cancel,
+            ABORT_CALLED = Cancel,
+            Stop = Cancel,
+            FullBackupJob = StartImmediately,
+            DiffBackupJob = StartImmediatelyDiff,
 
             Logging = 16,
+
+            Executed = 32,
         }
         
         /// <summary>
@@ -131,6 +141,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
             // Other names for the members above
             FinishedSuccesfully = Finished,
             Uploaded_With_Errors = CanNotUpload,
+            Working = Running,
+            ExecutedOK = Finished,
+            Successfully = Finished,
+            COMPLETED = Finished,
+            CRASHED = Failed,
+            SUSPENDED = Canceled,
         }
         
         /// <summary>
@@ -217,6 +233,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 
             // Other names for the members above
             Full = BackupFull,
+            FullBackup = BackupFull,
+            DiffBackup = BackupDifferential,
+            PATCHMGMT = DontShow,
         }
     }
 }

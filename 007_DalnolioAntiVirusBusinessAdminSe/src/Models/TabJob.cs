@@ -177,8 +177,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Stop = 7,
 
 			// Other names for the members above
-			Waiting = Ready,
+			Waiting = ExecuteNow,
 			Stopped = Stop,
+			Scheduled = Ready,
+			Started = ExecuteNow,
+			Aborted = Canceled,
+			ABORTED = Canceled,
+			CRASHED = Error,
+			COMPLETED = Executed,
 			None = Open,
 		}
 
@@ -223,6 +229,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			ScanPeriodic = Periodic,
 			BackupExchangeOnce = ExchangeOnce,
 			BackupExchangePeriodic = ExchangePeriodic,
+			ScanJob = Once,
+			PeriodicScanJob = Periodic,
+			ExchangeScanJob = ExchangeOnce,
+			PeriodicExchangeScanJob = ExchangePeriodic,
+			OnDemand = Once,
+			OnDemandScanSingle = Once,
+			OnDemandScan = Periodic,
+			OnDemandExchange = Periodic,
+			OnAccessScanSingle = ExchangeOnce,
+			OnAccessScan = ExchangePeriodic,
+			Near = ExchangeOnce,
 
 			Sweep = 14,
 			RequestReports = 2,

@@ -30,6 +30,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Installed = Patched,
 			DeInstalledNeedsReboot = UninstalledNeedsReboot,
 			NotInstalled = NotPatched,
+			None = Unknown,
+			Scheduled = DetectInProgress,
+			Waiting = DeployInProgress,
+			Pending = UninstallInProgress,
+			Finished = Patched,
+			Failed = NotPatched,
 		}
 	}
 }

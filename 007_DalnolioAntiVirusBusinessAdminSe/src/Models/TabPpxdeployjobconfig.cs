@@ -17,6 +17,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 
 			// Other names for the members above
 			Default = At,
+			Now = At,
 		}
 	}
 }

@@ -31,6 +31,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Active = 1 << 0,
 			Canceled = 1 << 1,
 			Restorejob = 1 << 2,
+
+			// Other names for the members above
+			ABORT_CALLED = Canceled,
+			Stop = Canceled,
+			Default = Active | Restorejob,
 		}
 
 		/// <summary>
@@ -41,11 +46,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		{
 			Unknown = 0,
 			Null = Unknown,
+			None = Unknown,
 			Running = 1,
 			Finished = 2,
 			Canceled = 3,
 			Failed = 4,
 			Error = 5,
+
+			// Other names for the members above
+			Aborted = Canceled,
+			ABORTED = Canceled,
+			ABORTING = Canceled,
 		}
 	}
 }

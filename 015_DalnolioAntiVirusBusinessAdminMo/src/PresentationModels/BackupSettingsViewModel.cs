@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels.Validator;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
@@ -22,7 +21,6 @@ using Telerik.Windows.Controls;
 using System.ComponentModel.Composition;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Validator;
 using System.IO;
 using System.Text;
 using System.ServiceModel;
@@ -151,7 +149,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         {
             if (IsSelectionValid)
             {
-                yield return _adminService.InvokeAsync(f => f.BeginGetBackupServerSettings, f => f.EndGetBackupServerSettings,
+                yield return _adminService.InvokeAsync<List<string>, ServerBackupSettingsItem>(f => f.BeginGetBackupServerSettings, f => f.EndGetBackupServerSettings,
                                                         SelectedAndConnectedServers,
                                                         (r) =>
                                                         {
@@ -195,9 +193,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                 yield break;
 
             object settings = null;
-            // Non-Apply types send the full item; Apply sends only the diff from the baseline, and
+            // Other types send the full item; ApplyDiff sends only the diff from the baseline, and
             // a null diff sends nothing.
-            if (applyType != ApplyType.Apply)
+            if (applyType != ApplyType.ApplyDiff)
                 settings = Settings.ServerBackupSettingsItem;
             else
                 settings = ObjectComparer.CreateDiff(_oldSettings, Settings.ServerBackupSettingsItem);
@@ -337,7 +335,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                 if (stream != null)
                 {
                     IsBusy = true;
-                    _adminService.InvokeAsync(f => f.BeginGetBackupPassword,
+                    _adminService.InvokeAsync<string, string>(f => f.BeginGetBackupPassword,
                         f => f.EndGetBackupPassword,
                         CurrentTreeItem.ServerNames.First(),
                         (p) =>
@@ -423,7 +421,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         private IEnumerable<Task> CheckPathTask(string path)
         {
             bool import = false;
-            yield return _adminService.InvokeAsync(f => f.BeginCheckPathForArchive, f => f.EndCheckPathForArchive, new ItemPair<string, string>(CurrentTreeItem.ServerNames.First(), path), r => import = r);
+            yield return _adminService.InvokeAsync<ItemPair<string, string>, bool>(f => f.BeginCheckPathForArchive, f => f.EndCheckPathForArchive, new ItemPair<string, string>(CurrentTreeItem.ServerNames.First(), path), r => import = r);
             // The import offer appears only when the server reports archives at the path.
             if (import)
             {

@@ -94,7 +94,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         {
             if (SelectedAndConnectedServers.Any())
             {
-                yield return _adminService.InvokeAsync
+                yield return _adminService.InvokeAsync<System.Collections.Generic.List<string>, ServerSettingsCleanUpItem>
                             (s => s.BeginGetCleanUpSettings,
                              s => s.EndGetCleanUpSettings,
                              SelectedAndConnectedServers,
@@ -126,7 +126,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         protected override System.Collections.Generic.IEnumerable<Task> ApplyTask(ApplyType applyType, IDsParam netgroupIDs = null)
         {
             object param = null;
-            if (applyType == ApplyType.Diff)
+            if (applyType == ApplyType.ApplyDiff)
             {
                 // A null diff means nothing changed, and no call is made.
                 param = ObjectComparer.CreateDiff(_oldSettings, Settings.Settings);

@@ -80,16 +80,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
             _settings = settings;
 
-            // Initial list without LiveUpdate. It is replaced on every tree selection.
+            // Initial list without Backup. It is replaced on every tree selection.
             Modules = new ObservableCollectionEx<ServerSettingsModule>
                                           {
-                                              ServerSettingsModule.Configuration,
+                                              ServerSettingsModule.Sync,
                                               ServerSettingsModule.CleanUp,
-                                              ServerSettingsModule.Access
+                                              ServerSettingsModule.ServerAlert
                                           };
 
-            // Falls back to Configuration when no usable stored sub-module is found.
-            _selectedSubModule = _settings.GetSubModule(ModuleType.ServerSettings, Modules, ServerSettingsModule.Configuration);
+            // Falls back to Sync when no usable stored sub-module is found.
+            _selectedSubModule = _settings.GetSubModule(ModuleType.ServerSettings, Modules, ServerSettingsModule.Sync);
 
             View = new CommonSettingsModuleView();
             View.DataContext = this;
@@ -100,7 +100,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             _messenger.Publish(new CommonSettingsSubModuleChangedEvent(_selectedSubModule));
             _messenger.Publish(new ItemsEvent(-1, -1));
 
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.GroupHasCommonSettings));
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module));
 
             // Subscribed after the startup events are published. This must stay paired with the
             // Unsubscribe in Dettach.
@@ -116,18 +116,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         public void OnClientTreeSelected(ClientTreeSelectedEvent e)
         {
             List<ServerSettingsModule> modules = new List<ServerSettingsModule>  { 
-                ServerSettingsModule.Configuration, 
+                ServerSettingsModule.Sync, 
                 ServerSettingsModule.CleanUp 
             };
 
-            // LiveUpdate is offered if any selected server has the capability. An empty selection
+            // Backup is offered if any selected server has the capability. An empty selection
             // never adds it.
             if (e.Param.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Capabilities.ScheduledServerDeployment)))
             {
-                modules.Add(ServerSettingsModule.LiveUpdate);
+                modules.Add(ServerSettingsModule.Backup);
             }
-            // Access is kept last, after the optional LiveUpdate entry.
-            modules.Add(ServerSettingsModule.Access);
+            // ServerAlert is kept last, after the optional Backup entry.
+            modules.Add(ServerSettingsModule.ServerAlert);
 
             Modules.ReplaceRange(modules);
             // The list always has at least three entries, so First() cannot throw. Going through

@@ -140,7 +140,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
 	        if (_serviceSettings.Server.ContainsKey(server) && _serviceSettings.Server[server].IsConnected &&
 	            _serviceSettings.HasWriteMode(server)) {
-	            _adminService.InvokeAsync(s => s.BeginGetLicenseInfoLinkParams, s => s.EndGetLicenseInfoLinkParams, server,
+	            _adminService.InvokeAsync<string, GetLicenseInfoLinkParamsResult>(s => s.BeginGetLicenseInfoLinkParams, s => s.EndGetLicenseInfoLinkParams, server,
 	                licenseInfo => {
 	                    // When licenseInfo is null, url stays empty and is still handed to
 	                    // NavigationHelper.
@@ -178,7 +178,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 			_licenseItems.Clear();
 			IsBusy = true;
 
-			_adminService.InvokeAsync(s => s.BeginGetLicenseCount, s => s.EndGetLicenseCount,
+			_adminService.InvokeAsync<ItemPair<List<string>, int>, List<LicenseInfo>>(s => s.BeginGetLicenseCount, s => s.EndGetLicenseCount,
 				ItemPair.Create(_currentTreeItem.ServerNames, _settings.ActiveLicenseThreshold),(items) => {
 					// IsBusy is cleared before the null check so the busy state also ends when no
 					// items come back.

@@ -7,7 +7,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
     using System.Threading.Tasks;
     using System.Windows.Controls;
 
-    using Business.Database.Infrastructure;
+    using Database.Infrastructure;
     using Controls.Helpers;
     using Controls.Resources;
     using Controls.ViewModels;
@@ -17,12 +17,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
     using Infrastructure.Events;
     using Infrastructure.Models;
     using Infrastructure.Services;
-    using Infrastructure.Services.Filter;
+    using Infrastructure.Services.UIVisualizerService;
     using Infrastructure.UiComposition;
 
     using Server.Infrastructure.Models;
+    using static Server.Infrastructure.Models.TabNetgroup;
 
-    using Database.Infrastructure.SelectClientOrServer;
     using Database.Infrastructure.Helper;
 
     using ViewModels;
@@ -99,7 +99,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
         protected override bool IsSelectionValid =>
              CurrentTreeItem.Current.Type == NetgroupType.Server ||
-            (int)CurrentTreeItem.Current.Type == (int)NetgroupTypeEx.WorkstationGroup;
+            (int)CurrentTreeItem.Current.Type == (int)MyNetgroupType.Computers;
 
         public bool IsTreeEnabled => CurrentTreeItem != null && CurrentTreeItem.ServerNames.Count == 1;
 
@@ -173,7 +173,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             if (CurrentTreeItem.ServerNames.Any())
             {
                 yield return
-                    _adminService.InvokeAsync(
+                    _adminService.InvokeAsync<List<string>, StepwiseUpdateSettingsItem>(
                         s => s.BeginGetStepwiseUpdateSettings,
                         s => s.EndGetStepwiseUpdateSettings,
                         CurrentTreeItem.ServerNames,
@@ -226,9 +226,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             // The checked clients must be collected before the payload is built.
             GetCheckedItems();
 
-            // Only the OnlyClients apply type sends just the changed values. Every other type
+            // Only the ApplyDiff apply type sends just the changed values. Every other type
             // sends the full settings.
-            if (applyType != ApplyType.OnlyClients)
+            if (applyType != ApplyType.ApplyDiff)
             {
                 diff = Settings.StepwiseUpdateSettingsItem;
             }

@@ -73,28 +73,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             _moduleService = moduleService;
             _settings = settings;
 
-            Modules = new ObservableCollectionEx<ServerModule>() { ServerModule.Policies,
-                                                                   ServerModule.Synchronization,
-                                                                   ServerModule.Authentication,
-                                                                   ServerModule.Domains };
+            Modules = new ObservableCollectionEx<ServerModule>() { ServerModule.Overview,
+                                                                   ServerModule.TenantManagement,
+                                                                   ServerModule.UserManagement,
+                                                                   ServerModule.Logs };
 
             #region InitSubModule
             // A pending notification request takes priority over the stored last page. It goes
             // through the setter, so the choice is stored and published.
-            if (settings.NotificationBarRequestType == NotificationBarRequestType.AddDomain)
+            if (settings.NotificationBarRequestType == NotificationBarRequestType.ServerLogs)
             {
-                SelectedSubModule = ServerModule.Domains;
+                SelectedSubModule = ServerModule.Logs;
             }
-            else if (settings.NotificationBarRequestType == NotificationBarRequestType.CallbackFix)
+            else if (settings.NotificationBarRequestType == NotificationBarRequestType.UnAuthServers)
             {
-                SelectedSubModule = ServerModule.Policies;
+                SelectedSubModule = ServerModule.Overview;
             }
             else
             {
                 // This writes the field directly, bypassing the setter: no save check, nothing is
                 // stored, and no event is sent. Attach publishes the event later.
                 _selectedSubModule = _settings.GetSubModule(ModuleType.Server, Modules,
-                    ServerModule.Policies);
+                    ServerModule.Overview);
             }
             #endregion
 
@@ -106,13 +106,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
         public void OnNotificationBarRequestEvent(RequestModuleSelectEvent e)
         {
-            if (e.RequestType == NotificationBarRequestType.AddDomain)
+            if (e.RequestType == NotificationBarRequestType.ServerLogs)
             {
-                SelectedSubModule = ServerModule.Domains;
+                SelectedSubModule = ServerModule.Logs;
             }
-            else if (e.RequestType == NotificationBarRequestType.CallbackFix)
+            else if (e.RequestType == NotificationBarRequestType.UnAuthServers)
             {
-                SelectedSubModule = ServerModule.Policies;
+                SelectedSubModule = ServerModule.Overview;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         {
             _messenger.Publish(new ServerSubModuleChangedEvent(_selectedSubModule));
             _messenger.Publish(new ItemsEvent(-1, -1));
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Settings));
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module));
             _messenger.Subscribe<RequestModuleSelectEvent>(OnNotificationBarRequestEvent);
             _messenger.Subscribe<ClientTreeSelectedEvent>(OnClientTreeSelected);
         }

@@ -366,9 +366,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
     public void OnNotificationBarRequestEvent(RequestModuleSelectEvent e)
     {
-      // Only certificate requests are handled. Resetting the stored request type lets each request
-      // apply its filters once.
-      if (e != null && e.RequestType == NotificationBarRequestType.ClientCertificates)
+      // Only unauthorized-server requests are handled. Resetting the stored request type lets
+      // each request apply its filters once.
+      if (e != null && e.RequestType == NotificationBarRequestType.UnAuthServers)
       {
         (View as ServerOverview)?.ApplyFilters(_settings, e.RequestType);
         _settings.NotificationBarRequestType = null;

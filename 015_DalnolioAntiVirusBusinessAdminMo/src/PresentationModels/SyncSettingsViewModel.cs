@@ -11,7 +11,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.NetgroupTreeLogic;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -152,7 +151,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         {
             if (SelectedAndConnectedServers.Count > 0)
             {
-                yield return _adminService.InvokeAsync(a => a.BeginGetSyncSettings, a => a.EndGetSyncSettings, CurrentTreeItem.Current.IDParam, r =>
+                yield return _adminService.InvokeAsync<IDParam, SyncSettings>(a => a.BeginGetSyncSettings, a => a.EndGetSyncSettings, CurrentTreeItem.Current.IDParam, r =>
                 {
                     if (r == null)
                     {
@@ -183,7 +182,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             // would not count as a change.
             Settings.SyncSettings.SyncTimesCronFormat = SyncTimesToCrontabString();
 
-            var saveData = (applyType == ApplyType.ChangedOnly ?
+            var saveData = (applyType == ApplyType.ApplyDiff ?
                 ObjectComparer.CreateDiff(_oldSettings, Settings.SyncSettings) :
                 Settings.SyncSettings);
 

@@ -7,6 +7,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using System;
@@ -50,6 +51,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         /// </summary>
         private UpdateServerSettings _oldSettings;
 
+        [ImportingConstructor]
+        public UpdateServerSettingsViewModel(IMessenger messenger, IViewSaveProxy saveProxy, UIVisualizerService.IUIVisualizerService uiVisualizer, IAdminServiceSettings serviceSettings, IUISyncContext uiSync, IAdminServiceProvider adminService, IModuleContextService moduleService, IAdminSettings settings)
+            : base(messenger, saveProxy, uiVisualizer, serviceSettings, adminService, moduleService, settings, uiSync, new Views.UpdateServerSettingsView())
+        {
+            // Per-group and apply-to-all are never enabled on this page; Apply and Reject follow
+            // write mode.
+            ApplyCommand = new DelegateCommand(OnApply, o => IsWriteMode);
+            ApplyClientForGroupCommand = new DelegateCommand(OnApplyGroup, o => false);
+            ApplyAllCommand = new DelegateCommand(OnApplyAll, o => false);
+            RejectCommand = new DelegateCommand(OnReject, o => IsWriteMode);
+            EditProxySettingsCommand = new DelegateCommand(OnEditProxySettings);
+            UpdateRegions = (UpdateRegion[])Enum.GetValues(typeof(UpdateRegion));
+            Settings = new UpdateAuthSettingsViewModel(UpdateServerSettings.GetDefaults());
+            View.DataContext = this;
+        }
+
         public override void SetChangeModuleMessage(RequestModuleChangeEvent e)
         {
             // Cleared first so a prompt from an earlier check does not linger once the settings
@@ -59,7 +76,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             {
                 if (ObjectComparer.CreateDiff(_oldSettings, Settings.UpdateAuthSettings) != null)
                 {
-                    _moduleService.ChangeModuleMessage = ResHelper<Res>.Get(Res.Common.MsgTextSaveSettings);
+                    _moduleService.ChangeModuleMessage = ResHelper<Res>.Get("Common.MsgTextSaveSettings");
                 }
             }
         }
@@ -83,10 +100,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             if (!continueTask) yield break;
 
             object diff = null;
-            // A full apply sends the whole settings object, while Changes sends only the
+            // A full apply sends the whole settings object, while ApplyDiff sends only the
             // difference from the baseline. A null diff skips the service call, but the refresh
             // events below still run.
-            if (applyType != ApplyType.Changes) diff = Settings.UpdateAuthSettings;
+            if (applyType != ApplyType.ApplyDiff) diff = Settings.UpdateAuthSettings;
             else diff = ObjectComparer.CreateDiff(_oldSettings, Settings.UpdateAuthSettings);
 
             if (diff != null)
@@ -118,7 +135,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         {
             _uiVisualizer.ShowDialogModel<IProxySettingsDialogViewModel>(this, new UIVisualizerService.DialogOptions
             {
-                Title = ResHelper<Res>.Get(Res.ServerProxyDialog.lblDlgTitel),
+                Title = ResHelper<Res>.Get("ServerProxyDialog.lblDlgTitel"),
                 Init = (o) => (o as IProxySettingsDialogViewModel)?.Init(Settings.UpdateAuthSettings.ProxySettings),
                 Click = (o, b) =>
                 {
@@ -178,7 +195,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
         private void RefreshCryptedLoginData()
         {
-            _messenger.Publish(new ClientTreeReloadEvent(withServerSettings: true));
+            _messenger.Publish(new ClientTreeReloadEvent(true));
         }
 
         private void RefreshRefreshCheckConnectivityEvent()

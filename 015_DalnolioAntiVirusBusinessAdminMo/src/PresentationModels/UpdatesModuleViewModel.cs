@@ -1,5 +1,4 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
@@ -52,7 +51,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                         NotifyPropertyChanged(nameof(SelectedSubModule));
                         // Stored as an int so that the next construction can restore the last
                         // opened page.
-                        _settings.LastSubModule[ModuleType.ClientServerSettings] = (int)value;
+                        _settings.LastSubModule[ModuleType.Updates] = (int)value;
                         _messenger.Publish(new UpdatesSubModuleChangedEvent(_selectedSubModule));
                     });
                 }
@@ -67,18 +66,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             _moduleService = moduleService;
             _settings = settings;
 
-            Modules = new ObservableCollectionEx<UpdatesModule> { UpdatesModule.Proxy, UpdatesModule.Updates, UpdatesModule.SarConfiguration, UpdatesModule.ZipFileHandling, UpdatesModule.UpdateServerStatus };
-            // Restores the remembered page from Modules, falling back to Proxy.
-            _selectedSubModule = _settings.GetSubModule(ModuleType.ClientServerSettings, Modules, UpdatesModule.Proxy);
+            Modules = new ObservableCollectionEx<UpdatesModule> { UpdatesModule.UpdateServerSettings, UpdatesModule.SignatureFilesUpdates, UpdatesModule.StepwiseProgramUpdates, UpdatesModule.ApplicationFilesUpdate, UpdatesModule.Rollback };
+            // Restores the remembered page from Modules, falling back to UpdateServerSettings.
+            _selectedSubModule = _settings.GetSubModule(ModuleType.Updates, Modules, UpdatesModule.UpdateServerSettings);
             View = new UpdatesModuleView();
             View.DataContext = this;
         }
 
         public void OnNotificationBarRequestEvent(RequestModuleSelectEvent e)
         {
-            if (e.RequestType == NotificationBarRequestType.UpdatesSettings)
+            if (e.RequestType == NotificationBarRequestType.SignatureFilesUpToDate)
             {
-                SelectedSubModule = UpdatesModule.Proxy;
+                SelectedSubModule = UpdatesModule.UpdateServerSettings;
             }
         }
 
@@ -88,7 +87,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             // the selection has not changed.
             _messenger.Publish(new UpdatesSubModuleChangedEvent(_selectedSubModule));
             _messenger.Publish(new ItemsEvent(-1, -1));
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.None));
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module));
             _messenger.Subscribe<ClientTreeSelectedEvent>(OnClientTreeSelected);
             _messenger.Subscribe<RequestModuleSelectEvent>(OnNotificationBarRequestEvent);
         }
@@ -101,20 +100,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
         public void OnClientTreeSelected(ClientTreeSelectedEvent e)
         {
-            // Order here sets the display order. SarConfiguration is kept in third place when it
+            // Order here sets the display order. StepwiseProgramUpdates is kept in third place when it
             // is shown.
             var filtered = new System.Collections.Generic.List<UpdatesModule>()
             {
-                UpdatesModule.Proxy, UpdatesModule.Updates,
+                UpdatesModule.UpdateServerSettings, UpdatesModule.SignatureFilesUpdates,
             };
-            // SarConfiguration is shown only when at least one selected server is not
+            // StepwiseProgramUpdates is shown only when at least one selected server is not
             // exchange-only. With no servers selected, All is true and the page is hidden.
             if (!e.Param.ServerNames.All(s => _serviceSettings.IsExchangeOnly(s)))
             {
-                filtered.Add(UpdatesModule.SarConfiguration);
+                filtered.Add(UpdatesModule.StepwiseProgramUpdates);
             }
-            filtered.Add(UpdatesModule.ZipFileHandling);
-            filtered.Add(UpdatesModule.UpdateServerStatus);
+            filtered.Add(UpdatesModule.ApplicationFilesUpdate);
+            filtered.Add(UpdatesModule.Rollback);
 
             Modules.ReplaceRange(filtered);
 

@@ -205,7 +205,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 						_currentTreeItem.ServerNames.Select(server => new AccountLoginItem(model.LoginItem) {ServerName = server})
 							.ToList();
 					IsBusy = true;
-					_adminService.InvokeAsync(f=>f.BeginAddAccountLogin, f=>f.EndAddAccountLogin, items,
+					_adminService.InvokeAsync<List<AccountLoginItem>, List<long>>(f=>f.BeginAddAccountLogin, f=>f.EndAddAccountLogin, items,
 						ids =>
 						{
 							IsBusy = false; 
@@ -306,7 +306,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 			// selection.
 			NotifyPropertyChanged("IsWriteMode");
 			IsBusy = true;
-			_adminService.InvokeAsync(f=>f.BeginGetAccountLoginItems, f=>f.EndGetAccountLoginItems, _currentTreeItem.ServerNames, a =>
+			_adminService.InvokeAsync<List<string>, List<AccountLoginItem>>(f=>f.BeginGetAccountLoginItems, f=>f.EndGetAccountLoginItems, _currentTreeItem.ServerNames, a =>
 		
 			{
 				IsBusy = false;

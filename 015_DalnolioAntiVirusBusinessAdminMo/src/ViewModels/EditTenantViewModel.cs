@@ -53,7 +53,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
             _uiVisualizer = uiVisualizer;
             _serviceSettings = serviceSettings;
             _adminSettings = adminSettings;
-            View = new EditTenantDialog() { DataContext = this };
+            View = new EditTenant() { DataContext = this };
         }
 
         /// <summary>
@@ -139,15 +139,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
             // The name from the first ServerData entry whose server is connected is left out of
             // the list. First throws if no entry matches.
             var userName = _adminSettings.ServerData.First(x => _serviceSettings.ConnectedServers.Contains(x.Server)).Username;
-            _adminService.InvokeAsync(b => b.BeginGetAccountLoginItems, e => e.EndGetAccountLoginItems, _serverNames, result =>
+            _adminService.InvokeAsync<List<string>, List<AccountLoginItem>>(b => b.BeginGetAccountLoginItems, e => e.EndGetAccountLoginItems, _serverNames, result =>
             {
                 // These ids are captured before ReplaceRange, which rebuilds every entry
                 // unselected, so the admin's ticks survive a reload.
                 long[] selectedUsers = Users.Where(user => user.IsSelected).Select(user => user.Item.Id).ToArray();
 
-                // Get MD3 accounts
+                // Get console (Mms) accounts
                 Users.ReplaceRange(result
-                    .Where(item => item.LoginType == Server.Infrastructure.Models.TabLogin.LoginType.MD3Account
+                    .Where(item => item.LoginType == Server.Infrastructure.Models.TabLogin.LoginType.Mmsaccount
                         && item.Name != userName)
                     .Select(item => new Selectable<TenantLoginData>
                     {
@@ -193,7 +193,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 return;
 
             // Only the first server name is used, so _serverNames must not be empty.
-            _adminService.InvokeAsync(
+            _adminService.InvokeAsync<GenerateTenantIdentifierParam, string>(
                 beginMethod => beginMethod.BeginGenerateTenantIdentifier,
                 endMethod => endMethod.EndGenerateTenantIdentifier,
                 new GenerateTenantIdentifierParam
@@ -220,7 +220,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
 
         private void CheckIsIdentifierUnique()
         {
-            _adminService.InvokeAsync(
+            _adminService.InvokeAsync<IsIdentifierAvailableParam, bool>(
                 beginMethod => beginMethod.BeginIsTenantIdentifierAvailable,
                 endMethod => endMethod.EndIsTenantIdentifierAvailable,
                 new IsIdentifierAvailableParam
@@ -267,7 +267,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                     // server.
                     var items = _serverNames?.Select(server => new AccountLoginItem(model.LoginItem) { ServerName = server }).ToList();
                     IsBusy = true;
-                    _adminService.InvokeAsync(b2 => b2.BeginAddAccountLogin, e2 => e2.EndAddAccountLogin, items, ids =>
+                    _adminService.InvokeAsync<List<AccountLoginItem>, List<long>>(b2 => b2.BeginAddAccountLogin, e2 => e2.EndAddAccountLogin, items, ids =>
                     {
                         // IsBusy is cleared only in this callback, after the list has been
                         // reloaded with the new ids selected.
@@ -290,7 +290,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
         {
             var userNames = new List<string>();
 
-            _adminService.InvokeAsync(b => b.BeginGetAccountLoginItems, e => e.EndGetAccountLoginItems, _serverNames, r =>
+            _adminService.InvokeAsync<List<string>, List<AccountLoginItem>>(b => b.BeginGetAccountLoginItems, e => e.EndGetAccountLoginItems, _serverNames, r =>
             {
                 userNames.AddRange(r.Select(item => item.Name));
             });

@@ -139,9 +139,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 yield break;
             }
             object obj = null;
-            // Apply sends just the diff against the snapshot; the other apply types send the full
+            // ApplyDiff sends just the diff against the snapshot; the other apply types send the full
             // settings. A null diff means no change, so nothing is sent.
-            obj = ((applyType != ApplyType.Apply) ? ((object)Settings.Settings) : ((object)ObjectComparer.CreateDiff(_oldSettings, Settings.Settings)));
+            obj = ((applyType != ApplyType.ApplyDiff) ? ((object)Settings.Settings) : ((object)ObjectComparer.CreateDiff(_oldSettings, Settings.Settings)));
             if (obj != null)
             {
                 yield return base._adminService.InvokeAsync((IAdminServiceAsync b) => b.BeginSetEngineRollbackSettings, (IAdminServiceAsync e) => e.EndSetEngineRollbackSettings, new ItemPair<string, RollbackSettings>(base.CurrentTreeItem.ServerNames.First(), obj as RollbackSettings), delegate

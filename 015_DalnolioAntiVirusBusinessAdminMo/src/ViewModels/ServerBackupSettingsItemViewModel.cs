@@ -163,17 +163,17 @@ public ServerBackupSettingsItemViewModel(ServerBackupSettingsItem item)
                 !(ClientQuotaWarn.HasValue && ClientQuotaError.HasValue) ||
                 ClientQuotaWarn == 0 && ClientQuotaError == 0 ||
                 ClientQuotaWarn > ClientQuotaError));
-    // Server pair: both 0 passes, otherwise warning must be strictly greater than error.
+    // Server pair: the same rule as the client pair, on the server values.
     AddRule("ServerQuotaWarn",
             new ValidateRule(
                 () =>
-                !(ClientQuotaWarn.HasValue && ClientQuotaError.HasValue) ||
+                !(ServerQuotaWarn.HasValue && ServerQuotaError.HasValue) ||
                 ServerQuotaWarn == 0 && ServerQuotaError == 0 ||
                 ServerQuotaWarn > ServerQuotaError));
     AddRule("ServerQuotaError",
             new ValidateRule(
                 () =>
-                !(ClientQuotaWarn.HasValue && ClientQuotaError.HasValue) ||
+                !(ServerQuotaWarn.HasValue && ServerQuotaError.HasValue) ||
                 ServerQuotaWarn == 0 && ServerQuotaError == 0 ||
                 ServerQuotaWarn > ServerQuotaError));
 }

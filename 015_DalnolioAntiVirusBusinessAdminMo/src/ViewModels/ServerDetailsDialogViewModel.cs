@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
+using Dalnolio.AntiVirus.Business.Admin.Database;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
@@ -120,7 +121,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
         {
             IsBusy = true;
             MmsItem = serverItem;
-            _adminService.InvokeAsync(b => b.BeginGetAssignedClients, e => e.EndGetAssignedClients, serverItem.NetgroupIDParam, r =>
+            _adminService.InvokeAsync<IDParam, System.Collections.Generic.List<NetgroupMmsItem>>(b => b.BeginGetAssignedClients, e => e.EndGetAssignedClients, serverItem.NetgroupIDParam, r =>
                 {
                     if (r != null && r.Any())
                         AssignedClients.ReplaceRange(r);

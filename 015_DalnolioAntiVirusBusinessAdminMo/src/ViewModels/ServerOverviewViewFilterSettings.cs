@@ -27,7 +27,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 Enum.GetValues(typeof (UnauthorizedReason)).Cast<UnauthorizedReason>().Select(r=> SecurityStateViewModel.GetUnauthorizedString(r)).ToArray());    
 
             // Runs after the filters are added so the grid loads them.
-            gridViewSettings.LoadSettings(filterSettings.GridSettings);
+            gridViewSettings.LoadSettings(filterSettings.GridSettings, null);
         }      
     }
 }

@@ -1,4 +1,3 @@
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Model;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 

@@ -6,8 +6,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper.Model;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Model;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ServerSettings;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 

@@ -18,7 +18,6 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Misc;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.GridView.SearchFiltering;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
@@ -44,9 +43,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                     Init = o =>
                     {
                         (o as RestoreJobDialogViewModel)?.Init(
-                            selectedArchive: selectedArchive,
-                            selectedJobItem: null,
-                            selectedClient: selectedClient);
+                            backupJob: selectedArchive,
+                            restoreJob: null,
+                            targetClient: selectedClient);
                     },
                     Click = (o, b) =>
                     {
@@ -77,7 +76,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                 List<RestoreJobItem> newJobs = default(List<RestoreJobItem>);
                 // Job settings come from the committed dialog, while the archive and client come
                 // from the caller's selection.
-                yield return _adminService.InvokeAsync(_ => _.BeginAddRestoreJob, _ => _.EndAddRestoreJob, new ItemPair<IDParam, AddRestoreJobParam>(
+                yield return _adminService.InvokeAsync<ItemPair<IDParam, AddRestoreJobParam>, List<RestoreJobItem>>(_ => _.BeginAddRestoreJob, _ => _.EndAddRestoreJob, new ItemPair<IDParam, AddRestoreJobParam>(
                     new IDParam(selectedClient.ServerName, selectedClient.ID),
                     new AddRestoreJobParam()
                     {

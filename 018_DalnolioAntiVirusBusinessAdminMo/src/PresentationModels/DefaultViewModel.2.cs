@@ -13,14 +13,11 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.PanelViewModel;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Classes;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Services;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 {
@@ -82,6 +79,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 						}
 						return false;
 					}
+					// A scan is excluded once its state is CRASHED, COMPLETED or ABORTED.
 					case JobItemType.Scan:
 					{
 						ScanJobViewModel scanJobViewModel = selectedJobItem as ScanJobViewModel;
@@ -91,10 +89,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 							state = scanJobViewModel.JobItem.State;
 							if (!(state == TabJob.State.COMPLETED) && state != TabJob.State.ABORTED)
 							{
-								return false;
+								break;
 							}
 						}
-						break;
+						return false;
 					}
 					// Any job type not listed above disables the command.
 					default:
@@ -107,7 +105,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 			ReStartJobCommand = new DelegateCommand(OnReStartJob, (object o) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All((string s) => IsWriteMode(s)) && ((Collection<IJobItemViewModel>)SelectedJobItems).Count != 0 && SelectedJobItems.Any(CanRestartJob));
 			CancelCommand = new DelegateCommand(OnCancel);
 			RefreshCommand = new DelegateCommand(OnRefresh);
-			ShowDetailsCommand = new DelegateCommand(OnShowDetails, CanShowDetails);
+			ShowDetailsCommand = new DelegateCommand(OnShowDetails, CanExecuteForSingleJob);
 			ProtocolsCommand = new DelegateCommand(OnProtocols, delegate(object o)
 			{
 				// Protocols need exactly one selected item. Restore jobs qualify even without
@@ -132,6 +130,24 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 			return CurrentTreeItem.SelectedClientTreeItems.All((ClientTreeItem item) => !item.TenantId.HasValue);
 		}
 
+		/// <summary>
+		/// A job can be started again once it no longer runs.
+		/// </summary>
+		private bool CanRestartJob(IJobItemViewModel job)
+		{
+			switch (job.JobItemType)
+			{
+			case JobItemType.Scan:
+				return (job as ScanJobViewModel)?.State != TabJob.State.Working;
+			case JobItemType.Backup:
+				return (job as BackupJobDefinitionViewModel)?.Result != TabBackupjob.Result.Running;
+			case JobItemType.Restore:
+				return (job as RestoreJobViewModel)?.Result != TabRestorejob.Result.Running;
+			default:
+				return false;
+			}
+		}
+
 		public void OnClientTreeSelected(ClientTreeSelectedEvent e)
 		{
 			CurrentTreeItem = e.Param.DeepClone();
@@ -144,7 +160,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 					select item);
 				// The reply arrives later, so the scan commands are re-evaluated here a second
 				// time. Until then IsAddJobAllowed keeps the value from the previous selection.
-				_adminService.InvokeAsync<IDsParam, bool>((IAdminServiceAsync s) => s.BeginIsActivatedExchangeScanJob, (IAdminServiceAsync s) => s.EndIsActivatedExchangeScanJob, param, delegate(bool b)
+				_adminService.InvokeAsync<IDsParam, bool>((IAdminServiceAsync s) => s.BeginIsExchangeScanJobEnabled, (IAdminServiceAsync s) => s.EndIsExchangeScanJobEnabled, param, delegate(bool b)
 				{
 					IsAddJobAllowed = b;
 					NewScanJobCommand.RaiseCanExecuteChanged();

@@ -44,7 +44,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                 else
                 {
                     List<BackupItem> result = null;
-                    yield return _adminService.InvokeAsync(s => s.ServerJobs_GetBackups, s => s.ServerJobs_GetBackups_End,
+                    yield return _adminService.InvokeAsync<BackupJobDefinitionItem, List<BackupItem>>(s => s.BeginGetBackups, s => s.EndGetBackups,
                         job.BackupJobDefinitionItem,
                         r => { result = r; }
                     );
@@ -137,7 +137,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             // filled at the end of the sequence.
             _adminService.InvokeAsync(FillBackupIDsTask(backupJobs, param), () =>
             {
-                _adminService.InvokeAsync(s => s.ServerJobs_ResetJobs, s => s.ServerJobs_ResetJobs_End, param);
+                _adminService.InvokeAsync(s => s.BeginRestartJobs, s => s.EndRestartJobs, param);
             });
 
             // This runs at once, before the dialogs finish.

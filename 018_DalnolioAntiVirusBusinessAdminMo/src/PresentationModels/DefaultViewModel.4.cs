@@ -1,6 +1,5 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Constants;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -151,7 +150,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                                    .Where(job => job.MotherID != null && ids.Contains(job.MotherID.Value)));
             foreach (var s in scans)
             {
-                s.State = State.Aborted;
+                s.State = Server.Infrastructure.Models.TabJob.State.Aborted;
             }
             var param = new JobIDsParam()
             {

@@ -1,5 +1,5 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Constants;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -13,15 +13,12 @@ using System.Threading.Tasks;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Util;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers.ItemsControls;
 using Res = Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources.Res;
 using ResControls = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 using Netgroups = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
@@ -34,7 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 {
     public partial class DefaultViewModel :
         ViewModel,
-        Infrastructure.Modularity.ViewModelDefinitions.IDefaultViewModel
+        IDefaultViewModel
     {
         /// <summary>
         /// Runs as a sequence of tasks so that the job is added only after the dialog has closed,
@@ -105,7 +102,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             }
             // The backup job is attached only to the currently selected tree node.
             var node = new List<IDParam> { CurrentTreeItem.Current.IDParam };
-            yield return _adminService.InvokeAsync(client => client.BeginAddBackupJob, client => client.EndAddBackupJob, new AddBackupJobParam
+            yield return _adminService.InvokeAsync(client => client.BeginAddBackupJobDefinitionItem, client => client.EndAddBackupJobDefinitionItem, new AddBackupJobParam
             {
                 BackupJob = model.Job.BackupJobDefinitionItem,
                 NetgroupIDs = node
@@ -132,7 +129,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             var jobs = _allJobs.Where(job => job.JobItemType == JobItemType.BackupJob).Cast<BackupJobDefinitionViewModel>();
             // Only the servers that own backup jobs are queried, and only for computer nodes. With
             // no backup jobs the server list is empty.
-            _adminService.InvokeAsync(client => client.BeginGetNodes, client => client.EndGetNodes, new Netgroups.GetNodesParam
+            _adminService.InvokeAsync<Netgroups.GetNodesParam, List<ClientTreeItem>>(client => client.BeginGetNodes, client => client.EndGetNodes, new Netgroups.GetNodesParam
             {
                 // get all servernames of backup jobs
                 ServerNames = jobs.Select(j => j.ServerName).Distinct().ToList(),
@@ -258,10 +255,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             _uiVisualizer.ShowDialogModel<IExchangeJobDialogViewModel>(this, new DialogOptions
                 {
                     AllowResize = false,
-                    Title = scanJobType == TabJob.Type.ExchangeOnce
+                    Title = scanJobType == TabJob.Type.ExchangePeriodic
                         ? ResHelper<Res>.Get("ScanJobDialog.NewScanJobPeriodicTitle")
                         : ResHelper<Res>.Get("ScanJobDialog.NewScanJobOnceTitle"),
-                    Init = o => (o as ExchangeJobDialogViewModel)?.Init(null),
+                    Init = o => (o as ExchangeJobDialogViewModel)?.Init(CurrentTreeItem.SelectedExchangeNodes.ToIDsParam(), jobModel,
+                        ClientTreeItemToDisplayNameConverter.Convert(CurrentTreeItem.Current), CurrentTreeItem.Current.Type.CanHaveChildren()),
                     Click = (o, b) =>
                     {
                         if (!b.IsCommit())
@@ -274,6 +272,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         {
                             return false;
                         }
+                        _adminService.InvokeAsync(AddExchangeScanJobsTask(model.NewJob.JobItem));
                         return true;
                     }
                 }

@@ -38,8 +38,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         {
                             // The dialog is opened from the completion callback, only after the
                             // server has answered.
-                            _adminService.InvokeAsync<IDParam, List<ScanJobLogItem>>(proxy => proxy.BeginGetProtocols, 
-                                                                                     proxy => proxy.EndGetProtocols, 
+                            _adminService.InvokeAsync<IDParam, List<ScanJobLogItem>>(proxy => proxy.BeginGetScanJobLogs, 
+                                                                                     proxy => proxy.EndGetScanJobLogs, 
                                                                                      scanJob.JobItem.IDParam, 
                                                                                      scanJobsProtocols =>
                                                                                      {
@@ -81,8 +81,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         var backupJob = item as BackupJobDefinitionViewModel;
                         if (backupJob != null)
                         {
-                            _adminService.InvokeAsync<BackupJobDefinitionItem, List<BackupItem>>(proxy => proxy.BeginGetBackupProtocols, 
-                                                                                                 proxy => proxy.EndGetBackupProtocols, 
+                            _adminService.InvokeAsync<BackupJobDefinitionItem, List<BackupItem>>(proxy => proxy.BeginGetBackups, 
+                                                                                                 proxy => proxy.EndGetBackups, 
                                                                                                  backupJob.BackupJobDefinitionItem, 
                                                                                                  backupProtocols =>
                                                                                                  {
@@ -118,8 +118,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         var restoreJob = item as RestoreJobViewModel;
                         if (restoreJob != null)
                         {
-                            _adminService.InvokeAsync<IDParam, string>(proxy => proxy.BeginGetRestoreProtocols,
-                                                                       proxy => proxy.EndGetRestoreProtocols,
+                            _adminService.InvokeAsync<IDParam, string>(proxy => proxy.BeginGetRestoreJobSummary,
+                                                                       proxy => proxy.EndGetRestoreJobSummary,
                                                                        restoreJob.IDParam,
                                                                        xmlProtocols =>
                                                                        {
@@ -237,7 +237,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             if (CurrentTreeItem.Current.Type.IsVirtualRoot())
             {
                 idParams =
-                    CurrentTreeItem.SelectedClientTreeItems.Where(item => item.Type == ClientTreeNetgroupType.TNT_EXCHANGE_SERVER)
+                    CurrentTreeItem.SelectedClientTreeItems.Where(item => item.Type == Server.Infrastructure.Models.TabNetgroup.NetgroupType.ExchangeServer)
                                    .Select(item => item.IDParam)
                                    .ToList();
             }
@@ -274,8 +274,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         // The flag sent is whatever IsEnabled holds when the command runs. The
                         // view model must already carry the new state.
                         _adminService.InvokeAsync<EnableJobParam>(
-                            proxy => proxy.BeginEnableJob,
-                            proxy => proxy.EndEnableJob,
+                            proxy => proxy.BeginEnableScanJobs,
+                            proxy => proxy.EndEnableScanJobs,
                             new EnableJobParam
                             {
                                 Enable = scanJob.IsEnabled,
@@ -288,8 +288,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                     {
                         var backups = jobVm as BackupJobDefinitionViewModel;
                         _adminService.InvokeAsync<EnableJobParam>(
-                            proxy => proxy.BeginEnableJob,
-                            proxy => proxy.EndEnableJob,
+                            proxy => proxy.BeginEnableBackupJobs,
+                            proxy => proxy.EndEnableBackupJobs,
                             new EnableJobParam
                             {
                                 IDParam = backups.IDParam,
@@ -302,8 +302,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                     {
                         var restore = jobVm as RestoreJobViewModel;
                         _adminService.InvokeAsync<EnableJobParam>(
-                            proxy => proxy.BeginEnableJob,
-                            proxy => proxy.EndEnableJob,
+                            proxy => proxy.BeginEnableRestoreJobs,
+                            proxy => proxy.EndEnableRestoreJobs,
                             new EnableJobParam
                             {
                                 IDParam = restore.IDParam,

@@ -16,7 +16,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 	using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 	using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 	using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
-	using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Validation;
 	using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 	using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Misc;
 	using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
@@ -65,7 +64,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 
 
 			LoadJobsResult result = null;
-			yield return _adminService.InvokeAsync(s => s.BeginGetJobs, s => s.EndGetJobs,
+			yield return _adminService.InvokeAsync<LoadJobsParam, LoadJobsResult>(s => s.BeginLoadJobs, s => s.EndLoadJobs,
 				new LoadJobsParam { NetgroupIDs = netgroupIDs, NetgroupIdsForBackupJobs = netgroupIDsForBackupJob, VerboseView = ShowGroupJobsVerbose }, r =>
 				{
 					result = r;
@@ -217,8 +216,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 											// them.
 											switch (jobItem.Target)
 											{
-												case TabJob.Target.Memory:
-												case TabJob.Target.Autostart:
+												case TabJob.Target.MemAndStartup:
 													jobItem.JobFolders?.Clear();
 													break;
 											}
@@ -325,7 +323,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 
 										// The list changes before the server answers. No callback
 										// handles the result.
-										_adminService.InvokeAsync(s => s.BeginChangeBackupJob, s => s.EndChangeBackupJob, dm.Job.BackupJobDefinitionItem, null);
+										_adminService.InvokeAsync(s => s.BeginUpdateBackupJobByID, s => s.EndUpdateBackupJobByID, dm.Job.BackupJobDefinitionItem, null);
 
 										return true;
 									}
@@ -362,7 +360,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 
 								_allJobs.Insert(selectedJobIndex, dm.RestoreJobViewModel);
 
-								_adminService.InvokeAsync(s => s.BeginChangeRestoreJobs, s => s.EndChangeRestoreJobs,
+								_adminService.InvokeAsync(s => s.BeginUpdateRestoreJobsById, s => s.EndUpdateRestoreJobsById,
 									new List<RestoreJobItem> { dm.RestoreJobViewModel.RestoreJobItem }, null);
 
 								return true;

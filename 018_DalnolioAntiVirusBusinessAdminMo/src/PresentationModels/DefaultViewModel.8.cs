@@ -9,7 +9,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Mvvm;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -18,8 +17,6 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabLogin;
-using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabScanjob;
-using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabTree;
 using Telerik.Windows.Data;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
@@ -44,7 +41,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 				return;
 			}
 
-			_adminService.InvokeAsync(prx => prx.UpdateJob, new JobItem(job.JobItem) { MachineName = null });
+			_adminService.InvokeAsync(prx => prx.BeginUpdateScanJobById, prx => prx.EndUpdateScanJobById, new JobItem(job.JobItem) { MachineName = null });
 		}
 
 		private void AskApplyForAll(ScanJobViewModel job, Int32? motherID, ScanJobViewModel scanJobViewModel) {
@@ -52,7 +49,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 				if (r == CustomDialogResults.Yes) {
 					// Yes sends the change under the parent's ID and then refreshes, since every
 					// job sharing that parent changes.
-					_adminService.InvokeAsync(prx => prx.UpdateJob, new JobItem(job.JobItem) { ID = motherID.Value }, () => {
+					_adminService.InvokeAsync(prx => prx.BeginUpdateScanJobById, prx => prx.EndUpdateScanJobById, new JobItem(job.JobItem) { ID = motherID.Value }, () => {
 						OnRefresh(null);
 					});
 				}
@@ -62,7 +59,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 					scanJobViewModel.MotherID = 0;
 					_allJobs.Remove(SelectedJobItems.First());
 					_allJobs.Add(scanJobViewModel);
-					_adminService.InvokeAsync(prx => prx.UpdateJob, new JobItem(job.JobItem) { MotherID = 0 });
+					_adminService.InvokeAsync(prx => prx.BeginUpdateScanJobById, prx => prx.EndUpdateScanJobById, new JobItem(job.JobItem) { MotherID = 0 });
 				}
 			});
 		}
@@ -71,7 +68,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 			foreach (var j in jobs) {
 				if (j.JobItemType == JobItemType.Scan) {
 					IsBusy = true;
-					_adminService.InvokeAsync(prx => prx.GetScanJobLogItems, ((ScanJobViewModel)j).JobItem.IDParam, (List<ScanJobLogItem> res) => {
+					_adminService.InvokeAsync(prx => prx.BeginGetScanJobLogs, prx => prx.EndGetScanJobLogs, ((ScanJobViewModel)j).JobItem.IDParam, (List<ScanJobLogItem> res) => {
 						if (res != null)
 							(j as ScanJobViewModel)?.Protocols.ReplaceRange(res);
 						IsBusy = false;
@@ -82,7 +79,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 					// Backup jobs without a database ID have no log to fetch.
 					if (bj.DbId != null) {
 						IsBusy = true;
-						_adminService.InvokeAsync(prx => prx.GetBackupItems, bj.BackupJobDefinitionItem, (List<BackupItem> a) => {
+						_adminService.InvokeAsync(prx => prx.BeginGetBackups, prx => prx.EndGetBackups, bj.BackupJobDefinitionItem, (List<BackupItem> a) => {
 							if (a != null) {
 								bj.Protocols.ReplaceRange(a);
 							}
@@ -100,7 +97,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 		private bool CanExecuteForSingleJob(object o) {
 			if (SelectedJobItems.Count == 1) {
 				if (SelectedJobItems.First() is BackupJobDefinitionViewModel) {
-					return (SelectedJobItems.First() as BackupJobDefinitionViewModel)?.BackupType != Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabBackupjob.Type.GroupJob;
+					return (SelectedJobItems.First() as BackupJobDefinitionViewModel)?.IsGroupJob != true;
 				}
 
 				return true;
@@ -146,7 +143,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels {
 		private IEnumerable<Task> RestoreBackUpsTask(BackupJobDefinitionItem backupJob)
 		{
 			List<BackupItem> result = null;
-			yield return _adminService.InvokeAsync(prx => prx.GetBackupItems, backupJob, r => result = r);
+			yield return _adminService.InvokeAsync<BackupJobDefinitionItem, List<BackupItem>>(prx => prx.BeginGetBackups, prx => prx.EndGetBackups, backupJob, r => result = r);
 			var abort = false;
 			BackupItem selectedArchive = null;
 			ClientTreeItem selClient = null;

@@ -6,10 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ErrorMessageControl;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ExportControl;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ToolTipControl;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
@@ -22,7 +19,6 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Views;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Security;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 

@@ -228,14 +228,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                 {
                     case ScanParamActionOnVirus.Delete:
                         // Delete splits into two choices on the archive action. Archive Delete
-                        // reads as DeleteAttachment, anything else as DisinfectQuarantine. The
+                        // reads as DeleteAttachment, anything else as DeleteMessage. The
                         // setter writes these same pairs, so the round trip holds.
                         if (p.ActionOnInfectedArchive == ScanParamActionOnInfectedArchive.Delete)
                         {
                             return ExchangeScanParamAction.DeleteAttachment;
                         }
 
-                        return ExchangeScanParamAction.DisinfectQuarantine;
+                        return ExchangeScanParamAction.DeleteMessage;
                     case ScanParamActionOnVirus.Quarantine:
                         return ExchangeScanParamAction.Quarantine;
                     case ScanParamActionOnVirus.Protocoll:
@@ -281,7 +281,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                             p.ActionOnInfectedArchive = ScanParamActionOnInfectedArchive.Protocoll;
                             p.ActionOnVirusRemovalFailed = ScanParamActionOnVirusRemovalFailed.Protocoll;
                             break;
-                        case ExchangeScanParamAction.DisinfectQuarantine:
+                        case ExchangeScanParamAction.DeleteMessage:
                             p.ActionOnVirus = ScanParamActionOnVirus.Delete;
                             p.ActionOnInfectedArchive = ScanParamActionOnInfectedArchive.Protocoll;
                             p.ActionOnVirusRemovalFailed = ScanParamActionOnVirusRemovalFailed.Protocoll;
@@ -337,7 +337,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
             {ExchangeScanParamAction.DisinfectDeleteMessage, ResHelper<Res>.Get("Common.cmbxItemDesinfectDeleteMessage")},
             {ExchangeScanParamAction.DeleteAttachment, ResHelper<Res>.Get("Common.cmbxItemDeleteAttachment")},
             {ExchangeScanParamAction.Quarantine, ResHelper<Res>.Get("Common.cmbxQuarantineMessage")},
-            {ExchangeScanParamAction.DisinfectQuarantine, ResHelper<Res>.Get("Common.cmbxDeleteMessage")},
+            {ExchangeScanParamAction.DeleteMessage, ResHelper<Res>.Get("Common.cmbxDeleteMessage")},
         };
         private static readonly Dictionary<ScanParamFileType, string> _defFileTypeCollection = new Dictionary
             <ScanParamFileType, string>
@@ -454,7 +454,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                 if (netgroupIds.IDs.FirstOrDefault().IDs.Count == 1)
                 {
                     IsBusy = true;
-                    _adminService.InvokeAsync(p => p.BeginGetInitExchangeScanJobData, p => p.EndGetInitExchangeScanJobData,
+                    _adminService.InvokeAsync<IDParam, Database.Infrastructure.Job.InitExchangeScanJobData>(p => p.BeginGetInitExchangeScanJobData, p => p.EndGetInitExchangeScanJobData,
                         new IDParam(IdsParam.IDs.First().ServerName, IdsParam.IDs.First().IDs.First()),
                         (res) =>
                         {

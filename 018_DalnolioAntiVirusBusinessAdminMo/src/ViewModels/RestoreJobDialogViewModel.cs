@@ -243,7 +243,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 
 			// At least one of backupJob or restoreJob must be non-null, otherwise dbid has no
 			// value here.
-			yield return _adminService.InvokeAsync(s => s.BeginGetBackupArchiveFileTree,
+			yield return _adminService.InvokeAsync<BackupArchiveFileTreeParam, List<BackupArchiveEntryItem>>(s => s.BeginGetBackupArchiveFileTree,
                 s => s.EndGetBackupArchiveFileTree, 
 		        new BackupArchiveFileTreeParam(machine, dbid.Value,  "ROOT", server), 
                 r => _archiveEntryItems = r);

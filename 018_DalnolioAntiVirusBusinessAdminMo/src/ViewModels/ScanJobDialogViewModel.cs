@@ -18,6 +18,7 @@ using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabJ
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using CommonRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 using JobsRes = Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Resources.Res;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 {

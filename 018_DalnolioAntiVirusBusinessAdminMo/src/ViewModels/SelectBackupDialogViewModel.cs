@@ -111,7 +111,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 			// Busy until the node query calls back; Archives below is set right away, without
 			// waiting for it.
 			IsBusy = true;
-			_adminService.InvokeAsync(
+			_adminService.InvokeAsync<GetNodesParam, List<ClientTreeItem>>(
 				async => async.BeginGetNodes,
 				async => async.EndGetNodes,
 				new GetNodesParam {ServerNames = new List<string> {selectedClient.ServerName}, NodeTypes = new List<NetgroupType>(){NetgroupType.Client, NetgroupType.LinuxClient}},

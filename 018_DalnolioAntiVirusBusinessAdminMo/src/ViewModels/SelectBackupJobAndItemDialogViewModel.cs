@@ -58,7 +58,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 				if (_selectedBackupJob.DbId > 0 || _selectedBackupJob.IsGroupJob)
 				{
 					IsBusy = true;
-					_adminService.InvokeAsync(
+					_adminService.InvokeAsync<BackupJobDefinitionItem, List<BackupItem>>(
 						async => async.BeginGetBackups,
 						async => async.EndGetBackups,
 						_selectedBackupJob.BackupJobDefinitionItem,

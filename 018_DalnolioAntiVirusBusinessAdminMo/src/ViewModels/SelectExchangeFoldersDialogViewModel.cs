@@ -16,6 +16,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using System.Collections.ObjectModel;
+using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 {
@@ -141,7 +142,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         {
             List<GetExchangeMailboxResult> result = null;
             // The callback assigns result, and the steps after this yield rely on it.
-            yield return _adminService.InvokeAsync( service => service.BeginGetExchangeMailboxes, service => service.EndGetExchangeMailboxes, idsParam, r => result = r);
+            yield return _adminService.InvokeAsync<IDsParam, List<GetExchangeMailboxResult>>( service => service.BeginGetExchangeMailboxes, service => service.EndGetExchangeMailboxes, idsParam, r => result = r);
 
             // A single result with BrowseServerMachine means the server could not be identified,
             // so the list is cleared instead of filled.

@@ -56,12 +56,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Controllers
 		{
 			// The old section is deactivated before the view swap. The new one is recorded before
 			// activation, so activation sees it as current.
-			_moduleService.ActivateCurrentSubModule(false);
+			_moduleService.ActivateCurrentSubModule(false, null);
 
 			DisplayModule(e.Module);
 
 			_moduleService.CurrentSubModule = e.Module;
-			_moduleService.ActivateCurrentSubModule(true);
+			_moduleService.ActivateCurrentSubModule(true, null);
 		}
 
 		private void DisplayModule(ReportsModule module)

@@ -22,11 +22,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
             {
                 switch ((DeviceType)value)
                 {
-                    case DeviceType.Cam: return Application.Current.FindResource("Vellenia-Glyph-Photocamera");
-                    case DeviceType.CD: return Application.Current.FindResource("Vellenia-Glyph-CD_DVD_ROM");
+                    case DeviceType.Camera: return Application.Current.FindResource("Vellenia-Glyph-Photocamera");
+                    case DeviceType.CDDVD: return Application.Current.FindResource("Vellenia-Glyph-CD_DVD_ROM");
                     case DeviceType.Floppy: return Application.Current.FindResource("Vellenia-Glyph-Save");
-                    case DeviceType.USBGuard: return Application.Current.FindResource("Vellenia-Glyph-Usbguard");
-                    case DeviceType.Storage: return Application.Current.FindResource("Vellenia-Glyph-Usbstick");
+                    case DeviceType.CDC: return Application.Current.FindResource("Vellenia-Glyph-Usbguard");
+                    case DeviceType.Disk: return Application.Current.FindResource("Vellenia-Glyph-Usbstick");
                 }
             }
             // WPD and any unlisted or non-DeviceType value get no image.

@@ -20,9 +20,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
                 switch ((DeviceType)value)
                 {
                     case DeviceType.Floppy: return ResHelper<Res>.Get("ReportsView.Floppy");
-                    case DeviceType.CD: return ResHelper<Res>.Get("ReportsView.CDDVD");
-                    case DeviceType.Storage: return ResHelper<Res>.Get("ReportsView.ExternMassStorage");
-                    case DeviceType.Cam: return ResHelper<Res>.Get("ReportsView.Cam");
+                    case DeviceType.CDDVD: return ResHelper<Res>.Get("ReportsView.CDDVD");
+                    case DeviceType.Disk: return ResHelper<Res>.Get("ReportsView.ExternMassStorage");
+                    case DeviceType.Camera: return ResHelper<Res>.Get("ReportsView.Cam");
                     case DeviceType.WPD: return ResHelper<Res>.Get("ReportsView.WPD");
                 }
             // Non-DeviceType values and unlisted types share this fallback.

@@ -5,7 +5,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
     using System.Windows.Data;
     using Business.Admin.Controls.Helpers;
     using Resources;
-    using Server.Infrastructure.Models.TabPolicy;
+    using static Server.Infrastructure.Models.TabPolicy;
 
 
     public class DirectionToStringConverter : IValueConverter

@@ -3,7 +3,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
     using System;
     using System.Globalization;
     using System.Windows.Data;
-    using Server.Infrastructure.Models.TabPolicy;
+    using static Server.Infrastructure.Models.TabPolicy;
 
     public class ProtocolToStringConverter : IValueConverter
     {

@@ -94,7 +94,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
 				{
 					if (!string.IsNullOrEmpty(report.FileName))
 					{
-						var archiveName = FullFileNameToFileNameConverter.Convert(report.ArchiveName);
+						var archiveName = FileNameConverter.Convert(report.ArchiveName);
 
 						// AntiRansomware skips the combined form and continues to the checks
 						// below.
@@ -108,7 +108,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
 
 					if (!report.Sender.IsExchange() && report.Sender != Sender.TrafficMonitoring)
 					{
-						return FullFileNameToFileNameConverter.Convert(report.ArchiveName);
+						return FileNameConverter.Convert(report.ArchiveName);
 					}
 
 					// With no backslash, idx is -1 and the whole name is kept. "srv\box\Inbox "
@@ -118,7 +118,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
 				}
 
 				if (!string.IsNullOrEmpty(report.FileName))
-					return FullFileNameToFileNameConverter.Convert(report.FileName);
+					return FileNameConverter.Convert(report.FileName);
 			}
 
 			return string.Empty;

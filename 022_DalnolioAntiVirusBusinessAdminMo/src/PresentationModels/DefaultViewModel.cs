@@ -36,12 +36,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             _moduleService = moduleService;
             _settings = settings;
 
-            // Both views start listed. Pending is removed and re-added as client-tree nodes are
+            // Both views start listed. Logs is removed and re-added as client-tree nodes are
             // selected.
             Modules = new ObservableCollectionEx<ReportsModule>
             {
                 ReportsModule.Reports,
-                ReportsModule.Pending,
+                ReportsModule.Logs,
             };
 
             // A pending notification request overrides the remembered sub-module. It goes through
@@ -96,7 +96,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
         {
             if (t == NotificationBarRequestType.PendingReports)
             {
-                SelectedSubModule = ReportsModule.Pending;
+                SelectedSubModule = ReportsModule.Logs;
             }
             else if (
                 t == NotificationBarRequestType.FileDetection ||
@@ -130,16 +130,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 
         public void OnClientTreeSelected(ClientTreeSelectedEvent e)
         {
-            // Postfix and Squid nodes offer no Pending view. Reports always stays in the list, so
+            // Postfix and Squid nodes offer no Logs view. Reports always stays in the list, so
             // First() never fails here.
             if (e.Param.Current.Type.IsPostfixNode() || e.Param.Current.Type.IsSquidNode())
             {
-                Modules.Remove(ReportsModule.Pending);
+                Modules.Remove(ReportsModule.Logs);
                 SelectedSubModule = Modules.First();
             }
-            else if (!Modules.Contains(ReportsModule.Pending))
+            else if (!Modules.Contains(ReportsModule.Logs))
             {
-                Modules.Add(ReportsModule.Pending);
+                Modules.Add(ReportsModule.Logs);
             }
         }
     }

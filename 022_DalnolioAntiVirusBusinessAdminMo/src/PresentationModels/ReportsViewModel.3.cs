@@ -20,15 +20,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             // Each selected report must be a memory dump with a virus name.
             AddToExploitWhitelistCommand = new DelegateCommand(OnAddToExploitWhitelist,
                 o => _selectedItems.Any() && _selectedItems.All(r => IsWriteMode(r) &&
-                     r.Sender == TabReport.Sender.MemoryDump && !string.IsNullOrEmpty(r.ReportItem.VirusName)));
+                     r.Sender == TabReport.Sender.ExploitProtection && !string.IsNullOrEmpty(r.ReportItem.VirusName)));
 
             AddToRansomwareWhitelistCommand = new DelegateCommand(OnAddToRansomwareWhitelist,
                 o => _selectedItems.Any() && _selectedItems.All(r => IsWriteMode(r) &&
-                     r.Sender == TabReport.Sender.ZeroDayExploitSensor && !string.IsNullOrEmpty(r.FileName)));
+                     r.Sender == TabReport.Sender.AntiRansomware && !string.IsNullOrEmpty(r.FileName)));
 
             BlockKeyboardCommand = new DelegateCommand(OnBlockKeyboard,
                 o => _selectedItems.Any() && _selectedItems.All(r => IsWriteMode(r) &&
-                r.Sender == TabReport.Sender.VirusScanner && r.State == TabReport.State.VirusFound &&
+                r.Sender == TabReport.Sender.KeyboardGuard && r.State == TabReport.State.KeyboardAllowed &&
                 !string.IsNullOrEmpty(r.ExtendedData)));
 
             DeleteReportCommand = new DelegateCommand(OnDeleteReport,
@@ -67,11 +67,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             // threat or a missing file, even when the report allows moving the file out of
             // quarantine.
             CleanAndMoveFileFromQuarantineCommand = new DelegateCommand(OnCleanAndMoveFileFromQuarantine,
-                    o => _selectedItems.Any() && _selectedItems.All(r => r.Sender != TabReport.Sender.NotificationToHashList &&
-                         r.Sender != TabReport.Sender.DownloadWhitelistUpdate && r.Sender != TabReport.Sender.CloudMalwareCatalog &&
-                         r.Sender != TabReport.Sender.ZeroDayExploitSensor && IsWriteMode(r) &&
-                         r.IsOutlookSender == false && r.IsMoveFileFromQuarantineEnabled && r.State != TabReport.State.NoThreatDetected &&
-                         r.State != TabReport.State.FileNotFound));
+                    o => _selectedItems.Any() && _selectedItems.All(r => r.Sender != TabReport.Sender.BehaviourMonitor &&
+                         r.Sender != TabReport.Sender.Beast && r.Sender != TabReport.Sender.ExploitProtection &&
+                         r.Sender != TabReport.Sender.AntiRansomware && IsWriteMode(r) &&
+                         r.IsOutlookSender == false && r.IsMoveFileFromQuarantineEnabled && r.State != TabReport.State.Unknown &&
+                         r.State != TabReport.State.FileNoLongerExists));
 
             DeleteQuarantineFileFromServerCommand = new DelegateCommand(OnDeleteQuarantineFileFromServer,
                     o => _selectedItems.Any() && _selectedItems.All(r => IsWriteMode(r) && r.ReportItem.IsQuarFilePresentOnMms));
@@ -117,16 +117,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                     // selection size. Otherwise exactly one report must be selected, and it must
                     // come from a listed sender or have children.
                     return (_selectedItems.Count == 1 &&
-                           (sender == TabReport.Sender.CloudClassVmMalware ||
-                            sender == TabReport.Sender.CloudClassVmMalwareZip ||
-                            sender == TabReport.Sender.WebContentControl ||
-                            sender == TabReport.Sender.EcatMalwareDetection ||
-                            sender == TabReport.Sender.NotificationToHashList ||
-                            sender == TabReport.Sender.ZeroDayExploitSensor ||
-                            sender == TabReport.Sender.WebProtection ||
-                            sender == TabReport.Sender.Honeypot ||
-                            sender == TabReport.Sender.DownloadWhitelistUpdate ||
-                            sender == TabReport.Sender.CloudConnectionFailure ||
+                           (sender == TabReport.Sender.AppControl ||
+                            sender == TabReport.Sender.DevCtrl ||
+                            sender == TabReport.Sender.ContentCtrl ||
+                            sender == TabReport.Sender.Firewall ||
+                            sender == TabReport.Sender.BehaviourMonitor ||
+                            sender == TabReport.Sender.AntiRansomware ||
+                            sender == TabReport.Sender.DeepRay ||
+                            sender == TabReport.Sender.Beast ||
+                            sender == TabReport.Sender.Amsi ||
                             _selectedItems.First().HasChildren)) ||
                            unified;
                 });
@@ -134,10 +133,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             // Both URL list moves need exactly one web content control report on a server where
             // the administrator has write mode.
             MoveWebContentUrlToWhitelistCommand = new DelegateCommand(OnMoveUrlToWhitelist,
-                o => _selectedItems.Count == 1 && _selectedItems.All(report => report.Sender == TabReport.Sender.WebContentControl && _serviceSettings.HasWriteMode(report.ServerName)));
+                o => _selectedItems.Count == 1 && _selectedItems.All(report => report.Sender == TabReport.Sender.ContentCtrl && _serviceSettings.HasWriteMode(report.ServerName)));
 
             MoveWebContentUrlToBlacklistCommand = new DelegateCommand(OnMoveUrlToBlacklist,
-                o => _selectedItems.Count == 1 && _selectedItems.All(report => report.Sender == TabReport.Sender.WebContentControl && _serviceSettings.HasWriteMode(report.ServerName)));
+                o => _selectedItems.Count == 1 && _selectedItems.All(report => report.Sender == TabReport.Sender.ContentCtrl && _serviceSettings.HasWriteMode(report.ServerName)));
 
             // All four anti-spam list moves share one enabling rule.
             MoveAddressToAntiSpamBlacklistCommand = new DelegateCommand(OnMoveAddressToAntiSpamBlacklist,

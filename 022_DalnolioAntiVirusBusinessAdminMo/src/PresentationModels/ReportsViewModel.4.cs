@@ -1,15 +1,15 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Cockpit;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
+using EditCommentsParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.EditCommentsParam;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
-using Dalnolio.AntiVirus.Server.Enum;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabExchangespamfilterlist;
@@ -44,7 +44,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 
 					if (button == UIVisualizerService.DialogButton.Ok && !string.IsNullOrEmpty(my.Comment))
 					{
-						_adminService.InvokeAsync(wc => wc.ReportEditCommentsBatchAsync(new EditCommentsParam { Comment = my.Comment.Trim(), IdParams = parameters }, null)
+						_adminService.InvokeAsync<EditCommentsParam>(wc => wc.BeginEditComments, wc => wc.EndEditComments, new EditCommentsParam { Comment = my.Comment.Trim(), IdParams = parameters }, null
 						);
 
 						RefreshViewCommand.Execute(null);
@@ -63,10 +63,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 					// Only reports with a virus name go into the exploit whitelist batch. The
 					// audit entry is built in the completion callback, after the batch request has
 					// finished.
-					_adminService.InvokeAsync(wc => wc.ReportInsertWhiteListExploitBatchAsync(new IDsParam(_selectedItems.Where(item => !string.IsNullOrEmpty(item.VirusName)).Select(item => item.IDParam)),
+					_adminService.InvokeAsync(wc => wc.BeginAddToExploitWhitelist, wc => wc.EndAddToExploitWhitelist, new IDsParam(_selectedItems.Where(item => !string.IsNullOrEmpty(item.VirusName)).Select(item => item.IDParam)),
 						() => // completed
 						{
-							var audEntry = new AuditingData(AuditingDataType.ReportExploitAdd, nameof(Controls.Infrastructure.TreeNodeView.TreeNodeAllMms), NetgroupType.DirtyAll);
+							var audEntry = new AuditingData(AuditingDataType.ExploitProtectionWhiteListAdded, "TreeNodeAllMms", NetgroupType.AllMms);
 							// The audit entry takes the server name of the first selected report
 							// that has one. If none has a name, Server keeps its constructor
 							// value.
@@ -83,8 +83,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 								audEntry.Data.Add($"{i++}", details);
 							}
 
-							_adminService.InvokeAsync(wc => wc.AuditingAddEntryAsync(audEntry));
-						})
+							_adminService.InvokeAsync(wc => wc.BeginPutAuditingIntoServerLog, wc => wc.EndPutAuditingIntoServerLog, audEntry);
+						}
 					);
 
 					WriteActionToComments(ReportAction.AddToExploitWhitelist, null);
@@ -98,10 +98,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 			{
 				if (r == UIVisualizerService.CustomDialogResults.Yes)
 				{
-					_adminService.InvokeAsync(wc => wc.ReportInsertWhiteListRansomwareBatchAsync(new IDsParam(_selectedItems.Select(item => item.IDParam)),
+					_adminService.InvokeAsync(wc => wc.BeginAddToAntiRansomwareWhitelist, wc => wc.EndAddToAntiRansomwareWhitelist, new IDsParam(_selectedItems.Select(item => item.IDParam)),
 						() => // completed
 						{
-							var audEntry = new AuditingData(AuditingDataType.ReportRansomwareAdd, nameof(Controls.Infrastructure.TreeNodeView.TreeNodeAllMms), NetgroupType.DirtyAll);
+							var audEntry = new AuditingData(AuditingDataType.AntiRansomwareWhiteListAdded, "TreeNodeAllMms", NetgroupType.AllMms);
 							var report = _selectedItems.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.ServerName));
 							if (report != null)
 								audEntry.Server = report.ServerName;
@@ -110,8 +110,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 							for (var index = 0; index < folder.Count; index++)
 								audEntry.Data.Add($"{index + 1}", folder[index]);
 
-							_adminService.InvokeAsync(wc => wc.AuditingAddEntryAsync(audEntry));
-						})
+							_adminService.InvokeAsync(wc => wc.BeginPutAuditingIntoServerLog, wc => wc.EndPutAuditingIntoServerLog, audEntry);
+						}
 					);
 
 					WriteActionToComments(ReportAction.AddToRansomwareWhitelist, null);
@@ -127,7 +127,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 			// only.
 			return _selectedItems.Any() && _selectedItems
 					.All(report => _serviceSettings.HasWriteMode(report.ServerName) &&
-									report.Sender == Sender.Email &&
+									report.Sender == Sender.Mail &&
 									!string.IsNullOrEmpty(report.EmailSenderAddress)) &&
 					_selectedItems.Select(r => r.NameParam).Distinct().Count() == 1;
 		}
@@ -171,12 +171,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 				_selectedItems.Select(item => item.EmailSenderAddress.Split('@').Last()).ToList() :
 				_selectedItems.Select(item => item.EmailSenderAddress).ToList();
 
-			_adminService.InvokeAsync(x => x.ReportAddToAntiSpamBlackWhitelistAsync(new AddToAntiSpamBlackWhitelistParam
+			_adminService.InvokeAsync(x => x.BeginAddToAntiSpamBlackWhitelist, x => x.EndAddToAntiSpamBlackWhitelist, new AddToAntiSpamBlackWhitelistParam
 			{
 				NameParam = new NameParam(serverName, machineName),
 				ListType = listType,
 				ListEntries = listEntries
-			}, () => base.IsBusy = false));
+			}, () => base.IsBusy = false);
 		}
 
 		private void OnSelectTimeRange(object obj)

@@ -1,4 +1,3 @@
-using Dalnolio.AntiVirus.Business.Admin.Controls.UI.Dialogs;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
@@ -14,13 +13,12 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ResourcesParam;
 
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
-using static Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 
@@ -62,32 +60,32 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 
         private IEnumerable<Task> DeleteQuarantineFileTaskFromServer()
         {
-            // Only reports on servers in write mode that are not from Exchange get their IDs
-            // deleted and their comments edited.
+            // Only reports on servers in write mode that are not from Exchange get their server
+            // quarantine files deleted and their comments edited.
             var reports = _selectedItems.Where(j => _serviceSettings.HasWriteMode(j.ServerName) && !j.Sender.IsExchange()).ToList();
 
             // Code after each yield runs only when the consumer asks for the next task. The
             // comment edit below is therefore issued only after this deletion step is taken.
             yield return _adminService.InvokeAsync(
-                m => m.DeleteReports(new DeleteReportsParam
+                m => m.BeginDeleteQuarantaineFile, m => m.EndDeleteQuarantaineFile, new DeleteReportsParam
                 {
                     IDs = new IDsParam(reports.Select(item => item.IDParam)),
 
                     QuarFilesToDeleteFromServer = new NamesParam(_selectedItems.Where(item => !string.IsNullOrEmpty(item.QuarFile)).ToDictionaryEx(
                         (item) => item.ServerName,
                         (item) => item.QuarFile))
-                }),
+                },
                 () =>
                 {
                     RefreshViewCommand.Execute(null);
                 });
             yield return _adminService.InvokeAsync(
-                m => m.ReportEditComments(new Database.Infrastructure.Report.EditCommentsParam()
+                m => m.BeginEditComments, m => m.EndEditComments, new Database.Infrastructure.Report.EditCommentsParam()
                 {
                     Comment = ResHelper<Res>.Get("ReportsView.ServerQuarFileDeleted"),
 
                     IdParams = reports.Select(item => item.IDParam).ToList()
-                }));
+                });
             // This records the action for the same reports whose IDs were sent for deletion.
             WriteActionToComments(ReportAction.DeleteServerQuarantineFile, reports.Select(x => x.IDParam));
 
@@ -104,7 +102,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             // Both groups get client jobs to delete their quarantine files, but only the
             // non-Exchange group is deleted outright.
             yield return _adminService.InvokeAsync(
-                m => m.DeleteReports(new DeleteReportsParam
+                m => m.BeginDeleteReports, m => m.EndDeleteReports, new DeleteReportsParam
                 {
                     IDs = new IDsParam(reportsToRemove.Select(item => item.IDParam)),
 
@@ -114,7 +112,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                     QuarFilesToDeleteFromServer = new NamesParam(_selectedItems.Where(item => !string.IsNullOrEmpty(item.QuarFile)).ToDictionaryEx(
                         (item) => item.ServerName,
                         (item) => item.QuarFile))
-                }),
+                },
                 () =>
                 {
                     // Only non-Exchange reports leave the grid. Exchange reports stay visible with
@@ -182,7 +180,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 
                 // Checklist and antispam unified reports take their children from the cache, with
                 // no server call.
-                if (model.Sender == Sender.Chklst || model.Sender == Sender.Antispam)
+                if (model.Sender == Sender.AdvFilterHealthCheck || model.Sender == Sender.ExchangeAntiSpam)
                 {
                     if (model.IsUnifiedReport)
                     {
@@ -196,8 +194,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                 if (!model.IsUnifiedReport)
                 {
                     IsBusy = true;
-                    _adminService.InvokeAsync(
-                    m => m.LoadReportChildren(model.IDParam),
+                    _adminService.InvokeAsync<IDParam, List<ReportItem>>(
+                    m => m.BeginLoadReportChildren, m => m.EndLoadReportChildren, model.IDParam,
                     (r) =>
                     {
                         // IsBusy is cleared before the result is checked, so a null result still

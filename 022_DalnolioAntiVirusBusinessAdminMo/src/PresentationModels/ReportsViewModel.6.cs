@@ -5,14 +5,12 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
-using Dalnolio.Common.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using Telerik.Windows.Persistence.Core;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using System.Windows.Input;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
@@ -23,10 +21,10 @@ using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabR
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ReportsJsonSerializer;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.DataExportImport;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Report;
 using ControlsRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
+using EditCommentsParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.EditCommentsParam;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 {
@@ -117,7 +115,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                 // The groups are flattened back into one list of server and ID pairs. For example,
                 // {"S1": [4, 5]} becomes (S1,4) and (S1,5).
                 var idsParam = new IDsParam(dictStateIds.SelectMany(kvp => kvp.Value.Select(v => new IDParam(kvp.Key, v))));
-                yield return _adminService.InvokeAsync<DeleteReportsParam>(clt => clt.BeginDeleteReport, clt => clt.EndDeleteReport, new DeleteReportsParam
+                yield return _adminService.InvokeAsync<DeleteReportsParam>(clt => clt.BeginDeleteReports, clt => clt.EndDeleteReports, new DeleteReportsParam
                 {
                     IDs = idsParam,
                     ReportIDsForDeleteQuarFileFromClientJobs = new IDsParam(removeItems.Where(item => !string.IsNullOrEmpty(item.QuarFile)).Select(item => item.IDParam)),
@@ -147,19 +145,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
         private void OnBlockKeyboard(object obj)
         {
             IsBusy = true;
-            _adminService.InvokeAsync<IDsParam>(clt => clt.BeginBlockKeyboards, clt => clt.EndBlockKeyboards, new IDsParam(_selectedItems.Select(report => report.IDParam)),
+            _adminService.InvokeAsync<IDsParam>(clt => clt.BeginBlockKeyboard, clt => clt.EndBlockKeyboard, new IDsParam(_selectedItems.Select(report => report.IDParam)),
                 () =>
                 {
                     foreach (var item in _selectedItems)
                     {
-                        item.State = State.WillBeChanged;
+                        item.State = State.KeyboardBlockedByAdmin;
 
-                        var report = new AuditingData(AuditingDataType.KeyboardGuardBlockKeyboard, item.MachineName, NetgroupType.Client) { Server = item.ServerName, NetgroupId = item.IDParam.ID };
+                        var report = new AuditingData(AuditingDataType.KeyboardGuard, item.MachineName, NetgroupType.Client) { Server = item.ServerName, NetgroupId = item.IDParam.ID };
                         var kbguardinfo = new KeyboardGuardInfo(item.ExtendedData);
                         // The audit entry names the keyboard vendor, or the file name when the
                         // extended data gives no vendor.
                         report.Data.Add("KeyboardGuardBlockKeyboard", (string.IsNullOrWhiteSpace(kbguardinfo.Vendor)) ? item.FileName : kbguardinfo.Vendor);
-                        _adminService.InvokeAsync<AuditingData>(clt => clt.BeginAddAuditingData, clt => clt.EndAddAuditingData, report, null);
+                        _adminService.InvokeAsync<AuditingData>(clt => clt.BeginPutAuditingIntoServerLog, clt => clt.EndPutAuditingIntoServerLog, report, null);
                     }
                     IsBusy = false;
                 });
@@ -220,7 +218,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             {
                 // This acts on all current items in the source, not on the selection, and skips
                 // reports not in write mode.
-                var dependentItems = _itemsSource.GetCurrentItems()
+                var dependentItems = _itemsSource.GetCurrentItems<ReportItemViewModel>()
             .Where(r => IsWriteMode(r) && r.ReportItem.IsDependent)
             .ToList();
 
@@ -228,7 +226,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                 {
                     IsBusy = true;
                     // Only report IDs are sent, so no quarantine file deletion is requested here.
-                    yield return _adminService.InvokeAsync<DeleteReportsParam>(clt => clt.BeginDeleteReport, clt => clt.EndDeleteReport, new DeleteReportsParam()
+                    yield return _adminService.InvokeAsync<DeleteReportsParam>(clt => clt.BeginDeleteReports, clt => clt.EndDeleteReports, new DeleteReportsParam()
                     {
                         IDs = new IDsParam(dependentItems.Select(item => item.IDParam))
                     },
@@ -245,7 +243,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
         private void OnCureVirus(object o)
         {
             IsBusy = true;
-            _adminService.InvokeAsync<IDsParam>(clt => clt.BeginCureVirus, clt => clt.EndCureVirus, new IDsParam(_selectedItems.Select(report => report.IDParam)),
+            _adminService.InvokeAsync<IDsParam>(clt => clt.BeginReportActionCureVirus, clt => clt.EndReportActionCureVirus, new IDsParam(_selectedItems.Select(report => report.IDParam)),
                 () =>
                 {
                     foreach (var item in _selectedItems)
@@ -254,9 +252,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                         // their parent.
                         foreach (var child in item.Children)
                         {
-                            child.State = State.CureVirus;
+                            child.State = State.VirRemoving;
                         }
-                        item.State = State.CureVirus;
+                        item.State = State.VirRemoving;
                     }
                     IsBusy = false;
                 });

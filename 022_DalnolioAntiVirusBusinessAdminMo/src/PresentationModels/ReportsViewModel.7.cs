@@ -14,16 +14,15 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Views.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
 using Microsoft.Win32;
-using GridEvents = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.GridEvents;
 using IDParam = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.IDParam;
 using State = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabReport.State;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 	public partial class ReportsViewModel : PagingGridViewModel<ReportItemViewModel>, IReportsViewModel, IAttachable {
@@ -94,19 +93,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 			IsBusy = true;
 
 			_adminService.InvokeAsync(
-				s => s.BeginMoveFileToQuarantine,
-				s => s.EndMoveFileToQuarantine,
+				s => s.BeginReportActionMoveToQuarantine,
+				s => s.EndReportActionMoveToQuarantine,
 				new IDsParam(_selectedItems.Select(report => report.IDParam)),
 				() =>
 				{
 					foreach (var selectedItem in _selectedItems)
 					{
-						selectedItem.State = State.MovingToQuarantine;
+						selectedItem.State = State.QuarFileMoving;
 						// For Exchange senders the first child row gets the same state, so the
 						// nested row shows the pending action as well.
 						if (selectedItem.Sender.IsExchange() && selectedItem.Children.Any())
 						{
-							selectedItem.Children.First().State = State.MovingToQuarantine;
+							selectedItem.Children.First().State = State.QuarFileMoving;
 						}
 					}
 					IsBusy = false;
@@ -121,8 +120,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 			IsBusy = true;
 
 			_adminService.InvokeAsync(
-				s => s.BeginDeleteFile,
-				s => s.EndDeleteFile,
+				s => s.BeginReportActionDeleteFiles,
+				s => s.EndReportActionDeleteFiles,
 				new IDsParam(
 					_selectedItems
 						.Where(j => IsWriteMode(j) && j.IsMoveToQuarantineEnabled)
@@ -132,10 +131,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 				{
 					foreach (var selectedItem in _selectedItems)
 					{
-						selectedItem.State = State.Deleting;
+						selectedItem.State = State.FileDeleting;
 						if (selectedItem.Sender.IsExchange() && selectedItem.Children.Any())
 						{
-							selectedItem.Children.First().State = State.Deleting;
+							selectedItem.Children.First().State = State.FileDeleting;
 						}
 					}
 					IsBusy = false;
@@ -149,8 +148,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 			IsBusy = true;
 
 			_adminService.InvokeAsync(
-				s => s.BeginMoveFileFromQuarantine,
-				s => s.EndMoveFileFromQuarantine,
+				s => s.BeginReportActionMoveFromQuarantine,
+				s => s.EndReportActionMoveFromQuarantine,
 				new IDsParam(_selectedItems
 					.Where(j => IsWriteMode(j) && j.IsMoveFileFromQuarantineEnabled)
 					.Select(report => report.IDParam)
@@ -159,10 +158,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 				{
 					foreach (var selectedItem in _selectedItems)
 					{
-						selectedItem.State = State.Restoring;
+						selectedItem.State = State.QuarFileMovingBack;
 						if (selectedItem.Sender.IsExchange() && selectedItem.Children.Any())
 						{
-							selectedItem.Children.First().State = State.Restoring;
+							selectedItem.Children.First().State = State.QuarFileMovingBack;
 						}
 					}
 					IsBusy = false;
@@ -195,7 +194,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 				{
 					IsBusy = true;
 
-					_adminService.InvokeAsync(
+					_adminService.InvokeAsync<IDParam, string>(
 						s => s.BeginDownloadQuarantineFile, 
 						s => s.EndDownloadQuarantineFile,
 						selectedItem.IDParam, 
@@ -252,17 +251,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 			IsBusy = true;
 
 			_adminService.InvokeAsync(
-				s => s.BeginCleanAndMoveFileFromQuarantine,
-				s => s.EndCleanAndMoveFileFromQuarantine,
+				s => s.BeginReportActionCureVirusMoveFromQuarantine,
+				s => s.EndReportActionCureVirusMoveFromQuarantine,
 				new IDsParam(_selectedItems.Select(r => r.IDParam)),
 				() =>
 				{
 					foreach (var selectedItem in _selectedItems)
 					{
-						selectedItem.State = State.Restoring2;
+						selectedItem.State = State.QuarFileCleanMovingBack;
 						if (selectedItem.Sender.IsExchange() && selectedItem.Children.Any())
 						{
-							selectedItem.Children.First().State = State.Restoring2;
+							selectedItem.Children.First().State = State.QuarFileCleanMovingBack;
 						}
 					}
 					IsBusy = false;
@@ -323,7 +322,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels {
 			PagedDataResult<ReportItem> result = null;
 			// With AutoLoadGrids each call asks for the page after _lastPageIndex and sends no
 			// page size. Otherwise the current PageIndex and PageSize are used.
-			yield return _adminService.InvokeAsync(
+			yield return _adminService.InvokeAsync<NetgroupIDSettingsContainer<GetReportItemsParam>, PagedDataResult<ReportItem>>(
 				s => s.BeginGetReportItems,
 				s => s.EndGetReportItems,
 				new NetgroupIDSettingsContainer<GetReportItemsParam>

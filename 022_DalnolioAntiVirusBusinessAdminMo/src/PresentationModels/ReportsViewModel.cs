@@ -12,7 +12,6 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ValueModels;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
@@ -22,6 +21,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Views;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
+using NgObjectType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 {
@@ -464,7 +464,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                     }
                     else
                     {
-                        SetTempDateFrom(value.GetTime());
+                        SetTempDateFrom(DateTimeHelper.GetTime(value));
                         // Clearing the end lets the DateTo getter rebuild it as the end of today.
                         SetTempDateTo(null);
                     }

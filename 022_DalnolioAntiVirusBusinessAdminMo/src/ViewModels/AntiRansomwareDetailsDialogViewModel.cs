@@ -35,7 +35,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 			AddToWhitelistCommand = new DelegateCommand(OnAddToWhitelist, o => _hasValidRansomwareInfo && _id.ID > 0 && !string.IsNullOrEmpty(_hash));
 			CancelCommand = new DelegateCommand(OnCancel);
 
-			View = new AntiRansomwareDetailsDialog();
+			View = new Dialogs.AntiRansomwareDetailsDialog();
 			View.DataContext = this;
 		}
 

@@ -8,6 +8,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Beast;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
+using ReportItem = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.ReportItem;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 {

@@ -4,7 +4,6 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Dialogs;
 using System.Collections.Generic;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Res1 = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
-using Res2 = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Resources.Res;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;

@@ -163,9 +163,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
           IUISyncContext uiSync
         )
         {
-            // csViewModel must implement IDialogViewModel, otherwise this throws
-            // NullReferenceException.
-            CSView = (csViewModel as IDialogViewModel).View;
+            CSView = csViewModel.View;
 
             // Both actions need a selected item, so commands are re-queried whenever the selection
             // or the list changes.

@@ -31,6 +31,7 @@ using Access = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.Ta
 using Type = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevicewhitelist.Type;
 using TabDevice = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice;
 using TabClientmessage = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientmessage;
+using Report = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report;
 
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
@@ -221,9 +222,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             UISync = uiSync;
 
             // Passes while the selector is still loading, or once at least one client is selected.
-            AddRule(() => CSView, () => ((ClientSelectorViewModel)CSView.DataContext).IsBusy || (SelectedMachines != null && SelectedMachines.ExtendedCount() > 0));
+            AddRule(() => CSView, new ValidateRule(() => ((ClientSelectorViewModel)CSView.DataContext).IsBusy || (SelectedMachines != null && SelectedMachines.ExtendedCount() > 0)));
             // Users is required only when SpecifyUsers is set.
-            AddRule(() => Users, () => !SpecifyUsers || (!string.IsNullOrEmpty(Users)));
+            AddRule(() => Users, new ValidateRule(() => !SpecifyUsers || (!string.IsNullOrEmpty(Users))));
 
             // The CollectionViewSource builds its View only once Source is set. The UnblockMode
             // setter assigns a filter on that View.

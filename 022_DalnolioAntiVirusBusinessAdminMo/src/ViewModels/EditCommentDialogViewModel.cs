@@ -56,7 +56,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                 IsSingleSelectedReport = true;
                 // The call is asynchronous. The dialog can appear with an empty history, which
                 // fills later when the callback runs.
-                _adminService.InvokeAsync( begin => begin.BeginGetCommentHistory, end => end.EndGetCommentHistory,
+                _adminService.InvokeAsync<IDParam, List<CommentItem>>( begin => begin.BeginGetCommentHistory, end => end.EndGetCommentHistory,
                     reportIds[ 0 ],
                     commentItems =>
                     {

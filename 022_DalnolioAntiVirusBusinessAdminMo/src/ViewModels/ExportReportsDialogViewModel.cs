@@ -136,15 +136,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
         public bool ExportComment { get => GetValue("ExportComment", true); set => SetValue("ExportComment", value); }
 
         /// <summary>
-        /// True only for Exchange, Postfix, Exchange router, mail gateway and plain mail nodes;
+        /// True only for Exchange, Postfix, server, client and group nodes, as in ReportsViewModel;
         /// false while no tree item is set.
         /// </summary>
         private bool IsMailNode =>
             CurrentTreeItem != null &&
             (CurrentTreeItem.Current.Type.IsExchangeNode() || CurrentTreeItem.Current.Type.IsPostfixNode() ||
-             CurrentTreeItem.Current.Type == Admin.Database.Infrastructure.Netgroups.NodeType.nodeTypeExchangeRouter ||
-             CurrentTreeItem.Current.Type == Admin.Database.Infrastructure.Netgroups.NodeType.nodeTypeMailGateway ||
-             CurrentTreeItem.Current.Type == Admin.Database.Infrastructure.Netgroups.NodeType.nodeTypeMail);
+             CurrentTreeItem.Current.Type == Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType.Server ||
+             CurrentTreeItem.Current.Type == Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType.Client ||
+             CurrentTreeItem.Current.Type == Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType.Group);
 
         /// <summary>
         /// Both the stored flag and the node type must allow it, so setting true on a non-mail node

@@ -6,7 +6,6 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
@@ -104,7 +103,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             }
 
             // Must run last, after every filter value has been added.
-            gridViewSettings.LoadSettings(filter.GridSettings);
+            gridViewSettings.LoadSettings(filter.GridSettings, null);
         }
     }
 }

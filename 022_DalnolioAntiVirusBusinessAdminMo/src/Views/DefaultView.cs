@@ -5,7 +5,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Views
     public partial class DefaultView : UserControl
     {
         /// <summary>
-        /// Placeholder view whose XAML holds only an empty grid.
+        /// The sub-module list and the region that shows the selected sub-module's view.
         /// </summary>
         public DefaultView()
         {

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Interactivity;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.TreeListView;
 using Telerik.Windows.Data;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors

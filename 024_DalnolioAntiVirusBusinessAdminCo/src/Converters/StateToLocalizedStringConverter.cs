@@ -2,7 +2,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Converters
 {
     using System;
     using Helpers;
-    using Server.Infrastructure.Models.TabReport;
+    using static Server.Infrastructure.Models.TabReport;
     using Error = Server.Infrastructure.Models.TabReport.Error;
     using Res = Resources.Res;
     using Sender = Server.Infrastructure.Models.TabReport.Sender;

@@ -2,7 +2,6 @@ using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Printing;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.Primitives;
 using Telerik.Windows.Data;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;

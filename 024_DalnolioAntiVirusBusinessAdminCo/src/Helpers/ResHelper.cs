@@ -59,6 +59,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Helpers
 		/// <returns></returns>
 		public string this[string key] => Get(key);
 
+		/// <summary>
+		/// The culture of the chosen UI language (ResourceManagerService.ChangeLocale sets it on
+		/// the UI thread), for formatting resource strings.
+		/// </summary>
+		public static System.Globalization.CultureInfo Current => System.Globalization.CultureInfo.CurrentUICulture;
+
 	    /// <summary>
 		/// Gets the resource string of the current assembly.
 		/// </summary>

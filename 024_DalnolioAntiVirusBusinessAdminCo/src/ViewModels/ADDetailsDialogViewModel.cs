@@ -193,17 +193,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
       _adminService.InvokeAsync(
         (channel) => channel.BeginUpdateAdDomain,
         (channel) => channel.EndUpdateAdDomain,
-        new ItemPair<IDParam, AdLoginItem>(_id.Value, Login));
+        new ItemPair<IDParam, AdLoginItem>(_id.Value, Login), null);
     }
 
-    public void Init(ISelectAdGroupDialogViewModel parentModel, string serverName, IDParam? id)
+    public void Init(ISelectAdGroupDialogViewModel parentModel, string serverName, IDParam? id = null)
     {
       // A non-null id means edit mode; the existing entry loads asynchronously and replaces Login.
       if (id != null)
       {
         _isInsertMode = false;
         _id = id;
-        _adminService.InvokeAsync(
+        _adminService.InvokeAsync<IDParam, AdLoginItem>(
           (channel) => channel.BeginGetAdServerDomain,
           (channel) => channel.EndGetAdServerDomain,
           id.Value,
@@ -244,7 +244,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
       };
 
       IsBusy = true;
-      _adminService.InvokeAsync(
+      _adminService.InvokeAsync<AdLoginItem, AdCheckServerDomainResultEnum>(
         _taskId,
         (channel) => channel.BeginAdCheckServerDomain,
         (channel) => channel.EndAdCheckServerDomain,

@@ -45,7 +45,7 @@ public class AssignSubnetServerDialogViewModel : ViewDialogModelBase, IAssignSub
 
     private readonly IAdminServiceProvider _adminService;
     private readonly ObservableCollectionEx<ClientTreeItem> _mmsItems = [];
-    private IDsParamElem? _netgroupIDs;
+    private IDsParamElem _netgroupIDs;
     private Guid _taskId;
 
     #endregion

@@ -84,6 +84,15 @@ public class ClientDetailsDialogViewModel : ViewModel, IClientDetailsDialogViewM
 
     #region Methods
 
+    /// <summary>
+    /// Loads the details of the client that a tree item shows.
+    /// </summary>
+    public void Init(ClientTreeItemViewModel item)
+    {
+        if (item != null)
+            Update(item.IDParam);
+    }
+
     public void Update(IDParam netgroupId)
     {
         // Plain property with no change notification, set from settings before the request starts.

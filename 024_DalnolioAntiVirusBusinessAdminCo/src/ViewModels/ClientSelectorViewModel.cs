@@ -106,7 +106,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 AllowMultipleSelection = allowMultipleSelection;
             });
 
-            yield return _adminService.InvokeAsync(s => s.BeginGetNodes, s => s.EndGetNodes,
+            yield return _adminService.InvokeAsync<GetNodesParam, List<ClientTreeItem>>(s => s.BeginGetNodes, s => s.EndGetNodes,
                 new GetNodesParam { ServerNames = serverNames, NodeTypes = nodeTypes, IncludeActiveDirectory = !excludeAD },
                 r =>
                 {

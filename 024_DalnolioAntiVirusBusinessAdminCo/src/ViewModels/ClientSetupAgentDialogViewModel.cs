@@ -17,7 +17,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ServerSettings;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Attributes;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
@@ -194,6 +193,55 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         }
 
         public Control View { get; }
+
+        [ImportingConstructor]
+        public ClientSetupAgentDialogViewModel(IAdminServiceProvider adminService, IMessenger messenger,
+            IAdminServiceSettings serviceSettings, IAdminSettings settings, IUISyncContext uiSync,
+            IUIVisualizerService uiVisualizer, IServerAlertViewModel serverAlertViewModel)
+        {
+            _adminService = adminService;
+            _messenger = messenger;
+            _serviceSettings = serviceSettings;
+            _settings = settings;
+            _uiSync = uiSync;
+            _uiVisualizer = uiVisualizer;
+            _clientList = new ObservableCollectionEx<ClientEntry>();
+            _loginItems = new ObservableCollectionEx<LoginData>();
+
+            // The automatic client setup page opens only once clients are marked for activation,
+            // which PageLeave decides when the client page is left.
+            _pageList = new List<WizardPageEntry>
+            {
+                new WizardPageEntry(WizardPageEntry.WizardPage.Welcome, true),
+                new WizardPageEntry(WizardPageEntry.WizardPage.NewConnection, true),
+                new WizardPageEntry(WizardPageEntry.WizardPage.ActivateClient, true),
+                new WizardPageEntry(WizardPageEntry.WizardPage.SetupClientAuto, false),
+                new WizardPageEntry(WizardPageEntry.WizardPage.UpdateSettings, true),
+                new WizardPageEntry(WizardPageEntry.WizardPage.EmailMessageSettings, true)
+            };
+
+            LoginAuthItems = Enum.GetValues(typeof(LoginAuthMode)).Cast<LoginAuthMode>().Distinct().ToArray();
+            UpdateRegions = Enum.GetValues(typeof(UpdateRegion)).Cast<UpdateRegion>().Distinct().ToArray();
+
+            ServerAlarmDialogViewModel = (ServerAlertViewModel)serverAlertViewModel;
+            ServerAlertSettingsView = ServerAlarmDialogViewModel.View;
+
+            OnBackCommand = new DelegateCommand(OnBack);
+            OnForwardCommand = new DelegateCommand(OnForward);
+            OnFinishCommand = new DelegateCommand(OnFinish, CanExecuteOnFinishCommand);
+            OnCancelCommand = new DelegateCommand(OnCancel);
+            OnHelpCommand = new DelegateCommand(OnHelp);
+            OnActivateClientFromListCommand = new DelegateCommand(OnActivateClientFromList, CanExecuteOnActivateClientFromListCommand);
+            OnDeActivateClientCommand = new DelegateCommand(OnDeActivateClient, CanExecuteOnDeActivateClientCommand);
+            OnActivateClientFromNameCommand = new DelegateCommand(OnActivateClientFromName, CanExecuteOnActivateClientFromNameCommand);
+            OnSelClientItemsCommand = new DelegateCommand(OnSelClientItems, CanExecuteOnSelClientItemsCommand);
+            OnProxySettingsCommand = new DelegateCommand(OnProxySettings, CanExecuteOnProxySettingsCommand);
+            OnUpdateintervalAVCommand = new DelegateCommand(OnUpdateintervalAV, CanExecuteOnUpdateintervalAVCommand);
+            OnUpdateintervalPgmCommand = new DelegateCommand(OnOnUpdateintervalPgm, CanExecuteOnUpdateintervalPgmCommand);
+            OnDBClickMachineCommand = new DelegateCommand(OnDBClickMachine, CanExecuteOnDBClickMachineCommand);
+
+            View = new Dialogs.ClientSetupAgentDialog { DataContext = this };
+        }
 
         private void PageLeave(WizardPageEntry.WizardPage page)
         {
@@ -756,7 +804,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             if (netgroupNames.Any())
             {
                 IDsParam netgroupIds = null;
-                yield return _adminService.InvokeAsync(s => s.BeginActivateClients,
+                yield return _adminService.InvokeAsync<CollectionItemPair<string, IDParam>, List<ItemPair<string, int>>>(s => s.BeginActivateClients,
                     s => s.EndActivateClients, new CollectionItemPair<string, IDParam>(netgroupNames, new IDParam(_login.Server, 0)),
                     r =>
                     {
@@ -786,13 +834,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             _adminService.InvokeAsync(SaveSettingsTask(), null);
         }
 
-        private bool CanExecuteOnActivateClientFromListCommand(object o) => UIEnabled;
+        private bool CanExecuteOnActivateClientFromListCommand(object o) => UIEnabled && _selClients.Any(c => !c.Item.ShallBeActivated);
 
-        private bool CanExecuteOnDeActivateClientCommand(object o) => UIEnabled && _selClients.Any(c => !c.Item.ShallBeActivated);
+        private bool CanExecuteOnDeActivateClientCommand(object o) => UIEnabled && _selClients.Any(c => c.Item.ShallBeActivated);
 
         private bool CanExecuteOnActivateClientFromNameCommand(object o) => UIEnabled && !string.IsNullOrWhiteSpace(ClientName);
 
-        private bool CanExecuteOnSelClientItemsCommand(object o) => UIEnabled && _selClients.Any(c => c.Item.ShallBeActivated);
+        private bool CanExecuteOnSelClientItemsCommand(object o) => UIEnabled;
 
         private bool CanExecuteOnProxySettingsCommand(object o) => UIEnabled;
 

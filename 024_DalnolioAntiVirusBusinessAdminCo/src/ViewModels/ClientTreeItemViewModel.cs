@@ -40,6 +40,25 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             return Name;
         }
 
+        /// <summary>
+        /// The group path of this node as an install package takes it: the names from below the
+        /// nearest tech root or Filter ancestor down to this node, joined with "/". A name that
+        /// contains "/" is put in quotes (quotes inside doubled), so "A/B" under "Office" gives
+        /// Office/"A/B". With localized set, the display names are joined as they are.
+        /// </summary>
+        public string GetPathToRoot(bool localized = false)
+        {
+            var names = new System.Collections.Generic.List<string>();
+            for (var node = this; node != null; node = node.Parent as ClientTreeItemViewModel)
+            {
+                if (node.Item.Type == NetgroupType.Filter || node.Item.Type.IsTechRoot())
+                    break;
+                names.Insert(0, localized ? node.DisplayName : GetEscapedName(node.Name));
+            }
+
+            return string.Join("/", names);
+        }
+
         private string GetEscapedName(string name)
         {
             if (!name.Contains("/"))

@@ -372,7 +372,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         /// </summary>
         private IEnumerable<Task> InitAsync(int? netgroupId, string serverName)
         {
-            yield return _adminService.InvokeAsync(s => s.BeginGetRemoteScanServers, s => s.EndGetRemoteScanServers,
+            yield return _adminService.InvokeAsync<IEnumerable<string>, List<RemoteScanServer>>(s => s.BeginGetRemoteScanServers, s => s.EndGetRemoteScanServers,
                 ServerNames, (r) =>
                 {
                     // Servers that carry a TenantId are not offered.
@@ -395,7 +395,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             }
             else 
             {
-                yield return _adminService.InvokeAsync(
+                yield return _adminService.InvokeAsync<IDParam, InstallConfigInfoItem>(
                 s => s.BeginGetInstallConfigInfo,
                 s => s.EndGetInstallConfigInfo,
                 new IDParam(serverName, netgroupId.Value), (r) =>

@@ -196,7 +196,7 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             IsBusy = true;
             // IsBusy is cleared only in the completion callback. An empty or whitespace log opens
             // no dialog.
-            _adminService.InvokeAsync(s => s.BeginGetInstallLog, s => s.EndGetInstallLog, item.Item.NetgroupIDParam,
+            _adminService.InvokeAsync<IDParam, string>(s => s.BeginGetInstallLog, s => s.EndGetInstallLog, item.Item.NetgroupIDParam,
                 (log) =>
                 {
                     IsBusy = false;
@@ -238,7 +238,7 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         private void Refresh(object obj = null)
 
         {
-            _adminService.InvokeAsync(s => s.BeginGetInstallInfo, s => s.EndGetInstallInfo, _serviceSettings.ConnectedServers,
+            _adminService.InvokeAsync<List<string>, List<InstallInfoItem>>(s => s.BeginGetInstallInfo, s => s.EndGetInstallInfo, _serviceSettings.ConnectedServers,
                 (r) =>
                 {
                     // Capture the selection by NetgroupID before the list is replaced.

@@ -26,7 +26,7 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                     Controls.Converters.ServerLogTypeToStringConverter.Convert(Server.Infrastructure.Models.TabServerlog.LogType.ltInfo),
                     Controls.Converters.ServerLogTypeToStringConverter.Convert(Server.Infrastructure.Models.TabServerlog.LogType.ltError)
                     );
-            gridViewSettings.LoadSettings(settingsData.GridSettings);
+            gridViewSettings.LoadSettings(settingsData.GridSettings, null);
         }
     }
 }

@@ -1,9 +1,7 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Properties;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Views;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
@@ -371,8 +369,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 
         public void OnNotificationBarRequestEvent(RequestModuleSelectEvent e)
         {
-            if (e.RequestType == NotificationBarRequestType.LogsDisplayCriticalWarningLogs ||
-                e.RequestType == NotificationBarRequestType.LogsDisplayErrorLogs)
+            if (e.RequestType == NotificationBarRequestType.ServerLogs ||
+                e.RequestType == NotificationBarRequestType.InfoError)
             {
                 // The pending request type is cleared after the filters are applied, so it is
                 // handled only once.
@@ -436,7 +434,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             DeleteCommand.RaiseCanExecuteChanged();
             ExportCommand.RaiseCanExecuteChanged();
 
-            _messenger.Publish(new ItemsEvent(_selectedItems.Count));
+            _messenger.Publish(new ItemsEvent(_selectedItems.Count, null));
 
         }
 
@@ -538,7 +536,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                             if (stream != null)
                             {
                                 IsBusy = true;
-                                _adminService.InvokeAsync(c => c.BeginExportServerLogItems,
+                                _adminService.InvokeAsync<ExportServerLogParam, List<ServerLogItem>>(c => c.BeginExportServerLogItems,
                                     c => c.EndExportServerLogItems,
                                     new ExportServerLogParam(CurrentTreeItem.ServerNames.FirstOrDefault(), ids, columns), r =>
                                     {
@@ -592,7 +590,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 
             // The handler is subscribed on attach and removed on detach, so notification-bar
             // requests are handled only while this view is attached.
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Log));
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module));
             _messenger.Subscribe<RequestModuleSelectEvent>(OnNotificationBarRequestEvent);
         }
 
@@ -645,11 +643,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         {
             PagedDataResult<ServerLogItem> result = null;
 
-            yield return _adminService.InvokeAsync(c => c.BeginGetLogs, c => c.EndGetLogs, new GetLogsParam
+            yield return _adminService.InvokeAsync<GetLogsParam, PagedDataResult<ServerLogItem>>(c => c.BeginGetLogs, c => c.EndGetLogs, new GetLogsParam
             {
                 PageIndex = AutoLoadGrids ? ++_lastPageIndex : PageIndex,
                 PageSize = AutoLoadGrids ? (int?)null : PageSize,
-                NetgroupIDs = CurrentTreeItem.Current.Type == Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client.ClientNodeType.Netgroup ? CurrentTreeItem.SelectedClientNodes.ToIDsParam()
+                NetgroupIDs = CurrentTreeItem.Current.Type == Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType.Netgroup ? CurrentTreeItem.SelectedClientNodes.ToIDsParam()
                     : CurrentTreeItem.SelectedClientTreeItems.ToIDsParam(),
                 HideRead = HideRead,
                 DateFrom = DateFrom,

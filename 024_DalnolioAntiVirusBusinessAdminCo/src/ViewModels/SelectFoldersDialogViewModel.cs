@@ -22,6 +22,8 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using FileMode = System.IO.FileMode;
+using Tenant = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
+using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 {

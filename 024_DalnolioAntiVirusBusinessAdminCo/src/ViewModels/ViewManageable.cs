@@ -1,6 +1,5 @@
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 {
-    using Infrastructure.Business;
     using Infrastructure.Services;
     using Infrastructure.Services.UIVisualizerService;
     using Infrastructure.UiComposition;
@@ -12,14 +11,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
     using System.Windows.Input;
     using Database.Infrastructure;
     using Infrastructure.Events;
-    using UI.Util;
     using Helpers;
     using Infrastructure.Extensions;
     using Infrastructure.ViewModels;
     using TriggerActions;
-    using Infrastructure.ViewModels.SelectorViewModel;
-    using Licensing;
     using Database.Infrastructure.Netgroups;
+    using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
     /// <summary>
     /// Base for settings pages that follow the client-tree selection. RefreshTask loads the

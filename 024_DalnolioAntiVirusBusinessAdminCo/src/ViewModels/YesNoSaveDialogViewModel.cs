@@ -23,6 +23,8 @@ public class YesNoSaveDialogViewModel : ViewModel, IYesNoSaveDialogViewModel
         set => SetValue(value);
     }
 
+    public bool Save => SaveSelection;
+
     public string Text
     {
         get => GetValue<string>();

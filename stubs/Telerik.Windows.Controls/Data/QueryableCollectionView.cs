@@ -47,6 +47,13 @@ namespace Telerik.Windows.Data
 
         public int Count => _view.Count;
 
+        /// <summary>
+        /// The number of items that pass the filters; the stand-in pages nothing, so it equals Count.
+        /// </summary>
+        public int TotalItemCount => _view.Count;
+
+        public Predicate<object> Filter { get; set; }
+
         public void Refresh()
         {
             _view = DescriptorProcessor.Apply(_sourceCollection, FilterDescriptors, SortDescriptors);

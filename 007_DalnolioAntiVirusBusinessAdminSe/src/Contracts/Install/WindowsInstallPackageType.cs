@@ -10,5 +10,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Inst
 		/// </summary>
 		WindowsLightAgent,
 		WindowsFullAgent,
+
+		// Other names for the members above
+		Agent = WindowsLightAgent,
+		Client = WindowsFullAgent,
 	}
 }

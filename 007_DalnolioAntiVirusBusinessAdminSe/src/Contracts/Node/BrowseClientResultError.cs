@@ -16,5 +16,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
 		NO_ERROR = None,
 		Success = None,
 		NotClearlyIdentifiable = DuplicateMachineName,
+		BrowseServerMachine = DuplicateMachineName,
 	}
 }

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Dialogs
+{
+    public partial class SelectExchangeFoldersDialog : UserControl
+    {
+        public SelectExchangeFoldersDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
+{
+    /// <summary>
+    /// Applications blocked by application control.
+    /// </summary>
+    public interface IBlockedApplicationDialogViewModel : IDialogViewModel
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
+{
+    /// <summary>
+    /// Chooses the reports and columns written to an XML file.
+    /// </summary>
+    public interface IExportReportsDialogViewModel : IDialogViewModel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Controls.Printing
+{
+    public enum PageOrientation
+    {
+        Portrait,
+        Landscape
+    }
+}

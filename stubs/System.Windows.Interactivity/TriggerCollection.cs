@@ -1,0 +1,11 @@
+// Stand-in for the Blend SDK library System.Windows.Interactivity: only what the project uses.
+namespace System.Windows.Interactivity
+{
+    public sealed class TriggerCollection : AttachableCollection<TriggerBase>
+    {
+        protected override Freezable CreateInstanceCore()
+        {
+            return new TriggerCollection();
+        }
+    }
+}

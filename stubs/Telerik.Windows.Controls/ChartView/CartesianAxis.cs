@@ -1,0 +1,12 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls.ChartView
+{
+    /// <summary>
+    /// An axis of a RadCartesianChart.
+    /// </summary>
+    public abstract class CartesianAxis : Control
+    {
+    }
+}

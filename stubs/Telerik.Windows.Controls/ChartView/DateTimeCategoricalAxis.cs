@@ -1,0 +1,11 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+namespace Telerik.Windows.Controls.ChartView
+{
+    public class DateTimeCategoricalAxis : CartesianAxis
+    {
+        /// <summary>
+        /// Every how many categories a label is drawn.
+        /// </summary>
+        public int MajorTickInterval { get; set; } = 1;
+    }
+}

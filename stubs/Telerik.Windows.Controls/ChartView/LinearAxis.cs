@@ -1,0 +1,7 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+namespace Telerik.Windows.Controls.ChartView
+{
+    public class LinearAxis : CartesianAxis
+    {
+    }
+}
