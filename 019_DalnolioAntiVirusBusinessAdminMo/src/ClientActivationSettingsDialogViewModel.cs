@@ -30,7 +30,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
     /// </summary>
     [Export(typeof(IClientActivationSettingsDialogViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class ClientActivationSettingsDialogViewModel : ViewDialogModelBase, IClientActivationSettingsDialogViewModel
+    public class ClientActivationSettingsDialogViewModel : ViewDialogModelBase, IClientActivationSettingsDialogViewModel, IMainServerManager
     {
         string _serverName;
         readonly IAdminServiceProvider _adminService;
@@ -471,7 +471,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // Only the first selected server is used. With none selected the name is null.
             _serverName = mmsNames?.Count > 0 ? mmsNames[0] : null;
             IsBusy = true;
-            _adminService.InvokeAsync(a => a.BeginGetMoveClientSettings, a => a.EndGetMoveClientSettings, _serverName, r =>
+            _adminService.InvokeAsync<string, MoveClientSettings>(a => a.BeginGetMoveClientSettings, a => a.EndGetMoveClientSettings, _serverName, r =>
             {
                 // Rules are shown sorted by priority. The same ordering is applied on import.
                 Rules.ReplaceRange(r.Rules.Select(rule => new MoveClientRuleViewModel(rule)).OrderBy(rule => rule.Priority));

@@ -13,31 +13,16 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Defaults.Framework.Actions;
-using Dalnolio.AntiVirus.Business.Admin.Defaults.Framework.Actions.Legacy;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Constants;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.RequestTimeout;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Utils;
 using Telerik.Windows.Controls;
-using Dalnolio.AntiVirus.StartUpWizard.Core.Models;
-using Dalnolio.AntiVirus.StartUpWizard.Repo.Db.Edit;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Infrastructure.Services;
-using Application = Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels.Application;
-using GroupsHelper = Dalnolio.AntiVirus.Business.Admin.Defaults.Framework.Actions.GroupsHelper;
-using TabLic = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Licenses.TabLicense;
-using TabLicEx = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Licenses.TabLicenseEx;
-using TabModule = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabModuleLicense;
-using TabModuleEx = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabModuleLicenseEx;
-using LicType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabModuleLicense.Type;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using MessageBox = Telerik.Windows.Controls.RadWindow;
-using ActionName = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Constants.ClientsTreeViewActionName;
 using static Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups.Extensions;
 using NetgroupType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup.NetgroupType;
 
@@ -78,7 +63,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             }
             else
             {
-                _adminService.InvokeAsync(service => service.BeginStopComponents, service => service.EndStopComponents, null);
+                _adminService.InvokeAsync(service => service.BeginLogout, service => service.EndLogout, null);
             }
 
             _messenger.Publish(new LogOutEvent(true));

@@ -7,20 +7,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Commands;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels.Reports;
-using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels.ToolBars;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Commands;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Filters;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tasks;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tasks.Commands;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Enums;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
@@ -47,8 +39,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             var loginData = logins.ToList();
             List<CommonServerSettings> result = null;
             List<ClientTreeItem> nodes = null;
-            yield return _adminService.InvokeAsync(
-                (IAdminServiceAsync p) => p.AddLogins, (IAdminServiceAsync p) => p.AddLoginsEnd,
+            yield return _adminService.InvokeAsync<AddLoginsParam, List<CommonServerSettings>>(
+                (IAdminServiceAsync p) => p.BeginAddLogins, (IAdminServiceAsync p) => p.EndAddLogins,
                 new AddLoginsParam { Logins = loginData, Language = _settings.UiLanguage, UseTestLinks = _settings.Param.UseTestLinks, IsMasterAdmin = _settings.IsMasterAdmin }, p => result = p);
 
             // If the servers return no settings, nothing is stored and no tree is loaded.
@@ -72,7 +64,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 var serverData = data;
                 // Names match ignoring case; a login with no returned settings is skipped and
                 // keeps any earlier stored entry.
-                var setting = result.Find(p => p.ServerName.EqualsOrdinalIgnoreCase(serverData.Server));
+                var setting = result.Find(p => p.ServerName.EqualsI(serverData.Server));
                 if (setting == null)
                 {
                     continue;
@@ -106,7 +98,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
             // Servers with undefined protection are neither version-checked nor passed on to the
             // tree.
-            foreach (var setting in result.Where(p=>p.Protection != ProtectionType.Undefined))
+            foreach (var setting in result.Where(p=>p.IsConnected))
             {
                 var serverSetting = setting;
                 var serverName = serverSetting.ServerName;
@@ -136,7 +128,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     // 5.2 and server 5.1; an equal version is kept.
                     if (_settings.ProductVersion != null && _settings.ProductVersion > ver)
                     {
-                        var removedLogin = _settings.ServerData.Find(p => p.Server.EqualsOrdinalIgnoreCase(serverName));
+                        var removedLogin = _settings.ServerData.Find(p => p.Server.EqualsI(serverName));
                         yield return _adminService.InvokeAsync(RemoveConnectionTask(removedLogin));
                         yield return _uiSync.Execute(() => _serviceSettings.Server.Remove(serverName));
                         continue;
@@ -152,8 +144,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 yield break;
             }
 
-            yield return _adminService.InvokeAsync(
-                (IAdminServiceAsync p) => p.GetNodes, (IAdminServiceAsync p) => p.GetNodesEnd,
+            yield return _adminService.InvokeAsync<GetNodesParam, List<ClientTreeItem>>(
+                (IAdminServiceAsync p) => p.BeginGetNodes, (IAdminServiceAsync p) => p.EndGetNodes,
                 new GetNodesParam
                 {
                     ServerNames = serverNames,
@@ -199,8 +191,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // The admin config is read from the first remaining server only and is used for all of
             // them.
             AdminConfigDto adminConfig = null;
-            _adminService.InvokeAsync((IAdminServiceAsync p) => p.AdminConfigRead,
-                (IAdminServiceAsync p) => p.AdminConfigReadEnd, serverNames[0], p => adminConfig = p).Wait();
+            _adminService.InvokeAsync<string, AdminConfigDto>((IAdminServiceAsync p) => p.BeginGetAdminConfig,
+                (IAdminServiceAsync p) => p.EndGetAdminConfig, serverNames[0], p => adminConfig = p).Wait();
             var param = new DialogFunctionParam
             {
                 ServerNames = serverNames,
@@ -208,7 +200,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 Messenger = _messenger,
                 IsSuperUserMode = IsSuperUserMode,
                 AdminConfig = adminConfig,
-                TargetNetgroupIds = new IDsParam(_cachedItems.Where(p => p.IsNode).Select(p => new IDParam(p.Server, p.ID)).ToList()),
+                TargetNetgroupIds = new IDsParam(_cachedItems.Where(p => p.Type.IsWindowsLinuxMacNode()).Select(p => p.IDParam).ToList()),
                 Language = _settings.UiLanguage
             };
 

@@ -8,17 +8,15 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.NotifyPattern;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using ControlsRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 {
-    [Export(typeof(IClientsTreeViewModel))]
-    [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed partial class ClientsTreeViewModel : ViewModel, IClientsTreeViewModel
     {
         /// <summary>
@@ -43,8 +41,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 // check during move of netgroups/agents to another tenant
                 var canBeMovedToOtherTenant = false;
                 yield return _adminService.InvokeAsync<IDsParam, bool>(
-                    s => s.BeginCheckNetgroupCanBeMovedToOtherTenant,
-                    s => s.EndCheckNetgroupCanBeMovedToOtherTenant,
+                    s => s.BeginCanBeMovedToOtherTenant,
+                    s => s.EndCanBeMovedToOtherTenant,
                     new IDsParam(modelSource.IDParam),
                     _ => canBeMovedToOtherTenant = _);
                 // The flag starts false, so if the callback never sets it, the move is refused.
@@ -214,16 +212,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     preserveExclusions = _settings.PreserveClientExclusions.Value;
                 }
                 // Both preserve flags are decided by this point, so the dialog answers reach
-                // AddChild.
+                // MoveClient.
                 _uiSync.Execute(() =>
                 {
-                    modelTarget.AddChild(modelSource, 0, preserveJobs, preserveExclusions);
+                    MoveClient(modelSource, modelTarget, preserveJobs, preserveExclusions);
                 });
             } 
             else
             {
                 // With the setting unset, this branch shows the confirmation dialog and leaves the
-                // AddChild call below to the other branch.
+                // MoveGroup call below to the other branch.
                 if (!_settings.MoveGroupWithoutConfirmation.HasValue)
                 {
                     yield return _uiVisualizer.ShowDialogModel<IYesNoSaveDialogViewModel>(this,
@@ -253,7 +251,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 {
                     _uiSync.Execute(() =>
                     {
-                        modelTarget.AddChild(modelSource, 0);
+                        MoveGroup(modelSource, modelTarget);
                     });
                 }
             }

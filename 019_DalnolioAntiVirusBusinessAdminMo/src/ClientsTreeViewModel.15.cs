@@ -1,16 +1,14 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Services;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.TreeBase;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Serialization;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 
 using System;
 using System.Collections.Generic;
@@ -39,7 +37,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			var stop = false;
 
 			// The dialog callback sets stop, so stop is checked only after this task.
-			yield return _uiVisualizer.ShowYesNo(message, UIVisualizerService.CustomDialogIcons.Warning, (x) => stop = true, ResHelper<Res>.Get("ClientsTree.ConfirmDeleteTitle"));
+			yield return _uiVisualizer.ShowYesNo(message, UIVisualizerService.CustomDialogIcons.Warning, (x) => stop = x != UIVisualizerService.CustomDialogResults.Yes, ResHelper<Res>.Get("ClientsTree.ConfirmDeleteTitle"));
 
 			if (stop)
 			{
@@ -51,8 +49,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			// prompt.
 			List<ClientTreeItem> clients = this.GetSelectedClientTreeItems(_selectedItem);
 			yield return this._adminService.InvokeAsync<IDsParam, bool>(
-				service => service.BeginRemoveClientConnections,
-				service => service.EndRemoveClientConnections,
+				service => service.BeginContainsCloseGapAvClients,
+				service => service.EndContainsCloseGapAvClients,
 				clients.ToIDsParam(),
 				(value) => result = value);
 
@@ -79,8 +77,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 				_selectedItem.Type == TabNetgroup.NetgroupType.RSSGroup)
 			{
 				yield return this._adminService.InvokeAsync<IDsParam>(
-					service => service.BeginRemoveNetgroup,
-					service => service.EndRemoveNetgroup,
+					service => service.BeginDeleteNodes,
+					service => service.EndDeleteNodes,
 					new IDsParam(this._selectedItem.Item.IDParam));
 
 				yield return _uiSync.Execute(() => { });
@@ -92,8 +90,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			{
 				bool isUsedRss = false;
 				yield return this._adminService.InvokeAsync<string, List<int>>(
-					service => service.BeginIsUsedRss,
-					service => service.EndIsUsedRss,
+					service => service.BeginGetIdsOfUsedRssAndTheContainingGroups,
+					service => service.EndGetIdsOfUsedRssAndTheContainingGroups,
 					this.SelectedItem.Item.ServerName,
 					(value) => isUsedRss = value[0] > 0);
 
@@ -115,7 +113,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 					UIVisualizerService.CustomDialogIcons.Warning,
 					_ =>
 					{
-						abortDeleteGroup = true;
+						abortDeleteGroup = _ != UIVisualizerService.CustomDialogResults.Yes;
 						return;
 					});
 
@@ -129,8 +127,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			}
 
 			yield return this._adminService.InvokeAsync<IDsParam>(
-				service => service.BeginRemoveNetgroup,
-				service => service.EndRemoveNetgroup,
+				service => service.BeginDeleteNodes,
+				service => service.EndDeleteNodes,
 				id);
 
 			yield return _uiSync.Execute(() => { });
@@ -143,7 +141,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 				yield break;
 			}
 
-			foreach (var item in this.Clients.SelectMany(c => c.ToList()).ToList())
+			foreach (var item in this.Clients.SelectMany(c => c.Children.Cast<ClientTreeItemViewModel>()).ToList())
 			{
 				// 연결 재시도시 연결 끊김 상태로 인식되지 않도록 모든 에러를 초기화
 				if (_serviceSettings.Server.ContainsKey(item.Item.ServerName))
@@ -154,7 +152,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 				// The tree is recalculated once for each item, after that item's error is cleared.
 				yield return this._uiSync.Execute(() =>
 				{
-					this.Willow(ct => ct.RecalcTreeItemViewModels());
+					this.NotifyPropertyChanged(nameof(Items));
 				});
 			}
 

@@ -232,7 +232,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
       UnbindADCommand = new DelegateCommand(OnUnbindAD, _ => this.IsWriteMode(_selectedItem) && IsUnbindable()
                                                              && !_serviceSettings.IsSecondaryMms(_selectedItem.Item.ServerName));
       // Checks only for a NetgroupId; write mode is not consulted.
-      SyncServerCommand = new DelegateCommand(SyncServer, _ => _selectedItem?.Item.NetgroupId != null);
+      SyncServerCommand = new DelegateCommand(SyncServer, _ => _selectedItem?.Item.ID != null);
       // Since && binds tighter than ||, only agents need IsEnabled. A node with an Active
       // Directory child can never be deleted, whatever its type.
       DeleteCommand = new DelegateCommand(OnDelete, _ =>
@@ -245,9 +245,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
               || (_selectedItem.Type == NetgroupType.Mms))
           && !HasActiveDirectoryChild(_selectedItem));
 
-      EnableConnectionCommand = new DelegateCommand(OnEnableConnection, _ => _selectedItem?.Item.NetgroupId != null);
-      EditConnectionCommand = new DelegateCommand(OnEditConnection, _ => _selectedItem?.Item.NetgroupId != null);
-      ShowLogCommand = new DelegateCommand(OnShowLog, _ => _selectedItem?.Item.NetgroupId != null);
+      EnableConnectionCommand = new DelegateCommand(OnEnableConnection, _ => _selectedItem?.Item.ID != null);
+      EditConnectionCommand = new DelegateCommand(OnEditConnection, _ => _selectedItem?.Item.ID != null);
+      ShowLogCommand = new DelegateCommand(OnShowLog, _ => _selectedItem?.Item.ID != null);
     }
     #endregion
 

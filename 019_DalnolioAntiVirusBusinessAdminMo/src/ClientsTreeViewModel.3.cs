@@ -39,7 +39,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 		{
 			// Cleared only in the completion callback.
 			IsBusy = true;
-			_adminService.InvokeAsync<NamesParam>(x => x.BeginRunReplicationPull, x => x.EndRunReplicationPull, new NamesParam(SelectedItem.Item.ServerName, SelectedItem.Name), () =>
+			_adminService.InvokeAsync<NamesParam>(x => x.BeginSyncSubnetServer, x => x.EndSyncSubnetServer, new NamesParam(SelectedItem.Item.ServerName, SelectedItem.Name), () =>
 			{
 				IsBusy = false;
 				_uiVisualizer.ShowInformation(ResHelper<Res>.Get("Common.msgSyncSubnetserver"));
@@ -48,13 +48,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 		private void OnShowLog(object obj)
 		{
 
-			_adminService.InvokeAsync<string, string>(x => x.BeginPopupSubnetServerLog, x => x.EndPopupSubnetServerLog, _selectedItem.Item.ServerName, (r) =>
+			_adminService.InvokeAsync<string, string>(x => x.BeginGetServerStatusLogFile, x => x.EndGetServerStatusLogFile, _selectedItem.Item.ServerName, (r) =>
 				{
 					// A log holding only whitespace is treated as no log.
 					if (!string.IsNullOrWhiteSpace(r))
 					{
 						var dialogParams = new ShowTextContentDialogViewModelParams() { Text = r };
-						_uiVisualizer.ShowDialogModel<IDownloadInstallPackageDialogViewModel>(this, new DialogOptions() { Buttons = new DialogButton[1], Init = m => (m as IShowTextContentDialogViewModel)?.Init(dialogParams), AllowResize = true, Title = ResHelper<Res>.Get("Common.ShowLog") });
+						_uiVisualizer.ShowDialogModel<IShowTextContentDialogViewModel>(this, new DialogOptions() { Buttons = new DialogButton[1], Init = m => (m as IShowTextContentDialogViewModel)?.Init(dialogParams), AllowResize = true, Title = ResHelper<Res>.Get("Common.ShowLog") });
 					}
 					else
 					{
@@ -177,7 +177,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 					// with the server name.
 					error = string.Format(CultureInfo.CurrentCulture, error, e.Server);
 				}
-				_uiVisualizer.ShowError(error, initiator: e.Server);
+				_uiVisualizer.ShowError(error, e.Server);
 				IsBusy = true;
 				_adminService.InvokeAsync(DisableConnectionTask(e.Server), () => { IsBusy = false; PublishSelectEvent(); });
 			}
@@ -204,8 +204,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 				_messenger.Subscribe<AdminServiceEvent>(OnMmsError);
 			}
 			Clients.Clear();
-			Guid guid;
-			_adminService.InvokeAsync(AddConnectionsTask(e.LoginData, true), out guid, () =>
+			Guid guid = Guid.Empty;
+			_adminService.InvokeAsync(AddConnectionsTask(e.LoginData, true), ref guid, () =>
 			{
 			});
 			// The guid from the login call ties this busy message to that call.

@@ -8,7 +8,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.IoC;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -214,7 +213,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             Clients.Clear();
             Servers.Clear();
 
-            _adminService.InvokeAsync(AddConnectionsTask(_settings.ServerData), () =>
+            _adminService.InvokeAsync(AddConnectionsTask(_settings.ServerData, false), () =>
             {
                 if (!string.IsNullOrEmpty(selectedPath))
                 {

@@ -18,7 +18,6 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Resources;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
@@ -56,8 +55,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                         return false;
                     }
                     IsBusy = true;
-                    _adminService.InvokeAsync<AddGroupParam, int>(s => s.BeginAddNewNetgroupUnderParent,
-                        s => s.EndAddNewNetgroupUnderParent, new AddGroupParam
+                    _adminService.InvokeAsync<AddGroupParam, int>(s => s.BeginAddGroup,
+                        s => s.EndAddGroup, new AddGroupParam
                         {
                             Name = item.Name,
                             ParentID = _selectedItem.Item.IDParam,
@@ -142,8 +141,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 var parentId = _selectedItem.Item.IDParam;
                 yield return
                     _adminService.InvokeAsync<CollectionItemPair<string, IDParam>, List<ItemPair<string, int>>>(
-                        s => s.BeginAddClientsStubsByParentIdAndClientNames,
-                        s => s.EndAddClientsStubsByParentIdAndClientNames,
+                        s => s.BeginActivateClients,
+                        s => s.EndActivateClients,
                         new CollectionItemPair<string, IDParam>(newClientNames, parentId),
                         result =>
                         {

@@ -135,8 +135,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     // The tree node gets the new name only in the completion callback, so a failed
                     // rename leaves the old name shown.
                     this._adminService.InvokeAsync(
-                        p => p.BeginItemRename,
-                        p => p.EndItemRename,
+                        p => p.BeginRenameGroup,
+                        p => p.EndRenameGroup,
                         new ItemPair<IDParam, string>(item.IDParam, r),
                         () => { this._selectedItem.Name = r; });
                 },
@@ -302,8 +302,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // Nothing runs on completion, so the tree is not refreshed here, unlike after an
             // unbind.
             this._adminService.InvokeAsync(
-                s => s.BeginSyncAD,
-                s => s.EndSyncAD,
+                s => s.BeginSyncAd,
+                s => s.EndSyncAd,
                 param,
                 null);
         }
@@ -312,8 +312,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
         {
             // The tree is refreshed only after the unbind completes.
             this._adminService.InvokeAsync(
-                s => s.BeginUnbindAD,
-                s => s.EndUnbindAD,
+                s => s.BeginUnbindNetgroupActiveDirectory,
+                s => s.EndUnbindNetgroupActiveDirectory,
                 this._selectedItem.Item.IDParam,
                 () => { this.OnRefresh(null); });
         }

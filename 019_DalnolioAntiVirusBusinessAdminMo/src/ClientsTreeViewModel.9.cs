@@ -5,10 +5,10 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.Synchronization;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -31,7 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			{
 				yield break;
 			}
-			yield return _adminService.InvokeAsync<string>(x => x.BeginRemoveConnection, x => x.EndRemoveConnection, login.Server, null);
+			yield return _adminService.InvokeAsync<string>(x => x.BeginRemoveLogin, x => x.EndRemoveLogin, login.Server, null);
 			yield return _uiSync.Execute(delegate
 			{
 				// Server names match case-insensitively. ToList snapshots the matches before
@@ -58,9 +58,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 				}
 				_defaultMenu = null;
 				NotifyPropertyChanged("DefaultMenu");
-				_messenger.Publish(new ReloadMainMenuEvent(fromCallback: true));
+				_messenger.Publish(new ReloadMainMenuEvent(true));
 				_messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Menu, AdminMenu));
-				if (CurrentTree == ClientTreeViewModel.ServerTree)
+				if (CurrentTree == (int)Models.TreeMode.Server)
 				{
 					_messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.ServerMenu, DefaultMenu));
 				}
@@ -87,7 +87,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 				RemoveNodes(server, Servers);
 				NotifyPropertyChanged("ConnectedServers");
 			});
-			yield return _adminService.InvokeAsync<string>(x => x.BeginStopConnection, x => x.EndStopConnection, server, PublishSelectEvent);
+			yield return _adminService.InvokeAsync<string>(x => x.BeginRemoveLogin, x => x.EndRemoveLogin, server, PublishSelectEvent);
 		}
 
 		/// <summary>
@@ -195,7 +195,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			{
 				_selectedItem.IDParam
 			});
-			_adminService.InvokeAsync<IDsParam>(x => x.BeginStartMigrationsByChildren, x => x.EndStartMigrationsByChildren, param, null);
+			_adminService.InvokeAsync<IDsParam>(x => x.BeginMigrateSources, x => x.EndMigrateSources, param, null);
 		}
 
 		private void OnExpandCollapseCurrent(object ob)

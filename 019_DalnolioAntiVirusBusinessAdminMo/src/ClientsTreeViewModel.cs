@@ -164,7 +164,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 _settings.TreeMode = value;
                 NotifyPropertyChanged(nameof(CurrentTree));
                 SearchText = null;
-                RefreshFilter();
+                RefreshFilter(SearchText);
                 if (value == 0)
                 {
                     // DefaultMenu is null when no servers are configured, so the client menu is

@@ -13,6 +13,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Telemetry;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Resources;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
@@ -58,7 +59,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
             // The old server's stored SQL credentials are deleted before its entries leave the
             // settings, while the old name is still known.
-            yield return _adminService.InvokeAsync(s => s.DeleteSqlCredentialsAsync, oldLogin.Server);
+            yield return _adminService.InvokeAsync<string>(s => s.BeginRemoveLogin, s => s.EndRemoveLogin, oldLogin.Server);
 
             yield return _uiSync.Execute(() =>
             {
@@ -239,7 +240,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             else
                 d.Guid = _settings.StartedFromLauncher ? TelemetryGuids.AdminStartedFromLauncher : TelemetryGuids.AdminStarted;
 
-            _adminService.InvokeAsync(s => s.SetTelemetryAsync, d);
+            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, d);
         }
 
         private void SendAdminRunOnMmsHostTelemetry(string server)
@@ -249,7 +250,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 ? TelemetryGuids.AdminRunOnMmsHost
                 : TelemetryGuids.AdminRunOnDifferentHost;
 
-            _adminService.InvokeAsync(s => s.SetTelemetryAsync, d);
+            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, d);
         }
 
         private void SendAdminAssociatedWithRdp(string server)
@@ -262,7 +263,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     : TelemetryGuids.AdminNotAssociatedWithRdp
             };
 
-            _adminService.InvokeAsync(s => s.SetTelemetryAsync, d);
+            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, d);
         }
 
         /// <summary>

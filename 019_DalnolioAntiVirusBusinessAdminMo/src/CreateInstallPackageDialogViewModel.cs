@@ -26,7 +26,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
     /// </summary>
     [Export(typeof(ICreateInstallPackageDialogViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CreateInstallPackageDialogViewModel : ValidationViewModel, ICreateInstallPackageDialogViewModel
+    public class CreateInstallPackageDialogViewModel : ValidationViewModel, ICreateInstallPackageDialogViewModel, IMainServerManager
     {
         private readonly IMainServerDialogManagerViewModel _mainServerManager;
         private readonly InstallHelper _helper;
@@ -243,12 +243,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
         }
 
         /// <summary>
+        /// A change of the selected servers loads their scan servers, tenants and Windows options
+        /// anew; the host addresses offered are those of the first selected server.
+        /// </summary>
+        public void MmsSelectionChanged(IList<string> mmsNames)
+        {
+            _mmsNames = mmsNames ?? new List<string>();
+            IsWriteMode = _mmsNames.Count > 0 && _mmsNames.All(_serviceSettings.HasWriteMode);
+            HostAddresses = new ObservableCollection<string>(
+                (_mmsNames.Count > 0 ? GetMmsNewtworkAddresses(_mmsNames[0]) : null) ?? Enumerable.Empty<string>());
+            NotifyPropertyChanged(nameof(IsSingleMmsSelected));
+            _adminService.InvokeAsync(LoadRemoteScanServers(), () => { });
+        }
+
+        /// <summary>
         /// A lazy iterator, so nothing runs until it is enumerated. It yields the server fetch
         /// first, then the UI-thread update that depends on the servers stored by that fetch.
         /// </summary>
         private IEnumerable<Task> LoadRemoteScanServers()
         {
-            yield return _adminService.InvokeAsync(b => b.BeginGetRemoteScanServers, e => e.EndGetRemoteScanServers, _mmsNames, r =>
+            yield return _adminService.InvokeAsync<IEnumerable<string>, List<RemoteScanServer>>(b => b.BeginGetRemoteScanServers, e => e.EndGetRemoteScanServers, _mmsNames, r =>
             {
                 _remoteScanServers.ReplaceRange(r);
                 SelectInstallWindowsOptions.InitFromServers(_mmsNames.ToList(), true, true);

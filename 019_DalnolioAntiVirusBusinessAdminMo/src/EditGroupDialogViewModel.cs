@@ -158,7 +158,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 var ids = moveToGroup.NetgroupIDs;
                 var jobsResult = new LoadJobsResult();
 
-                yield return _adminService.InvokeAsync(b => b.BeginLoadJobs, e => e.EndLoadJobs,
+                yield return _adminService.InvokeAsync<LoadJobsParam, LoadJobsResult>(b => b.BeginLoadJobs, e => e.EndLoadJobs,
                     new LoadJobsParam
                     {
                         NetgroupIDs = new IDsParam(new[] { ids }),

@@ -21,15 +21,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
         public Control View { get; }
 
-        [Rule(localizableResourceType: typeof(Res), localizableErrorMessageName: "MasterAccountDialog.msgEnterAccountName")]
+        [Rule(typeof(Res), "MasterAccountDialog.msgEnterAccountName")]
         public string UserName
         {
             get { return GetValue<string>(nameof(UserName)); }
             set { SetValue(nameof(UserName), value); }
         }
 
-        [Rule(localizableResourceType: typeof(Res), localizableErrorMessageName: "MasterAccountDialog.msgEnterAccountPassword")]
-        [Rule(localizableResourceType: typeof(Res), localizableErrorMessageName: "MasterAccountDialog.msgInvalidAccountPassword")]
+        [Rule(typeof(Res), "MasterAccountDialog.msgEnterAccountPassword")]
+        [Rule(typeof(Res), "MasterAccountDialog.msgInvalidAccountPassword")]
         public string Password
         {
             // Both passwords default to an empty string, so untouched fields compare equal and
@@ -38,7 +38,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             set { SetValue(nameof(Password), value); }
         }
 
-        [Rule(localizableResourceType: typeof(Res), localizableErrorMessageName: "MasterAccountDialog.msgInvalidAccountPassword")]
+        [Rule(typeof(Res), "MasterAccountDialog.msgInvalidAccountPassword")]
         public string PasswordConfirm
         {
             get { return GetValue<string>(nameof(PasswordConfirm), string.Empty); }

@@ -17,6 +17,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.Resources;
+using WindowsInstallPackageType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Install.WindowsInstallPackageType;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using ControlsRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
 
@@ -56,7 +57,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // Creating is possible only while at least one connected server is a management
             // connection.
             CreateInstallPackageCommand = new DelegateCommand(CreateInstallPackage, _ =>
-                _serviceSettings.HasManagementConnections(_serviceSettings.ConnectedServers));
+                _serviceSettings.ConnectedServers.Any(_serviceSettings.HasWriteMode));
             DownloadInstallPackageCommand = new DelegateCommand(DownloadInstallPackage);
 
             // Delete is enabled only for a non-empty selection where every distinct server in it
@@ -167,7 +168,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 return;
             }
 
-            _adminService.InvokeAsync(service => service.BeginGetInstallPackages, service => service.EndGetInstallPackages, new GetInstallPackagesParam { ServerNames = _serviceSettings.ConnectedServers, GetOnlyCurrentlyExistingPackages = false},
+            _adminService.InvokeAsync<GetInstallPackagesParam, List<InstallPackage>>(service => service.BeginGetInstallPackages, service => service.EndGetInstallPackages, new GetInstallPackagesParam { ServerNames = _serviceSettings.ConnectedServers, GetOnlyCurrentlyExistingPackages = false},
                 r =>
                 {
                     // The selected ids are captured before anything is cleared, because clearing
@@ -241,7 +242,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 TenantId = viewModel.SelectedTenant?.TenantId
             };
 
-            _adminService.InvokeAsync(service => service.BeginCreateWindowsInstallPackage,
+            _adminService.InvokeAsync<CreateWindowsInstallPackageParam, CreateInstallPackageResult>(service => service.BeginCreateWindowsInstallPackage,
                 service => service.EndCreateWindowsInstallPackage, parameters,
                 ShowCreateInstallPackageResult);
         }
@@ -287,13 +288,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // scripts.
             if (parameters.Type == LiMaInstallScriptType.MacOs)
             {
-                _adminService.InvokeAsync(service => service.BeginCreateMacInstallPackage,
+                _adminService.InvokeAsync<CreateLiMaInstallScriptParam, CreateInstallPackageResult>(service => service.BeginCreateMacInstallPackage,
                     service => service.EndCreateMacInstallPackage, parameters,
                     ShowCreateInstallPackageResult);
             }
             else
             {
-                _adminService.InvokeAsync(service => service.BeginCreateLiMaInstallScript,
+                _adminService.InvokeAsync<CreateLiMaInstallScriptParam, CreateInstallPackageResult>(service => service.BeginCreateLiMaInstallScript,
                     service => service.EndCreateLiMaInstallScript, parameters,
                     ShowCreateInstallPackageResult);
             }

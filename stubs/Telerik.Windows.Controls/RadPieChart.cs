@@ -1,5 +1,7 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Collections.ObjectModel;
 using System.Windows.Controls;
+using Telerik.Windows.Controls.ChartView;
 
 namespace Telerik.Windows.Controls
 {
@@ -8,5 +10,6 @@ namespace Telerik.Windows.Controls
     /// </summary>
     public class RadPieChart : Control
     {
+        public Collection<ChartBehavior> Behaviors { get; } = new Collection<ChartBehavior>();
     }
 }

@@ -14,5 +14,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
         // The notification bar's requests and those the client tree turns into a module page
         AllEvents = Infection, Errors = InfoError, Logs = ServerLogs, Requests = Request, PendingPatches = PendingPatch,
         Clients = FritzBoxReports + 1, RequestErrors, SearchUpdates, RunSearch, SubnetServers, Rights, Quarantine,
-        LookFor, OutdatedComputers, PurchasingLicences, SearchDatabases, AppliedAs, LocalDataServerNotSync, RunLookFor};
+        LookFor, OutdatedComputers, PurchasingLicences, SearchDatabases, AppliedAs, LocalDataServerNotSync, RunLookFor,
+        // the dashboard's request to select the management server (MMS) node
+        MMSCluster};
 }

@@ -15,7 +15,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyDiff;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Views;
@@ -147,7 +146,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             // falls back to defaults.
             if (CurrentTreeItem.SelectedWindowsLinuxMacNodes.Any())
             {
-                yield return _adminService.InvokeAsync(s => s.BeginGetAntiSpamSettings, s => s.EndGetAntiSpamSettings,
+                yield return _adminService.InvokeAsync<GetSettingsParam, GetAntiSpamSettingsResult>(s => s.BeginGetAntiSpamSettings, s => s.EndGetAntiSpamSettings,
                     new GetSettingsParam
                     {
                         AllItems = CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam(),
@@ -192,12 +191,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
         {
             // A plain Apply is skipped when the diff finds no change. Other apply types always
             // send.
-            var newSettings = applyType != ApplyType.Apply ? Settings.AntiSpamSettings : ObjectComparer.CreateDiff(OldSettings.Settings, Settings.AntiSpamSettings);
+            var newSettings = applyType != ApplyType.ApplyDiff ? Settings.AntiSpamSettings : ObjectComparer.CreateDiff(OldSettings.Settings, Settings.AntiSpamSettings);
             if (newSettings != null)
             {
                 yield return _adminService.InvokeAsync(s => s.BeginApplyAntiSpamSettings, s => s.EndApplyAntiSpamSettings, new NetgroupIDSettingsContainer<AntiSpamSettings>
                 {
-                    NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.ApplyAll ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
+                    NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.ApplyClientForGroup ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
                     Param = Settings.AntiSpamSettings
                 });
                 // Reloading after the apply resets the baseline and refreshes the status and

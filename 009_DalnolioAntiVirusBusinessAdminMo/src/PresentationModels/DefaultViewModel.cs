@@ -109,28 +109,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             _serviceSettings = serviceSettings;
             _moduleService = moduleService;
             _settings = settings;
-            // The starting pages depend on what all connected servers can do. The Device page
-            // appears if any server has Lock.
+            // The starting pages depend on what all connected servers can do. The AntiSpam page
+            // appears if any server has AntiSpam.
             Modules = new ObservableCollectionEx<SettingsModule>();
 
             // Client Settings
             if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.CoreFeatures)))
             {
-                Modules.Add(SettingsModule.Users);
-                Modules.Add(SettingsModule.Exclusions);
-                Modules.Add(SettingsModule.Connection);
-                Modules.Add(SettingsModule.PlcSchedules);
+                Modules.Add(SettingsModule.Settings);
+                Modules.Add(SettingsModule.Monitor);
+                Modules.Add(SettingsModule.EMail);
+                Modules.Add(SettingsModule.Web);
             }
 
-            // Lock Settings
-            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.Lock)))
+            // AntiSpam Settings
+            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.AntiSpam)))
             {
-                Modules.Add(SettingsModule.Device);
+                Modules.Add(SettingsModule.AntiSpam);
             }
 
             // This sets the field rather than the property, so there is no save step, change
             // notification or event during construction. Attach publishes the page later.
-            _selectedSubModule = settings.GetSubModule(ModuleType.Settings, Modules, SettingsModule.Users);
+            _selectedSubModule = settings.GetSubModule(ModuleType.Settings, Modules, SettingsModule.Settings);
 
             View = new DefaultView
             {
@@ -146,7 +146,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
         {
             _messenger.Publish(new SubModuleChangedEvent(_selectedSubModule));
             _messenger.Publish(new ItemsEvent(-1, -1));
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Common));
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module));
             // Tree selections are handled only between Attach and Dettach.
             _messenger.Subscribe<ClientTreeSelectedEvent>(OnClientTreeSelected);
         }
@@ -167,26 +167,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                 return;
             }
 
-            // The membership check keeps the Device page from being added twice.
-            if (!Modules.Contains(SettingsModule.Device))
+            // The membership check keeps the AntiSpam page from being added twice.
+            if (!Modules.Contains(SettingsModule.AntiSpam))
             {
-                if (e.Param.ServerNames.Any(item => _serviceSettings.HasCapabilities(item, Capabilities.Lock)))
+                if (e.Param.ServerNames.Any(item => _serviceSettings.HasCapabilities(item, Capabilities.AntiSpam)))
                 {
-                    Modules.Add(SettingsModule.Device);
+                    Modules.Add(SettingsModule.AntiSpam);
                 }
             }
             else
             {
-                if (!e.Param.ServerNames.Any(item => _serviceSettings.HasCapabilities(item, Capabilities.Lock)))
+                if (!e.Param.ServerNames.Any(item => _serviceSettings.HasCapabilities(item, Capabilities.AntiSpam)))
                 {
-                    // Leaves the Device page before removing it, so the selection never points at
+                    // Leaves the AntiSpam page before removing it, so the selection never points at
                     // a page that is no longer listed.
-                    if (SelectedSubModule == SettingsModule.Device)
+                    if (SelectedSubModule == SettingsModule.AntiSpam)
                     {
                         SelectedSubModule = Modules.First();
                     }
 
-                    Modules.Remove(SettingsModule.Device);
+                    Modules.Remove(SettingsModule.AntiSpam);
                 }
             }
 

@@ -14,6 +14,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Misc;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
+using ClientParamEMailOptionsModusDLType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection.ClientParamEMailOptionsModusDLType;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
@@ -34,13 +35,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
   public sealed class EMailViewModel : ViewManageable, IEMailViewModel, IAttachable
   {
     private readonly ComboboxEntrys _comboboxEntries = new ComboboxEntrys();
-    private readonly ObservableCollectionEx<EMailOptionsActionType> _eMailAction;
+    private readonly ObservableCollectionEx<EMailOptionsActionType> _eMailAction = new ObservableCollectionEx<EMailOptionsActionType>(ComboboxEntrys.Values<EMailOptionsActionType>());
     private EMailSettingsItemViewModel _eMailSettings;
-    private readonly System.Collections.ObjectModel.ObservableCollection<Database.Infrastructure.ClientParamEMailOptionsEnginesType> _eMailEngines;
+    private readonly System.Collections.ObjectModel.ObservableCollection<Database.Infrastructure.ClientParamEMailOptionsEnginesType> _eMailEngines = ComboboxEntrys.Values<Database.Infrastructure.ClientParamEMailOptionsEnginesType>();
 
     public ICommand OutbreakShieldSettingsCommand { get; private set; }
     public ICommand PortSettingsCommand { get; private set; }
     public ICommand UIUpdateSettingsCommand { get; private set; }
+
+    [ImportingConstructor]
+    public EMailViewModel(IMessenger messenger, IViewSaveProxy saveProxy, IUIVisualizerService uiVisualizer, IAdminServiceSettings serviceSettings,
+      IUISyncContext uiSync, IAdminServiceProvider adminService, IModuleContextService moduleService, IAdminSettings settings)
+      : base(messenger, saveProxy, uiVisualizer, serviceSettings, adminService, moduleService, settings, uiSync, new Views.EMailView())
+    {
+      OutbreakShieldSettingsCommand = new DelegateCommand(OnOutbreakShieldSettings);
+      PortSettingsCommand = new DelegateCommand(OnPortSettings);
+      UIUpdateSettingsCommand = new DelegateCommand(UIUpdateSettings);
+      ApplyCommand = new DelegateCommand(OnApply, CanAreAllSame);
+      ApplyClientForGroupCommand = new DelegateCommand(OnApplyGroup, CanAreServerNodesOfSameType);
+      ApplyAllCommand = new DelegateCommand(OnApplyAll, CanAreClientNodesOfSameType);
+      RejectCommand = new DelegateCommand(CancelSettings, CanSetRecommended);
+      View.DataContext = this;
+    }
 
     public bool IsLinuxClientSelected
     {
@@ -207,10 +223,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
       var settings = Settings.EMailSettings;
       if (settings != null)
       {
-        // Explicit IDs win. Otherwise AllClients targets the siblings of the current tree item,
+        // Explicit IDs win. Otherwise ApplyClientForGroup targets the current item's siblings,
         // and any other type targets the selected nodes.
         var netGroupIDs = netgroupIDs ??
-          (applyType == ApplyType.AllClients ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam());
+          (applyType == ApplyType.ApplyClientForGroup ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam());
 
         yield return _adminService.InvokeAsync(adminService => adminService.BeginApplyEMailSettings, adminService => adminService.EndApplyEMailSettings,
           new ApplySettingsByIDParam<EMailSettingsWithAuditing>
@@ -322,10 +338,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
           {
             switch (Settings.EMailSettings.MailSignatureDownloadSettings.ModusDL.GetValueOrDefault())
             {
-              case ClientParamEMailOptionsModusDLType.NoIntervall:
+              case ClientParamEMailOptionsModusDLType.NoDownload:
                 result.Append(ResHelper<Res>.Get("HttpProxyDialog.strNoSigLoad"));
                 break;
-              case ClientParamEMailOptionsModusDLType.Intervall:
+              case ClientParamEMailOptionsModusDLType.Interval:
                 // An interval of 1 uses the hourly wording. Any other value, for example 4, is put
                 // into the interval format string.
                 if (Settings.EMailSettings.MailSignatureDownloadSettings.IntervalDL.GetValueOrDefault() == 1)
@@ -334,7 +350,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                   strValue = string.Format(CultureInfo.CurrentCulture, ResHelper<Res>.Get("HttpProxyDialog.strFormatSigLoadInterval"), Settings.EMailSettings.MailSignatureDownloadSettings.IntervalDL);
                 result.Append(strValue);
                 break;
-              case ClientParamEMailOptionsModusDLType.AutoIntervall:
+              case ClientParamEMailOptionsModusDLType.Auto:
                 result.Append(ResHelper<Res>.Get("HttpProxyDialog.strSigLoadAuto"));
                 break;
             }

@@ -44,23 +44,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
         #region Fields
 
         private ComboboxEntrys _comboboxEntries;
-        private readonly ObservableCollection<GuardParamEngineType> _engines;
+        private readonly ObservableCollection<GuardParamEngineType> _engines = ComboboxEntrys.Values<GuardParamEngineType>();
         private bool _appCtrlEnabled;
         private List<CollectionItemPair<long?, string>> _tenantServerMapping;
         private MonitorSettingsViewModel _monitorSettings;
-        private readonly List<ExcludeItemViewModel> _selectedExcludes;
+        private readonly List<ExcludeItemViewModel> _selectedExcludes = new List<ExcludeItemViewModel>();
         private ClientTreeSelectEventParam _currentTreeItem;
-        private readonly ObservableCollectionEx<TenantItem> _tenants;
+        private readonly ObservableCollectionEx<TenantItem> _tenants = new ObservableCollectionEx<TenantItem>();
 
         private readonly
             ObservableCollection<ActionEntryWithNodeType>
-            _actionEntriesWithNodeTypeProperty;
+            _actionEntriesWithNodeTypeProperty = new ObservableCollection<ActionEntryWithNodeType>();
 
         private readonly
             ObservableCollection<ArchiveActionEntryWithNodeType>
-            _archiveActionEntriesWithNodeTypeProperty;
+            _archiveActionEntriesWithNodeTypeProperty = new ObservableCollection<ArchiveActionEntryWithNodeType>();
 
-        private readonly ObservableCollection<FileTypeParam> _fileTypes;
+        private readonly ObservableCollection<FileTypeParam> _fileTypes = ComboboxEntrys.Values<FileTypeParam>();
 
 
         #endregion Fields
@@ -498,6 +498,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 
         #region Command Handlers
         #region Bases
+        protected override void ApplyClientTreeSelection(ClientTreeSelectedEvent e)
+        {
+            if (e == null) return;
+            _currentTreeItem = e.Param;
+            // One entry per tenant and server, as the web page builds it for its exclusions dialog.
+            _tenantServerMapping = e.Param.SelectedClientTreeItems
+                .Distinct((a, b) => a.TenantId == b.TenantId)
+                .GroupBy(item => item.ServerName)
+                .Select(item => new CollectionItemPair<long?, string>(item.Select(client => client.TenantId).ToList(), item.Key))
+                .ToList();
+            // The action entries carry the node type they were built for, so they are rebuilt for
+            // the new selection.
+            _actionEntriesWithNodeTypeProperty.Clear();
+            _archiveActionEntriesWithNodeTypeProperty.Clear();
+
+            base.ApplyClientTreeSelection(e);
+            NotifyPropertyChanged(nameof(ActionEntriesWithNodeTypeProperty), nameof(ArchiveActionEntriesWithNodeTypeProperty),
+                nameof(IsDefaultMode), nameof(IsLightAgent), nameof(IsRssNode), nameof(IsEngineSelectionEnabled), nameof(IsSelectEngineVisible));
+        }
+
         public override void SetChangeModuleMessage(RequestModuleChangeEvent e)
         {
             _moduleService.ChangeModuleMessage = string.Empty;
@@ -513,15 +533,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
         private void OnCheckKeyboardGuardOption(object obj)
         {
             // Keyboard guard needs the full tray icon, and a null KeyboardGuardEnabled counts as
-            // on. OK switches the tray icon to Full; any other answer turns keyboard guard off.
-            if (Settings.TrayIconMode != TrayIconModeType.Full && Settings.KeyboardGuardEnabled != false)
+            // on. Yes switches the tray icon to Ever; any other answer turns keyboard guard off.
+            if (Settings.TrayIconMode != TrayIconModeType.Ever && Settings.KeyboardGuardEnabled != false)
             {
                 _uiVisualizer.ShowYesNo(ResHelper<Res>.Get("Common.msgTrayIcon"),
                     CustomDialogIcons.Question, r =>
                     {
-                        if (r == CustomDialogResults.OK)
+                        if (r == CustomDialogResults.Yes)
                         {
-                            Settings.TrayIconMode = TrayIconModeType.Full;
+                            Settings.TrayIconMode = TrayIconModeType.Ever;
                         }
                         else
                         {
@@ -537,7 +557,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             if (IsSelectionValid)
             {
                 _tenants.ReplaceRange(CurrentTreeItem.ReadTenants());
-                yield return _adminService.InvokeAsync(s => s.BeginGetMonitorSettings, s => s.EndGetMonitorSettings,
+                yield return _adminService.InvokeAsync<GetSettingsParam, GetMonitorSettingsResult>(s => s.BeginGetMonitorSettings, s => s.EndGetMonitorSettings,
                     new GetSettingsParam
                     {
                         AllItems = CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam(),
@@ -714,7 +734,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             }
 
             MonitorSettings s;
-            if (applyType != ApplyType.INDIVIDUAL)
+            if (applyType != ApplyType.ApplyDiff)
             {
                 // Group and all-clients applies send the full settings rather than a diff.
                 // Exclusions flagged Deleted are stripped from that list first.
@@ -735,7 +755,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             {
                 yield return _adminService.InvokeAsync(service => service.BeginApplyMonitorSettings, service => service.EndApplyMonitorSettings, new ApplySettingsByIDParam<MonitorSettingsWithAuditing>
                 {
-                    NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.INDIVIDUAL_ALL ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
+                    NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.ApplyClientForGroup ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
                     PayLoad = new MonitorSettingsWithAuditing
                     {
                         MonitorSettings = s,
@@ -743,7 +763,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                         CurrentNodeType = _currentTreeItem.Current.Type,
                         GroupNetgroupId = (netgroupIDs?.Count() ?? 0) == 0 ? CurrentTreeItem.Current.ID : -1
                     },
-                    ApplyForGroup = applyType != ApplyType.INDIVIDUAL
+                    ApplyForGroup = applyType != ApplyType.ApplyDiff
                 });
                 // Reload after applying so the baseline, conflicts and status text reflect what
                 // the server now holds.
@@ -911,10 +931,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 
         private void Import(object obj)
         {
-            IList<ExcludeItem> excludes = new List<ExcludeItem>();
+            List<ExcludeItem> excludes = new List<ExcludeItem>();
             // Only non-deleted entries count as present, so an import can add an item equal to one
             // marked deleted.
-            IList<ExcludeItem> currentExcludeItems = Settings.MonitorExcludes.Select(item => item.ExcludeItem).Where(item => !item.Deleted).ToList();
+            List<ExcludeItem> currentExcludeItems = Settings.MonitorExcludes.Select(item => item.ExcludeItem).Where(item => !item.Deleted).ToList();
             if (ExcludesEntryDialogViewModel.ImportExcludesEntry(_uiVisualizer, this, excludes, currentExcludeItems,
                 new List<ExcludeType> { ExcludeType.TYPE_ON_ACCESS_SCANNING, ExcludeType.TYPE_DIRECT_SCANNING, ExcludeType.TYPE_BEHAVIOUR_BLOCKER, ExcludeType.TYPE_WHITELIST }))
             {
@@ -936,7 +956,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
         {
             // Exports only live entries defined for the selected netgroup. An empty result opens
             // no dialog.
-            IList<ExcludeItem> excludes = Settings.MonitorExcludes.Select(item => item.ExcludeItem).Where(item => !item.Deleted && item.IsDefinedForSelectedNetgroupID).ToList();
+            List<ExcludeItem> excludes = Settings.MonitorExcludes.Select(item => item.ExcludeItem).Where(item => !item.Deleted && item.IsDefinedForSelectedNetgroupID).ToList();
             if (excludes.Count > 0)
             {
                 ExcludesEntryDialogViewModel.ExportExcludesEntry(_uiVisualizer, this, excludes);
@@ -1057,11 +1077,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             {
                 // Matches on both the action and the current node type. For a light agent whose
                 // action has no entry, such as Quarantine, which is filtered out for them,
-                // DetectOnly is shown without being written back.
+                // Block is shown without being written back.
                 ActionEntryWithNodeType vontrols = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == _monitorSettings.ActionOnVirus && n.ClientNodeType == _currentTreeItem.Current.Type);
                 if (vontrols == null && IsLightAgent)
                 {
-                    vontrols = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == GuardParamActionType.DetectOnly);
+                    vontrols = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == GuardParamActionType.Block);
                 }
 
                 return vontrols;

@@ -6,7 +6,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
-using Dalnolio.AntiVirus.Business.Admin.Database.PackageManagerModule.Misc;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
@@ -125,9 +124,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 			get => Settings.TrayIconMode;
 			set
 			{
-				// Any value other than Normal, null included, needs confirmation. On Yes,
+				// Any value other than Ever, null included, needs confirmation. On Yes,
 				// background scan is switched off as well. On No, nothing changes.
-				if (value != TrayIconModeType.Normal)
+				if (value != TrayIconModeType.Ever)
 				{
 					_uiVisualizer.ShowYesNo(ResHelper<Res>.Get("SettingsView.confirmTrayIconChange"), CustomDialogIcons.Question, (r) => {
 						if (r == CustomDialogResults.Yes)
@@ -457,15 +456,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 
 		private void OnBackgroundScanEnabled(object obj)
 		{
-			// Turning on background scan (true or null) while the tray mode isn't Normal asks
-			// whether to switch the tray to Normal. Declining turns background scan off again. No
+			// Turning on background scan (true or null) while the tray mode isn't Ever asks
+			// whether to switch the tray to Ever. Declining turns background scan off again. No
 			// prompt is shown while IsBusy is set.
-			if (!base.IsBusy && Settings.TrayIconMode != TrayIconModeType.Normal && Settings.BackgroundScanEnabled != false)
+			if (!base.IsBusy && Settings.TrayIconMode != TrayIconModeType.Ever && Settings.BackgroundScanEnabled != false)
 			{
 				_uiVisualizer.ShowYesNo(ResHelper<Controls.Resources.Res>.Get("Common.msgTrayIcon"), CustomDialogIcons.Question, (r) => {
 					if (r == CustomDialogResults.Yes)
 					{
-						Settings.TrayIconMode = TrayIconModeType.Normal;
+						Settings.TrayIconMode = TrayIconModeType.Ever;
 					}
 					else
 					{
@@ -536,7 +535,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 		{
 			if (IsSelectionValid)
 			{
-				yield return _adminService.InvokeAsync(
+				yield return _adminService.InvokeAsync<GetSettingsParam, GetClientSettingsResult>(
 					(a) => a.BeginGetClientSettings,
 					(a) => a.EndGetClientSettings,
 						new GetSettingsParam
@@ -609,8 +608,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 
 								// Reads TrayIconMode through Settings, so it must run after
 								// Settings is replaced. Client functions stay off for a scan
-								// server group and for any tray mode other than Normal or None.
-								IsClientFunctionEnabled = !(CurrentTreeItem != null && CurrentTreeItem.Current.Type.Equals(NetgroupType.ScanServerGroup)) && (TrayIconMode == TrayIconModeType.Normal || TrayIconMode == TrayIconModeType.None);
+								// server group and for any tray mode other than Ever or null.
+								IsClientFunctionEnabled = !(CurrentTreeItem != null && CurrentTreeItem.Current.Type.Equals(NetgroupType.ScanServerGroup)) && (TrayIconMode == TrayIconModeType.Ever || TrayIconMode == null);
 								NotifyPropertyChanged(nameof(IsSettingsEnabled),
 
 									nameof(IsBackgroundScanEnabledConflictVisible),
@@ -673,7 +672,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 						new ApplySettingsByIDParam<ClientSettingsWithAuditing>()
 						{
 							NetgroupIDs = netgroupIDs
-							?? (applyType == ApplyType.ForGroup
+							?? (applyType == ApplyType.ApplyClientForGroup
 								? CurrentTreeItem.ClientSiblings.ToIDsParam()
 								: CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
 							PayLoad = new ClientSettingsWithAuditing()
@@ -684,7 +683,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 								CurrentNodeType = CurrentTreeItem.Current.Type,
 								GroupNetgroupId = (netgroupIDs?.Count() ?? 0) == 0 ? CurrentTreeItem.Current.ID : -1
 							},
-							ApplyForGroup = applyType != ApplyType.ForAll
+							ApplyForGroup = applyType != ApplyType.ApplyDiff
 						});
 
 				// OldSettings takes the applied values first, so SetChangeModuleMessage sees no
@@ -704,14 +703,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 
 
 		/// <summary>
-		/// ForAll sends only the changed fields, and its folder and exclude lists hold only added
+		/// ApplyDiff sends only the changed fields, and its folder and exclude lists hold only added
 		/// or deleted entries. Other apply types send the full current settings. A null result
 		/// makes ApplyTask send nothing.
 		/// </summary>
 		private ClientSettings GetDiff(ApplyType applyType)
 		{
 			ClientSettings clientSettings;
-			if (applyType != ApplyType.ForAll)
+			if (applyType != ApplyType.ApplyDiff)
 			{
 				clientSettings = Settings.ClientSettings;
 				// Deleted entries are removed from Settings.ClientSettings itself, not from a

@@ -12,7 +12,6 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
-using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Models;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Views;
@@ -200,9 +199,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 		{
 			WebSettings result = null;
 
-			// Children and All send the full settings. Selected sends only the diff, and a null
+			// ApplyClientForGroup and ApplyAll send the full settings. ApplyDiff sends only the diff, and a null
 			// diff skips both the store and the refresh.
-			if (applyType != ApplyType.Selected)
+			if (applyType != ApplyType.ApplyDiff)
 			{
 				result = Settings.WebSettingsItem;
 			}
@@ -221,7 +220,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 					b => b.EndApplyWebSettings,
 					new NetgroupIDSettingsContainer<WebSettingsWithAuditing>
 					{
-						NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.Children
+						NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.ApplyClientForGroup
 							? CurrentTreeItem.ClientSiblings.ToIDsParam()
 							: CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
 						Param = new WebSettingsWithAuditing

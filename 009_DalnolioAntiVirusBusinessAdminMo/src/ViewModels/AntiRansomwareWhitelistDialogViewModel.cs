@@ -223,7 +223,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
     private void Load()
     {
       IsBusy = true;
-      _adminService.InvokeAsync(s => s.BeginGetAntiRansomwareWhitelistItems, s => s.EndGetAntiRansomwareWhitelistItems,
+      _adminService.InvokeAsync<List<CollectionItemPair<long?, string>>, List<AntiRansomwareWhitelistItem>>(s => s.BeginGetAntiRansomwareWhitelistItems, s => s.EndGetAntiRansomwareWhitelistItems,
         _tenantServerMapping, r =>
         {
           // Tenant names are resolved before the rows reach the grid, so each row shows a name

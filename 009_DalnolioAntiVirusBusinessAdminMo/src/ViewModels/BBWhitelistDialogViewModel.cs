@@ -188,7 +188,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
         private void Load()
         {
             IsBusy = true;
-            _adminService.InvokeAsync(s => s.BeginGetBehaviorBlockerWhitelistItems, s => s.EndGetBehaviorBlockerWhitelistItems, _tenantServerMapping, r =>
+            _adminService.InvokeAsync<List<CollectionItemPair<long?, string>>, List<BehaviorBlockerWhitelistItem>>(s => s.BeginGetBehaviorBlockerWhitelistItems, s => s.EndGetBehaviorBlockerWhitelistItems, _tenantServerMapping, r =>
             {
                 var converter = new TenantNameConverter();
                 //init tenant name

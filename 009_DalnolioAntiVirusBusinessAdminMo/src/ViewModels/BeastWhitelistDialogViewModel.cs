@@ -15,17 +15,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
     using Admin.Database.Infrastructure.Settings;
     using Admin.Database.Infrastructure.Tenant;
     using Admin.Database.Infrastructure.Helper;
-    using Admin.Infrastructure.Enums;
     using Admin.Infrastructure.Events;
     using Admin.Infrastructure.Extensions;
-    using Admin.Infrastructure.Helper;
     using Admin.Infrastructure.Services;
     using Admin.Infrastructure.Services.UIVisualizerService;
     using Admin.Infrastructure.UiComposition;
     using Admin.Infrastructure.ViewModels;
     using Admin.Module.Settings.Dialogs;
     using Admin.Server.Infrastructure.Contracts.Log;
-    using Admin.Server.Infrastructure.Models.TabNetgroup;
+    using static Admin.Server.Infrastructure.Models.TabNetgroup;
     using Admin.Controls.Converters;
 
     /// <summary>
@@ -74,7 +72,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
             this.SelectionChangedCommand = new DelegateCommand(this.OnSelectionChanged);
             this.DeleteCommand = new DelegateCommand(this.OnDelete, o => this.SelectedItems != null && this.SelectedItems.Any());
 
-            this.View = ((IDialogViewModel)mainServerManager).View;
+            this.View = mainServerManager.View;
             // The shared view binds to this view model, and the manager then shows this dialog's
             // content inside it.
             this.View.DataContext = this;
@@ -208,7 +206,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
         {
             this.IsBusy = true;
 
-            this._adminService.InvokeAsync(s => s.BeginGetBeastWhitelistItems, s => s.EndGetBeastWhitelistItems, this._tenantServerMapping, r =>
+            this._adminService.InvokeAsync<List<CollectionItemPair<long?, string>>, List<Database.Infrastructure.Settings.BeastWhitelistItem>>(s => s.BeginGetBeastWhitelistItems, s => s.EndGetBeastWhitelistItems, this._tenantServerMapping, r =>
             {
                 TenantNameConverter tenantNameConverter = new TenantNameConverter();
 

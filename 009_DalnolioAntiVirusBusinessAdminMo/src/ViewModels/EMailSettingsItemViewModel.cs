@@ -200,7 +200,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                 // this getter never returns null.
                 switch (this._eMailSettings.MailSettings.MailAction)
                 {
-                    case ClientParamEMailOptionsActionType.Clean:
+                    case ClientParamEMailOptionsActionType.Cure:
                         // Delete has no stored value of its own: it is Clean with
                         // DeleteIfCureFails set to true. A null or false flag shows as Clean.
                         return this.MailSettings.DeleteIfCureFails == true ? EMailOptionsActionType.Delete : EMailOptionsActionType.Clean;
@@ -221,11 +221,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                     switch (value)
                     {
                         case EMailOptionsActionType.Clean:
-                            this._eMailSettings.MailSettings.MailAction = ClientParamEMailOptionsActionType.Clean;
+                            this._eMailSettings.MailSettings.MailAction = ClientParamEMailOptionsActionType.Cure;
                             this._eMailSettings.MailSettings.DeleteIfCureFails = false;
                             break;
                         case EMailOptionsActionType.Delete:
-                            this._eMailSettings.MailSettings.MailAction = ClientParamEMailOptionsActionType.Clean;
+                            this._eMailSettings.MailSettings.MailAction = ClientParamEMailOptionsActionType.Cure;
                             this._eMailSettings.MailSettings.DeleteIfCureFails = true;
                             break;
                         // MoveToQuarantine and Nothing leave DeleteIfCureFails as it was; it only

@@ -6,6 +6,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using SWC = System.Windows.Controls;
+using ClientParamEMailOptionsModusDLType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Protection.ClientParamEMailOptionsModusDLType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 {
@@ -61,14 +62,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 
 
         /// <summary>
-        /// True only for Int. Null or any other mode gives false. The field just holds the last
+        /// True only for Interval. Null or any other mode gives false. The field just holds the last
         /// computed result. Throws if MailSignatureDownload is null.
         /// </summary>
         public bool IsInterval 
         { 
             get 
             {
-                if (MailSignatureDownload.ModusDL == ClientParamEMailOptionsModusDLType.Int)
+                if (MailSignatureDownload.ModusDL == ClientParamEMailOptionsModusDLType.Interval)
                 {
                     _isInterval = true;
                 }

@@ -32,7 +32,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                 {
                     Limit = 0;
                 }
-                NotifyPropertyChanged("FileLimit", "ArchiveLimit");
+                NotifyPropertyChanged("Limit", "LimitChecked");
             }
         }
 

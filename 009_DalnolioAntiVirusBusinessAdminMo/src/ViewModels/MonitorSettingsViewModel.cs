@@ -5,26 +5,16 @@ using System.ComponentModel.Composition;
 
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modularity;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Windows;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Models;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.ErrorHandling;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Settings;
-using Dalnolio.AntiVirus.Business.Admin.Module.Settings.Windows;
-using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Requests;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabSettings;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient_Legacy;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientextended;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.License;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 {
@@ -512,12 +502,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
         /// </summary>
         public bool IsBeastNotLogOnly
         {
-            get { return BeastAction != BeastActionType.Log; }
+            get { return BeastAction != BeastActionType.OnlyReport; }
         }
 
         public bool IsBeastLogOnly
         {
-            get { return BeastAction == BeastActionType.Log; }
+            get { return BeastAction == BeastActionType.OnlyReport; }
         }
 
         public BeastActionType? BeastAction

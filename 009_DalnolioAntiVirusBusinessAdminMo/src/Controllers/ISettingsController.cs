@@ -1,0 +1,10 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.Controllers
+{
+    /// <summary>
+    /// Started once by ModuleInit.Initialize.
+    /// </summary>
+    public interface ISettingsController
+    {
+        void Run();
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.Dialogs
+{
+    public partial class BeastWhitelistDialog : UserControl
+    {
+        public BeastWhitelistDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

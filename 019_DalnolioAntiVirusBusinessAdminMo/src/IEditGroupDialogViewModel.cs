@@ -1,0 +1,6 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
+{
+    public interface IEditGroupDialogViewModel
+    {
+    }
+}

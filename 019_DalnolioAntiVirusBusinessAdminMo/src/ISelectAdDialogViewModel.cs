@@ -1,0 +1,9 @@
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
+{
+    public interface ISelectAdDialogViewModel
+    {
+        void OnOk();
+
+        void OnCancel();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadWatermarkTextBox : TextBox
+    {
+    }
+}
