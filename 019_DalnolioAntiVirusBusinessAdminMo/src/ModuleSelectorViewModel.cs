@@ -189,6 +189,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     CreateModuleViewModel(ModuleType.Tasks, Capabilities.ClientsOverview | Capabilities.ExchangeSettings),
                     CreateModuleViewModel(ModuleType.PolicyManager, Capabilities.PolicyManager),
                     CreateModuleViewModel(ModuleType.Firewall, Capabilities.Firewall),
+                    CreateModuleViewModel(ModuleType.Patching, Capabilities.PatchManagement),
                     CreateModuleViewModel(ModuleType.Reports, Capabilities.None),
                     CreateModuleViewModel(ModuleType.Statistic, Capabilities.None),
                     CreateModuleViewModel(ModuleType.LongTerm, Capabilities.None)

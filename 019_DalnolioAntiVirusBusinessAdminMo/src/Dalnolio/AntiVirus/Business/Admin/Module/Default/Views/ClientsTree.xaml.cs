@@ -8,8 +8,9 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels;
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.Views
 {
     /// <summary>
-    /// The client and server tree. Expanding a node asks the view model to load its children, a
-    /// selection is handed to the view model, and a typed search goes to its search command.
+    /// The client and server tree. Expanding or selecting a node asks the view model to load its
+    /// children, a selection is handed to the view model, and a typed search goes to its search
+    /// command.
     /// </summary>
     public partial class ClientsTree : UserControl
     {
@@ -71,11 +72,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.Views
             ViewModel?.LoadCommand.Execute(new MapEventArgs { EventArgs = e, Sender = tree });
         }
 
+        /// <summary>
+        /// A selected node also loads its children, so a node not loaded yet gets its expander.
+        /// </summary>
         private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             if (ViewModel != null && e.NewValue is ClientTreeItemViewModel item)
             {
                 ViewModel.SelectedItem = item;
+                var container = FindContainer(tree, item);
+                if (container != null)
+                {
+                    ViewModel.LoadCommand.Execute(new MapEventArgs
+                    {
+                        EventArgs = new RoutedEventArgs(TreeViewItem.ExpandedEvent, container),
+                        Sender = tree
+                    });
+                }
             }
         }
 
