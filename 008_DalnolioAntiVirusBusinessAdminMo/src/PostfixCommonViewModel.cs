@@ -176,7 +176,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
             if (IsSelectionValid)
             {
                 yield return
-                    _adminService.InvokeAsync(
+                    _adminService.InvokeAsync<GetSettingsParam, GetPostfixCommonSettingsResult>(
                         s => s.BeginGetPostfixCommonSettings, s => s.EndGetPostfixCommonSettings, new GetSettingsParam
                         {
                             AllItems =

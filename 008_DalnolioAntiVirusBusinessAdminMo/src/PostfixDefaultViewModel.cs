@@ -40,8 +40,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
             // This order is the order the sub-modules are offered in.
             Modules = new ObservableCollectionEx<PostfixModule>
             {
-                PostfixModule.CommonSettings,
-                PostfixModule.Defaults
+                PostfixModule.Common,
+                PostfixModule.AntiSpam
             };
 
             View = new PostfixDefaultView {DataContext = this};

@@ -26,7 +26,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
-using Dalnolio.AntiVirus.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Module.Linux.Views;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
@@ -161,7 +160,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
             EditItemCommand = new DelegateCommand(OnEditExclude, _ => SelectedBlacklistItems.Any());
             DeleteItemCommand = new DelegateCommand(OnDeleteExclude, _ => SelectedBlacklistItems.Any());
             // Export is enabled only while the blacklist has entries.
-            ExportCommand = new DelegateCommand(OnExport, _ => Settings.BlacklistItems.Any());
+            ExportCommand = new DelegateCommand(OnExport, _ => Settings != null && Settings.BlacklistItems.Any());
             ImportCommand = new DelegateCommand(OnImport);
             View.DataContext = this;
         }

@@ -160,6 +160,17 @@ namespace Telerik.Windows.Controls
         }
 
         /// <summary>
+        /// Adds every item the grid shows to SelectedItems.
+        /// </summary>
+        public void SelectAll()
+        {
+            foreach (var item in Items.Where(i => !SelectedItems.Contains(i)).ToList())
+            {
+                SelectedItems.Add(item);
+            }
+        }
+
+        /// <summary>
         /// The stand-in forms no groups, so there is no group row to expand.
         /// </summary>
         public void ExpandGroup(IGroup group)

@@ -12,6 +12,11 @@ namespace Telerik.Windows.Controls
         {
         }
 
+        public GridViewLength(double value, GridViewLengthUnitType type)
+            : this(type == GridViewLengthUnitType.Auto ? DataGridLength.Auto : new DataGridLength(value))
+        {
+        }
+
         private GridViewLength(DataGridLength length)
         {
             Length = length;

@@ -15,6 +15,10 @@ namespace Telerik.Windows.Controls
 
         public CartesianAxis VerticalAxis { get; set; }
 
+        public ChartPalette Palette { get; set; }
+
+        public Collection<CartesianSeries> Series { get; } = new Collection<CartesianSeries>();
+
         /// <summary>
         /// One entry per series, for a RadLegend.
         /// </summary>

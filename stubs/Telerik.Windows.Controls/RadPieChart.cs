@@ -11,5 +11,9 @@ namespace Telerik.Windows.Controls
     public class RadPieChart : Control
     {
         public Collection<ChartBehavior> Behaviors { get; } = new Collection<ChartBehavior>();
+
+        public ChartPalette Palette { get; set; }
+
+        public Collection<PieSeries> Series { get; } = new Collection<PieSeries>();
     }
 }

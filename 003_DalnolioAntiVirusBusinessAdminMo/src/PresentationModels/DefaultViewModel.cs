@@ -63,23 +63,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 
             Modules = new ObservableCollectionEx<ClientsModule>()
             {
-                ClientsModule.Computers, 
+                ClientsModule.Overview, 
                 ClientsModule.Software,
                 ClientsModule.Hardware,
-                ClientsModule.Protections,
+                ClientsModule.Messages,
             };
 
             // When opened from the message console, the Computers view is forced through the
             // setter. The normal save check, persistence and event therefore apply.
             if (settings.NotificationBarRequestType == Infrastructure.Events.NotificationBarRequestType.MessageConsole)
             {
-                SelectedSubModule = ClientsModule.Computers;
+                SelectedSubModule = ClientsModule.Overview;
             }
             else
             {
                 // Writing the field directly restores the saved choice without persisting it again
                 // or publishing. Attach announces it later.
-                _selectedSubModule = settings.GetSubModule(ModuleType.Clients, Modules, ClientsModule.Computers);
+                _selectedSubModule = settings.GetSubModule(ModuleType.Clients, Modules, ClientsModule.Overview);
             }
 
             View = new DefaultView();
@@ -114,8 +114,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         {
             if (e.RequestType == Infrastructure.Events.NotificationBarRequestType.MessageConsole)
             {
-                SelectedSubModule = ClientsModule.Computers;
+                SelectedSubModule = ClientsModule.Overview;
             }
+        }
+
+        /// <summary>
+        /// Every page stays offered for any tree selection: each page's view model loads the
+        /// selection itself and shows an empty grid for nodes it has no data for.
+        /// </summary>
+        public void OnClientTreeSelected(ClientTreeSelectedEvent e)
+        {
         }
     }
 }

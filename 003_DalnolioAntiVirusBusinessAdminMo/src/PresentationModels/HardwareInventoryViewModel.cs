@@ -543,7 +543,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             // In auto-load mode the page index is incremented before it is sent. The value checked
             // after the reply is then the index just requested, and no page size is sent.
             // Otherwise the current PageIndex and PageSize are sent.
-            yield return _adminService.InvokeAsync(
+            yield return _adminService.InvokeAsync<NetgroupIDSettingsContainer<GetHardwareInventoryParam>, PagedDataResult<HardwareInventoryItem>>(
                 s => s.BeginGetHardwareInventory,
                 s => s.EndGetHardwareInventory,
                 new NetgroupIDSettingsContainer<GetHardwareInventoryParam>

@@ -32,7 +32,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
   /// </summary>
   [Export(typeof(IMessagesViewModel))]
   [PartCreationPolicy(CreationPolicy.NonShared)]
-  public sealed class MessagesViewModel : PagingGridViewModel<MessageItemViewModel>, IMessagesViewModel
+  public sealed class MessagesViewModel : PagingGridViewModel<MessageItemViewModel>, IMessagesViewModel, IAttachable
   {
     private ClientTreeSelectEventParam _currentTreeSelectEventParam;
     private List<string> _serverNames;
@@ -267,7 +267,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
            // reports success.
            IsBusy = true;
 
-          vm.SendMessage(Server.Infrastructure.Models.TabClientmessage.MessageType.clientMessage, () =>
+          vm.SendMessage(Server.Infrastructure.Models.TabClientmessage.MessageType.Generic, () =>
           {
             IsBusy = false;
             OnRefresh(null);

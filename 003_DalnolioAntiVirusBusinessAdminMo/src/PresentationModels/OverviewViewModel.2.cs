@@ -11,14 +11,10 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.PresentationModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;
 using Telerik.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Servers;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.BackgroundTasks;
-using ServerType = Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Servers.ServerType;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 {
@@ -169,15 +165,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         {
             get
             {
-                // The checks run in order, so an empty selection returns Always. A client without
-                // a mode counts as default(RebootModeType) in the Always and Ask checks, but it
-                // never matches the Never check.
-                if ( _selectedItems != null && _selectedItems.All( item => item.RebootMode.GetValueOrDefault() == RebootModeType.Always ) )
-                    return RebootModeType.Always;
-                if ( _selectedItems != null && _selectedItems.All( item => item.RebootMode == RebootModeType.Never ) )
-                    return RebootModeType.Never;
-                if ( _selectedItems != null && _selectedItems.All( item => item.RebootMode.GetValueOrDefault() == RebootModeType.Ask ) )
-                    return RebootModeType.Ask;
+                // The checks run in order, so an empty selection returns Force. A client without
+                // a mode counts as default(RebootModeType) in the Force and DisplayMessageWindow
+                // checks, but it never matches the Report check.
+                if ( _selectedItems != null && _selectedItems.All( item => item.RebootMode.GetValueOrDefault() == RebootModeType.Force ) )
+                    return RebootModeType.Force;
+                if ( _selectedItems != null && _selectedItems.All( item => item.RebootMode == RebootModeType.Report ) )
+                    return RebootModeType.Report;
+                if ( _selectedItems != null && _selectedItems.All( item => item.RebootMode.GetValueOrDefault() == RebootModeType.DisplayMessageWindow ) )
+                    return RebootModeType.DisplayMessageWindow;
                 // Mixed modes across the selection give null.
                 return null;
             }

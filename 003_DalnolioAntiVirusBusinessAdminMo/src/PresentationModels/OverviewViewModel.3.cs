@@ -81,7 +81,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         /// Saved grid settings win over the caller's default. The default applies only when there
         /// are no grid settings, no entry for GridSettingsName, or no saved column with this name.
         /// </summary>
-        public bool IsColumnVisible<T>(Expression<Func<T, object>> a, bool defaultValue)
+        public bool IsColumnVisible<T>(Expression<Func<T, object>> a, bool defaultValue = false)
         {
             // Find out if this column should be visible by looking in the settings
             if (_settings.GridSettings != null && _settings.GridSettings.TryGetValue(GridSettingsName, out GridViewSettings grid))
@@ -142,7 +142,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                     new MenuItemModel("Id-Common.mnuItemShowInfoOnClient", ResHelper<Res>.Get("Common.mnuItemShowInfoOnClient"), ChangeRebootModeCommand)
                     {
                         IsCheckable = true,
-                        CommandParameter = RebootModeType.NoInfo,
+                        CommandParameter = RebootModeType.DisplayMessageWindow,
                         Group = "RebootMode"
                     },
                     new MenuItemModel("Id-Common.mnuItemCreateReport", ResHelper<Res>.Get("Common.mnuItemCreateReport"), ChangeRebootModeCommand)
@@ -154,7 +154,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                     new MenuItemModel("Id-Common.mnuItemReboot", ResHelper<Res>.Get("Common.mnuItemReboot"), ChangeRebootModeCommand)
                     {
                         IsCheckable = true,
-                        CommandParameter = RebootModeType.Reboot,
+                        CommandParameter = RebootModeType.Force,
                         Group = "RebootMode"
                     }) : null,
                 IsWinLinuxMac ? new MenuItemModel() : null

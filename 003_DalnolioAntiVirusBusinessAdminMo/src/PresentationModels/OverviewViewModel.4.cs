@@ -18,7 +18,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.Messenger;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;
@@ -94,7 +94,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             var IDs = new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam));
             // The local Authorized flags change only in the completion callback, after the server
             // call returns.
-            _adminService.InvokeAsync<UpdateAuthorizationParam>(asi => asi.UpdateAuthorization, new UpdateAuthorizationParam()
+            _adminService.InvokeAsync<UpdateAuthorizationParam>(asi => asi.BeginUpdateAuthorization, asi => asi.EndUpdateAuthorization, new UpdateAuthorizationParam()
             {
                 NetgroupIDs = IDs,
                 Authorize = authorize
@@ -168,7 +168,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         {
             // The backup-archive dialog appears only if some selected client's server can back up
             // settings. Otherwise archives are kept.
-            if (_selectedItems.Any(s => _serviceSettings.HasCapabilities(s.ServerName, Capabilities.BackupSettings)))
+            if (_selectedItems.Any(s => _serviceSettings.HasCapabilities(s.ServerName, Capabilities.Backup)))
             {
                 _uiVisualizer.ShowDialogModel<IUninstallClientDialogViewModel>(this, new UIVisualizerService.DialogOptions
                 {
@@ -199,7 +199,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             bool isUsedRss = false;
             // Each yield waits for its task, so isUsedRss is set by this callback before the check
             // below runs.
-            yield return _adminService.InvokeAsync<string, List<int>>(asi => asi.GroupIDsUsedByRss, _selectedItems[0].ServerName, r =>
+            yield return _adminService.InvokeAsync<string, List<int>>(asi => asi.BeginGetIdsOfUsedRssAndTheContainingGroups, asi => asi.EndGetIdsOfUsedRssAndTheContainingGroups, _selectedItems[0].ServerName, r =>
             {
                 if (_selectedItems.Any(item => r.Contains(item.NetgroupIDParam.ID)))
                 {
@@ -214,7 +214,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                 IsBusy = false;
                 yield break;
             }
-            yield return _adminService.InvokeAsync<NetgroupIDSettingsContainer<UninstallClientParam>>(asi => asi.UninstallClients, new NetgroupIDSettingsContainer<UninstallClientParam>()
+            yield return _adminService.InvokeAsync<NetgroupIDSettingsContainer<UninstallClientParam>>(asi => asi.BeginUninstallClients, asi => asi.EndUninstallClients, new NetgroupIDSettingsContainer<UninstallClientParam>()
             {
                 Param = new UninstallClientParam(deleteBackupArchives, _settings.LastServerLogin.Username),
                 NetgroupIDs = new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam))
@@ -222,7 +222,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             foreach (var item in _selectedItems)
             {
                 // Marked as uninstalling only after the uninstall request has completed.
-                item.Engine2Status = UpdateState.Uninstalling;
+                item.Engine2Status = UpdateState.Uninstall;
             }
         }
 
@@ -233,12 +233,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 
         private IEnumerable<Task> UpdateSignaturesNowTask()
         {
-            yield return _adminService.InvokeAsync<ItemPair<IDsParam, bool>>(asi => asi.UpdateSignaturesNow, new ItemPair<IDsParam, bool>(new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam)), false));
+            yield return _adminService.InvokeAsync<ItemPair<IDsParam, bool>>(asi => asi.BeginSetUpdate, asi => asi.EndSetUpdate, new ItemPair<IDsParam, bool>(new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam)), false));
             foreach (var p in _selectedItems)
             {
                 // The status and date are set locally right away and are not read back from the
                 // server.
-                p.Engine1Status = UpdateState.Updating;
+                p.Engine1Status = UpdateState.UpdateInProgress;
                 p.Engine1Date = DateTime.Now;
             }
 
@@ -247,7 +247,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             {
                 DateTime? dt = null;
                 yield return _adminService.InvokeAsync<GetLastMmsSignatureUpdateTimeParam, DateTime>(
-                    asi => asi.GetLastMmsSignatureUpdateTime,
+                    asi => asi.BeginGetLastMmsSignatureUpdateTime, asi => asi.EndGetLastMmsSignatureUpdateTime,
                     new GetLastMmsSignatureUpdateTimeParam
                     {
                         ServerName = server,
@@ -261,8 +261,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                 {
                     // The warning is awaited before navigating to the MMS status view.
                     yield return _uiVisualizer.ShowWarning(string.Format(ResHelper<ControlsRes>.Get("Common.WarningMMSSignaturesOutdated"), server));
-                    _messenger.Publish(new ModuleChangedEvent(ModuleType.MmsStatus));
-                    _messenger.Publish(new RequestTreeSelectEvent(NotificationBarRequestType.MmsServers));
+                    _messenger.Publish(new ModuleChangedEvent(ModuleType.Status));
+                    _messenger.Publish(new RequestTreeSelectEvent(NotificationBarRequestType.MMSCluster));
                 }
             }
         }
@@ -277,7 +277,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                 AutoUpdateSigs = autoUpdateMenu.IsChecked;
             }
 
-            _adminService.InvokeAsync<SetAutoUpdateParam>(asi => asi.SetAutoUpdateSignatures,
+            _adminService.InvokeAsync<SetAutoUpdateParam>(asi => asi.BeginSetAutoUpdate, asi => asi.EndSetAutoUpdate,
                 new SetAutoUpdateParam(new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam)), false, AutoUpdateSigs));
         }
         #endregion

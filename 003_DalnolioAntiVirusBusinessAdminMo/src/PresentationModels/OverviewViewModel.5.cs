@@ -14,6 +14,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels;
@@ -22,17 +23,16 @@ using Telerik.Windows.Controls;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 {
-	[Export(typeof(IOverviewViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
 	public sealed partial class OverviewViewModel : PagingGridViewModel<ClientItemViewModel>, IOverviewViewModel, IAttachable
 	{
 		private void OnUpdateProgramDataNowCommand(object obj)
 		{
-			_adminService.InvokeAsync((IAdminServiceAsync service) => new Func<ItemPair<IDsParam, bool>, AsyncCallback, object, IAsyncResult>(service.BeginUpdateProgramData), (IAdminServiceAsync service) => new Action<IAsyncResult>(service.EndUpdateProgramData), new ItemPair<IDsParam, bool>(new IDsParam(_selectedItems.Select((ClientItemViewModel item) => item.NetgroupIDParam)), true), delegate
+			_adminService.InvokeAsync((IAdminServiceAsync service) => new Func<ItemPair<IDsParam, bool>, AsyncCallback, object, IAsyncResult>(service.BeginSetUpdate), (IAdminServiceAsync service) => new Action<IAsyncResult>(service.EndSetUpdate), new ItemPair<IDsParam, bool>(new IDsParam(_selectedItems.Select((ClientItemViewModel item) => item.NetgroupIDParam)), true), delegate
 			{
 				// The selection is read when the call completes, not when it was sent.
 				foreach (ClientItemViewModel selectedItem in _selectedItems)
 				{
-					selectedItem.Engine2Status = TabClient.UpdateState.Waiting;
+					selectedItem.Engine2Status = TabClient.UpdateState.Get;
 					selectedItem.Engine2Date = DateTime.Now;
 				}
 			});
@@ -151,7 +151,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 		protected override IEnumerable<Task> LoadNewPageTask()
 		{
 			GetClientOverviewResult result = null;
-			yield return _adminService.InvokeAsync((IAdminServiceAsync service) => new Func<NetgroupIDSettingsContainer<GetClientsOverViewParam>, AsyncCallback, object, IAsyncResult>(service.BeginGetClientOverview), (IAdminServiceAsync service) => new Func<IAsyncResult, GetClientOverviewResult>(service.EndGetClientOverview), new NetgroupIDSettingsContainer<GetClientsOverViewParam>
+			yield return _adminService.InvokeAsync((IAdminServiceAsync service) => new Func<NetgroupIDSettingsContainer<GetClientsOverViewParam>, AsyncCallback, object, IAsyncResult>(service.BeginGetClientView), (IAdminServiceAsync service) => new Func<IAsyncResult, GetClientOverviewResult>(service.EndGetClientView), new NetgroupIDSettingsContainer<GetClientsOverViewParam>
 			{
 				Param = new GetClientsOverViewParam
 				{
@@ -214,10 +214,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 		private IEnumerable<Task> DeleteTask()
 		{
 			bool abort = false;
-			// The prompt appears only if a selected client has status Unchanged. abort stays false
+			// The prompt appears only if a selected client has status None. abort stays false
 			// otherwise, and answering No ends the delete.
 			if ((from item in _selectedItems
-				where item.Engine2Status == TabClient.UpdateState.Unchanged
+				where item.Engine2Status == TabClient.UpdateState.None
 				select item.MachineName).ToList().Count > 0)
 			{
 				yield return _uiVisualizer.ShowYesNo(ResHelper<Res>.Get("Common.AskDeleteUninstalling"), UIVisualizerService.CustomDialogIcons.Question, delegate(UIVisualizerService.CustomDialogResults r)
@@ -236,7 +236,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 				base.IsBusy = false;
 				yield break;
 			}
-			yield return _adminService.InvokeAsync((IAdminServiceAsync service) => new Func<IDsParam, AsyncCallback, object, IAsyncResult>(service.BeginDeleteClient), (IAdminServiceAsync service) => new Action<IAsyncResult>(service.EndDeleteClient), new IDsParam(_selectedItems.Select((ClientItemViewModel k) => k.NetgroupIDParam)), delegate
+			yield return _adminService.InvokeAsync((IAdminServiceAsync service) => new Func<IDsParam, AsyncCallback, object, IAsyncResult>(service.BeginDeleteNodes), (IAdminServiceAsync service) => new Action<IAsyncResult>(service.EndDeleteNodes), new IDsParam(_selectedItems.Select((ClientItemViewModel k) => k.NetgroupIDParam)), delegate
 			{
 				// If more pages remain, the list is reloaded. Otherwise a tree reload is published
 				// and the busy flag is cleared.

@@ -10,7 +10,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Diagnostics;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
@@ -91,20 +90,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 			{
 				AllowResize = true,
 				Title = selectedItem.DisplayName,
-				Init = re =>
-				{
-					if (!selectedItem.ClientDetails.IsLoaded)
-					{
-						_adminService.InvokeAsync(selectedItem.ClientDetails.LoadDetailsTask(), delegate { });
-					}
-
-					// NetgroupDetails may be null, so it is loaded only when present and not yet
-					// loaded.
-					if (selectedItem.NetgroupDetails != null && !selectedItem.NetgroupDetails.IsLoaded)
-					{
-						_adminService.InvokeAsync(selectedItem.NetgroupDetails.LoadDetailsTask(), delegate { });
-					}
-				},
+				// The dialog loads the details of the selected client itself.
+				Init = re => (re as ClientDetailsDialogViewModel)?.Update(selectedItem.NetgroupIDParam),
 				Click = (re, b) =>
 				{
 					return false;
@@ -159,7 +146,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 		{
 			IsBusy = true;
 			// Sends one IDParam per selected item. IsBusy is cleared in the completion callback.
-			_adminService.InvokeAsync<IDsParam>(x => x.BeginResetNetgroupSettingsToDefaults, x => x.EndResetNetgroupSettingsToDefaults, new IDsParam(_selectedItems.Select(item => new IDParam(item.ServerName, item.ClientViewItem.NetgroupID))), () => {
+			_adminService.InvokeAsync<IDsParam>(x => x.BeginResetToDefault, x => x.EndResetToDefault, new IDsParam(_selectedItems.Select(item => new IDParam(item.ServerName, item.ClientViewItem.NetgroupID))), () => {
 				IsBusy = false;
 			});
 		}

@@ -160,7 +160,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             {
                 IsBusy = true;
                 // The completion callback clears the busy flag and forgets the task id.
-                _adminService.InvokeAsync(LoadItemsTask(), out _taskId, () =>
+                _adminService.InvokeAsync(LoadItemsTask(), ref _taskId, () =>
                 {
                     IsBusy = false;
                     _taskId = Guid.Empty;
@@ -186,7 +186,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 			if (CurrentTreeItem != null && CurrentTreeItem.SelectedWindowsLinuxMacNodes.Any())
 			{
                 IsBusy = true;
-                _adminService.InvokeAsync(LoadItemsTask(), out _taskId, () =>
+                _adminService.InvokeAsync(LoadItemsTask(), ref _taskId, () =>
 				{
 					IsBusy = false;
 					_taskId = Guid.Empty;

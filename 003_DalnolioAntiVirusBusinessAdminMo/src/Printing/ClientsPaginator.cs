@@ -311,7 +311,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.Printing
                   case GuardParamActionType.Delete:
                     section.Blocks.Add(PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.GuardParamActionType_Delete"), false));
                     break;
-                  case GuardParamActionType.Quar:
+                  case GuardParamActionType.Quarantine:
                     section.Blocks.Add(PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.GuardParamActionType_Quar"), false));
                     break;
                   default:
@@ -325,13 +325,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.Printing
                 var line = ResHelper<Res>.Get("ClientsPaginator.GuardActionArchive") + " ";
                 switch (item.GuardParam.ActionOnInfectedArchive)
                 {
-                  case GuardParamActionArchiveType.Block:
+                  case GuardParamActionArchiveType.BlockFileAccess:
                     section.Blocks.Add(PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.GuardParamActionArchiveType_Block"), false));
                     break;
-                  case GuardParamActionArchiveType.Del:
+                  case GuardParamActionArchiveType.Delete:
                     section.Blocks.Add(PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.GuardParamActionArchiveType_Del"), false));
                     break;
-                  case GuardParamActionArchiveType.Quar:
+                  case GuardParamActionArchiveType.Quarantine:
                     section.Blocks.Add(PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.GuardParamActionArchiveType_Quar"), false));
                     break;
 
@@ -352,11 +352,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.Printing
               if (_dlgModel.PrintGuardObjects)
               {
                 var line = ResHelper<Res>.Get("ClientsPaginator.Objects") + " ";
-                // Only AllFiles and Programms have text; any other scan mode prints the label
-                // alone.
+                // Only ReadWrite (all files) and Programms have text; any other scan mode prints
+                // the label alone.
                 switch (item.GuardParam.ScanMode)
                 {
-                  case GuardParamScanMode.AllFiles:
+                  case GuardParamScanMode.ReadWrite:
                     section.Blocks.Add(PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.ScanParamFileType_All"), false));
                     break;
                   case GuardParamScanMode.Programms:
@@ -427,8 +427,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.Printing
                 section.Blocks.Add(
                   PrintHelper.CreateTextParagraph(line + ResHelper<Admin.Controls.Resources.Res>.Get("Common.cmbxItemEngineB"), false));
                 break;
-              case ClientParamEMailOptionsEnginesType.VDFOptimized:
-              case ClientParamEMailOptionsEnginesType.VDF1VDF2Optimized:
+              case ClientParamEMailOptionsEnginesType.Both:
+              case ClientParamEMailOptionsEnginesType.BothOptimized:
                 section.Blocks.Add(
                   PrintHelper.CreateTextParagraph(line + ResHelper<Res>.Get("ClientsPaginator.ScanParamEngines_BothOptimized"), false));
                 break;
@@ -442,9 +442,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.Printing
             var line = ResHelper<Res>.Get("ClientsPaginator.Action") + " ";
             switch (item.MailOptions.MailAction)
             {
-              // For ProtokollReport the wording depends on DeleteIfCureFails. True picks the
+              // For Cure the wording depends on DeleteIfCureFails. True picks the
               // cure-then-delete text; false or null picks the cure-then-report text.
-              case ClientParamEMailOptionsActionType.ProtokollReport:
+              case ClientParamEMailOptionsActionType.Cure:
                 section.Blocks.Add(
                   PrintHelper.CreateTextParagraph(line + (item.MailOptions.DeleteIfCureFails == true
                                                                 ? ResHelper<Res>.Get("ClientsPaginator.ClientParamEMailOptionsActionType_CureDeleteOnFail")

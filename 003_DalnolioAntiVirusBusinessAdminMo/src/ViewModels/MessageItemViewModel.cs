@@ -4,7 +4,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Clientmessage;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
-using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;
 

@@ -11,7 +11,6 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels.Types;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Printing;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;
 

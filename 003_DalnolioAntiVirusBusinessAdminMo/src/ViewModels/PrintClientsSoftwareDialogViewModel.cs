@@ -5,7 +5,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;

@@ -1,5 +1,4 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;

@@ -2,7 +2,6 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using System;

@@ -7,7 +7,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
     { Admin, Clients, Module, View = Module, Patching = Module, Reports = Module, DefaultMenu = Module, All,
       // the client tree's and the main menu's names
       FileMenu = Clients, Set = Clients, ServerMenu = Clients, Menu = Admin, CategoryMenu = Module,
-      Extra = All + 1, Reporting, Settings };
+      Extra = All + 1, Reporting, Settings, Cancel, ShowWindowsClients,
+      // the Clients module's names: its grid pages' menus and the overview's client menu
+      SoftwareInventory = Module, HardwareInventory = Module, DynamicClient = Clients, CustomMenu = Clients,
+      // the Statistic module's name for a module without a menu of its own
+      Clear = ShowWindowsClients + 1 };
 
     public enum PaneType
     { Clients, NotificationBar };

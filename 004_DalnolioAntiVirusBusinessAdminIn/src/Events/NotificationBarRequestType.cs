@@ -16,5 +16,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
         Clients = FritzBoxReports + 1, RequestErrors, SearchUpdates, RunSearch, SubnetServers, Rights, Quarantine,
         LookFor, OutdatedComputers, PurchasingLicences, SearchDatabases, AppliedAs, LocalDataServerNotSync, RunLookFor,
         // the dashboard's request to select the management server (MMS) node
-        MMSCluster};
+        MMSCluster,
+        // the Clients module's requests: the message console opens its overview, the others
+        // filter the overview grid
+        MessageConsole, ObsoleteClients, OldSignatures, ProtectionStateUnprotected, ProtectionStateOld};
 }

@@ -75,7 +75,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 								// Items on only one side get their UndefPath property set to true,
 								// and those missing from baseItem's list are appended to it. The
 								// descriptor comes from the first item and is used for every item.
-								copyUp.SymmetricExceptWith(newIList);
+								copyUp.SymmetricExceptWith((dynamic)newIList);
 
 								if (copyUp.Count > 0)
 								{
@@ -310,7 +310,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 
 									// With MergeList, items on only one side count: old [1,2] and
 									// new [2,3] give [1,3].
-									copyUp.SymmetricExceptWith(newValue);
+									copyUp.SymmetricExceptWith((dynamic)newValue);
 									if (copyUp.Count > 0)
 									{
 										SetValue(prop, diff, Enumerable.ToList(copyUp));
@@ -340,7 +340,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 
 								// Only additions count here: old [1,2] and new [2,3] give [3], and
 								// a removal alone leaves the property null.
-								newList.ExceptWith(oldValue);
+								newList.ExceptWith((dynamic)oldValue);
 								if (newList.Count > 0)
 								{
 									SetValue(prop, diff, Enumerable.ToList(newList));

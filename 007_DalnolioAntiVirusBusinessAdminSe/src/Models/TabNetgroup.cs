@@ -238,6 +238,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			STUB_CLIENT = 120,
 			STG = 121,
 			DistributionServer = 122,
+			SccmCollectionMember = 123,
 
 			// groups/roots
 			CompanySite = 1016,
@@ -275,6 +276,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			AVK_NETGROUP_USER_DEFINED_STATIC_GROUP = FOLDER_STATIC,
 			AVK_NETGROUP_UNIT_SUPER_ROOT = 1046,
 			AVK_NETGROUP_UNIT_SUPER_UNASSIGNED_ROOT = 1047,
+			Area = 1048,
 
 			// virtual tree elements
 			VirtualGroup = 10003,

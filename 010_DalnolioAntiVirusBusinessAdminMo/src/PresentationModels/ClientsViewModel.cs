@@ -596,7 +596,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 			IsBusy = true;
 			// Only agent items that are not RSS agents are sent. The callback fills the table and
 			// resets IsBusy.
-			_adminService.InvokeAsync(_taskId, x => x.BeginGetClientStatistics, x => x.EndGetClientStatistics,
+			_adminService.InvokeAsync<IDsParam, List<ClientStatisticsItem>>(_taskId, x => x.BeginGetClientStatistics, x => x.EndGetClientStatistics,
 				CurrentTreeItem.SelectedClientTreeItems.Where(item => item.Type.IsAgent() && !item.Type.IsRssAgent()).ToIDsParam(),
 				ref _taskId,
 				a =>

@@ -58,14 +58,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 
          Modules = new ObservableCollection<StatisticModule>
          {
-            StatisticModule.Hitlist_Clients,
-            StatisticModule.Hitlist_Services,
-            StatisticModule.Hitlist_Sender,
-            StatisticModule.Hitlist_Recipients
+            StatisticModule.Clients,
+            StatisticModule.VirusHitlist,
+            StatisticModule.SenderHitlist,
+            StatisticModule.ClientHitlist
          };
-         // The last used submodule is restored from settings, with Hitlist_Clients as the
+         // The last used submodule is restored from settings, with Clients as the
          // fallback.
-         _selectedSubModule = _settings.GetSubModule(ModuleType.Statistic, Modules, StatisticModule.Hitlist_Clients);
+         _selectedSubModule = _settings.GetSubModule(ModuleType.Statistic, Modules, StatisticModule.Clients);
 
          View = new DefaultView();
          View.DataContext = this;
@@ -90,18 +90,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
       {
          if (e == null) return;
 
-         // Hitlist_Clients is hidden for mail-server and mobile nodes. For any other node it is
+         // Clients is hidden for mail-server and mobile nodes. For any other node it is
          // reinserted at index 0 so it stays first.
          if (e.Param.Current.Type.IsExchangeNode() || e.Param.Current.Type.IsAndroidNode())
          {
-            if (Modules.Contains(StatisticModule.Hitlist_Clients))
-               Modules.Remove(StatisticModule.Hitlist_Clients);
+            if (Modules.Contains(StatisticModule.Clients))
+               Modules.Remove(StatisticModule.Clients);
          }
-         else if (!Modules.Contains(StatisticModule.Hitlist_Clients))
-            Modules.Insert(0, StatisticModule.Hitlist_Clients);
+         else if (!Modules.Contains(StatisticModule.Clients))
+            Modules.Insert(0, StatisticModule.Clients);
 
          // The active submodule is kept if it is still offered. Otherwise the first entry is used.
-         // Only Hitlist_Clients is ever removed, so Modules never empties and First() always has
+         // Only Clients is ever removed, so Modules never empties and First() always has
          // an element.
          if (_moduleService.CurrentSubModule is StatisticModule && Modules.Contains((StatisticModule) _moduleService.CurrentSubModule))
             SelectedSubModule = (StatisticModule) _moduleService.CurrentSubModule;

@@ -321,7 +321,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 
             // Only agent nodes from the selection are sent. _taskId is passed by ref so the
             // service can record the running request, and Dettach uses that id to cancel it.
-            _adminService.InvokeAsync(_taskId, client => client.BeginGetToplistSenders, client => client.EndGetToplistSenders,
+            _adminService.InvokeAsync<Admin.Database.Infrastructure.Statistic.StatisticParam, System.Collections.Generic.Dictionary<Server.Infrastructure.Models.TabReport.Sender, int>>(_taskId, client => client.BeginGetToplistSenders, client => client.EndGetToplistSenders,
                 new Admin.Database.Infrastructure.Statistic.StatisticParam(_currentTreeItem.SelectedClientTreeItems.Where(item => Admin.Database.Infrastructure.Netgroups.Extensions.IsAgent(item.Type)).ToIDsParam(), DateFrom, DateTo), ref _taskId, items =>
             {
                 // Busy is cleared before the null check, so a failed or empty request still ends

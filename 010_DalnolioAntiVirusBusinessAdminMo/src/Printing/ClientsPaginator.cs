@@ -15,7 +15,6 @@ using Telerik.Windows.Media.Imaging;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Printing;
-using Dalnolio.AntiVirus.Business.Admin.Controls.TaskPanel;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Module.Statistic.Converters;

@@ -598,13 +598,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
         {
             // The clients module's sub-module and grid filter are written to settings before the
             // change is published, so both are in place when the event is handled.
-            _settings.LastSubModule[ModuleType.Clients] = (int) ClientsModule.ClientsOverviewView;
+            _settings.LastSubModule[ModuleType.Clients] = (int) ClientsModule.Overview;
             var gridViewSettings = GetClientGridViewSettings();
             UpdateSettingsFilter(item, gridViewSettings);
             
             var args = new ModuleChangedEvent(ModuleType.Clients)
                        {
-                           SubModule = ClientsModule.ClientsOverviewView
+                           SubModule = ClientsModule.Overview
                        };
 
             _messenger.Publish(args, false);
@@ -692,7 +692,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
         public void Attach()
         {
             _messenger.Publish(new ItemsEvent(-1, -1), false);
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Dashboard), false);
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module), false);
             // subscribe all event when component is in active
             _messenger.Subscribe<ClientTreeSelectedEvent>(OnClientTreeSelected);
         }
@@ -722,15 +722,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
 
             var tmp = new System.Collections.Generic.List<string>();
 
-            if (_currentTreeItem.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.FirewallManagement)))
+            if (_currentTreeItem.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.Firewall)))
             {
                 tmp.Add(ResHelper<Controls.Resources.Res>.Get("Common.Firewall"));
             }
             // The policy manager entry appears when any server has execute, device or web monitor
             // management.
-            if (_currentTreeItem.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.ExecuteManagement)
-                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.DeviceManagement)
-                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.WebMonitorManagement)))
+            if (_currentTreeItem.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.ApplicationControl)
+                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.DeviceControl)
+                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.WebContentControl)))
             {
                 tmp.Add(ResHelper<Status.Resources.Res>.Get("DashboardView.PolicyManager"));
             }
@@ -756,10 +756,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
 
             // The requests series is offered when at least one server of the selection has any of
             // the four management capabilities.
-            ShowRequests = _currentTreeItem.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.FirewallManagement)
-                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.ExecuteManagement)
-                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.DeviceManagement)
-                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.WebMonitorManagement)
+            ShowRequests = _currentTreeItem.ServerNames.Any(s => _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.Firewall)
+                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.ApplicationControl)
+                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.DeviceControl)
+                || _serviceSettings.HasCapabilities(s, Server.Infrastructure.Models.Capabilities.WebContentControl)
                 );
             RequestsTitle = BuildRequestString();
 
@@ -937,7 +937,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
 
             // Publish order matters: switch to reporting, ask the tree to show clients, then
             // select the client.
-            _messenger.Publish(new ModuleChangedEvent(ModuleType.Reporting), false);
+            _messenger.Publish(new ModuleChangedEvent(ModuleType.Reports), false);
             _messenger.Publish(new RequestTreeSelectEvent(NotificationBarRequestType.Clients), false);
 
             // First requires that the name matches the Description of an infected item exactly. It

@@ -1,7 +1,6 @@
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Account;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
@@ -9,7 +8,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ServerSettings;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Permissions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -809,7 +807,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.ViewModels
                             ResHelper<ControlsRes>.Get("Common.WarningMMSSignaturesOutdated"), server), null, null);
                     // After the warning, the console switches to the mail server module and asks
                     // the tree to select the MMS cluster node.
-                    _messenger.Publish(new ModuleChangedEvent(ModuleType.MailServer), false);
+                    _messenger.Publish(new ModuleChangedEvent(ModuleType.Server), false);
                     _messenger.Publish(new RequestTreeSelectEvent(NotificationBarRequestType.MMSCluster), false);
                 }
             }

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Controls.DragDrop;
 using Telerik.Windows.Controls.Legend;
 using System.Windows;
 

@@ -6,7 +6,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Converters;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Modules;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
@@ -294,7 +293,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
         {
             if (IsSelectionValid)
             {
-                yield return _adminService.InvokeAsync(s => s.BeginGetFirewallSettings, s => s.EndGetFirewallSettings,
+                yield return _adminService.InvokeAsync<GetSettingsParam, FirewallOverviewData>(s => s.BeginGetFirewallSettings, s => s.EndGetFirewallSettings,
                     new GetSettingsParam
                     {
                         AllItems = CurrentTreeItem.SelectedWindowsNodesOrUnknownAgent.ToIDsParam(),

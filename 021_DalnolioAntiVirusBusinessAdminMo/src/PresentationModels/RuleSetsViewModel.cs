@@ -242,7 +242,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
         }
         private void PublishItems()
         {
-            _messenger.Publish(new ItemsEvent(rowcount:_itemsSource.ItemCount));
+            _messenger.Publish(new ItemsEvent(null, _itemsSource.ItemCount));
         }
 
         #region Overrides
@@ -850,7 +850,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
             EditRuleCommand.RaiseCanExecuteChanged();
             DeleteRuleCommand.RaiseCanExecuteChanged();
             UpdatePriorityCommand.RaiseCanExecuteChanged();
-            _messenger.Publish(new ItemsEvent(selectcount: _selectedRules.Count));
+            _messenger.Publish(new ItemsEvent(_selectedRules.Count));
         }
 
         /// <summary>

@@ -12,8 +12,10 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Converters;
+using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
@@ -148,6 +150,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
         } 
 
         #endregion
+
+        [ImportingConstructor]
+        public AssistantDialogViewModel(IUIVisualizerService uiVisualizer)
+        {
+            _uiVisualizer = uiVisualizer;
+
+            SelectApplicationCommand = new DelegateCommand(OnSelectApplication);
+            ApplyCommand = new DelegateCommand(OnApply);
+            CancelCommand = new DelegateCommand(OnCancel);
+
+            // The default rules offered under ActionIndex.Default.
+            _defaultPolicies.AddRange(RuleEntryHelper.GetDefaultRules().Select(item => item.Key));
+
+            View = new AssistantDialog();
+            View.DataContext = this;
+        }
 
         #region method
         /// <summary>

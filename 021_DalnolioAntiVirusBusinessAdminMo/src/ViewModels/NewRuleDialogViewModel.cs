@@ -18,6 +18,8 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
+using Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
@@ -140,6 +142,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
         {
             get { return GetValue(true); }
             private set { SetValue(value); }
+        }
+
+        [ImportingConstructor]
+        public NewRuleDialogViewModel(IUIVisualizerService uiVisualizer)
+        {
+            _uiVisualizer = uiVisualizer;
+
+            AttachApplicationsCommand = new DelegateCommand(OnAttachApplications);
+            AttachServiceCommand = new DelegateCommand(OnAttachService);
+            SelectAddressTypeCommand = new DelegateCommand(OnSelectAddressType);
+
+            AddRule(nameof(IPRangeStart), new ValidateRule(IsIPRangeStartValid));
+            AddRule(nameof(IPRangeEnd), new ValidateRule(IsIPRangeEndValid));
+
+            View = new NewRuleDialog();
+            View.DataContext = this;
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Views
     public partial class DefaultView : UserControl
     {
         /// <summary>
-        /// Only loads the XAML, which declares no child content.
+        /// The list of firewall pages above the region that FirewallViewController fills.
         /// </summary>
         public DefaultView()
         {

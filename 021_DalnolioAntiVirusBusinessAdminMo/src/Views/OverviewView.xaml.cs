@@ -9,7 +9,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Views
     {
 
         /// <summary>
-        /// Only loads the XAML, which declares no child content.
+        /// The firewall settings and profiles of the selected clients, bound to OverviewViewModel.
         /// </summary>
         public OverviewView()
         {

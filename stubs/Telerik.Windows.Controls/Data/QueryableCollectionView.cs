@@ -52,6 +52,11 @@ namespace Telerik.Windows.Data
         /// </summary>
         public int TotalItemCount => _view.Count;
 
+        /// <summary>
+        /// The number of items the view shows; the stand-in pages nothing, so it equals Count.
+        /// </summary>
+        public int ItemCount => _view.Count;
+
         public Predicate<object> Filter { get; set; }
 
         public void Refresh()

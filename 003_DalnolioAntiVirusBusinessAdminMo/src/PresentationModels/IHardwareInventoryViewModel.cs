@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+using Telerik.Windows.Controls;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
+{
+    /// <summary>
+    /// The hardware inventory grid; ModuleInit shows its View, and the view hands over its grid.
+    /// </summary>
+    public interface IHardwareInventoryViewModel
+    {
+        Control View { get; }
+
+        void SetGridView(RadGridView lv);
+    }
+}

@@ -1,0 +1,47 @@
+using System.ComponentModel.Composition;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.Controllers
+{
+    /// <summary>
+    /// Puts the view of the selected firewall page into the region of the module's DefaultView.
+    /// </summary>
+    [Export(typeof(IFirewallController))]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public sealed class FirewallViewController : IFirewallController
+    {
+        public const string RegionName = "Firewall_Region_DefaultView";
+
+        private readonly ICompositionResolver _container;
+        private readonly IViewRegionManager _regionManager;
+        private readonly IMessenger _messenger;
+        private readonly IModuleContextService _moduleService;
+
+        [ImportingConstructor]
+        public FirewallViewController(IViewRegionManager regionManager, IMessenger messenger, IModuleContextService moduleService)
+        {
+            _container = CompositionResolver.Instance;
+            _regionManager = regionManager;
+            _messenger = messenger;
+            _moduleService = moduleService;
+        }
+
+        public void Run()
+        {
+            _messenger.Subscribe<SubModuleChangedEvent>(ChangeSubModule);
+        }
+
+        public void ChangeSubModule(SubModuleChangedEvent e)
+        {
+            _moduleService.ActivateCurrentSubModule(false, null);
+
+            var module = _container.Resolve<IModule>("Firewall") as IModulePresentation;
+            _regionManager.Set(RegionName, module?[e.Module]);
+
+            _moduleService.CurrentSubModule = e.Module;
+            _moduleService.ActivateCurrentSubModule(true, e.Tag);
+        }
+    }
+}
