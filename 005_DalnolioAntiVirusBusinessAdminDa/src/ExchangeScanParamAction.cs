@@ -13,5 +13,21 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         DeleteAttachment,
         Quarantine,
         DeleteMessage,
+
+        // The Exchange settings page's names for the same choices: the same actions on the mail,
+        // its archives and a failed cleaning
+        Log = Protocol,
+        DisinfectLog = DisinfectProtocol,
+        DisinfectQuarantine = DisinfectQuarantineMessage,
+        QuarantineMessage = Quarantine,
+        ItemsAndArchivesNoAction = Protocol,
+        ItemsAttemptToCleanVirusesDeleteNoActionIfFailedCleaning = DisinfectProtocol,
+        ItemsAttemptToCleanVirusesQuarantineIfFailedCleaning = DisinfectQuarantineMessage,
+        ItemsAttemptToCleanVirusesDeleteIfFailedCleaning = DisinfectDeleteMessage,
+        ItemsAndArchivesMovetoQuarantineNoArchives = Quarantine,
+
+        // The page's two choices that no entry of its list offers
+        ItemsAndArchivesMovetoQuarantine = DeleteMessage + 1,
+        ItemsAndArchivesAttemptToCleanViruses,
     }
 }

@@ -10,10 +10,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         Protocoll = Protocol,
         None = Protocol,
         Desinfect = 1,
-        Clean = Desinfect,
+        Log = Desinfect,
         Repair = Desinfect,
         Patch = Desinfect,
         Delete = 2,
         Quarantine = 3,
+        // The Exchange settings page's cleaning of items and archives with no action named for a
+        // failed cleaning: no other caller sends it
+        Clean = 4,
     }
 }

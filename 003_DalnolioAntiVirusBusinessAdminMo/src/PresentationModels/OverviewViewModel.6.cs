@@ -94,7 +94,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 				Init = re => (re as ClientDetailsDialogViewModel)?.Update(selectedItem.NetgroupIDParam),
 				Click = (re, b) =>
 				{
-					return false;
+					return true;
 				}
 			});
 		}

@@ -11,7 +11,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
       // the Clients module's names: its grid pages' menus and the overview's client menu
       SoftwareInventory = Module, HardwareInventory = Module, DynamicClient = Clients, CustomMenu = Clients,
       // the Statistic module's name for a module without a menu of its own
-      Clear = ShowWindowsClients + 1 };
+      Clear = ShowWindowsClients + 1,
+      // the ReportManager module's menu
+      ReportManager = Module };
 
     public enum PaneType
     { Clients, NotificationBar };

@@ -1,0 +1,13 @@
+// Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls.GridView
+{
+    /// <summary>
+    /// A cell of a RadGridView row. The stand-in grid's inner DataGrid makes plain DataGridCells,
+    /// so a GridViewCell appears only where a template creates one.
+    /// </summary>
+    public class GridViewCell : DataGridCell
+    {
+    }
+}
