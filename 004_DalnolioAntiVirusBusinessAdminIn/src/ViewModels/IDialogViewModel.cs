@@ -1,9 +1,13 @@
+using System.Windows.Controls;
+
 namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
 {
   /// <summary>
-  /// Marks the view model of a dialog that IUIVisualizerService.ShowDialogModel shows.
+  /// The view model of a dialog that IUIVisualizerService.ShowDialogModel shows, with the view it
+  /// built for itself.
   /// </summary>
   public interface IDialogViewModel
   {
+    Control View { get; }
   }
 }

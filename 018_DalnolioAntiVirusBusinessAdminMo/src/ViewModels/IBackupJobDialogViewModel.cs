@@ -5,7 +5,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     /// <summary>
     /// Creates or edits a backup job definition.
     /// </summary>
-    public interface IBackupJobDialogViewModel : IDialogViewModel
+    public interface IBackupJobDialogViewModel
     {
     }
 }
