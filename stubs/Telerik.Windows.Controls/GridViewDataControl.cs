@@ -108,6 +108,12 @@ namespace Telerik.Windows.Controls
 
         public AggregateResultCollection AggregateResults { get; } = new AggregateResultCollection();
 
+        /// <summary>
+        /// The cells picked one by one; the stand-in grid's own selection is by row.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<GridViewCellInfo> SelectedCells { get; } =
+            new System.Collections.ObjectModel.ObservableCollection<GridViewCellInfo>();
+
         public bool IsFilteringAllowed
         {
             get => (bool)GetValue(IsFilteringAllowedProperty);

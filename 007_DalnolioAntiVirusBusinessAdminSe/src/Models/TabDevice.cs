@@ -6,7 +6,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 	public static class TabDevice
 	{
 		/// <summary>
-		/// Invalid is the highest code in each enum here: 3 for bus type and 9 for device type.
+		/// Invalid is the highest code a device reports: 3 for bus type and 9 for device type.
 		/// </summary>
 		[System.Serializable]
 		public enum BusType
@@ -30,6 +30,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			Wireless = 7,
 			CDC = 8,
 			Invalid = 9,
+
+			// A class the device control page seeds for its access list; no device reports it
+			Printer = 10,
 		}
 	}
 }

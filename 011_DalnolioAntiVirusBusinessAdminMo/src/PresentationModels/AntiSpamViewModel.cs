@@ -9,6 +9,7 @@ using System.Windows.Input;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+using UIVisualizerService = Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
@@ -428,6 +429,29 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
         }
         #endregion
         #region Constructor
+
+        [ImportingConstructor]
+        public AntiSpamViewModel(IMessenger messenger, IViewSaveProxy saveProxy,
+            UIVisualizerService.IUIVisualizerService uiVisualizer, IAdminServiceSettings serviceSettings,
+            IUISyncContext uiSync, IAdminServiceProvider adminService, IModuleContextService moduleService,
+            IAdminSettings settings)
+            : base(messenger, saveProxy, uiVisualizer, serviceSettings, adminService, moduleService, settings, uiSync,
+                new Views.AntiSpamView())
+        {
+            ApplyCommand = new DelegateCommand(OnApply, o => IsWriteMode);
+            ApplyClientForGroupCommand = new DelegateCommand(null, o => false);
+            ApplyAllCommand = new DelegateCommand(null, o => false);
+            RejectCommand = new DelegateCommand(OnReject, o => IsWriteMode);
+            WhitelistCommand = new DelegateCommand(OnWhitelist);
+            BlacklistCommand = new DelegateCommand(OnBlacklist);
+
+            _actionCollection = new ObservableCollectionEx<ActionType>
+            {
+                ActionType.Receive, ActionType.Quarantine, ActionType.DeleteOrReject, ActionType.MoveToJunkFolder
+            };
+
+            View.DataContext = this;
+        }
 
         #endregion
 

@@ -56,7 +56,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
           {
             _selectedSubModule = value;
             NotifyPropertyChanged("SelectedSubModule");
-            _settings.LastSubModule[ModuleType.ExchangeManager] = (int)value;
+            _settings.LastSubModule[ModuleType.ExchangeSettings] = (int)value;
             _messenger.Publish(new SubModuleChangedEvent(_selectedSubModule), false);
           });
         }
@@ -74,8 +74,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
       _adminService = adminService;
       Modules = new ObservableCollectionEx<ExchangeSettingsModule>()
       {
-        ExchangeSettingsModule.SettingsServerWideModule,
-        ExchangeSettingsModule.SettingsStoreWideModule
+        ExchangeSettingsModule.Settings,
+        ExchangeSettingsModule.AntiSpam
       };
       View = new DefaultView() { DataContext = this };
     }
@@ -85,7 +85,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
       // refresh content unconditionally
       _messenger.Publish(new SubModuleChangedEvent(_selectedSubModule), false);
       // hide custom menu by default
-      _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.NoMenu), false);
+      _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Clear), false);
       // hide items navigation by default
       _messenger.Publish(new ItemsEvent(-1, -1), false);
       // listen to tree selection changes
@@ -124,7 +124,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
       else
       {
         // With no mail server picked, the list is reset to the two default pages.
-        Modules.ReplaceRange(new ExchangeSettingsModule[] { ExchangeSettingsModule.SettingsServerWideModule, ExchangeSettingsModule.SettingsStoreWideModule });
+        Modules.ReplaceRange(new ExchangeSettingsModule[] { ExchangeSettingsModule.Settings, ExchangeSettingsModule.AntiSpam });
         IsEnabled = ev.Param.Current.Type.CanHaveChildren();
       }
     }

@@ -238,7 +238,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
                         .ToIDsParam();
                 }
 
-                yield return _adminService.InvokeAsync(svc => svc.BeginGetExchangeSettings,
+                yield return _adminService.InvokeAsync<GetSettingsParam, GetExchangeSettingsResult>(svc => svc.BeginGetExchangeSettings,
                     svc => svc.EndGetExchangeSettings, new GetSettingsParam
                     {
                         AllItems = allItems,

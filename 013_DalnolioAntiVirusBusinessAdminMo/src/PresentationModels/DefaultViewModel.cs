@@ -14,13 +14,11 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Caching;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.TreeModels.Base;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.Resources;
@@ -265,7 +263,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
                 // The whole file is held in memory and imported only to the first server of the
                 // selected tree item.
                 if (fileData != null) {
-                    _adminService.InvokeAsync(s => s.BeginImport,
+                    _adminService.InvokeAsync<ImportParam, bool>(s => s.BeginImport,
                         s => s.EndImport,
                         new ImportParam {
                             ImportType = ImportType.ImportReportManager,
@@ -296,7 +294,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
 
                 if (stream != null) {
                     IsBusy = true;
-                    _adminService.InvokeAsync(s => s.BeginExport,
+                    _adminService.InvokeAsync<ExportParam, byte[]>(s => s.BeginExport,
                         s => s.EndExport,
                         new ExportParam {
                             ExportType = ExportType.ExportReportManager,
@@ -363,7 +361,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
             }
             if (history != null) {
                 IsBusy = true;
-                _adminService.InvokeAsync(s => s.BeginGetExecutedReport,
+                _adminService.InvokeAsync<IDParam, string>(s => s.BeginGetExecutedReport,
                     s => s.EndGetExecutedReport,
                     history.IDParam,
                     a => {
@@ -401,7 +399,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
                     // A TenantId of -1 from the dialog is sent as null.
                     if (model.ReportItem.ReportDefinition.TenantId == -1)
                         model.ReportItem.ReportDefinition.TenantId = null;
-                    _adminService.InvokeAsync(s => s.BeginAddReportDefinition,
+                    _adminService.InvokeAsync<AddReportDefinitionParam, bool>(s => s.BeginAddReportDefinition,
                         s => s.EndAddReportDefinition,
                         new AddReportDefinitionParam {
                             ReportDefinition = model.ReportItem.ReportDefinition,
@@ -451,7 +449,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
             });
         }
 
-        protected override void OnRefresh(object o) {
+        protected override void OnRefresh(object o = null) {
             // Cancels a load that is still running, so its rows are not appended after the new one
             // starts. Guid.Empty marks that no load is running; InvokeAsync sets _taskId through
             // ref.
@@ -475,7 +473,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
         /// </summary>
         protected override IEnumerable<Task> LoadNewPageTask() {
             PagedDataResult<ReportDefinition> result = null;
-            yield return _adminService.InvokeAsync(s => s.BeginGetReportDefinitions,
+            yield return _adminService.InvokeAsync<GetReportDefinitionsParam, PagedDataResult<ReportDefinition>>(s => s.BeginGetReportDefinitions,
             s=> s.EndGetReportDefinitions,
                 new GetReportDefinitionsParam() {
                     ServerNames = _currentTreeItem.ServerNames,
@@ -553,7 +551,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
             // Disabling saves with no check.
             if (selectedReport.IsEnabled) {
                 IsBusy = true;
-                _adminService.InvokeAsync(s => s.BeginGetReportDefinition,
+                _adminService.InvokeAsync<GetReportDefinitionParam, GetReportDefinitionResult>(s => s.BeginGetReportDefinition,
                     s => s.EndGetReportDefinition,
                     new GetReportDefinitionParam() {
                         ID = selectedReport.IDParam,
@@ -582,7 +580,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
         /// result is ignored.
         /// </summary>
         private void UpdateReportDefinition(ReportDefinition definition) {
-            _adminService.InvokeAsync(s => s.BeginUpdateReportDefinition,
+            _adminService.InvokeAsync<UpdateReportDefinitionParam, bool>(s => s.BeginUpdateReportDefinition,
                 s => s.EndUpdateReportDefinition,
                 new UpdateReportDefinitionParam() {
                     ReportDefinition = definition,
@@ -596,7 +594,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
         private void OnShowDetails(object obj) {
             var buttons = new[] {DialogButton.None, DialogButton.Preview, DialogButton.OkClose};
             IsBusy = true;
-            _adminService.InvokeAsync(s => s.BeginGetReportDefinition,
+            _adminService.InvokeAsync<GetReportDefinitionParam, GetReportDefinitionResult>(s => s.BeginGetReportDefinition,
                 s=> s.EndGetReportDefinition,
                 new GetReportDefinitionParam(){
                     ID = SelectedReportDefinitions.First().IDParam,
@@ -648,7 +646,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
                             }
                             if (model.ReportItem.ReportDefinition.TenantId == -1)
                                 model.ReportItem.ReportDefinition.TenantId = null;
-                            _adminService.InvokeAsync(s => s.BeginUpdateReportDefinition,
+                            _adminService.InvokeAsync<UpdateReportDefinitionParam, bool>(s => s.BeginUpdateReportDefinition,
                                 s => s.EndUpdateReportDefinition,
                                 new UpdateReportDefinitionParam {
                                     ReportDefinition = model.ReportItem.ReportDefinition,

@@ -15,7 +15,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Reportschedule;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -485,7 +484,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
             NotifyPropertyChanged("Title", "Modules");
             ReportScheduleItemParam r = default(ReportScheduleItemParam);
             // Only the fields that Parse fills for this schedule type override the defaults below.
-            p.Schedule.Parse(ReportItem.ScheduleType, ref r);
+            p.Schedule.Parse(ReportItem.ScheduleType, out r);
 
             if (r.Date.HasValue)
                 SelectedDate = r.Date.Value;

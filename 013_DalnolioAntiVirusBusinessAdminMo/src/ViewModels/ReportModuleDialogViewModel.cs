@@ -195,7 +195,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
          _serverNames = serverNames;
          IsBusy = true;
 
-         _adminService.InvokeAsync(service => service.BeginGetReportModuleInfos,
+         _adminService.InvokeAsync<GetReportModuleInfosParam, List<ReportModuleInfo>>(service => service.BeginGetReportModuleInfos,
                                    service => service.EndGetReportModuleInfos,
                                    new GetReportModuleInfosParam { ServerNames = serverNames, Language = _settings.UiLanguage }, modules =>
          {
@@ -249,7 +249,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
          tempReportDefintion.Modules.Add(reportModuleDefinition);
          tempReportDefintion.TenantId = _tenantId;
 
-         _adminService.InvokeAsync(service => service.BeginGetReportDefinitionPreview,
+         _adminService.InvokeAsync<GetReportDefinitionPreviewParam, string>(service => service.BeginGetReportDefinitionPreview,
                                    service => service.EndGetReportDefinitionPreview,
                                    new GetReportDefinitionPreviewParam { ReportDefinition = tempReportDefintion, ServerNames = _serverNames }, html =>
          {

@@ -1,4 +1,5 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Linq;
 using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls.GridView
@@ -9,5 +10,10 @@ namespace Telerik.Windows.Controls.GridView
     /// </summary>
     public class GridViewCell : DataGridCell
     {
+        /// <summary>
+        /// The grid column the cell is shown in, or null outside a RadGridView.
+        /// </summary>
+        public new GridViewColumn Column =>
+            this.ParentOfType<GridViewDataControl>()?.Columns.FirstOrDefault(c => c.ShownColumn == base.Column);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls.GridView
@@ -9,5 +11,9 @@ namespace Telerik.Windows.Controls.GridView
     /// </summary>
     public class GridViewHeaderRow : Control
     {
+        /// <summary>
+        /// The header cells in the row, in their order on screen.
+        /// </summary>
+        public IList<GridViewHeaderCell> Cells => this.ChildrenOfType<GridViewHeaderCell>().ToList();
     }
 }

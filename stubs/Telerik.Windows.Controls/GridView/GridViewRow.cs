@@ -1,5 +1,7 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -46,6 +48,11 @@ namespace Telerik.Windows.Controls.GridView
             get => (bool)GetValue(IsCurrentProperty);
             set => SetValue(IsCurrentProperty, value);
         }
+
+        /// <summary>
+        /// The GridViewCells in the row, in their order on screen.
+        /// </summary>
+        public IList<GridViewCell> Cells => this.ChildrenOfType<GridViewCell>().ToList();
 
         private static object CoerceIsExpanded(DependencyObject d, object value)
         {

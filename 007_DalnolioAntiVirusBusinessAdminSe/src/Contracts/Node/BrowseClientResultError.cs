@@ -10,6 +10,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node
 		/// </summary>
 		None,
 		DuplicateMachineName,
+		// The path asked for is not on the client
+		FileNotFound,
 
 		// Other names for the members above
 		NONE = None,
