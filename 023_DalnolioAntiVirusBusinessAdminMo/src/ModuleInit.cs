@@ -58,7 +58,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager
                     PolicyManagerModule currModule = (PolicyManagerModule)module;
                     switch (currModule)
                     {
-                        case PolicyManagerModule.ApplicationControl:
+                        case PolicyManagerModule.Application:
                             IApplicationControlViewModel applicationControlView = _container.Resolve<IApplicationControlViewModel>();
                             if (applicationControlView != null)
                             {
@@ -74,7 +74,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager
                             }
 
                             break;
-                        case PolicyManagerModule.ContentControl:
+                        case PolicyManagerModule.Content:
                             IContentControlViewModel contentControlView = _container.Resolve<IContentControlViewModel>();
                             if (contentControlView != null)
                             {
@@ -82,7 +82,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager
                             }
 
                             break;
-                        case PolicyManagerModule.InternetControl:
+                        case PolicyManagerModule.Internet:
                             IInternetControlViewModel internetControlView = _container.Resolve<IInternetControlViewModel>();
 
                             if (internetControlView != null)

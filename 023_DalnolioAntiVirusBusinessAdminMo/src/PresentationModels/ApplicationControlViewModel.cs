@@ -19,7 +19,6 @@ using Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Security;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
@@ -56,8 +55,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
 
         private readonly ObservableCollection<BlackWhiteListMode> _modeCollection = new ObservableCollection<BlackWhiteListMode>
         {
-            BlackWhiteListMode.BlackList,
-            BlackWhiteListMode.WhiteList
+            BlackWhiteListMode.Blacklist,
+            BlackWhiteListMode.Whitelist
         };
 
         /// <summary>
@@ -264,7 +263,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                     // Each is flagged Added, so it counts as new in the diff. If the mode is
                     // dropped before apply, the seeded rows are removed rather than marked
                     // deleted.
-                    if (value == BlackWhiteListMode.WhiteList)
+                    if (value == BlackWhiteListMode.Whitelist)
                     {
                         List<ApplicationControlRuleItemViewModel> collectedRules = new List<ApplicationControlRuleItemViewModel>();
                         foreach (string p in HardcodedWhitelistDefaults)
@@ -826,7 +825,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                         model.Rule.IsDefinedForSelectedNetgroupID = true;
                         // The list mode of a new rule follows the current page mode; any mode
                         // other than block list gives White.
-                        model.Rule.ListMode = SelectedMode == BlackWhiteListMode.BlackList
+                        model.Rule.ListMode = SelectedMode == BlackWhiteListMode.Blacklist
                             ? ListMode.Black
                             : ListMode.White;
                         // The rule type picks a second dialog. The outer dialog returns true right

@@ -40,9 +40,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
     {
         #region Fields
 
-        private readonly ObservableCollectionEx<WebContentCategoryItemViewModel> _selectedCategoryItems;
-        private readonly ObservableCollectionEx<ContentControlListEntryViewModel> _selectedListItems;
-        private readonly ObservableCollection<UserType?> _stateCollection;
+        private readonly ObservableCollectionEx<WebContentCategoryItemViewModel> _selectedCategoryItems = new ObservableCollectionEx<WebContentCategoryItemViewModel>();
+        private readonly ObservableCollectionEx<ContentControlListEntryViewModel> _selectedListItems = new ObservableCollectionEx<ContentControlListEntryViewModel>();
+        private readonly ObservableCollection<UserType?> _stateCollection = new ObservableCollection<UserType?> { UserType.Off, UserType.Client, UserType.User };
 
         #endregion
 

@@ -39,17 +39,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             _moduleService = moduleService;
             _settings = settings;
 
-            // The order of the adds sets the list order, so Modules.First() picks Firewall
+            // The order of the adds sets the list order, so Modules.First() picks Application
             // whenever any server supports it.
             Modules = new ObservableCollectionEx<PolicyManagerModule>();
 
             // Display module depending on capabilities.
-            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.Firewall))) { Modules.Add(PolicyManagerModule.Firewall); }
-            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.VulnerabilityAndPatchManagement))) { Modules.Add(PolicyManagerModule.Scan); }
-            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.ManagementOfEncryption))) { Modules.Add(PolicyManagerModule.Encryption); }
-            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.Mobile))) { Modules.Add(PolicyManagerModule.Mobile); }
+            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.ApplicationControl))) { Modules.Add(PolicyManagerModule.Application); }
+            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.DeviceControl))) { Modules.Add(PolicyManagerModule.Device); }
+            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.WebContentControl))) { Modules.Add(PolicyManagerModule.Content); }
+            if (_serviceSettings.Server.Values.Any(s => s.Capabilities.HasFlag(Capabilities.AccessControl))) { Modules.Add(PolicyManagerModule.Internet); }
 
-            _selectedSubModule = _settings.GetSubModule(ModuleType.Policy, Modules, PolicyManagerModule.Firewall);
+            _selectedSubModule = _settings.GetSubModule(ModuleType.PolicyManager, Modules, PolicyManagerModule.Application);
 
             View = new DefaultView();
             View.DataContext = this;
@@ -82,9 +82,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                     _moduleService.SaveSettingsIfNecessary(changeRequest, () =>
                     {
                         _selectedSubModule = value;
-                        NotifyPropertyChanged("SelectedModule");
+                        NotifyPropertyChanged("SelectedSubModule");
 
-                        _settings.LastSubModule[ModuleType.Policy] = (int)value;
+                        _settings.LastSubModule[ModuleType.PolicyManager] = (int)value;
 
                         _messenger.Publish(new SubModuleChangedEvent(_selectedSubModule));
                     });
@@ -97,7 +97,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             // Re-announces the remembered sub-module so listeners match it as soon as the view is
             // attached.
             _messenger.Publish(new SubModuleChangedEvent(_selectedSubModule));
-            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Policies));
+            _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Module));
             _messenger.Publish(new ItemsEvent(-1, -1));
 
             // Paired with Dettach, so tree selections are handled only between Attach and Dettach.

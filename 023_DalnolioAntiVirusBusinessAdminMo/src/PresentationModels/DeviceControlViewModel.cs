@@ -11,23 +11,18 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Entities;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.AdminServer;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions.StateMachine;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions.StateMachine.Infrastructure.Messages;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Validation;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationModels;
 using Access = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevice.Access;
 using DeviceType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice.Type;
@@ -44,7 +39,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
     public sealed class DeviceControlViewModel : ViewManageable, IDeviceControlViewModel
     {
         #region Properties
-        private ObservableCollectionEx<string> _usedColumns;
+        private ObservableCollectionEx<string> _usedColumns = new ObservableCollectionEx<string>();
         public ObservableCollectionEx<string> UsedColumns { get { return _usedColumns; } }
 
         public bool IsAskNotifyConflictVisible
@@ -66,10 +61,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             private set { SetValue(value); }
         }
 
-        private readonly ObservableCollection<Server.Infrastructure.Models.TabClientdevice.Access?> _accessCollection;
+        private readonly ObservableCollection<Server.Infrastructure.Models.TabClientdevice.Access?> _accessCollection = new ObservableCollection<Access?> { Access.AllowAll, Access.DenyRead, Access.DenyWrite, Access.DenyBoth };
         public ObservableCollection<Server.Infrastructure.Models.TabClientdevice.Access?> AccessCollection { get { return _accessCollection; } }
 
-        private readonly ObservableCollection<UserType?> _stateCollection;
+        private readonly ObservableCollection<UserType?> _stateCollection = new ObservableCollection<UserType?> { UserType.Off, UserType.Client, UserType.User, UserType.Common };
         public ObservableCollection<UserType?> StateCollection { get { return _stateCollection; } }
 
         public System.Windows.Input.ICommand NewCommand { get; private set; }
@@ -78,7 +73,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
         public System.Windows.Input.ICommand DeleteTimeConstraintCommand { get; private set; }
         public System.Windows.Input.ICommand WhitelistSelectionChangedCommand { get; private set; }
 
-        private readonly DeviceControlSettingsItemViewModel _deviceControlSettings;
+        private readonly DeviceControlSettingsItemViewModel _deviceControlSettings = new DeviceControlSettingsItemViewModel(DeviceControlSettings.GetDefaults());
         public DeviceControlSettingsItemViewModel Settings { get { return _deviceControlSettings; } }
 
         public bool IsLinuxClientSelected
@@ -93,7 +88,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             private set { SetValue(value); }
         }
 
-        private readonly ObservableCollectionEx<DeviceExceptionItemViewModel> _selectedWhitelistItems;
+        private readonly ObservableCollectionEx<DeviceExceptionItemViewModel> _selectedWhitelistItems = new ObservableCollectionEx<DeviceExceptionItemViewModel>();
 
         public bool IsItemSelected { get { return _selectedWhitelistItems.Any(); } }
 
@@ -131,7 +126,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
 			}
 		}
 
-        private readonly ObservableCollectionEx<MenuItemModel> _contextMenu;
+        private readonly ObservableCollectionEx<MenuItemModel> _contextMenu = new ObservableCollectionEx<MenuItemModel>();
         public ObservableCollectionEx<MenuItemModel> ContextMenu
         {
             get
@@ -261,7 +256,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             // becomes null, and that hides the conflict markers and suppresses the save prompt.
             if (IsSelectionValid)
             {
-                yield return _adminService.InvokeAsync(
+                yield return _adminService.InvokeAsync<GetSettingsParam, GetDeviceControlSettingsResult>(
                     s => s.BeginGetDeviceControlSettings,
                     s => s.EndGetDeviceControlSettings,
                     new GetSettingsParam
@@ -280,21 +275,21 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
 								var itemsClone = new DeviceControlSettingsItemViewModel(r.Settings);
 	                            DeviceType[] deviceTemplates = new DeviceType[]
 		                            {
-			                            DeviceType.CDDrive,
+			                            DeviceType.CDDVD,
 			                            DeviceType.Floppy,
 			                            DeviceType.Printer,
-			                            DeviceType.Modem,
-			                            DeviceType.Portables,
-			                            DeviceType.Bluetooth
+			                            DeviceType.CDC,
+			                            DeviceType.WPD,
+			                            DeviceType.Wireless
 		                            };
 	                            for (int i = 0; i < deviceTemplates.Length; i++)
 	                            {
 		                            DeviceType deviceType = deviceTemplates[i];
-		                            if (deviceType != DeviceType.Portables && !itemsClone.Data.Any(item => item.DeviceType == deviceType))
+		                            if (deviceType != DeviceType.WPD && !itemsClone.Data.Any(item => item.DeviceType == deviceType))
 		                            {
 			                            itemsClone.DeviceControlSettingsItem.DeviceAccess.Add(new DeviceControlClientDeviceItem
 				                            {
-					                            Access = Access.Blocked,
+					                            Access = Access.DenyBoth,
 					                            DeviceType = deviceType,
 					                            StartDate = null,
 					                            EndDate = null
@@ -414,7 +409,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                 {
                     Access = ClientDeviceWhitelistAccess.Blocked,
                     IsActive = true,
-                    DeviceType = DeviceType.CDDrive,
+                    DeviceType = DeviceType.CDDVD,
                     ExceptionID = "*",
                 });
 

@@ -8,12 +8,10 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Win32;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Services;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Client;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Extension;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManager;
@@ -24,6 +22,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
+using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Views;
@@ -43,7 +42,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
         public ICommand DenyCommand { get; private set; }
         public ICommand AllowCommand { get; private set; }
 
-        private readonly InternetControlSettingsViewModel _internetControlSettings;
+        private readonly InternetControlSettingsViewModel _internetControlSettings = new InternetControlSettingsViewModel(InternetControlSettings.GetDefault());
         private List<MenuItemModel> _contextMenu;
 
         public GetInternetControlSettingsResult OldSettings
@@ -172,7 +171,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             get { return Settings != null && (Settings.AuditHttp != true && Settings.State != UserType.None && Settings.State != null); }
         }
 
-        private readonly ObservableCollection<UserType?> _stateCollection;
+        private readonly ObservableCollection<UserType?> _stateCollection = new ObservableCollection<UserType?> { UserType.Off, UserType.Client, UserType.User };
 
         public ObservableCollection<UserType?> StateCollection
         {
@@ -241,7 +240,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             {
                 // Settings are read for every selected Windows node. SelectedItem is the server
                 // group of the current tree item.
-                yield return _adminService.InvokeAsync(aService => aService.BeginGetInternetControlSettings, aService => aService.EndGetInternetControlSettings, new GetSettingsParam
+                yield return _adminService.InvokeAsync<GetSettingsParam, GetInternetControlSettingsResult>(aService => aService.BeginGetInternetControlSettings, aService => aService.EndGetInternetControlSettings, new GetSettingsParam
                                                                                                         {
                                                                                                             AllItems = CurrentTreeItem.SelectedWindowsNodes.ToIDsParam(),
                                                                                                             SelectedItem = CurrentTreeItem.GetCurrent(NetgroupType.ServerGroup).IDParam

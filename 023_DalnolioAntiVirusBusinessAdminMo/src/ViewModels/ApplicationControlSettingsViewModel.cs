@@ -82,9 +82,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                     switch (mode.GetValueOrDefault())
                     {
                         case ListMode.WhiteList:
-                            return BlackWhiteListMode.WhiteList;
+                            return BlackWhiteListMode.Whitelist;
                         case ListMode.BlackList:
-                            return BlackWhiteListMode.BlackList;
+                            return BlackWhiteListMode.Blacklist;
                     }
                     return null;
                 }
@@ -99,11 +99,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                 {
                     switch (value.GetValueOrDefault())
                     {
-                        case BlackWhiteListMode.BlackList:
+                        case BlackWhiteListMode.Blacklist:
                             mode = new ListMode?(ListMode.BlackList);
                             break;
 
-                        case BlackWhiteListMode.WhiteList:
+                        case BlackWhiteListMode.Whitelist:
                             mode = new ListMode?(ListMode.WhiteList);
                             break;
 

@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ControlsRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
+using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 using DeviceType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabDevice.Type;
 using WhitelistType = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevicewhitelist.Type;
 
@@ -46,9 +47,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
         private readonly IUISyncContext _uiSync;
         private readonly IUIVisualizerService _uiVisualizer;
         /// <summary>
-        /// AntiVirus is the filter until UpdateView sets another.
+        /// Unknown is the filter until UpdateView sets another.
         /// </summary>
-        private WhitelistType _filterType = WhitelistType.AntiVirus;
+        private WhitelistType _filterType = WhitelistType.Unknown;
         private readonly Dictionary<long, string> _tenants = new Dictionary<long, string>();
 
         [ImportingConstructor]
@@ -208,7 +209,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             {
                 DeviceInfoItem deviceInfo = DeviceHelper.GetDeviceInfo(i);
                 // TAVAWIN-171 [BZ 47299] DeviceType=PortableDevice/BusType=Unknown da auch Windows Phone etc. teilweise enthalten ist
-                if (deviceInfo.BusType == BusType.Unknown && deviceInfo.DeviceType == Server.Infrastructure.Models.TabDevice.Type.PortableDevice)
+                if (deviceInfo.BusType == BusType.Unknown && deviceInfo.DeviceType == Server.Infrastructure.Models.TabDevice.Type.WPD)
                 {
                     continue;
                 }
@@ -346,7 +347,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                                                                                       },
                                                                                       r => result = r);
 
-            if (result.Error == BrowseClientResultError.AmbiguousHostnameSearch)
+            if (result.Error == BrowseClientResultError.NotClearlyIdentifiable)
             {
                 string message = ResHelper<Res>.Get("HardwareSelector.ClientNotClearlyIdentifiable");
 

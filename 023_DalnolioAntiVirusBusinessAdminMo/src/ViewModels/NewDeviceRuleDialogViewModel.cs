@@ -102,11 +102,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                 // in.
                 return new List<TypeDevice>
                 {
-                    TypeDevice.CDROM,
+                    TypeDevice.CDDVD,
                     TypeDevice.WPD,
-                    TypeDevice.DVD,
-                    TypeDevice.FLOPPY,
-                    TypeDevice.FLOPPY_REMOVABLE,
+                    TypeDevice.CDDVD,
+                    TypeDevice.Floppy,
+                    TypeDevice.Disk,
                 };
             }
         }
@@ -261,7 +261,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                         {
                             // Disk drives are identified by hardware ID. Every other filter type
                             // uses the volume ID.
-                            if (TypeDeviceClass.DiskDrive == vmodel.FilterType)
+                            if (TypeDeviceClass.HardwareID == vmodel.FilterType)
                             {
                                 this.Entry.ExceptionID = vmodel.SelectedDeviceInfoItem.HardwareID;
                             }

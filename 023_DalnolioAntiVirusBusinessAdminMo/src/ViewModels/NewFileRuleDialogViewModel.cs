@@ -1,16 +1,13 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Extension;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManager;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
-using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.PopupService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Dialogs;
 using Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Resources;
-using Dalnolio.AntiVirus.Database.Shared.Flags;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -23,6 +20,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using ControlsRes = Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res;
+using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 {
@@ -124,7 +122,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             var machineName = model.SelectedMachine;
 
             var fileRuleItem = new ApplicationControlRuleItem();
-            var resultError = BrowseClientResultError.OK;
+            var resultError = BrowseClientResultError.None;
 
             // Local files are read on this machine. Any failure is swallowed, which leaves fields
             // null and resultError OK, so the property dialog still opens with nothing prefilled.
@@ -153,7 +151,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             {
                 // The error is kept even when FileInfo is null. Fields are copied only when
                 // FileInfo is present.
-                yield return _adminService.InvokeAsync(
+                yield return _adminService.InvokeAsync<FileInfoQuery, FileInfoResult>(
                     svc => svc.BeginGetFileInfo, svc => svc.EndGetFileInfo,
                     new FileInfoQuery
                     {

@@ -19,13 +19,12 @@ using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
 using ServerModels = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
+using BrowseClientResultError = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node.BrowseClientResultError;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManager;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
-using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers.WPF;
 
-using FileInfo = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy.FileInfo;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
@@ -150,10 +149,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                 Init = (o) =>
                 {
                     ((FileFolderSelectorDialogViewModel)o).Init(
-                        clientItemSelectorType: ClientItemSelectorType.DenyFile,
-                        selectedClients: _currentTreeItem.SelectedWindowsClients,
-                        tenants: _currentTreeItem.ReadTenants(),
-                        linuxMode: false);
+                        type: ClientItemSelectorType.DenyFile,
+                        clientTreeItems: _currentTreeItem.SelectedWindowsClients,
+                        tenantItems: _currentTreeItem.ReadTenants(),
+                        allowManualEntry: false);
                 },
                 Click = (o, b) =>
                 {
@@ -208,7 +207,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
         IEnumerable<Task> GetFileInfoTask(NameParam machineName, string path)
         {
             var    hasResult = false;
-            var    error     = BrowseClientResultError.NoError;
+            var    error     = BrowseClientResultError.None;
             yield return _adminService
                 .InvokeAsync<FileInfoQuery, FileInfoResult>(
                      b => b.BeginGetFileInfo, 

@@ -272,8 +272,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
         public ObservableCollection<Server.Infrastructure.Models.TabProfile.Type> ListTypeCollection { get; } =
             new ObservableCollection<Server.Infrastructure.Models.TabProfile.Type>
             {
-                Server.Infrastructure.Models.TabProfile.Type.http_proxy,
-                Server.Infrastructure.Models.TabProfile.Type.http_proxyContentControl
+                Server.Infrastructure.Models.TabProfile.Type.Whitelist,
+                Server.Infrastructure.Models.TabProfile.Type.Blacklist
             };
 
         public ObservableCollection<Admin.Database.Infrastructure.Tenant.TenantItem> Tenants { get; } = new ObservableCollection<Admin.Database.Infrastructure.Tenant.TenantItem>();
@@ -318,8 +318,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 
         public Server.Infrastructure.Models.TabProfile.Type ListType
         {
-            // Defaults to http_proxyContentControl until Init assigns a type.
-            get { return GetValue(nameof(ListType), Server.Infrastructure.Models.TabProfile.Type.http_proxyContentControl); }
+            // Defaults to Blacklist until Init assigns a type.
+            get { return GetValue(nameof(ListType), Server.Infrastructure.Models.TabProfile.Type.Blacklist); }
             set { SetValue(nameof(ListType), value); }
         }
 

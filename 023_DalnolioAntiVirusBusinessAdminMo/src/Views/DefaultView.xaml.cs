@@ -7,7 +7,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.Views
         #region Ctor
 
         /// <summary>
-        /// Its layout holds only an empty grid, so there is nothing else to set up.
+        /// The list of policy pages above the region that PolicyManagerViewController fills.
         /// </summary>
         public DefaultView()
         {

@@ -1,0 +1,11 @@
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
+
+namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
+{
+    /// <summary>
+    /// Edits an application control rule for a file.
+    /// </summary>
+    public interface INewFileRuleDialogViewModel : IDialogViewModel
+    {
+    }
+}
