@@ -57,6 +57,21 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.Views
         }
 
         /// <summary>
+        /// A PasswordBox can't be bound: its text is handed to the view model as it changes.
+        /// </summary>
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is ViewModels.LoginViewModel model)
+                model.LoginPassword = ((PasswordBox)sender).Password;
+        }
+
+        private void OnPasswordConfirmChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is ViewModels.LoginViewModel model)
+                model.LoginPasswordConfirm = ((PasswordBox)sender).Password;
+        }
+
+        /// <summary>
         /// Closes the split button's drop-down after a menu item is clicked. Items that are not
         /// inside a RadSplitButton are ignored.
         /// </summary>
