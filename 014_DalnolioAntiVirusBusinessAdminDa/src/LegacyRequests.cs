@@ -3,6 +3,7 @@ using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server;
 using Dalnolio.AntiVirus.Business.Admin.Database.Utilities;
+using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Admin;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.LegacyFileService;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Controllers;
 using System.IO;
@@ -150,6 +151,56 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 				ErrorDetails = result.Value?.Details,
 				State = (Admin.Server.Infrastructure.Models.MmsProgress?)result.Value?.State,
 			};
+		}
+
+		/// <summary>Sends a telemetry identifier to the server.</summary>
+		/// <param name="param">The server and the identifier.</param>
+		public void SetTelemetry(SetTelemetryParam param)
+		{
+			RequestManager.Service.Execute(param.ServerName, (IMmsServiceAdminWcfController s) => s.SetTelemetry(param.Guid));
+		}
+
+		/// <summary>Reports an action of the startup wizard to the server.</summary>
+		/// <param name="param">The server and the action identifier.</param>
+		public void SetProcessAction(SetProcessActionParam param)
+		{
+			RequestManager.Service.Execute(param.ServerName, (IMmsServiceAdminWcfController s) => s.SetActionGuid(param.Guid));
+		}
+
+		/// <summary>Asks the server whether an action identifier is set.</summary>
+		/// <param name="param">The server and the action identifier.</param>
+		public bool IsActionGuidSet(IsActionGuidSetParam param)
+		{
+			return RequestManager.Service.Execute(param.ServerName, (IMmsServiceAdminWcfController s) => s.IsActionGuidSet(param.ActionGuid)).Value;
+		}
+
+		/// <summary>Gets the admin configuration of the server.</summary>
+		/// <param name="serverName">Name of the server.</param>
+		public AdminConfigDto GetAdminConfig(string serverName)
+		{
+			var result = RequestManager.Service.Execute(serverName, (IMmsServiceAdminWcfController s) => s.GetAdminConfig());
+			if (result.Value == null)
+				return null;
+
+			return new AdminConfigDto
+			{
+				ShowActivateProtectionTechnologiesDialog = result.Value.ShowActivateProtectionTechnologiesDialog,
+				ShowMiiDialog = result.Value.ShowMiiDialog,
+				ShowDefenseReportDialog = result.Value.ShowDefenseReportDialog
+			};
+		}
+
+		/// <summary>Sets the admin configuration of the server; a flag left null goes out as null.</summary>
+		/// <param name="param">The server and the flags to set.</param>
+		public void SetAdminConfig(SetAdminConfigParam param)
+		{
+			var config = new AdminConfig
+			{
+				ShowActivateProtectionTechnologiesDialog = param.AdminConfig.ShowActivateProtectionTechnologiesDialog,
+				ShowMiiDialog = param.AdminConfig.ShowMiiDialog,
+				ShowDefenseReportDialog = param.AdminConfig.ShowDefenseReportDialog
+			};
+			RequestManager.Service.Execute(param.ServerName, (IMmsServiceAdminWcfController s) => s.SetAdminConfig(config));
 		}
 	}
 

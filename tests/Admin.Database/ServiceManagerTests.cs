@@ -15,6 +15,7 @@ namespace Dalnolio.AntiVirus.Business.Tests.Database
     /// <summary>
     /// ServiceManager against a provider of the test's own, so no network is involved.
     /// </summary>
+    [Collection(nameof(ServiceManager.CreateProvider))]
     public class ServiceManagerTests : IDisposable
     {
         private const string Server = "mms.test";

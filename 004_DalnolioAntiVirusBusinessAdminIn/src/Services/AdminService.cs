@@ -17,8 +17,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 {
     /// <summary>
     /// Serves IAdminService in the console's own process: each operation is a request of the
-    /// shared RequestManager, which reaches the management servers. Operations that no request
-    /// serves yet throw NotSupportedException, which the caller sees as a faulted task.
+    /// shared RequestManager, which reaches the management servers, or several of them put
+    /// together; the firewall rule set files are written and read locally.
     /// </summary>
     internal sealed class AdminService : IAdminService
     {
@@ -53,10 +53,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             return Db.NodeRequests.AssignGroup(param);
         }
 
-        public System.Collections.Generic.List<AdServerDomainItem> GetAdServerDomains(string server)
-        {
-            throw new NotSupportedException();
-        }
+        public System.Collections.Generic.List<AdServerDomainItem> GetAdServerDomains(string server) => Db.NodeRequests.GetAdServerDomain(server);
 
         public AdLoginItem GetAdServerDomain(IDParam id) => Db.NodeRequests.GetAdServerDomain(id);
 
@@ -136,7 +133,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public ClientDetailsData GetClientDetails(IDParam machineName)
         {
-            throw new NotSupportedException();
+            var netgroupIds = new IDsParam(machineName);
+            return new ClientDetailsData
+            {
+                ClientViewItem = Db.ProtectionRequests.GetClientView(netgroupIds, new GetClientsOverViewParam()).Items.FirstOrDefault(),
+                NetgroupItem = Db.NodeRequests.GetNetgroupItem(machineName),
+                HardwareInfo = Db.NodeRequests.GetHardwareInventory(new NetgroupIDSettingsContainer<GetHardwareInventoryParam>
+                {
+                    NetgroupIDs = netgroupIds,
+                    Param = new GetHardwareInventoryParam()
+                }).PayLoad.FirstOrDefault()
+            };
         }
 
         public ClientStateStatistics GetClientStateStatistics(IDsParam netgroupIDs) => Db.DashboardRequests.GetClientStateStatistics(netgroupIDs);
@@ -360,7 +367,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Job.InitExchangeScanJobData GetInitExchangeScanJobData(IDParam netgroupId)
         {
-            throw new NotSupportedException();
+            return new Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Job.InitExchangeScanJobData
+            {
+                ExchangeFolders = Db.ExchangeRequests.GetExchangePublicFolders(netgroupId),
+                IsCloseGapOnly = Db.ExchangeRequests.GetIsCloseGapExchangeClientsOnly(new IDsParam(netgroupId))
+            };
         }
 
         public ItemPair<bool?, Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange.GetExchangeAntiSpamSettingsResult> GetExchangeAntiSpamSettings(GetSettingsParam param)
@@ -782,7 +793,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public GetReportDefinitionResult GetReportDefinition(GetReportDefinitionParam id)
         {
-            return Db.ReportManagerRequests.GetReportDefinition(id.ID, id.Language);
+            var result = Db.ReportManagerRequests.GetReportDefinition(id.ID, id.Language);
+            var serverNames = new System.Collections.Generic.List<string> { id.ID.ServerName };
+            result.AvailableMailGroups = Db.ServerRequests.GetMailGroups(serverNames);
+            result.AvailableLanguages = Db.ReportManagerRequests.GetAvailableReportLanguageCodes(serverNames);
+            return result;
         }
 
         public System.Collections.Generic.List<ReportModuleInfo> GetReportModuleInfos(GetReportModuleInfosParam p) => Db.ReportManagerRequests.GetReportModuleInfos(p);
@@ -881,7 +896,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetNewReportDefinitionDataResult GetNewReportDefinitionData( System.Collections.Generic.List<string> serverNames)
         {
-            throw new NotSupportedException();
+            return new Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetNewReportDefinitionDataResult
+            {
+                MailGroupItems = Db.ServerRequests.GetMailGroups(serverNames),
+                AvailableLanguages = Db.ReportManagerRequests.GetAvailableReportLanguageCodes(serverNames)
+            };
         }
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.GetClientSearchStateResult GetSearchClientData( Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.GetClientSearchStateParam p)
@@ -891,19 +910,43 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.SearchClientsResult StartClientSearch( Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.SearchClientsParam p) => Db.NodeRequests.StartClientSearch(p);
 
+        /// <summary>
+        /// A rule set file is the rule set as XML; it is written and read here, no server takes part.
+        /// </summary>
         public byte[] SerializeFirewallRuleSet(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall.FirewallRuleSet obj)
         {
-            throw new NotSupportedException();
+            using (var stream = new System.IO.MemoryStream())
+            {
+                new System.Xml.Serialization.XmlSerializer(typeof(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall.FirewallRuleSet)).Serialize(stream, obj);
+                return stream.ToArray();
+            }
         }
 
+        /// <summary>
+        /// Data that is no rule set gives null, which the import reports as an import error.
+        /// </summary>
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall.FirewallRuleSet DeserializeFirewallRuleSet(byte[] obj)
         {
-            throw new NotSupportedException();
+            try
+            {
+                using (var stream = new System.IO.MemoryStream(obj))
+                {
+                    return (Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall.FirewallRuleSet)
+                        new System.Xml.Serialization.XmlSerializer(typeof(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall.FirewallRuleSet)).Deserialize(stream);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
         }
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetLicenseInfoLinkParamsResult GetLicenseInfoLinkParams(string serverName)
         {
-            throw new NotSupportedException();
+            return new Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetLicenseInfoLinkParamsResult
+            {
+                Licenses = Db.ServerRequests.GetUsedLicenses(serverName)
+            };
         }
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.LicenseResult GetLicenseInfoForTenant(string serverName) => Db.ServerRequests.GetLicenseInfoForTenant(serverName);
@@ -961,22 +1004,46 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.GetServerAlertSettingsViewDataResult GetServerAlertSettingsViewData(System.Collections.Generic.List<string> p)
         {
-            throw new NotSupportedException();
+            return new Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.GetServerAlertSettingsViewDataResult
+            {
+                MailGroups = Db.ServerRequests.GetMailGroups(p),
+                Tenants = Db.TenantRequests.ReadTenants(p),
+                MailServerSettings = Db.ServerRequests.GetMailOptions(p)
+            };
         }
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ClientSetupAgentData GetClientSetupAgentData(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.GetClientSetupAgentDataParam p)
         {
-            throw new NotSupportedException();
+            return new Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ClientSetupAgentData
+            {
+                VirusUpdateItem = Db.UpdateRequests.GetSignatureUpdateSettings(p.ServerNames),
+                ProgramUpdateItem = Db.UpdateRequests.GetApplicationFilesUpdateSettings(p.ServerNames),
+                UpdateAuthItem = Db.UpdateRequests.GetUpdateServerSettings(new ServerSettingsContainer<bool> { ServerNames = p.ServerNames }),
+                // The computers that the servers know in the network, as the install dialogs list them.
+                Clients = Db.NodeRequests.GetNodes(new Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups.GetNodesParam
+                {
+                    ServerNames = p.ServerNames,
+                    IncludeActiveDirectory = true,
+                    NodeTypes = new System.Collections.Generic.List<TabNetgroup.NetgroupType> { TabNetgroup.NetgroupType.COMPUTER }
+                })
+            };
         }
 
         public void SetClientSetupAgentData(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ClientSetupAgentParam item)
         {
-            throw new NotSupportedException();
+            var serverNames = new System.Collections.Generic.List<string> { item.ServerName };
+            Db.UpdateRequests.ApplySignatureUpdateSettings(new ServerSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ServerSettings.SignatureFilesUpdateSettingsItem> { ServerNames = serverNames, Param = item.VirusUpdateItem });
+            Db.UpdateRequests.ApplyApplicationFilesUpdateSettings(new ServerSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.ServerSettings.ApplicationFilesUpdateSettingsItem> { ServerNames = serverNames, Param = item.ProgramUpdateItem });
+            Db.UpdateRequests.ApplyUpdateServerSettings(item.UpdateAuthItem, serverNames);
         }
 
         public void SetServerAlertSettingsViewData( Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.SetServerAlertSettingsViewDataParam item)
         {
-            throw new NotSupportedException();
+            Db.ServerRequests.SetMailOptions(item.MailServerSettings, item.ServerNames);
+            Db.ServerRequests.SetMailGroups(item.MailGroupItems, item.ServerNames);
+            // The test alert goes out once the settings it is sent with are stored.
+            if (item.PerformTestAlert)
+                Db.DashboardRequests.AddTestAlert(new AddTestAlertParam { ServerNames = item.ServerNames });
         }
 
         public string GetBackupPassword(string serverName) => Db.ServerRequests.GetBackupPassword(serverName);
@@ -993,7 +1060,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public System.Collections.Generic.List<ReportStatisticItem> GetReportStatistic( Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Statistic.GetReportStatisticParam param)
         {
-            throw new NotSupportedException();
+            return Db.DashboardRequests.GetReportsStatus(param.NetgroupIDs, param.DateFrom, param.DateTo);
         }
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant.TenantItem CreateTenant(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant.CreateTenantParam param) => Db.TenantRequests.CreateTenant(param);
@@ -1058,7 +1125,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void ApplyUpdateServerSettings( ServerSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.UpdateServerSettings > param)
         {
-            throw new NotSupportedException();
+            Db.UpdateRequests.ApplyUpdateServerSettings(param.Param, param.ServerNames);
         }
 
         public void ApplyStepwiseUpdateSettings(ServerSettingsContainer<StepwiseUpdateSettingsItem> param)
@@ -1066,10 +1133,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             Db.UpdateRequests.SetStepwiseUpdateSettings(param.ServerNames, param.Param);
         }
 
-        public StepwiseUpdateSettingsItem GetStepwiseUpdateSettings(System.Collections.Generic.List<string> serverNames)
-        {
-            throw new NotSupportedException();
-        }
+        public StepwiseUpdateSettingsItem GetStepwiseUpdateSettings(System.Collections.Generic.List<string> serverNames) => Db.UpdateRequests.GetStepwiseUpdateSettings(serverNames);
 
         public void ApplyBackupServerSettings(ServerSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.ServerBackupSettingsItem> param)
         {
@@ -1090,10 +1154,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.SyncSettings GetSyncSettings(IDParam idParam) => Db.ServerRequests.GetSyncSettings(idParam);
 
-        public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.ServerSettingsCleanUpItem GetCleanUpSettings(System.Collections.Generic.List<string> serverNames)
-        {
-            throw new NotSupportedException();
-        }
+        public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.ServerSettingsCleanUpItem GetCleanUpSettings(System.Collections.Generic.List<string> serverNames) => Db.ServerRequests.GetCleanUpSettings(serverNames);
 
         public void ApplyCleanUpSettings( ServerSettingsContainer<Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server.ServerSettingsCleanUpItem> param)
         {
@@ -1106,27 +1167,21 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void SetProcessAction(SetProcessActionParam param)
         {
-            throw new NotSupportedException();
+            Db.LegacyRequests.SetProcessAction(param);
         }
 
         public void SetTelemetry(SetTelemetryParam param)
         {
-            throw new NotSupportedException();
+            Db.LegacyRequests.SetTelemetry(param);
         }
 
-        public bool IsActionGuidSet(IsActionGuidSetParam param)
-        {
-            throw new NotSupportedException();
-        }
+        public bool IsActionGuidSet(IsActionGuidSetParam param) => Db.LegacyRequests.IsActionGuidSet(param);
 
-        public AdminConfigDto GetAdminConfig(string serverName)
-        {
-            throw new NotSupportedException();
-        }
+        public AdminConfigDto GetAdminConfig(string serverName) => Db.LegacyRequests.GetAdminConfig(serverName);
 
         public void SetAdminConfig(SetAdminConfigParam adminConfig)
         {
-            throw new NotSupportedException();
+            Db.LegacyRequests.SetAdminConfig(adminConfig);
         }
 
         public Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PagedDataResult<SoftwareInventoryItem> GetSoftwareInventory(GetSoftwareInventoryParam param) => Db.NodeRequests.GetSoftwareInventory(param);
