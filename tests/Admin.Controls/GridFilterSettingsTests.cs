@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
-using Dalnolio.AntiVirus.Business.Tests.Infrastructure;
 using Xunit;
 
 namespace Dalnolio.AntiVirus.Business.Tests.Controls
@@ -15,7 +14,7 @@ namespace Dalnolio.AntiVirus.Business.Tests.Controls
                 FrozenColumnCount = 2,
                 FilterSettings = new List<FilterSetting> { new FilterSetting { ColumnUniqueName = "Old" } }
             };
-            var settings = new FakeAdminSettings { GridSettings = new Dictionary<string, GridViewSettings> { ["Logs"] = saved } };
+            var settings = new AdminSettings { GridSettings = new Dictionary<string, GridViewSettings> { ["Logs"] = saved } };
 
             var filter = new GridFilterSettings(settings, "Logs");
 
@@ -28,7 +27,7 @@ namespace Dalnolio.AntiVirus.Business.Tests.Controls
         [Fact]
         public void AddSetsTheDistinctValuesOfOneColumnAndReplacesAnEarlierOne()
         {
-            var filter = new GridFilterSettings(new FakeAdminSettings(), "Unknown");
+            var filter = new GridFilterSettings(new AdminSettings(), "Unknown");
 
             filter.Add("State", "A");
             filter.Add("State", "B", "C");

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dalnolio.AntiVirus.Business.Admin.Database;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
@@ -29,7 +30,14 @@ namespace Dalnolio.AntiVirus.Business.Tests.Infrastructure
             var sync = new FakeUISyncContext();
             _messenger = new Messenger(sync);
             _messenger.Subscribe<AdminServiceEvent>(OnError);
-            _provider = new AdminServiceProvider(sync, new NoSession(), _messenger, new FakeAdminSettings { ProductVersion = new Version(1, 0) });
+            _provider = new AdminServiceProvider(sync, new NoSession(), _messenger, Settings());
+        }
+
+        private static AdminSettings Settings()
+        {
+            var settings = new AdminSettings();
+            settings.SetVersion("1.0");
+            return settings;
         }
 
         private void OnError(AdminServiceEvent e) => _errors.Add(e);
