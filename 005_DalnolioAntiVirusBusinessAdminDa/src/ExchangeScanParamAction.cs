@@ -26,8 +26,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         ItemsAttemptToCleanVirusesDeleteIfFailedCleaning = DisinfectDeleteMessage,
         ItemsAndArchivesMovetoQuarantineNoArchives = Quarantine,
 
-        // The page's two choices that no entry of its list offers
-        ItemsAndArchivesMovetoQuarantine = DeleteMessage + 1,
-        ItemsAndArchivesAttemptToCleanViruses,
+        // Cleaning items and archives removes the infected attachment; moving items and archives
+        // to quarantine takes the whole message out of the mailbox
+        ItemsAndArchivesAttemptToCleanViruses = DeleteAttachment,
+        ItemsAndArchivesMovetoQuarantine = DeleteMessage,
     }
 }

@@ -32,7 +32,9 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI
       container.RegisterTransient<EnableMiiStepViewModel>();
       container.RegisterTransient<LaterViewModel>();
       container.RegisterTransient<EndStepViewModel>();
-      container.RegisterTransient<SmtpAuthDialogViewModel>();
+      container.RegisterTransient<DefenseReportStepViewModel>();
+      // One instance, so the dialog shows the view model whose OK and Cancel the step has set.
+      container.RegisterSingleton<SmtpAuthDialogViewModel, SmtpAuthDialogViewModel>();
 
       return container;
     }

@@ -48,9 +48,8 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI
     }
 
     /// <summary>
-    /// The activation of the protection technologies when asked for, the Mii step unless it is
-    /// switched off, then the end; cancelling closes the wizard. No step of the first commit
-    /// belongs to the defense report.
+    /// The activation of the protection technologies when asked for, the Mii and defense report
+    /// steps unless they are switched off, then the end; cancelling closes the wizard.
     /// </summary>
     public void ConfigureAdminWorkflow(bool showTechnologyDialog, bool? showMiiDialog,
       bool? showDefenseReportDialog)
@@ -64,6 +63,11 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI
       if (showMiiDialog != false)
       {
         _steps.Add(_container.Resolve<EnableMiiStepViewModel>());
+      }
+
+      if (showDefenseReportDialog != false)
+      {
+        _steps.Add(_container.Resolve<DefenseReportStepViewModel>());
       }
 
       _steps.Add(_container.Resolve<EndStepViewModel>());

@@ -15,6 +15,7 @@ using Xunit;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabPolicy;
 using IServiceProvider = Dalnolio.AntiVirus.Business.Admin.Database.IServiceProvider;
 using Node = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Node;
+using Log = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Log;
 
 namespace Dalnolio.AntiVirus.Business.Tests.Infrastructure
 {
@@ -88,6 +89,23 @@ namespace Dalnolio.AntiVirus.Business.Tests.Infrastructure
 
             Assert.DoesNotContain("AddInfectedTestReport", _provider.Calls.Take(saved));
             Assert.Equal(new[] { "SetMailServerSettings", "UpdateMailGroups", "AddInfectedTestReport" }, _provider.Calls.Skip(saved));
+        }
+
+        [Fact]
+        public void DeleteReports_SendsEveryListThatTheReportsPageGathers()
+        {
+            _service.DeleteReports(new DeleteReportsParam
+            {
+                IDs = new IDsParam(new[] { new IDParam(Server, 1) }),
+                ReportIDsToMarkAsDeleted = new IDsParam(new[] { new IDParam(Server, 2) }),
+                ReportIDsForDeleteQuarFileFromClientJobs = new IDsParam(new[] { new IDParam(Server, 1), new IDParam(Server, 2) }),
+                QuarFilesToDeleteFromServer = new NamesParam(Server, "q.bin")
+            });
+
+            Assert.Equal(new[] { "DeleteFileFromQuarantine", "DeleteFile", "SetReportState", "DeleteReports" }, _provider.Calls.Where(c => c != "GetVersion"));
+            Assert.Equal(102, ((Log.SetReportStateParam)_provider.Args("SetReportState")[0]).State);
+            Assert.Equal(new List<int> { 2 }, ((Log.SetReportStateParam)_provider.Args("SetReportState")[0]).ReportIds);
+            Assert.Equal(new List<int> { 1 }, _provider.Args("DeleteReports")[0]);
         }
 
         [Fact]

@@ -31,6 +31,8 @@ namespace Dalnolio.AntiVirus.Business.Tests.ExchangeManager
         [InlineData(ExchangeScanParamAction.DisinfectQuarantine, ScanParamActionOnVirus.Desinfect, ScanParamActionOnVirusRemovalFailed.Quarantine)]
         [InlineData(ExchangeScanParamAction.DisinfectDeleteMessage, ScanParamActionOnVirus.Desinfect, ScanParamActionOnVirusRemovalFailed.Delete)]
         [InlineData(ExchangeScanParamAction.QuarantineMessage, ScanParamActionOnVirus.Quarantine, ScanParamActionOnVirusRemovalFailed.Quarantine)]
+        [InlineData(ExchangeScanParamAction.DeleteAttachment, ScanParamActionOnVirus.Clean, ScanParamActionOnVirusRemovalFailed.Quarantine)]
+        [InlineData(ExchangeScanParamAction.DeleteMessage, ScanParamActionOnVirus.Quarantine, ScanParamActionOnVirusRemovalFailed.Quarantine)]
         public void ActionOnVirus_ListChoiceIsWrittenAndReadBack(ExchangeScanParamAction choice,
             ScanParamActionOnVirus onVirus, ScanParamActionOnVirusRemovalFailed removalFailed)
         {

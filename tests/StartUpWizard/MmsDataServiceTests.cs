@@ -28,7 +28,7 @@ namespace Dalnolio.AntiVirus.Business.Tests.StartUpWizard
 
             Assert.Equal(isValid, data.IsValid);
             Assert.Equal(isAdmin, data.IsAdmin);
-            Assert.Equal(new[] { "login ApiUser admin secret" }, _repo.Calls);
+            Assert.Equal(new[] { $"login {AuthMode.ApiUser} admin secret" }, _repo.Calls);
         }
 
         [Fact]

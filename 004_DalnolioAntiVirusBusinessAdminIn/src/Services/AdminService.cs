@@ -377,7 +377,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         public ItemPair<bool?, Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange.GetExchangeAntiSpamSettingsResult> GetExchangeAntiSpamSettings(GetSettingsParam param)
         {
             return new ItemPair<bool?, Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Exchange.GetExchangeAntiSpamSettingsResult>(
-                Db.ExchangeRequests.GetIsCloseGapExchangeClientsOnly(param.AllItems),
+                Db.ExchangeRequests.IsAntiSpamEnabled(param.AllItems),
                 Db.ExchangeRequests.GetExchangeAntiSpamSettings(param.AllItems, param.SelectedItem));
         }
 
@@ -740,6 +740,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void DeleteReports(DeleteReportsParam param)
         {
+            DeleteQuarantaineFile(param);
+            if (param.ReportIDsToMarkAsDeleted != null)
+                Db.LogRequests.SetState(param.ReportIDsToMarkAsDeleted, State.Deleted);
             Db.LogRequests.DeleteReports(param.IDs);
         }
 

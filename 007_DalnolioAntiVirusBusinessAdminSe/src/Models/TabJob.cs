@@ -241,10 +241,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			OnAccessScan = ExchangePeriodic,
 			Near = ExchangeOnce,
 
-			Sweep = 14,
-			RequestReports = 2,
-			SendReports = 3,
-			DatabaseUpdate = 15,
+			// Kinds that the job defaults test for and no scan job has
+			Sweep = Undef,
+			RequestReports = Undef,
+			SendReports = Undef,
+			DatabaseUpdate = Undef,
 		}
 	}
 }

@@ -31,7 +31,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
     public class SettingsViewModel : ViewManageable, ISettingsViewModel
     {
         private ExchangeConflictSettings _conflictSettings;
-        private readonly ObservableCollection<ScanParamEngines> _engineTypeCollection;
+        private readonly ObservableCollection<ScanParamEngines> _engineTypeCollection =
+            new ObservableCollection<ScanParamEngines> { ScanParamEngines.Both, ScanParamEngines.A, ScanParamEngines.B, ScanParamEngines.CloseGap };
 
         private static readonly ObservableCollectionEx<ItemPair<ExchangeScanParamAction, string>>
             _actionTypeCollection;

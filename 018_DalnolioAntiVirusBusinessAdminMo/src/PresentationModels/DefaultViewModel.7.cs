@@ -69,12 +69,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 				{
 					result = r;
 
-					// Client nodes do not list on-demand scan jobs.
-					if (CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.Client)
-					{
-						result.ScanJobs.RemoveAll(m => m.JobType == TabJob.Type.OnDemand || m.JobType == TabJob.Type.OnDemandExchange);
-					}
-
 					if (CurrentTreeItem.Current.Type.IsWindowsNode())
 					{
 						result.ScanJobs.RemoveAll(n => n.JobType == TabJob.Type.Near || n.JobType == TabJob.Type.Near);
