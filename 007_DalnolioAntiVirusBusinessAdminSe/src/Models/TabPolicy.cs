@@ -100,10 +100,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			DNS = Dns,
 			VendorRules = Vendor,
 			AllowVendor = Vendor,
-			VendorWhiteList = Vendor,
+			// Seeded allow-list defaults carry AppControlDefaultWhitelist, which leaving allow-list
+			// mode looks for (WhiteListVendorUnDefined).
+			VendorWhiteList = Vendor | AppControlDefaultWhitelist,
 			Hash = File,
 			AllowFiles = File,
-			FileWhiteList = File,
+			FileWhiteList = File | AppControlDefaultWhitelist,
 			BlockFiles = FileExclude,
 			AllowDirectories = Folder,
 			WhiteListFolder = Folder,
@@ -114,12 +116,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			FlagFolderOutlook = Folder,
 			FlagFolderUser = FolderExclude,
 
-			Protocol = 1 << 21,
-			FWCase_If_apply = 1 << 22,
-			RedAndAfterHours = 1 << 23,
-			VendorBlacklist = 1 << 24,
-			BlackListVendorDefined = 1 << 25,
-			WhiteListVendorUnDefined = 1 << 26,
+			// A firewall rule's protocol, applications and ports (NewRuleDialogViewModel.Init reads
+			// the one bit that a new rule's ApplicationControl sets).
+			Protocol = Application,
+			FWCase_If_apply = Application,
+			RedAndAfterHours = Application,
+			// Application control: the file, folder, vendor order of OnEditRule and Content.
+			VendorBlacklist = Vendor,
+			BlackListVendorDefined = File,
+			WhiteListVendorUnDefined = AppControlDefaultWhitelist,
 		}
 	}
 }
