@@ -392,8 +392,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             IModuleContextService moduleService, IAdminSettings settings) : base(messenger, saveProxy, uiVisualizer, serviceSettings, adminService,
             moduleService, settings, uiSync, new Views.MonitorView())
         {
-            // A null ScanArchives counts as enabled for opening the archive limit dialog.
-            CompressedSettingsCommand = new DelegateCommand(CompressedSettings, o => Settings.ScanArchives.GetValueOrDefault(true));
+            // A null ScanArchives counts as enabled for opening the archive limit dialog. Before
+            // the first load there are no Settings, and the button bound to it stays disabled.
+            CompressedSettingsCommand = new DelegateCommand(CompressedSettings, o => Settings?.ScanArchives.GetValueOrDefault(true) == true);
             // The file size limit dialog is available only when a Mac client is selected.
             FilesMaxSizeSettingsCommand = new DelegateCommand(FileMaxSizeSettings, o => IsMacClientSelected);
             // Editing needs exactly one selected row. Outside a group, every selected row must

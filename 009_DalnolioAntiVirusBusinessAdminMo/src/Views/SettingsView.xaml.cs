@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.Views
@@ -11,6 +12,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.Views
         {
             // Named controls from SettingsView.xaml stay null until this call runs.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// A PasswordBox can't be bound: the proxy password is handed to the settings as it changes.
+        /// </summary>
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is PresentationModels.SettingsViewModel model && model.Settings != null)
+                model.Settings.ClientSettings.ProxySettings.Password = ((PasswordBox)sender).Password;
         }
     }
 }
