@@ -7,6 +7,7 @@ using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Controllers;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Views;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Windows.Controls;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 
@@ -120,10 +121,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 
         /// <summary>
         /// Every page stays offered for any tree selection: each page's view model loads the
-        /// selection itself and shows an empty grid for nodes it has no data for.
+        /// selection itself. The current clients page is kept if it is one of Modules, otherwise
+        /// the first page is shown.
         /// </summary>
         public void OnClientTreeSelected(ClientTreeSelectedEvent e)
         {
+            if (_moduleService.CurrentSubModule is ClientsModule && Modules.Contains((ClientsModule)_moduleService.CurrentSubModule))
+                SelectedSubModule = (ClientsModule)_moduleService.CurrentSubModule;
+            else
+                SelectedSubModule = Modules.First();
         }
     }
 }

@@ -16,6 +16,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerServ
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Resources;
+using Dalnolio.AntiVirus.Business.Admin.Module.Clients.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Clients.Views;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -60,6 +61,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         public ICommand SelectionChangedCommand { get; private set; }
 
         public ICommand SelectAllCommand { get; private set; }
+
+        public ICommand PrintCommand { get; private set; }
 
         #endregion
 
@@ -451,6 +454,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                     SelectAllCommand));
                 _contextMenu.Add(new MenuItemModel("Id-Common.CopyToClipboard",
                     ResHelper<Res>.Get("Common.mnuItemCopyToClipboard"), RadGridViewCommands.Copy));
+                _contextMenu.Add(new MenuItemModel("Id-Common.Print", ResHelper<CommonRes>.Get("Common.Print"), PrintCommand));
                 return _contextMenu;
             }
         }
@@ -476,6 +480,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             RefreshCommand = new DelegateCommand(OnRefresh);
             SelectionChangedCommand = new DelegateCommand(OnSelectionChanged);
             SelectAllCommand = new DelegateCommand(OnSelectAll);
+            PrintCommand = new DelegateCommand(OnPrint);
 
             // Each view model owns its view and binds it to itself.
             View = new HardwareInventoryView();
@@ -617,6 +622,27 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         {
             // Select all does nothing until SetGridView has supplied the grid.
             _gridView?.SelectAll();
+        }
+
+        private void OnPrint(Object obj)
+        {
+            // The dialog starts with the columns that the grid shows.
+            var hardwareParam = new GetHardwareInventoryParam
+            {
+                ShowAllDisksFree = AllDisksFreeMBVisible, ShowBiosRelease = BiosReleaseVisible, ShowBiosReleaseDate = BiosReleaseDateVisible,
+                ShowBiosVendor = BiosVendorVisible, ShowBiosVersion = BiosVersionVisible, ShowBoardManufacturer = BoardManufacturerVisible,
+                ShowBoardProduct = BoardProductVisible, ShowBoardVersion = BoardVersionVisible, ShowCpuIdentifier = CpuIdentifierVisible,
+                ShowCpuName = CpuNameVisible, ShowCpuSpeedMhz = CpuSpeedMhzVisible, ShowCpuVendor = CpuVendorVisible, ShowMemory = MemoryMBVisible,
+                ShowSysDiskFree = SysDiskFreeMBVisible, ShowSystemFamily = SystemFamilyVisible, ShowSystemManufacturer = SystemManufacturerVisible,
+                ShowSystemProductName = SystemProductNameVisible, ShowSystemVersion = SystemVersionVisible
+            };
+            _uiVisualizer.ShowDialogModel<IPrintClientsHardwareDialogViewModel>(this, new DialogOptions
+            {
+                Title = ResHelper<Res>.Get("PrintClientsHardwareDialog.ClientsHardwareTitlePreview"),
+                Buttons = new[] { DialogButton.Preview, DialogButton.OK, DialogButton.Cancel },
+                Init = o => (o as PrintClientsHardwareDialogViewModel)?.Update(hardwareParam, _selectedItems.ToList(), _items.ToList()),
+                Click = (o, b) => b == DialogButton.Cancel || ((PrintClientsHardwareDialogViewModel)o).Print(b == DialogButton.Preview)
+            });
         }
     }
 }

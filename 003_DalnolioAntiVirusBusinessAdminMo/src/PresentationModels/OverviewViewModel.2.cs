@@ -79,6 +79,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         public ICommand UnauthorizeCommand { get; }
         public ICommand ActivateCommand { get; private set; }
         public ICommand SelectAllCommand { get; private set; }
+        public ICommand PrintCommand { get; }
         #endregion
 
 
@@ -112,6 +113,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                 _contextMenu.Add( new MenuItemModel() );
                 _contextMenu.Add( new MenuItemModel( "Id-Common.SelectAll", Res.Get("Common.mnuItemSelectAll"), SelectAllCommand ) );
                 _contextMenu.Add( new MenuItemModel( "Id-Common.CopyToClipboard", Res.Get( "Common.mnuItemCopyToClipboard" ), RadGridViewCommands.Copy ) );
+                _contextMenu.Add( new MenuItemModel( "Id-Common.Print", Controls.Resources.Res.Get("Common.Print"), PrintCommand ) );
                 // All() is true for an empty selection, so Properties also appears when nothing is
                 // selected.
                 if ( _selectedItems.All( item => item.Type.IsAgent() ) )

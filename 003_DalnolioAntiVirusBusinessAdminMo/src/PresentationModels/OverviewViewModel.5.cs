@@ -214,10 +214,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 		private IEnumerable<Task> DeleteTask()
 		{
 			bool abort = false;
-			// The prompt appears only if a selected client has status None. abort stays false
-			// otherwise, and answering No ends the delete.
+			// The prompt appears only if a selected client is still uninstalling, the status
+			// UninstallClientsTask sets. abort stays false otherwise, and answering No ends the delete.
 			if ((from item in _selectedItems
-				where item.Engine2Status == TabClient.UpdateState.None
+				where item.Engine2Status == TabClient.UpdateState.Uninstall
 				select item.MachineName).ToList().Count > 0)
 			{
 				yield return _uiVisualizer.ShowYesNo(ResHelper<Res>.Get("Common.AskDeleteUninstalling"), UIVisualizerService.CustomDialogIcons.Question, delegate(UIVisualizerService.CustomDialogResults r)

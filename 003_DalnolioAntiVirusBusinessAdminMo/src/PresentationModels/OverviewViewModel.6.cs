@@ -16,6 +16,7 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services.UIVisualizerService;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels;
+using Dalnolio.AntiVirus.Business.Admin.Module.Clients.ViewModels;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClient;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabNetgroup;
 using Telerik.Windows.Controls;
@@ -165,6 +166,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 		private void OnSelectAll(object obj)
 		{
 			_gridView?.SelectAll();
+		}
+
+		private void OnPrint(object obj)
+		{
+			// Preview and OK print the selection, or all loaded clients, from the dialog's choices.
+			_uiVisualizer.ShowDialogModel<IPrintClientsDialogViewModel>(this, new DialogOptions
+			{
+				Title = ResHelper<Res>.Get("Common.ClientsTitle"),
+				Buttons = new[] { DialogButton.Preview, DialogButton.OK, DialogButton.Cancel },
+				Init = o => (o as PrintClientsDialogViewModel)?.Init(new IDsParam(_selectedItems.Select(i => i.NetgroupIDParam)), new IDsParam(_items.Select(i => i.NetgroupIDParam))),
+				Click = (o, b) => b == DialogButton.Cancel || ((PrintClientsDialogViewModel)o).Print(b == DialogButton.Preview)
+			});
 		}
 
 		#endregion

@@ -210,6 +210,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 				PageSize = _settings.ClientsOverviewPageSize.Value;
 
 			InstallClientCommand = new DelegateCommand(OnInstallClient, o => IsInstallComandEnabled);
+			// OnInstallClient also installs Linux (Lima) agents.
+			InstallLinuxClientCommand = new DelegateCommand(OnInstallClient, o => IsInstallComandEnabled);
 			// Uninstall, and the signature and program updates below, only accept items that
 			// report a non-empty ProgramVersion.
 			UninstallClientCommand = new DelegateCommand(OnUninstallClient,
@@ -263,6 +265,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 							item.SecurityState != null && IsWriteMode(item.ServerName) && item.Type.IsAgent() &&
 							item.SecurityState.Authorized));
 			SelectAllCommand = new DelegateCommand(OnSelectAll);
+			PrintCommand = new DelegateCommand(OnPrint);
 
 			CreateCurrentMenu();
 

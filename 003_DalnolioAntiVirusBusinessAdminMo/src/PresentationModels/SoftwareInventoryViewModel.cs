@@ -47,6 +47,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         public ICommand SelectionChangedCommand { get; private set; }
         public ICommand ExpandCommand { get; private set; }
         public ICommand SelectAllCommand { get; private set; }
+        public ICommand PrintCommand { get; private set; }
 
         public bool IsWriteMode
         {
@@ -85,6 +86,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                 _contextMenu.Add(new MenuItemModel());
                 _contextMenu.Add(new MenuItemModel("Id-Common.SelectAll", ResHelper<Resources.Res>.Get("Common.mnuItemSelectAll"), SelectAllCommand));
                 _contextMenu.Add(new MenuItemModel("Id-Common.CopyToClipboard", ResHelper<Resources.Res>.Get("Common.mnuItemCopyToClipboard"), RadGridViewCommands.Copy));
+                _contextMenu.Add(new MenuItemModel("Id-Common.Print", ResHelper<Controls.Resources.Res>.Get("Common.Print"), PrintCommand));
                 return _contextMenu;
             }
         }
@@ -114,6 +116,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             SelectionChangedCommand = new DelegateCommand(OnSelectionChanged);
             ExpandCommand = new DelegateCommand(ExpandItem);
             SelectAllCommand = new DelegateCommand(OnSelectAll);
+            PrintCommand = new DelegateCommand(OnPrint);
             View = new SoftwareInventoryView();
 			View.DataContext = this;
 		}
@@ -255,6 +258,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
         {
             // Does nothing until SetGridView has been called.
             _gridView?.SelectAll();
+        }
+        private void OnPrint(object obj)
+        {
+            _uiVisualizer.ShowDialogModel<IPrintClientsSoftwareDialogViewModel>(this, new DialogOptions
+            {
+                Title = ResHelper<Resources.Res>.Get("PrintClientsSoftwareDialog.ClientsSoftwareTitlePreview"),
+                Buttons = new[] { DialogButton.Preview, DialogButton.OK, DialogButton.Cancel },
+                Init = o => (o as PrintClientsSoftwareDialogViewModel)?.Update(_selectedItems.Select(i => i.SoftwareInventoryItem).ToList(), _items.Select(i => i.SoftwareInventoryItem).ToList()),
+                Click = (o, b) => b == DialogButton.Cancel || ((PrintClientsSoftwareDialogViewModel)o).Print(b == DialogButton.Preview)
+            });
         }
     }
 }

@@ -68,10 +68,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
         {
             if (sender is GridViewRow row
                 && this.ExpandCommand != null
-                && row.IsExpanded)
+                && !row.IsExpanded)
             {
-                // The command receives the row's data item, not the row. It runs only while the
-                // row reports IsExpanded as true.
+                // The command receives the row's data item, not the row. The row raises this
+                // before the change, so it runs when a collapsed row is being expanded.
                 this.ExpandCommand.Execute(row.DataContext);
             }
         }
