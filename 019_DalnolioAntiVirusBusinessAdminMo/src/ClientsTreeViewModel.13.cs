@@ -151,7 +151,24 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     ServerNames = serverNames,
                     IncludeActiveDirectory = true
                 },
-                r => nodes = r);
+                // The nodes of servers outside this batch stay in the cache.
+                r => CachedItems((nodes = r)?.Concat(_cachedItems.Where(c => !serverNames.Any(n => n.EqualsI(c.ServerName)))).ToList()));
+
+            if (checkLicenses)
+            {
+                _messenger.Publish(new CheckLicenseEvent(loginData.ConvertAll(d => d.Server)));
+            }
+
+            // The nodes decide the super-user entries, so the tree's menus are built and shown again.
+            yield return _uiSync.Execute(() =>
+            {
+                _defaultMenu = null;
+                _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Menu, AdminMenu));
+                if (CurrentTree == 0)
+                {
+                    _messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.FileMenu, DefaultMenu));
+                }
+            });
 
             yield return AddVirtualAllMmsNodes();
 
@@ -210,6 +227,33 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 yield return startupWizardTask;
             }
             #endregion
+        }
+
+        /// <summary>
+        /// Replaces the cache with the server's nodes (as .12's CachedItems, which is left out of
+        /// the build with the rest of .12).
+        /// </summary>
+        private void CachedItems(List<ClientTreeItem> result)
+        {
+            // A null or empty result leaves the previous cache untouched instead of clearing it.
+            if (result == null || result.Count == 0)
+            {
+                return;
+            }
+
+            // Remove lost and found if group is empty
+            ClientTreeItem lostAndFound = result.Find(x => x.Type == Server.Infrastructure.Models.TabNetgroup.NetgroupType.WindowsLimaLostAndFoundGroup);
+            // The lost-and-found node is kept only while some item names it as parent through
+            // ParentIdParam.
+            if (lostAndFound != null && result.All(x => x.ParentIdParam != lostAndFound.IDParam))
+            {
+                result.Remove(lostAndFound);
+            }
+
+            // The list is cleared and refilled rather than replaced, so every holder of this list
+            // instance sees the new content.
+            _cachedItems.Clear();
+            _cachedItems.AddRange(result);
         }
     }
 }

@@ -135,7 +135,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			}
 			// TreeMode may have changed above, so the bound tree is refreshed before the module is
 			// requested.
-			NotifyPropertyChanged(nameof(CurrentTree));
+			NotifyPropertyChanged(nameof(CurrentTree), nameof(Items));
 			_messenger.Publish(new RequestModuleSelectEvent(e.RequestType));
 		}
 		public void OnClientTreeReload(ClientTreeReloadEvent e)
@@ -203,6 +203,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			{
 				_messenger.Subscribe<AdminServiceEvent>(OnMmsError);
 			}
+			// Logout and exit are offered from the login on, also when no server connects.
+			_messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Menu, AdminMenu));
 			Clients.Clear();
 			Guid guid = Guid.Empty;
 			_adminService.InvokeAsync(AddConnectionsTask(e.LoginData, true), ref guid, () =>

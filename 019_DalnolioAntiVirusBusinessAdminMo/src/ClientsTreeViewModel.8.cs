@@ -288,10 +288,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     Title = ResHelper<Res>.Get("SearchComputerDialog.Ttitle"),
                     Buttons = null,
                     Init = o => (o as SearchComputerDialogViewModel)?.Init(),
-                    Click = (o, btn) =>
-                    {
-                        return true;
-                    }
+                    // The dialog has no buttons; closing it reaches this callback, which reloads
+                    // the tree when the search changed clients.
+                    Click = UiVisualizer_ClosingCallback
                 });
         }
 

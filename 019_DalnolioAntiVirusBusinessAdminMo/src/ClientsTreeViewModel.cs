@@ -162,7 +162,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 // cleared and the filter reapplied against the new tree, and the file menu is
                 // swapped last.
                 _settings.TreeMode = value;
-                NotifyPropertyChanged(nameof(CurrentTree));
+                // The view binds Items, which follows the mode.
+                NotifyPropertyChanged(nameof(CurrentTree), nameof(Items));
                 SearchText = null;
                 RefreshFilter(SearchText);
                 if (value == 0)

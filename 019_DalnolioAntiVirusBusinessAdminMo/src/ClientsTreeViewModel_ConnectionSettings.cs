@@ -207,9 +207,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             if (rootNode != null)
                 return;
 
+            // Without a cached root of its type an admin gets one built like the master admin's, so
+            // the root always has an Item.
             var info = IsMasterAdmin
                 ? new ClientTreeItem {Type = type, ServerName = string.Empty, Name = ResHelper<Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res>.Get("Common.TreeNodeAllMms")}
-                : _cachedItems.Find(item => item.Type == type);
+                : _cachedItems.Find(item => item.Type == type) ?? new ClientTreeItem {Type = type, ServerName = string.Empty, Name = ResHelper<Dalnolio.AntiVirus.Business.Admin.Controls.Resources.Res>.Get("Common.TreeNodeAllMms")};
 
             // Load on demand is off only for the server tree outside super-user mode.
             rootNode = new ClientTreeItemViewModel(null, info) {IsLoadOnDemandEnabled = IsSuperUserMode || !serverMode};

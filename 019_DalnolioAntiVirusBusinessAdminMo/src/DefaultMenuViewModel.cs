@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Globalization;
+using System.Linq;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
@@ -33,6 +34,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
         private MenuItemModel _oldModuleMenu;
         private MenuItemModel _showNotificationBarItem;
         private List<MenuItemModel> _items;
+        // The last menu shown in each place; a rebuilt list takes back those of Admin and Clients.
+        private readonly Dictionary<CustomMenuType, MenuItemModel> _menus = new Dictionary<CustomMenuType, MenuItemModel>();
         public IList<MenuItemModel> Items
         {
             get
@@ -47,6 +50,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 {
                     new MenuItemModel { Tag = CustomMenuType.Extra }
                 };
+                foreach (var place in new[] { CustomMenuType.Admin, CustomMenuType.Clients })
+                    _items.Add(_menus.TryGetValue(place, out var menu) ? menu : new MenuItemModel { Tag = place });
 
                 // Reporting is left out in exchange-only mode.
                 if (!IsExchangeOnly)
@@ -85,6 +90,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             _messenger.Subscribe<ModuleActivateEvent>(OnModuleActivate);
             _messenger.Subscribe<ReloadMainMenuEvent>(UpdateMenu);
             _messenger.Subscribe<HidePaneEvent>(UpdateCheckMarks);
+            _messenger.Subscribe<CustomMenuChangeEvent>(OnCustomMenuChange);
             View = new DefaultMenu { DataContext = this };
         }
 
@@ -113,6 +119,31 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 _oldModuleMenu = _items.Find(item => item.Tag is CustomMenuType && (CustomMenuType)item.Tag == CustomMenuType.Settings);
             }
             _items = null;
+            NotifyPropertyChanged(nameof(Items));
+        }
+
+        /// <summary>
+        /// Shows a published menu in the place tagged with its type, replacing what stood there; a
+        /// null model empties the place. A type without a place of its own (Module and its other
+        /// names, Clear) is a module's menu: it stands in the Settings place, which UpdateMenu keeps
+        /// as the last module menu. All empties every place.
+        /// </summary>
+        public void OnCustomMenuChange(CustomMenuChangeEvent e)
+        {
+            if (e == null)
+                return;
+
+            var items = Items.ToList();
+            var type = items.Any(item => Equals(item.Tag, e.Type)) ? e.Type : CustomMenuType.Settings;
+            for (var i = 0; i < items.Count; i++)
+            {
+                if (!(items[i].Tag is CustomMenuType place) || (place != type && e.Type != CustomMenuType.All))
+                    continue;
+                items[i] = e.Model ?? new MenuItemModel();
+                items[i].Tag = place;
+                _menus[place] = items[i];
+            }
+            _items = items;
             NotifyPropertyChanged(nameof(Items));
         }
 

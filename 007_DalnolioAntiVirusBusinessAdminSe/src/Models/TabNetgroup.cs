@@ -51,7 +51,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 		}
 
 		/// <summary>
-		/// New codes go in the range of their kind. 107, 1009, 1010 and 2001 are not assigned.
+		/// New codes go in the range of their kind. 107, 1009, 1010, 1041 and 2001 are not assigned.
 		/// </summary>
 		[System.Serializable]
 		public enum NetgroupType
@@ -267,8 +267,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			SuperEngineZone = 1039,
 			Tenant = 1040,
 			TENANT = Tenant,
-			UnassignedContainer = Unassigned,
-			UnassignedTenantContainer = 1041,
+			// the client tree's activation names: the group and tenant types that OnActivate accepts
+			UnassignedContainer = GROUP,
+			UnassignedTenantContainer = TENANT,
 			MailProtectionGroup = 1042,
 			MailProtectionGroupMember = 1043,
 			Provider = 1044,

@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
+using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups;
 using Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels;
 
@@ -9,8 +11,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.Views
 {
     /// <summary>
     /// The client and server tree. Expanding or selecting a node asks the view model to load its
-    /// children, a selection is handed to the view model, and a typed search goes to its search
-    /// command.
+    /// children, a selection is handed to the view model, a typed search goes to its search
+    /// command, and a client or group dropped on a node is moved there by the view model.
     /// </summary>
     public partial class ClientsTree : UserControl
     {
@@ -89,6 +91,25 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.Views
                         Sender = tree
                     });
                 }
+            }
+        }
+
+        private void OnTreeMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed && (e.OriginalSource as FrameworkElement)?.DataContext is ClientTreeItemViewModel source
+                && (source.Type.IsAgent() || source.Type.IsGroup()))
+            {
+                DragDrop.DoDragDrop(tree, source, DragDropEffects.Move);
+            }
+        }
+
+        private void OnTreeDrop(object sender, DragEventArgs e)
+        {
+            var source = e.Data.GetData(typeof(ClientTreeItemViewModel)) as ClientTreeItemViewModel;
+            if (source != null && (e.OriginalSource as FrameworkElement)?.DataContext is ClientTreeItemViewModel target
+                && target != source && target.Type.CanHaveChildren())
+            {
+                ViewModel?.CompleteDragOperation(source, target);
             }
         }
 
