@@ -7,17 +7,24 @@ using Telerik.Windows.Controls.Legend;
 namespace Telerik.Windows.Controls
 {
     /// <summary>
-    /// A chart with a horizontal and a vertical axis. The stand-in draws nothing.
+    /// A chart with a horizontal and a vertical axis. The stand-in shows its Series one after the
+    /// other and draws no axes; a view with one series per item of a list sets ItemsSource to that
+    /// list and ItemTemplate to the series.
     /// </summary>
-    public class RadCartesianChart : Control
+    public class RadCartesianChart : ItemsControl
     {
+        public RadCartesianChart()
+        {
+            ItemsSource = Series;
+        }
+
         public CartesianAxis HorizontalAxis { get; set; }
 
         public CartesianAxis VerticalAxis { get; set; }
 
         public ChartPalette Palette { get; set; }
 
-        public Collection<CartesianSeries> Series { get; } = new Collection<CartesianSeries>();
+        public ObservableCollection<CartesianSeries> Series { get; } = new ObservableCollection<CartesianSeries>();
 
         /// <summary>
         /// One entry per series, for a RadLegend.

@@ -30,7 +30,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
   public class PatchSettingsViewModel : ViewManageable, IAttachable, IPatchSettingsViewModel, IViewSave
   {
     #region fields
-    private readonly ObservableCollection<AutoPatch> _autoPatchEntries;
+    private readonly ObservableCollection<AutoPatch> _autoPatchEntries = new ObservableCollection<AutoPatch> { AutoPatch.Disabled, AutoPatch.AutoDetect, AutoPatch.AutoDeploy };
 
     #endregion
 

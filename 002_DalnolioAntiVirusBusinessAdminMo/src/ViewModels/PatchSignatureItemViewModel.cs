@@ -70,6 +70,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels
             get { return _patchSignatureItem.Vendor; }
         }
 
+        /// <summary>
+        /// The grid's vendor column reads this name.
+        /// </summary>
+        public string Vendor
+        {
+            get { return _patchSignatureItem.Vendor; }
+        }
+
         public string Product
         {
             get { return _patchSignatureItem.Product; }
@@ -78,6 +86,31 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels
         public string Hyperlink
         {
             get { return _patchSignatureItem.Hyperlink; }
+        }
+
+        /// <summary>
+        /// The patch's link, which the grid's title and info columns open. The request returns no
+        /// link of the vendor or the product, so VendorUrl and ProductUrl stay null and those
+        /// columns show their text only.
+        /// </summary>
+        public string TitleUrl
+        {
+            get { return _patchSignatureItem.Hyperlink; }
+        }
+
+        public string InfoUrl
+        {
+            get { return _patchSignatureItem.Hyperlink; }
+        }
+
+        public string VendorUrl
+        {
+            get { return null; }
+        }
+
+        public string ProductUrl
+        {
+            get { return null; }
         }
 
         public string LicenseUrl

@@ -35,7 +35,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
         private readonly ObservableCollectionEx<ClientStateItem> _connectionItems = new ObservableCollectionEx<ClientStateItem>();
 
         private readonly ObservableCollectionEx<TimeRangeItem> _timeRangeItems =
-            new ObservableCollectionEx<TimeRangeItem>(EnumExtensions.GetValues(typeof(TimeRangeItem)).Cast<TimeRangeItem>());
+            new ObservableCollectionEx<TimeRangeItem>(TimeRanges.Offered);
         private readonly ObservableCollectionEx<InfectionItem> _infectedItems = new ObservableCollectionEx<InfectionItem>();
         private readonly IAdminServiceProvider _adminService;
 
@@ -45,6 +45,27 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
         private readonly ObservableCollectionEx<ReportSeries> _reports = new ObservableCollectionEx<ReportSeries>();
 
         #endregion Fields
+
+        /// <summary>
+        /// The ranges the dashboard offers, each once: those its date and label code handles, the
+        /// presets counted in days back from today, then Individual and Absolute. A nested class, so
+        /// the list is read without loading the view model's WPF types.
+        /// </summary>
+        internal static class TimeRanges
+        {
+            internal static readonly TimeRangeItem[] Offered =
+            {
+                TimeRangeItem.LastDay,
+                TimeRangeItem.LastWeek,
+                TimeRangeItem.LastTwoWeeks,
+                TimeRangeItem.LastFourWeeks,
+                TimeRangeItem.LastTwoMonths,
+                TimeRangeItem.LastThreeMonths,
+                TimeRangeItem.LastSixMonths,
+                TimeRangeItem.Individual,
+                TimeRangeItem.Absolute
+            };
+        }
 
         #region Constructors
 
@@ -272,7 +293,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
                     }
                 }
 
-                NotifyPropertyChanged(() => InfectedDateFromEnabled, () => InfectedDateToEnabled, () => StatisticReportTimeRangeType);
+                NotifyPropertyChanged(() => InfectedDateFromEnabled, () => InfectedDateToEnabled, () => StatisticInfectedTimeRangeType);
             }
         }
 

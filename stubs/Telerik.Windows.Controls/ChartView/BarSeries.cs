@@ -4,7 +4,8 @@ using System.Windows;
 namespace Telerik.Windows.Controls.ChartView
 {
     /// <summary>
-    /// A bar series; DefaultVisualStyle styles its bars.
+    /// A bar series; DefaultVisualStyle styles its bars. The stand-in lists each bar as its category
+    /// and value.
     /// </summary>
     public class BarSeries : CartesianSeries
     {
@@ -13,5 +14,10 @@ namespace Telerik.Windows.Controls.ChartView
         public DataPointBinding CategoryBinding { get; set; }
 
         public DataPointBinding ValueBinding { get; set; }
+
+        protected override string PointText(object item)
+        {
+            return CategoryBinding?.GetValue(item) + ": " + ValueBinding?.GetValue(item);
+        }
     }
 }

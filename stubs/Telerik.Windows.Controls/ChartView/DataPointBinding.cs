@@ -6,5 +6,6 @@ namespace Telerik.Windows.Controls.ChartView
     /// </summary>
     public abstract class DataPointBinding
     {
+        public abstract object GetValue(object instance);
     }
 }

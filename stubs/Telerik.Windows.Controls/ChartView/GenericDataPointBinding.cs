@@ -9,5 +9,10 @@ namespace Telerik.Windows.Controls.ChartView
     public class GenericDataPointBinding<TElement, TResult> : DataPointBinding
     {
         public Func<TElement, TResult> ValueSelector { get; set; }
+
+        public override object GetValue(object instance)
+        {
+            return ValueSelector((TElement)instance);
+        }
     }
 }

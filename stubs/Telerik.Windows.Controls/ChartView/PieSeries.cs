@@ -4,7 +4,8 @@ using Telerik.Charting;
 namespace Telerik.Windows.Controls.ChartView
 {
     /// <summary>
-    /// The slices of a RadPieChart, one per item, sized by ValueBinding.
+    /// The slices of a RadPieChart, one per item, sized by ValueBinding. The stand-in lists each
+    /// slice as its legend title and value.
     /// </summary>
     public class PieSeries : ChartSeries
     {
@@ -15,5 +16,10 @@ namespace Telerik.Windows.Controls.ChartView
         public DataPointBinding ValueBinding { get; set; }
 
         public DataPointLegendSettings LegendSettings { get; set; }
+
+        protected override string PointText(object item)
+        {
+            return LegendSettings?.TitleBinding?.GetValue(item) + ": " + ValueBinding?.GetValue(item);
+        }
     }
 }

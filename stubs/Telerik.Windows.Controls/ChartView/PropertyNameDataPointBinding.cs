@@ -7,5 +7,10 @@ namespace Telerik.Windows.Controls.ChartView
     public class PropertyNameDataPointBinding : DataPointBinding
     {
         public string PropertyName { get; set; }
+
+        public override object GetValue(object instance)
+        {
+            return instance?.GetType().GetProperty(PropertyName)?.GetValue(instance);
+        }
     }
 }

@@ -59,8 +59,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default
 
         /// <summary>
         /// Loads the module a tab or the notification bar asks for and shows its view, or the view
-        /// of the requested sub-module, in the default view region. A module that cannot be loaded
-        /// is shown as the "Error" module with the error's message; null empties the region.
+        /// of the requested sub-module (then recorded as the current one), in the default view
+        /// region. A module that cannot be loaded is shown as the "Error" module with the error's
+        /// message; null empties the region.
         /// </summary>
         private void OnModuleChanged(ModuleChangedEvent e)
         {
@@ -86,8 +87,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default
 
                     var module = _container.Resolve<IModule>(key) as IModulePresentation;
                     moduleService.CurrentModule = e.Module.Value;
+                    if (e.SubModule != null)
+                        moduleService.CurrentSubModule = e.SubModule;
                     regionManager.Set(RegionNames.DefaultView, e.SubModule != null ? module?[e.SubModule] : module?.View);
                     moduleService.ActivateCurrentModule(true, null);
+                    // A sub-module's view shown without its module's pages is given the tree
+                    // selection here, as a page change would give it.
+                    if (e.SubModule != null)
+                        moduleService.ActivateCurrentSubModule(true, null);
                 }, e.SubModule);
             }
             catch (KeyNotFoundException ex)
