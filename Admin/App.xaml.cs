@@ -5,7 +5,8 @@ using Dalnolio.AntiVirus.Business.Admin.Infrastructure;
 namespace Dalnolio.AntiVirus.Business.Admin
 {
     /// <summary>
-    /// The console's start: runs the Bootstrapper with a window and shuts it down on exit.
+    /// The console's start: runs the Bootstrapper with a window and the console's version, and shuts
+    /// it down on exit.
     /// </summary>
     public partial class App : System.Windows.Application
     {
@@ -14,6 +15,8 @@ namespace Dalnolio.AntiVirus.Business.Admin
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             _bootstrapper = new Bootstrapper();
+            // The console's version, which the clients tree compares with the servers' versions.
+            _bootstrapper.SetVersion(typeof(App).Assembly.GetName().Version.ToString());
             _bootstrapper.Run(new InitParam { CreateWindow = true });
         }
 

@@ -60,6 +60,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
                 _login = (login.Username + '\n' + login.Password).ToSecureString();
             }
 
+            internal bool Holds(LoginData login)
+            {
+                return _login != null && _mode == login.AuthMode && _login.Convert() == login.Username + '\n' + login.Password;
+            }
+
             public void Dispose()
             {
                 // After this the item has no credentials, so it cannot log in again.
@@ -247,8 +252,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
         {
             foreach (var login in logins)
             {
-                // Entries without a server are skipped, and an existing login for the same server
-                // is kept rather than replaced.
+                // Entries without a server are skipped. New credentials for a server replace the
+                // stored ones; the same credentials keep its login and session.
+                if ((login.Server != null) && _server.TryGetValue(login.Server, out var item) && !item.Holds(login))
+                {
+                    RemoveLogin(login.Server);
+                }
                 if ((login.Server != null) && (!_server.ContainsKey(login.Server)))
                 {
                     _server.Add(login.Server, new ServiceItem(login));

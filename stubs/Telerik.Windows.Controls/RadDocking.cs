@@ -1,6 +1,7 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
 using System;
 using System.IO;
+using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using Telerik.Windows.Controls.Docking;
@@ -8,11 +9,23 @@ using Telerik.Windows.Controls.Docking;
 namespace Telerik.Windows.Controls
 {
     /// <summary>
-    /// A docking area. The stand-in has no panes that the user can move, so the layout it saves and
-    /// loads holds nothing but its root element, and the pane events are never raised.
+    /// A docking area: its DocumentHost fills the area, with its split containers and their panes
+    /// below it. The stand-in has no panes that the user can move, so the layout it saves and loads
+    /// holds nothing but its root element, and the pane events are never raised.
     /// </summary>
     public class RadDocking : ItemsControl
     {
+        public static readonly DependencyProperty DocumentHostProperty = DependencyProperty.Register(
+            nameof(DocumentHost), typeof(object), typeof(RadDocking));
+
+        private static readonly ControlTemplate ShownTemplate = CreateTemplate();
+
+        public RadDocking()
+        {
+            // Set on the control itself, so the theme's ItemsControl template does not replace it.
+            Template = ShownTemplate;
+        }
+
         public event EventHandler LayoutChangeEnded;
 
         public event EventHandler<RadRoutedEventArgs> PaneStateChange;
@@ -28,9 +41,13 @@ namespace Telerik.Windows.Controls
         public event EventHandler<PreviewShowCompassEventArgs> PreviewShowCompass;
 
         /// <summary>
-        /// The centre area that the panes dock around; the stand-in keeps it without showing it.
+        /// The centre area that the panes dock around.
         /// </summary>
-        public object DocumentHost { get; set; }
+        public object DocumentHost
+        {
+            get => GetValue(DocumentHostProperty);
+            set => SetValue(DocumentHostProperty, value);
+        }
 
         public void SaveLayout(Stream destination)
         {
@@ -54,6 +71,18 @@ namespace Telerik.Windows.Controls
                     throw new XmlException("The stream holds no docking layout.");
                 }
             }
+        }
+
+        private static ControlTemplate CreateTemplate()
+        {
+            var panel = new FrameworkElementFactory(typeof(DockPanel));
+            var containers = new FrameworkElementFactory(typeof(ItemsPresenter));
+            containers.SetValue(DockPanel.DockProperty, Dock.Bottom);
+            var host = new FrameworkElementFactory(typeof(ContentPresenter));
+            host.SetValue(ContentPresenter.ContentProperty, new TemplateBindingExtension(DocumentHostProperty));
+            panel.AppendChild(containers);
+            panel.AppendChild(host);
+            return new ControlTemplate(typeof(RadDocking)) { VisualTree = panel };
         }
     }
 }

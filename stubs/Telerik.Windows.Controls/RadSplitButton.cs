@@ -25,6 +25,8 @@ namespace Telerik.Windows.Controls
         {
             _popup = new Popup { PlacementTarget = this, Placement = PlacementMode.Bottom, StaysOpen = false };
             _popup.SetBinding(Popup.IsOpenProperty, new Binding(nameof(IsOpen)) { Source = this, Mode = BindingMode.TwoWay });
+            // A logical child, so the drop-down content inherits the button's DataContext.
+            AddLogicalChild(_popup);
         }
 
         public bool IsOpen

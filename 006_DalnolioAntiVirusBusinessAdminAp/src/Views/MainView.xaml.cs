@@ -1,4 +1,7 @@
 using System.Windows.Controls;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services;
+using Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition;
 using Telerik.Windows.Controls.Docking;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Application.Views
@@ -11,6 +14,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.Views
         public MainView()
         {
             InitializeComponent();
+            // The notification bar starts as the View menu's check mark shows it, and the menu
+            // shows or hides it.
+            notificationBarPane.IsHidden = CompositionResolver.Instance.Resolve<IAdminSettings>().NotificationBarHidden == true;
+            CompositionResolver.Instance.Resolve<IMessenger>().Subscribe<ShowPaneEvent>(ShowPane);
+        }
+
+        public void ShowPane(ShowPaneEvent e)
+        {
+            if (e.Pane != PaneType.NotificationBar)
+                return;
+
+            notificationBarPane.IsHidden = !e.Show;
+            CompositionResolver.Instance.Resolve<IAdminSettings>().NotificationBarHidden = !e.Show;
         }
 
         /// <summary>

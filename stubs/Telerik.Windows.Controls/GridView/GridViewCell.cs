@@ -5,8 +5,7 @@ using System.Windows.Controls;
 namespace Telerik.Windows.Controls.GridView
 {
     /// <summary>
-    /// A cell of a RadGridView row. The stand-in grid's inner DataGrid makes plain DataGridCells,
-    /// so a GridViewCell appears only where a template creates one.
+    /// A cell of a RadGridView row.
     /// </summary>
     public class GridViewCell : DataGridCell
     {

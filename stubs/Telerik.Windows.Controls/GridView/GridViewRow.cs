@@ -4,15 +4,24 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace Telerik.Windows.Controls.GridView
 {
     /// <summary>
-    /// A row of a RadGridView. Expanding it shows the grid's row details; IsExpandedChanging comes
-    /// first and can cancel the change.
+    /// A row of a RadGridView: its cells, which are GridViewCells, above its details. Expanding it
+    /// shows the grid's row details; IsExpandedChanging comes first and can cancel the change.
     /// </summary>
     public class GridViewRow : DataGridRow
     {
+        private static readonly ControlTemplate ShownTemplate = CreateTemplate();
+
+        public GridViewRow()
+        {
+            // Set on the row itself, so the theme's DataGridRow template does not replace it.
+            Template = ShownTemplate;
+        }
+
         public static readonly DependencyProperty IsExpandableProperty = DependencyProperty.Register(
             nameof(IsExpandable), typeof(bool), typeof(GridViewRow), new PropertyMetadata(false));
 
@@ -53,6 +62,16 @@ namespace Telerik.Windows.Controls.GridView
         /// The GridViewCells in the row, in their order on screen.
         /// </summary>
         public IList<GridViewCell> Cells => this.ChildrenOfType<GridViewCell>().ToList();
+
+        private static ControlTemplate CreateTemplate()
+        {
+            var panel = new FrameworkElementFactory(typeof(StackPanel));
+            var details = new FrameworkElementFactory(typeof(DataGridDetailsPresenter));
+            details.SetValue(VisibilityProperty, new TemplateBindingExtension(DetailsVisibilityProperty));
+            panel.AppendChild(new FrameworkElementFactory(typeof(GridViewCellsPresenter)));
+            panel.AppendChild(details);
+            return new ControlTemplate(typeof(GridViewRow)) { VisualTree = panel };
+        }
 
         private static object CoerceIsExpanded(DependencyObject d, object value)
         {
