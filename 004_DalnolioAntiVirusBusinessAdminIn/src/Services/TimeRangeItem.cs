@@ -3,7 +3,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
     /// <summary>
     /// The time ranges the views filter by; each view offers its own subset. A preset range's value
     /// is its count of days back from today, which the views read with (int); the ranges without a
-    /// fixed count are negative.
+    /// fixed count are negative. The time range dialog's two ranges without a count are Manually
+    /// (both chosen dates kept) and OnlyStart (the chosen start, up to today); the views read them
+    /// under the names aliased to them below.
     /// </summary>
     public enum TimeRangeItem
     {
@@ -18,17 +20,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         Last3Months = 90,
         Last6Months = 180,
         None = -3,
-        All = -4,
-        From = -5,
-        NoTime = -6,
-        NoTimeLimit = -7,
-        Range = -8,
-        FreeDateRange = -9,
-        Custom = -10,
+        All = Manually,
+        From = OnlyStart,
+        NoTime = OnlyStart,
+        NoTimeLimit = Manually,
+        Range = Manually,
+        FreeDateRange = OnlyStart,
+        Custom = Manually,
         Individual = -11,
         Absolute = -12,
-        History = -13,
-        Today = 0,
+        History = OnlyStart,
+        Today = OnlyStart,
         LastDay = 1,
         TimeLast7Days = 7,
         This_Week = -14,

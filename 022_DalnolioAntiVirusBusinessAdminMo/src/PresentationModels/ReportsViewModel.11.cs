@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Dalnolio.AntiVirus.Business.Admin.Controls.Helpers;
+using Dalnolio.AntiVirus.Business.Admin.Controls.Printing;
 using Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions;
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events;
 using Dalnolio.AntiVirus.Business.Admin.Infrastructure.Extensions;
+using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Printing;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.Resources;
 using Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels;
 using Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models;
@@ -168,6 +170,30 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
                     }
                     break;
             }
+        }
+
+        public System.Windows.Input.ICommand PrintCommand { get; private set; }
+
+        /// <summary>
+        /// Prints the listed or the selected reports with the fields chosen in the print dialog.
+        /// </summary>
+        private void OnPrint(object obj)
+        {
+            _uiVisualizer.ShowDialogModel<IPrintReportsDialogViewModel>(this, new UIVisualizerService.DialogOptions
+            {
+                Buttons = new[] { UIVisualizerService.DialogButton.Ok, UIVisualizerService.DialogButton.Cancel },
+                Title = ResHelper<Res>.Get("ReportsView.Title"),
+                Init = o => ((PrintReportsDialogViewModel)o).PrintOnlySelectionEnabled = _selectedItems.Any(),
+                Click = (o, button) =>
+                {
+                    if (button == UIVisualizerService.DialogButton.Ok && o is PrintReportsDialogViewModel dlg)
+                    {
+                        var items = dlg.PrintArea == PrintReportsDialogViewModel.PrintAreaType.PrintAll ? _items.ToList() : _selectedItems.ToList();
+                        new PrintHelper(PageOrientation.Portrait, ResHelper<Res>.Get("ReportsView.Title"), new ReportPaginator(items, dlg)).Print();
+                    }
+                    return true;
+                }
+            });
         }
 
         /// <summary>

@@ -89,6 +89,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             // Export needs only loaded reports. It ignores both selection and write mode.
             ExportReportsCommand = new DelegateCommand(OnExportReports, o => _items.Count > 0);
 
+            PrintCommand = new DelegateCommand(OnPrint, o => _items.Count > 0);
+
             LoadChildrenCommand = new DelegateCommand(OnLoadChildren);
 
             MarkAsReadCommand = new DelegateCommand(OnMarkAsRead,

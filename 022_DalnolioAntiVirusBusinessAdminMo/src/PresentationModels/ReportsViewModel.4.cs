@@ -201,17 +201,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 					// Returns false for any result object other than the time range dialog model.
 					if (!(o is Controls.ViewModels.SelectTimeRangeDialogViewModel my))
 						return false;
+					// Cancel closes the dialog and keeps the current range.
+					if (button == UIVisualizerService.DialogButton.Cancel)
+						return true;
 					if (button == UIVisualizerService.DialogButton.Ok && my.IsValid())
 					{
 						DateFrom = my.DateFrom;
 						DateTo = my.DateTo;
 						TimeRangeType = my.TimeRangeType;
 						NotifyPropertyChanged(nameof(DateFrom), nameof(DateTo));
+						// The list is loaded again for the new range.
+						OnRefresh(null);
 					}
 					else
 					{
-						// On Cancel or invalid input, only the range type is taken over and false
-						// is returned. DateFrom and DateTo keep their previous values.
+						// On invalid input, only the range type is taken over and false is
+						// returned, so the dialog stays open. DateFrom and DateTo keep their
+						// previous values.
 						TimeRangeType = my.TimeRangeType;
 						return false;
 					}

@@ -355,6 +355,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 
                 _contextMenu.Add(new MenuItemModel("Id-ReportsView.mnuItemExportReports",
                     Res.Get("ReportsView.mnuItemExportReports"), ExportReportsCommand));
+                _contextMenu.Add(new MenuItemModel("Id-Common.Print", ResCommon.Get("Common.Print"), PrintCommand));
 
                 _contextMenu.Add(new MenuItemModel());
 

@@ -25,12 +25,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 
         /// <summary>
         /// The report is stored before InitSpecialization runs, so subclasses can read _report
-        /// inside it.
+        /// inside it. The view, bound before Init, then reads DetailsText again.
         /// </summary>
         public virtual void Init(ReportItem report, ClientTreeSelectEventParam currentTreeItem = null)
         {
             _report = report;
             InitSpecialization(report, currentTreeItem);
+            NotifyPropertyChanged(nameof(DetailsText));
         }
 
         protected abstract void InitSpecialization(ReportItem report, ClientTreeSelectEventParam currentTreeItem);
@@ -38,8 +39,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
         protected abstract string GetDetailsText();
 
         /// <summary>
-        /// Recomputed on every read from GetDetailsText; this property raises no change
-        /// notification of its own.
+        /// Recomputed on every read from GetDetailsText; Init raises its change.
         /// </summary>
         public string DetailsText => GetDetailsText();
     }

@@ -369,8 +369,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 
         public void OnNotificationBarRequestEvent(RequestModuleSelectEvent e)
         {
-            if (e.RequestType == NotificationBarRequestType.ServerLogs ||
-                e.RequestType == NotificationBarRequestType.InfoError)
+            if (e.RequestType == NotificationBarRequestType.LogsDisplayCriticalWarningLogs ||
+                e.RequestType == NotificationBarRequestType.LogsDisplayErrorLogs)
             {
                 // The pending request type is cleared after the filters are applied, so it is
                 // handled only once.

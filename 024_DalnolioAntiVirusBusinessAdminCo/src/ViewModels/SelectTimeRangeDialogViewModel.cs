@@ -15,12 +15,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
     public class SelectTimeRangeDialogViewModel : ViewModel, ISelectTimeRangeDialogViewModel
     {
         /// <summary>
-        /// The ranges offered in the dialog.
+        /// The ranges offered in the dialog. NoTimeLimit keeps both chosen dates and FreeDateRange
+        /// the chosen start up to today (TimeRangeItem's Manually and OnlyStart).
         /// </summary>
         public IEnumerable<TimeRangeItem> TimeRanges { get; } = new[]
         {
             TimeRangeItem.NoTimeLimit,
-            TimeRangeItem.Today,
             TimeRangeItem.Last3Days,
             TimeRangeItem.Last7Days,
             TimeRangeItem.Last2Weeks,

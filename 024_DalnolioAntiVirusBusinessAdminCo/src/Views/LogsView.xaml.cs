@@ -31,7 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Views
         {
             if (t != null)
             {
-                if (t.Value == NotificationBarRequestType.ServerLogs || t.Value == NotificationBarRequestType.InfoError)
+                if (t.Value == NotificationBarRequestType.ShowNewLogs || t.Value == NotificationBarRequestType.ShowNewReports)
                 {
                     var vm = this.DataContext as LogsViewModel;
                     // Hide-read is set before the filter settings are updated and the refresh
