@@ -163,7 +163,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
         public DateTime SelectedDate
         {
             get { return GetValue(DateTime.Now); }
-            set { SetValue(value); }
+            set { SetValue(value); NotifyPropertyChanged("SelectedDay", "SelectedTime"); }
+        }
+
+        /// <summary>
+        /// The date part of SelectedDate, as the date picker sets it; the time of day is kept.
+        /// </summary>
+        public DateTime SelectedDay
+        {
+            get { return SelectedDate.Date; }
+            set { SelectedDate = value.Date + SelectedDate.TimeOfDay; }
+        }
+
+        /// <summary>
+        /// The time of day of SelectedDate, which gives the schedule its hour and minute; the date
+        /// is kept.
+        /// </summary>
+        public DateTime SelectedTime
+        {
+            get { return SelectedDate; }
+            set { SelectedDate = SelectedDate.Date + value.TimeOfDay; }
         }
 
         public string MinDate
@@ -189,8 +208,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
         public Days DaysOfWeek
         {
             get { return GetValue((Days) 0x7F); }
-            set { SetValue(value); }
+            set { SetValue(value); NotifyPropertyChanged("IsMonday", "IsTuesday", "IsWednesday", "IsThursday", "IsFriday", "IsSaturday", "IsSunday"); }
         }
+
+        /// <summary>
+        /// One check box per day of DaysOfWeek, the days a weekly schedule runs on.
+        /// </summary>
+        public bool IsMonday { get { return IsDay(Days.Monday); } set { SetDay(Days.Monday, value); } }
+        public bool IsTuesday { get { return IsDay(Days.Tuesday); } set { SetDay(Days.Tuesday, value); } }
+        public bool IsWednesday { get { return IsDay(Days.Wednesday); } set { SetDay(Days.Wednesday, value); } }
+        public bool IsThursday { get { return IsDay(Days.Thursday); } set { SetDay(Days.Thursday, value); } }
+        public bool IsFriday { get { return IsDay(Days.Friday); } set { SetDay(Days.Friday, value); } }
+        public bool IsSaturday { get { return IsDay(Days.Saturday); } set { SetDay(Days.Saturday, value); } }
+        public bool IsSunday { get { return IsDay(Days.Sunday); } set { SetDay(Days.Sunday, value); } }
+
+        private bool IsDay(Days day) => (DaysOfWeek & day) != 0;
+
+        private void SetDay(Days day, bool value) => DaysOfWeek = value ? DaysOfWeek | day : DaysOfWeek & ~day;
 
         public long? SelectedTenantId
         {

@@ -66,7 +66,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             _moduleService = moduleService;
             _settings = settings;
 
-            Modules = new ObservableCollectionEx<UpdatesModule> { UpdatesModule.UpdateServerSettings, UpdatesModule.SignatureFilesUpdates, UpdatesModule.StepwiseProgramUpdates, UpdatesModule.ApplicationFilesUpdate, UpdatesModule.Rollback };
+            Modules = new ObservableCollectionEx<UpdatesModule> { UpdatesModule.UpdateServerSettings, UpdatesModule.StepwiseProgramUpdates, UpdatesModule.Rollback };
             // Restores the remembered page from Modules, falling back to UpdateServerSettings.
             _selectedSubModule = _settings.GetSubModule(ModuleType.Updates, Modules, UpdatesModule.UpdateServerSettings);
             View = new UpdatesModuleView();
@@ -100,11 +100,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
         public void OnClientTreeSelected(ClientTreeSelectedEvent e)
         {
-            // Order here sets the display order. StepwiseProgramUpdates is kept in third place when it
-            // is shown.
+            // Order here sets the display order. Only sections that have a page (UpdatesModuleInit)
+            // are listed; StepwiseProgramUpdates is kept in second place when it is shown.
             var filtered = new System.Collections.Generic.List<UpdatesModule>()
             {
-                UpdatesModule.UpdateServerSettings, UpdatesModule.SignatureFilesUpdates,
+                UpdatesModule.UpdateServerSettings,
             };
             // StepwiseProgramUpdates is shown only when at least one selected server is not
             // exchange-only. With no servers selected, All is true and the page is hidden.
@@ -112,7 +112,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             {
                 filtered.Add(UpdatesModule.StepwiseProgramUpdates);
             }
-            filtered.Add(UpdatesModule.ApplicationFilesUpdate);
             filtered.Add(UpdatesModule.Rollback);
 
             Modules.ReplaceRange(filtered);
