@@ -15,6 +15,11 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.Views
       DialogResult = true;
     }
 
+    private void CancelButton_Click(object sender, RoutedEventArgs e)
+    {
+      DialogResult = false;
+    }
+
     /// <summary>
     /// A PasswordBox does not bind its password, so it is handed to the view model here.
     /// </summary>
