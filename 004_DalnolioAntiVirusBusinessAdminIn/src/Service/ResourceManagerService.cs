@@ -32,16 +32,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Service
 
     /// <summary>
     /// With no culture given, the culture last set by ChangeLocale is used. Any exception, such as
-    /// a missing resource set, returns an empty string.
+    /// a missing resource set, and a key that the set lacks return an empty string.
     /// </summary>
     public static string GetResourceString(Type type, string managerName,
         string resourceKey, CultureInfo culture = null)
     {
       try
       {
-        return culture == null
+        return (culture == null
                    ? GetManager(type, managerName).GetString(resourceKey, _currentCulture)
-                   : GetManager(type, managerName).GetString(resourceKey, culture);
+                   : GetManager(type, managerName).GetString(resourceKey, culture)) ?? string.Empty;
       }
       catch
       {
