@@ -172,10 +172,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
             yield return AddVirtualAllMmsNodes();
 
-            // The initial selection is applied only when nothing is selected yet.
+            // The initial selection is applied only when nothing is selected yet. It loads and
+            // selects bound nodes, so it runs on the UI thread.
             if (IsMasterAdmin && GetSelectedPath() == null)
             {
-                SelectInitialTreeItem();
+                yield return _uiSync.Execute(SelectInitialTreeItem);
             }
 
             yield return _uiSync.Execute(()=>

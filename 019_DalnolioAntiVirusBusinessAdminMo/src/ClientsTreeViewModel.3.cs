@@ -209,8 +209,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			Guid guid = Guid.Empty;
 			_adminService.InvokeAsync(AddConnectionsTask(e.LoginData, true), ref guid, () =>
 			{
+				_messenger.Publish(new GlobalBusyEvent(false));
 			});
-			// The guid from the login call ties this busy message to that call.
+			// The guid from the login call ties this busy message to that call; the call's
+			// completion ends it.
 			_messenger.Publish(new GlobalBusyEvent(guid)
 			{ Message = ResHelper<DefaultRes>.Get("ClientsTree.DoLogin"), Source = "login" });
 		}

@@ -197,9 +197,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models
 			SquidHost = SquidAgent,
 			LinuxHTTPGW = SquidAgent,
 			ServerVirtualRoot = VirtualServerTreeRoot,
-			MmsGroupServerRoot = VirtualServerTreeRoot,
+			// MmsGroup*Root: the master admin's roots, whose GetChildren cases (ServerList, RootList) list the servers
+			MmsGroupServerRoot = ServerList,
 			AdminGroupServer = VirtualServerTreeRoot,
-			MmsGroupClientRoot = VirtualAgentTreeRoot,
+			MmsGroupClientRoot = RootList,
 			AdminGroupClient = VirtualAgentTreeRoot,
 			AdminSettingsServerRoot = VirtualAgentTreeRoot,
 			// the client tree's names
