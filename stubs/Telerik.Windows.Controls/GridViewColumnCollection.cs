@@ -1,11 +1,14 @@
 // Stand-in for Telerik UI for WPF (assembly Telerik.Windows.Controls): only the types and members the project uses.
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
+using System.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
     /// <summary>
-    /// The columns of a grid; each column learns which grid holds it.
+    /// The columns of a grid; each column learns which grid holds it and takes the grid's
+    /// DataContext, so its bindings (IsVisible, Width) read the grid's view model.
     /// </summary>
     public class GridViewColumnCollection : ObservableCollection<GridViewColumn>
     {
@@ -24,6 +27,7 @@ namespace Telerik.Windows.Controls
         protected override void InsertItem(int index, GridViewColumn item)
         {
             item.DataControl = _owner;
+            item.SetBinding(FrameworkContentElement.DataContextProperty, new Binding(nameof(_owner.DataContext)) { Source = _owner });
             base.InsertItem(index, item);
         }
 
@@ -31,6 +35,7 @@ namespace Telerik.Windows.Controls
         {
             this[index].DataControl = null;
             item.DataControl = _owner;
+            item.SetBinding(FrameworkContentElement.DataContextProperty, new Binding(nameof(_owner.DataContext)) { Source = _owner });
             base.SetItem(index, item);
         }
 

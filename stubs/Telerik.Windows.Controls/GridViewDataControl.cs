@@ -408,7 +408,8 @@ namespace Telerik.Windows.Controls
 
         private void OnHostSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_updatingHost)
+            // A selector inside a row (a ComboBox cell) bubbles its SelectionChanged here too.
+            if (_updatingHost || e.OriginalSource != _host)
             {
                 return;
             }
