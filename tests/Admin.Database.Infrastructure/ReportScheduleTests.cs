@@ -24,6 +24,18 @@ namespace Dalnolio.AntiVirus.Business.Tests.DatabaseInfrastructure
         }
 
         [Fact]
+        public void Weekly_ParsedBackKeepsItsHourAndMinute()
+        {
+            var item = new ReportScheduleItem();
+
+            item.Update(ScheduleType.Weekly, new ReportScheduleItemParam { Date = new DateTime(2024, 5, 6, 8, 30, 0), Days = Days.Monday });
+            item.Parse(ScheduleType.Weekly, out var param);
+
+            Assert.Equal(8, param.Date.Value.Hour);
+            Assert.Equal(30, param.Date.Value.Minute);
+        }
+
+        [Fact]
         public void Quarter_StoresFourMonthsWrappedIntoTheYear()
         {
             var item = new ReportScheduleItem();

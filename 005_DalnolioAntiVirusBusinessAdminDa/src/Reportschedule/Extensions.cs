@@ -261,9 +261,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Reportschedu
                     break;
             }
 
-            // Applies to every mode except Once. If FirstExectionDate is null, the current time is
-            // used.
-            param.Date = item.FirstExectionDate ?? DateTime.Now;
+            // Applies to every mode except Once. The day is FirstExectionDate's, or today's if it is
+            // null; the time is the stored hour and minute.
+            param.Date = (item.FirstExectionDate ?? DateTime.Now).Date.AddHours(hour).AddMinutes(minute);
         }
     }
 }

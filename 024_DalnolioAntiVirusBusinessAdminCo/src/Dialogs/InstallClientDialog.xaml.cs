@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.Dialogs
@@ -11,6 +12,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Dialogs
         {
             // Builds the XAML layout; named elements stay null until this runs.
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// A PasswordBox can't be bound: its text is handed to the view model as it changes.
+        /// </summary>
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is ViewModels.InstallClientDialogViewModel model)
+                model.RootPW = ((PasswordBox)sender).Password;
         }
     }
 }
