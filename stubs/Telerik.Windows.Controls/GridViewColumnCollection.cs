@@ -26,17 +26,21 @@ namespace Telerik.Windows.Controls
 
         protected override void InsertItem(int index, GridViewColumn item)
         {
-            item.DataControl = _owner;
-            item.SetBinding(FrameworkContentElement.DataContextProperty, new Binding(nameof(_owner.DataContext)) { Source = _owner });
+            Adopt(item);
             base.InsertItem(index, item);
         }
 
         protected override void SetItem(int index, GridViewColumn item)
         {
             this[index].DataControl = null;
+            Adopt(item);
+            base.SetItem(index, item);
+        }
+
+        private void Adopt(GridViewColumn item)
+        {
             item.DataControl = _owner;
             item.SetBinding(FrameworkContentElement.DataContextProperty, new Binding(nameof(_owner.DataContext)) { Source = _owner });
-            base.SetItem(index, item);
         }
 
         protected override void RemoveItem(int index)
