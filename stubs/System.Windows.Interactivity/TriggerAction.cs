@@ -1,42 +1,14 @@
 // Stand-in for the Blend SDK library System.Windows.Interactivity: only what the project uses.
-using System.Windows.Media.Animation;
 
 namespace System.Windows.Interactivity
 {
     /// <summary>
     /// An action that a trigger runs with the event's arguments.
     /// </summary>
-    public abstract class TriggerAction : Animatable, IAttachedObject
+    public abstract class TriggerAction : AttachedObject
     {
-        private readonly Type _associatedType;
-
-        internal TriggerAction(Type associatedType)
+        internal TriggerAction(Type associatedType) : base(associatedType)
         {
-            _associatedType = associatedType;
-        }
-
-        public DependencyObject AssociatedObject { get; private set; }
-
-        public void Attach(DependencyObject dependencyObject)
-        {
-            if (dependencyObject == AssociatedObject)
-            {
-                return;
-            }
-
-            if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))
-            {
-                throw new InvalidOperationException($"{GetType().Name} can only be attached to a {_associatedType.Name}.");
-            }
-
-            AssociatedObject = dependencyObject;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
         }
 
         internal void CallInvoke(object parameter)
@@ -45,19 +17,6 @@ namespace System.Windows.Interactivity
         }
 
         protected abstract void Invoke(object parameter);
-
-        protected virtual void OnAttached()
-        {
-        }
-
-        protected virtual void OnDetaching()
-        {
-        }
-
-        protected override Freezable CreateInstanceCore()
-        {
-            return (Freezable)Activator.CreateInstance(GetType());
-        }
     }
 
     /// <summary>
