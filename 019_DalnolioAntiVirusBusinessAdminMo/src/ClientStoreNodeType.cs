@@ -5,8 +5,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
     public static class ClientStoreNodeType
     {
         /// <summary>
-        /// The client tree's root above all servers; selecting it offers every client module.
+        /// An admin's client root, which holds that admin's server and clients; selecting it offers
+        /// every client module.
         /// </summary>
-        public const NetgroupType IserverGroup = NetgroupType.MmsGroupClientRoot;
+        public const NetgroupType IserverGroup = NetgroupType.AdminGroupClient;
     }
 }

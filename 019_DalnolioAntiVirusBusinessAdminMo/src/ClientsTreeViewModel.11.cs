@@ -20,33 +20,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 {
     public sealed partial class ClientsTreeViewModel : ViewModel, IClientsTreeViewModel
     {
-        public void Init(InitViewEvent e)
-        {
-            _messenger.Publish(new GlobalBusyEvent(false));
-
-            SelectInitialTreeItem();
-
-            // The setup agent dialog appears only when there are no logins. The flag is cleared
-            // before showing it, so it is offered at most once.
-            if (_showSetupAgent && e.LoginData.Count <= 0)
-            {
-                _showSetupAgent = false;
-
-                _uiVisualizer.ShowDialogModel<IServerSetupAgentDialogViewModel>(this,
-                    new DialogOptions
-                    {
-                        Buttons = null,
-                        Title = ResHelper<Res>.Get("ClientSetupAgentDialog.MasterTitle"),
-                        Click = (a, _) =>
-                        {
-                            // Any button click refreshes the tree and returns true.
-                            OnRefresh(null);
-                            return true;
-                        }
-                    });
-            }
-        }
-
         private void MoveGroup(ClientTreeItemViewModel modelSource, ClientTreeItemViewModel modelTarget)
         {
             _uiSync.Execute(() => CursorOverride.Value.Override(CursorType.Wait, ResHelper<Res>.Get("Common.WaitForOperationFinish")));

@@ -189,6 +189,33 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			}
 		}
 
+		public void Init(InitViewEvent e)
+		{
+			_messenger.Publish(new GlobalBusyEvent(false));
+
+			SelectInitialTreeItem();
+
+			// The setup agent dialog appears only when there are no logins. The flag is cleared
+			// before showing it, so it is offered at most once.
+			if (_showSetupAgent && e.LoginData.Count <= 0)
+			{
+				_showSetupAgent = false;
+
+				_uiVisualizer.ShowDialogModel<IServerSetupAgentDialogViewModel>(this,
+					new DialogOptions
+					{
+						Buttons = null,
+						Title = ResHelper<Res>.Get("ClientSetupAgentDialog.MasterTitle"),
+						Click = (a, _) =>
+						{
+							// Any button click refreshes the tree and returns true.
+							OnRefresh(null);
+							return true;
+						}
+					});
+			}
+		}
+
 		public void InitView(InitViewEvent e)
 		{
 			if (e == null)
@@ -207,10 +234,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			_messenger.Publish(new CustomMenuChangeEvent(CustomMenuType.Menu, AdminMenu));
 			Clients.Clear();
 			Guid guid = Guid.Empty;
-			_adminService.InvokeAsync(AddConnectionsTask(e.LoginData, true), ref guid, () =>
-			{
-				_messenger.Publish(new GlobalBusyEvent(false));
-			});
+			_adminService.InvokeAsync(AddConnectionsTask(e.LoginData, true), ref guid, () => Init(e));
 			// The guid from the login call ties this busy message to that call; the call's
 			// completion ends it.
 			_messenger.Publish(new GlobalBusyEvent(guid)

@@ -5,8 +5,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.Models
     public static class ClientTreeItemData
     {
         /// <summary>
-        /// The type of the client tree's own root node, above the servers' top-level entries.
+        /// The type of an admin's client root, whose children are the server's top-level entries.
         /// </summary>
-        public const NetgroupType RootModel = NetgroupType.MmsGroupClientRoot;
+        public const NetgroupType RootModel = NetgroupType.AdminGroupClient;
     }
 }
