@@ -37,5 +37,21 @@ namespace Dalnolio.AntiVirus.Business.Tests.Jobs
             job.IsEnabled = false;
             Assert.Equal(TabBackupjob.Param.StartImmediately, item.Param);
         }
+
+        [Fact]
+        public void DayCheckBoxesSetTheirBackupsWeekdayFlags()
+        {
+            var item = new BackupJobDefinitionItem();
+            var job = new BackupJobDefinitionViewModel(new AdminSettings(), item);
+
+            // A new backup runs on all seven days; each box clears or sets its own day only.
+            job.IsFullMonday = false;
+            job.IsFullFriday = false;
+            job.IsFullMonday = true;
+            job.IsPartialSunday = false;
+
+            Assert.Equal(Days.All & ~Days.Friday, item.FullBackupWeekdays);
+            Assert.Equal(Days.All & ~Days.Sunday, item.PartialBackupWeekdays);
+        }
     }
 }

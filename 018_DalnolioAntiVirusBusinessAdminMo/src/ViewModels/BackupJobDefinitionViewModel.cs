@@ -381,6 +381,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
     }
 
+    // One check box per weekday for each backup, each setting or clearing its own flag.
+    public bool IsFullMonday { get { return IsDay(FullBackupWeekdays, Days.Monday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Monday, value); } }
+    public bool IsFullTuesday { get { return IsDay(FullBackupWeekdays, Days.Tuesday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Tuesday, value); } }
+    public bool IsFullWednesday { get { return IsDay(FullBackupWeekdays, Days.Wednesday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Wednesday, value); } }
+    public bool IsFullThursday { get { return IsDay(FullBackupWeekdays, Days.Thursday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Thursday, value); } }
+    public bool IsFullFriday { get { return IsDay(FullBackupWeekdays, Days.Friday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Friday, value); } }
+    public bool IsFullSaturday { get { return IsDay(FullBackupWeekdays, Days.Saturday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Saturday, value); } }
+    public bool IsFullSunday { get { return IsDay(FullBackupWeekdays, Days.Sunday); } set { FullBackupWeekdays = SetDay(FullBackupWeekdays, Days.Sunday, value); } }
+    public bool IsPartialMonday { get { return IsDay(PartialBackupWeekdays, Days.Monday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Monday, value); } }
+    public bool IsPartialTuesday { get { return IsDay(PartialBackupWeekdays, Days.Tuesday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Tuesday, value); } }
+    public bool IsPartialWednesday { get { return IsDay(PartialBackupWeekdays, Days.Wednesday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Wednesday, value); } }
+    public bool IsPartialThursday { get { return IsDay(PartialBackupWeekdays, Days.Thursday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Thursday, value); } }
+    public bool IsPartialFriday { get { return IsDay(PartialBackupWeekdays, Days.Friday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Friday, value); } }
+    public bool IsPartialSaturday { get { return IsDay(PartialBackupWeekdays, Days.Saturday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Saturday, value); } }
+    public bool IsPartialSunday { get { return IsDay(PartialBackupWeekdays, Days.Sunday); } set { PartialBackupWeekdays = SetDay(PartialBackupWeekdays, Days.Sunday, value); } }
+
+    private static bool IsDay(Days days, Days day) => (days & day) != 0;
+
+    private static Days SetDay(Days days, Days day, bool value) => value ? days | day : days & ~day;
+
     public TenantItem Tenant
     {
       get { return _backupJobDefinitionItem.Tenant; }
