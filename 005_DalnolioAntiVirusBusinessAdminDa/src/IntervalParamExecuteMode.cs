@@ -7,6 +7,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
     {
         Daily = 2,
         Weekly = 3,
+        Monthly = 4,
         Immediately = 7,
     }
 }

@@ -473,6 +473,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
     }
 
+    /// <summary>
+    /// The time of day of Periodic, as the dialogs' time box sets it; the date, which holds a
+    /// monthly job's day, is kept.
+    /// </summary>
+    public DateTime PeriodicTime
+    {
+      get { return this.Periodic.Value; }
+      set { this.Periodic = this.Periodic.Value.Date + value.TimeOfDay; }
+    }
+
     public int? ScheduleMinutes
     {
       get
