@@ -308,7 +308,12 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.Repo.MMS
 						{
 							int read;
 							while ((read = gzipStream.Read(tempBuffer, 0, tempBuffer.Length)) > 0)
+							{
+								if (memoryStream.Length + read > 1024 * 1024 * 1024)
+									throw new QuotaExceededException("The decompressed message exceeds the maximum message size.");
+
 								memoryStream.Write(tempBuffer, 0, read);
+							}
 						}
 
 						bufferManager.ReturnBuffer(tempBuffer);
