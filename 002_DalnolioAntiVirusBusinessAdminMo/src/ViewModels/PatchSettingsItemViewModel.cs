@@ -12,8 +12,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels
         private PatchSettings _patchSettings;
 
         /// <summary>
-        /// Replacing the settings announces only PatchSettings. Views bound to the individual
-        /// options or to DisplayAutoDeployWarning are not refreshed.
+        /// Replacing the settings announces PatchSettings together with the individual options
+        /// and DisplayAutoDeployWarning, so bound views are refreshed.
         /// </summary>
         public PatchSettings PatchSettings
         {
@@ -26,7 +26,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.ViewModels
                 if (_patchSettings != value)
                 {
                     _patchSettings = value;
-                    NotifyPropertyChanged(nameof(PatchSettings));
+                    NotifyPropertyChanged(nameof(PatchSettings), nameof(AllowPatchRejects), nameof(TrayIconMode),
+                        nameof(AllowPatchRequests), nameof(ActivatePatchManagement), nameof(AutoPatchMode),
+                        nameof(DisplayAutoDeployWarning), nameof(LockClientWhilePatching),
+                        nameof(NumberOfPatchRetries), nameof(TimeBetweenPatchRetries));
                 }
             }
         }
