@@ -113,9 +113,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
         {
             var rootItems = SelectedClientTreeItems.Where(item => item.Type == rootType).ToList();
             // Example: with Current.ID 0 and exactly one selected item of rootType, that item is
-            // returned; with ID 5, Current is returned. If no selected item matches, Single
-            // throws.
-            var current = (Current.ID <= 0 && rootItems.Count <= 1) ? rootItems.Single() : Current;
+            // returned; with ID 5, Current is returned. If no selected item matches, Current
+            // is returned.
+            var current = (Current.ID <= 0 && rootItems.Count == 1) ? rootItems.Single() : Current;
             return current;
         }
 
