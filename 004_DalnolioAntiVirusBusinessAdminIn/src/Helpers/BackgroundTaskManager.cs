@@ -52,7 +52,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
             // This event is raised by the worker when it has completed its operation.
             bw.RunWorkerCompleted += (sender, e) =>
             {
-                CompletionAction((T) e.Result);
+                CompletionAction(e.Error == null ? (T) e.Result : default(T));
                 BackgroundTaskCompleted?.Invoke(null, EventArgs.Empty);
             };
             BackgroundTaskStarted?.Invoke(null, EventArgs.Empty);
