@@ -19,6 +19,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
         static AssemblyBuilder _aBuilder;
         static ModuleBuilder _moduleBuilder;
         static Dictionary<Guid, Type> _modelTypes;
+        static Dictionary<Guid, Type> _baseModelTypes;
 
         static void EnsureDynamicAssembly ()
         {
@@ -36,6 +37,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
         {
             if (_modelTypes == null)
                 _modelTypes = new Dictionary<Guid, Type>();
+            if (_baseModelTypes == null)
+                _baseModelTypes = new Dictionary<Guid, Type>();
+        }
+
+        static Dictionary<Guid, Type> GetModelTypes (Type baseType)
+        {
+            return baseType == typeof(BindValueModel) ? _modelTypes : _baseModelTypes;
         }
 
         /// <summary>
@@ -129,7 +137,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
         /// </summary>
         static void BuildDecoratorType (BindValueCollection prototype, Type baseType)
         {
-            var tb = _moduleBuilder.DefineType("BindValueModelProxy_" + GetName(prototype.UniqueId),
+            var tb = _moduleBuilder.DefineType("BindValueModelProxy_" + GetName(prototype.UniqueId) + "_" + baseType.Name,
                                                 TypeAttributes.Public | TypeAttributes.Sealed, baseType);
             //ADD CONSTRUCTOR
             ILGenerator constructorGenerator = tb.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard,new[] { typeof(BindValueCollection) }).GetILGenerator();
@@ -143,22 +151,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
             //ADD PROPERTIES
             foreach (var value in prototype)
                 BuildProperty(tb, value);
-            _modelTypes.Add(prototype.UniqueId, tb.CreateType());
+            GetModelTypes(baseType).Add(prototype.UniqueId, tb.CreateType());
         }
 
         /// <summary>
-        /// The cache is keyed on UniqueId alone. Later calls for the same collection get the type
-        /// built first, whatever baseType they pass.
+        /// Each baseType has its own cache keyed on UniqueId. Later calls for the same collection
+        /// and baseType get the type built first.
         /// </summary>
         static Type GetDecoratorType (BindValueCollection prototype, Type baseType)
         {
             EnsureDynamicAssembly();
             EnsureModelTypes();
 
-            if (!_modelTypes.ContainsKey(prototype.UniqueId))
+            if (!GetModelTypes(baseType).ContainsKey(prototype.UniqueId))
                 BuildDecoratorType(prototype, baseType);
 
-            return _modelTypes[prototype.UniqueId];
+            return GetModelTypes(baseType)[prototype.UniqueId];
         }
 
         public static IBindValueModelBase CreateBase (BindValueCollection collection)
