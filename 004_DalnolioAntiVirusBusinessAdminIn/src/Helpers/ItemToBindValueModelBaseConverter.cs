@@ -35,7 +35,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
                 IBindValueModel convertedItem = BindValueBuilder.Create(bindValue);
                 foreach (var property in properties)
                 {
-                    convertedItem.Set(property.Name, property.GetValue(item, null));
+                    if (property.DeclaringType.IsInstanceOfType(item))
+                        convertedItem.Set(property.Name, property.GetValue(item, null));
                 }
                 allItems.Add(convertedItem);
             }
