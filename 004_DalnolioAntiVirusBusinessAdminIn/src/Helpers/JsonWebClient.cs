@@ -161,7 +161,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
                         LastStatusCode = response.StatusCode;
                         LastError = response.StatusDescription;
                         HandleStatusChanged(response.StatusCode);
-                        if (response.StatusCode.IsError())
+                        if (!response.StatusCode.IsError())
                         {
                             var appToken = response.GetResponseHeader("X-App-Token");
                             if (!String.IsNullOrEmpty(appToken))
@@ -218,7 +218,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
                                     if (hwr.ContentType.StartsWith(ContentType, StringComparison.OrdinalIgnoreCase))
                                     {
                                         LastError = sr.ReadToEnd();
-                                        var ret = (T)_serializer.Deserialize(sr, typeof(T));
+                                        var ret = (T)_serializer.Deserialize(new System.IO.StringReader(LastError), typeof(T));
                                         return ret;
                                     }
                                 }
