@@ -24,7 +24,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
             if (eventHandler.Method.IsStatic || eventHandler.Target == null) {
                 throw new ArgumentException("Only instance methods are supported.", nameof(eventHandler));
             }
-            foreach (IWeakEventHandler<E> we in _events) {
+            foreach (object o in _events) {
+                if (!(o is IWeakEventHandler<E> we)) continue;
                 var t = we.Target;
                 if (t != null && eventHandler.Target.Equals(t)) {
                     found(we.Handler);
