@@ -108,13 +108,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         /// <summary>
-        /// This does not look at the task, so an exception from DeleteTenants shows only through
-        /// the task given to the callback or returned by Begin. The other End methods that return
-        /// nothing below behave the same way.
+        /// This passes the task to HandleException, so an exception from DeleteTenants is handled
+        /// here as in the End methods that return a value. The other End methods that return
+        /// nothing below behave the same way, except EndLogout.
         /// </summary>
         public void EndDeleteTenants(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGenerateTenantIdentifier(GenerateTenantIdentifierParam param, AsyncCallback c, object s)
@@ -198,7 +198,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUnblockWebContentCategory(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetWebContentCategories(List<string> servers, AsyncCallback c, object s)
@@ -329,7 +329,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndRemoveLogin(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginApplyUpdateServerSettings(ServerSettingsContainer<UpdateServerSettings> param, AsyncCallback c, object s)
@@ -348,7 +348,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyUpdateServerSettings(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginApplyStepwiseUpdateSettings(ServerSettingsContainer<StepwiseUpdateSettingsItem> param, AsyncCallback c, object s)
@@ -367,7 +367,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyStepwiseUpdateSettings(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetStepwiseUpdateSettings(List<string> serverNames, AsyncCallback c, object s)
@@ -404,7 +404,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyBackupServerSettings(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetBackupServerSettings(List<string> serverNames, AsyncCallback c, object s)
@@ -442,7 +442,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplySyncSettings(IAsyncResult r)
         {
-            // nothing to do
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetSyncSettings(IDParam idParam, AsyncCallback c, object s)
