@@ -49,6 +49,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
         }
 
         public void EndApplyCleanUpSettings(IAsyncResult r) {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetInstallPackages(GetInstallPackagesParam param, AsyncCallback c, object s) {
@@ -87,6 +88,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
         }
 
         public void EndSetProcessAction(IAsyncResult r) {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginSetTelemetry(SetTelemetryParam param, AsyncCallback c, object s) {
@@ -101,6 +103,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
         }
 
         public void EndSetTelemetry(IAsyncResult r) {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginIsActionGuidSet(IsActionGuidSetParam param, AsyncCallback c, object s) {
@@ -141,6 +144,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services {
         }
 
         public void EndSetAdminConfig(IAsyncResult r) {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetSoftwareInventory(GetSoftwareInventoryParam param, AsyncCallback c, object s) {
