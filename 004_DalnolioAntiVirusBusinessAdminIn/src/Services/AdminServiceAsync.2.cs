@@ -97,6 +97,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndResetToDefault(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginAddGuardExclude(AddGuardExcludeParam machineNameAndExclude, AsyncCallback c, object s)
@@ -115,6 +116,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndAddGuardExclude(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetPaginatorClientSettingsDataItems(IDsParam netgroupIDs, AsyncCallback c, object s)
@@ -175,6 +177,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUninstallClients(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginDeleteNodes(IDsParam netgroupIds, AsyncCallback c, object s)
@@ -193,6 +196,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndDeleteNodes(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetIdsOfUsedRssAndTheContainingGroups(string serverName, AsyncCallback c, object s)
@@ -225,6 +229,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSetAutoUpdate(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginSetUpdate(ItemPair<IDsParam, bool> machineNamesAndProgram, AsyncCallback c, object s)
@@ -243,6 +248,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSetUpdate(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginEnableGuard(IDsParam netgroupIDs, AsyncCallback c, object s)
@@ -261,6 +267,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableGuard(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginSetRebootMode(ItemPair<IDsParam, RebootModeType> netgroupIDsAndMode, AsyncCallback c, object s)
@@ -279,6 +286,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSetRebootMode(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginEnableOutbreakShield(IDsParam param, AsyncCallback c, object s)
@@ -297,6 +305,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableOutbreakShield(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginEnableOutlookPlugin(IDsParam param, AsyncCallback c, object s)
@@ -315,6 +324,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableOutlookPlugin(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetClientView(NetgroupIDSettingsContainer<GetClientsOverViewParam> param, AsyncCallback c, object s)
@@ -420,6 +430,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyEMailSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginApplyMonitorSettings(ApplySettingsByIDParam<MonitorSettingsWithAuditing> param, AsyncCallback c, object s)
@@ -438,6 +449,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyMonitorSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginPutAuditingIntoServerLog(AuditingData auditingData, AsyncCallback c, object s)
@@ -459,6 +471,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndPutAuditingIntoServerLog(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
     }
 }
