@@ -44,6 +44,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyClientSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -96,6 +97,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSetClientFeatureSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -119,6 +121,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableDeviceType(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -142,6 +145,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableDeviceViaWhitelistEntry(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -223,6 +227,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyDeviceControlSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -243,6 +248,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyContentControlSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -262,6 +268,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyInternetControlSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -283,6 +290,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyAntiSpamSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -306,6 +314,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyWebSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -361,6 +370,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableAuditHttp(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -467,6 +477,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyFirewallSettings(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -490,6 +501,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndActivateFirewall(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
@@ -561,6 +573,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyWebWhitelistItems(IAsyncResult r)
         {
+            HandleException((r as Task<bool>));
 
         }
 
