@@ -77,12 +77,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         /// <summary>
-        /// Nothing is waited for or read here, so this returns at once even while the task is
-        /// running. An exception from AddClientMessage stays on the Task that the callback
-        /// received.
+        /// The task is passed to HandleException, so this waits for AddClientMessage and an
+        /// exception from it surfaces here.
         /// </summary>
         public void EndAddClientMessage(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         public IAsyncResult BeginDeleteMessageItems(IDsParam ids, AsyncCallback c, object s)
         {
@@ -102,11 +103,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         /// <summary>
-        /// Like the other void End methods in this class, this neither waits for the task nor
-        /// rethrows its exception.
+        /// Like the other void End methods in this class, this passes the task to
+        /// HandleException, so a failure surfaces here.
         /// </summary>
         public void EndDeleteMessageItems(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         public IAsyncResult BeginGetClientMessageItems(GetClientMessagesParam param, AsyncCallback c, object s)
         {
@@ -269,7 +272,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndApplyExchangeSettings(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
         #endregion
 
         #region Mailboxes
@@ -361,7 +366,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndApplyExchangeAntiSpamSettings(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
         #endregion
         #endregion
 
@@ -457,11 +464,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         /// <summary>
-        /// Returns immediately. Whether EnableScanJobs has finished or failed can only be seen on
-        /// the task.
+        /// The task is passed to HandleException, so a failure of EnableScanJobs surfaces here.
         /// </summary>
         public void EndEnableScanJobs(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         public IAsyncResult BeginLoadJobs(LoadJobsParam param, AsyncCallback c, object s)
         {
@@ -505,7 +513,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndDeleteJobs(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         /// <summary>
         /// Only the start of AbortJobs can be prevented by the token. An abort already sent to the
@@ -529,7 +539,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndAbortJobs(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         public IAsyncResult BeginRestartJobs(RestartJobsParam param, AsyncCallback c, object s)
         {
@@ -549,7 +561,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndRestartJobs(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         public IAsyncResult BeginAddScanJobs(AddScanJobsParam param, AsyncCallback c, object s)
         {
@@ -569,7 +583,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndAddScanJobs(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
 
         /// <summary>
         /// The IDs are passed to DeleteScanJobLogs as given, with no check for empty or duplicate
@@ -593,7 +609,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         public void EndDeleteScanJobLogs(IAsyncResult r)
-        {}
+        {
+            HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
+        }
         #endregion
     }
 }
