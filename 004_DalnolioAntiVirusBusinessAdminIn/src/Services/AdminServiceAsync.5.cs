@@ -56,11 +56,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         /// <summary>
-        /// Nothing here waits on or reads r. A caller that needs the outcome of the call, including
-        /// an exception from the service, has to inspect the task passed to the callback.
+        /// r must come from BeginReportActionDeleteFiles. The task is passed to HandleException, so
+        /// the outcome of the call, including an exception from the service, is observed here.
         /// </summary>
         public void EndReportActionDeleteFiles(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
