@@ -62,6 +62,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
     /// <param name="r">IAsyncResult value.</param>
     public void EndAddToAntiSpamBlackWhitelist(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     /// <summary>
@@ -269,6 +270,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndDeleteQuarantaineFile(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginDeleteReports(DeleteReportsParam param, AsyncCallback c, object s)
@@ -289,6 +291,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndDeleteReports(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginExportReportItems(IDsParam param, AsyncCallback c, object s)
@@ -352,6 +355,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndEditComments(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginGetCommentHistory(IDParam reportId, AsyncCallback c, object s)
@@ -414,6 +418,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndDeleteReportHistoryItems(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginExecuteReportNow(IDsParam param, AsyncCallback c, object s)
@@ -435,6 +440,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndExecuteReportNow(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginGetExecutedReport(IDParam param, AsyncCallback c, object s)
@@ -520,6 +526,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndUpdateReportDefinitionByStartupWizard(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginDeleteMailGroups(IDsParam items, AsyncCallback c, object s)
@@ -561,6 +568,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndAddMailGroups(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginGetReportDefinition(GetReportDefinitionParam id, AsyncCallback c, object s)
