@@ -166,6 +166,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndRemoteInstall(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 
@@ -219,6 +220,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndDeleteInstallInfo(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 
@@ -235,6 +237,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndDeleteInstallPackages(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 
@@ -251,6 +254,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndDeleteServerLogsByIDs(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 		public IAsyncResult BeginExportServerLogItems(ExportServerLogParam param, AsyncCallback c, Object s)
@@ -300,6 +304,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndApplySignatureUpdateSettings(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 		public IAsyncResult BeginGetUpdateServerSettings(ServerSettingsContainer<Boolean> param, AsyncCallback c, Object s)
@@ -332,6 +337,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndSetEngineRollbackSettings(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 
@@ -398,6 +404,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndSetClientSetupAgentData(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 
@@ -414,6 +421,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndSetServerAlertSettingsViewData(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 
 
@@ -464,6 +472,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndDoInternetUpdate(IAsyncResult r)
 		{
+			HandleException((r as Task<bool>));
 		}
 	}
 }
