@@ -55,7 +55,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndDeleteAdServerDomainItem(IAsyncResult r) { }
+        public void EndDeleteAdServerDomainItem(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetAdGroups(GetAdGroupsParam param, AsyncCallback c, object s)
         {
@@ -108,7 +108,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndAddAdDomain(IAsyncResult r) { }
+        public void EndAddAdDomain(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginUpdateAdDomain(ItemPair<IDParam, AdLoginItem> login, AsyncCallback c, object s)
         {
@@ -116,7 +116,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndUpdateAdDomain(IAsyncResult r) { }
+        public void EndUpdateAdDomain(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginSyncAd(SyncAdParam param, AsyncCallback c, object s)
         {
@@ -124,7 +124,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndSyncAd(IAsyncResult r) { }
+        public void EndSyncAd(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginAdCheckServerDomain(AdLoginItem credentials, AsyncCallback c, object s)
         {
@@ -140,7 +140,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndEnableBackupJobs(IAsyncResult r) { }
+        public void EndEnableBackupJobs(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginImportBackupArchives(ImportBackupArchivesParam pathsAndPassword, AsyncCallback c, object s)
         {
@@ -148,7 +148,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndImportBackupArchives(IAsyncResult r) { }
+        public void EndImportBackupArchives(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginAddBackupJobDefinitionItem(AddBackupJobParam job, AsyncCallback c, object s)
         {
@@ -156,7 +156,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndAddBackupJobDefinitionItem(IAsyncResult r) { }
+        public void EndAddBackupJobDefinitionItem(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginUpdateBackupJobByID(BackupJobDefinitionItem job, AsyncCallback c, object s)
         {
@@ -164,7 +164,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndUpdateBackupJobByID(IAsyncResult r) { }
+        public void EndUpdateBackupJobByID(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetBackups(BackupJobDefinitionItem jobDef, AsyncCallback c, object s)
         {
@@ -188,7 +188,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndDeleteAntiRansomwareWhitelistItems(IAsyncResult r) { }
+        public void EndDeleteAntiRansomwareWhitelistItems(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetAntiRansomwareWhitelistItems(List<CollectionItemPair<long?, string>> tenantIds, AsyncCallback c, object s)
         {
@@ -204,7 +204,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndDeleteExploitProtectionWhitelistItems(IAsyncResult r) { }
+        public void EndDeleteExploitProtectionWhitelistItems(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetExploitProtectionWhitelistItems(List<CollectionItemPair<long?, string>> tenantIds, AsyncCallback c, object s)
         {
@@ -220,7 +220,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndDeleteBehaviorBlockerWhitelistItems(IAsyncResult r) { }
+        public void EndDeleteBehaviorBlockerWhitelistItems(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetBehaviorBlockerWhitelistItems(List<CollectionItemPair<long?, string>> tenantIds, AsyncCallback c, object s)
         {
@@ -236,7 +236,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndDeleteBeastWhitelistItems(IAsyncResult r) { }
+        public void EndDeleteBeastWhitelistItems(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetBeastWhitelistItems(List<CollectionItemPair<long?, string>> tenantIds, AsyncCallback c, object s)
         {
