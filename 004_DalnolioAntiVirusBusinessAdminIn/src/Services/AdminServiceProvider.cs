@@ -183,9 +183,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
                             return;
                         }
 
-                        // The continuation carries the token, so once cancellation is requested no
-                        // further task is pulled.
-                        task.ContinueWith(moveNext, token);
+                        // The continuation always runs, and moveNext checks the token, so once
+                        // cancellation is requested no further task is pulled.
+                        task.ContinueWith(moveNext);
                     }
                 }
                 else
@@ -197,8 +197,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             };
 
             // The first step runs on the thread pool, so enumeration never starts on the caller's
-            // thread.
-            Task.Factory.StartNew(() => moveNext(null), token, TaskCreationOptions.None, TaskScheduler.Default);
+            // thread. It always runs, and moveNext checks the token.
+            Task.Factory.StartNew(() => moveNext(null), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
 
             return tcs.Task;
         }
