@@ -16,6 +16,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// pruned on every Register and Unregister.
         /// </summary>
         private readonly List<WeakReference> _views = new List<WeakReference>();
+        private readonly object _viewsLock = new object();
 
         [ImportingConstructor]
         public ViewSaveProxy(IUISyncContext uiSync)
@@ -25,33 +26,48 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void Register(IViewSave view)
         {
-            _views.RemoveAll(v => v.Target == null);
-            _views.Add(new WeakReference(view));
+            lock (_viewsLock)
+            {
+                _views.RemoveAll(v => v.Target == null);
+                _views.Add(new WeakReference(view));
+            }
         }
 
         public void Unregister(IViewSave view)
         {
-            _views.RemoveAll(v => v.Target == null);
-            for (var i = 0; i < _views.Count; i++)
+            lock (_viewsLock)
             {
-                if (!view.Equals(_views[i].Target))
-                    continue;
+                _views.RemoveAll(v => v.Target == null);
+                for (var i = 0; i < _views.Count; i++)
+                {
+                    if (!view.Equals(_views[i].Target))
+                        continue;
 
-                _views.RemoveAt(i);
-                return;
+                    _views.RemoveAt(i);
+                    return;
+                }
             }
         }
 
         public void Save(Action action)
         {
             // With no registered views, the action is not run either.
-            if (_views.Count < 1)
-                return;
+            lock (_viewsLock)
+            {
+                if (_views.Count < 1)
+                    return;
+            }
 
             var saveTasks = Task.Factory.StartNew(
                 () =>
                 {
-                    foreach (var v in _views)
+                    List<WeakReference> snapshot;
+                    lock (_viewsLock)
+                    {
+                        snapshot = new List<WeakReference>(_views);
+                    }
+
+                    foreach (var v in snapshot)
                     {
                         var save = v.Target as IViewSave;
                         if (save == null)
@@ -63,7 +79,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
                     }
                     // Registrations are dropped after one save round, so views must register
                     // again.
-                    _views.Clear();
+                    lock (_viewsLock)
+                    {
+                        _views.Clear();
+                    }
                 });
 
             if (action != null)
