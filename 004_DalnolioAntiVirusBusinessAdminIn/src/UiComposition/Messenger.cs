@@ -133,7 +133,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition
           {
             List<IWeakActionHandler> handlers;
             if (_items.TryGetValue(typeof(T), out handlers))
-              handlers.RemoveAll(item => !item.Invoke(message));
+              foreach (var item in handlers.ToArray())
+                if (!item.Invoke(message))
+                  handlers.Remove(item);
           }
         });
       }
@@ -145,7 +147,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition
           {
             List<IWeakActionHandler> handlers;
             if (_items.TryGetValue(typeof(T), out handlers))
-              handlers.RemoveAll(item => !item.Invoke(message));
+              foreach (var item in handlers.ToArray())
+                if (!item.Invoke(message))
+                  handlers.Remove(item);
           }
         });
         
