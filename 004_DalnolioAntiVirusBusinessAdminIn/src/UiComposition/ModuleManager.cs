@@ -136,6 +136,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.UiComposition
       }
       catch (Exception ex)
       {
+        info.IsLoaded = false;
         info.Error = ex;
       }
       finally
