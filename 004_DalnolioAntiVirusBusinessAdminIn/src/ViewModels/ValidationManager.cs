@@ -54,7 +54,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
     /// </summary>
     private void OnInstancePropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      if (!IsDirty && _propertyGetters.ContainsKey(e.PropertyName))
+      if (!IsDirty && e.PropertyName != null && _propertyGetters.ContainsKey(e.PropertyName))
         IsDirty = true;
     }
 
