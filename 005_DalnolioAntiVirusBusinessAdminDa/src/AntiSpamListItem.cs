@@ -54,6 +54,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         public AntiSpamListItem(AntiSpamListItem item)
         {
             IsUndef = item.IsUndef;
+            Deleted = item.Deleted;
+            Added = item.Added;
             Entry = item.Entry;
             ID = item.ID;
         }
