@@ -159,6 +159,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
             this.Param = item.Param;
             this.Result = item.Result;
             this.JobName = item.JobName;
+            this.HasDetails = item.HasDetails;
             this.IsGroupJob = item.IsGroupJob;
             this.GroupName = item.GroupName;
             this.GroupType = item.GroupType;
