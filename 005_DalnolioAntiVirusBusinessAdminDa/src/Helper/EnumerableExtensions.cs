@@ -9,6 +9,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 
     public static class EnumerableExtensions
     {
+        private static readonly object NullItemKey = new object();
+
         /// <summary>
         /// Returns an empty list when the source or either selector is null. SortedList.Add throws
         /// on a duplicate or null key, so keys must be unique.
@@ -133,7 +135,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
             int value;
 
             // get counts of a
-            foreach (var item in a)
+            foreach (var item in a.Cast<object>().Select(x => x ?? NullItemKey))
             {
                 if (lookup.TryGetValue(item, out value))
                 {
@@ -146,7 +148,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
             }
 
             // compare with b
-            foreach (var item in b)
+            foreach (var item in b.Cast<object>().Select(x => x ?? NullItemKey))
             {
                 if (lookup.TryGetValue(item, out value))
                 {
