@@ -174,7 +174,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 						setDiff(item);
 					}
 				}
-				newBase.AddRange(baseItems);
+				if (baseItems != null)
+				{
+					newBase.AddRange(baseItems);
+				}
 				return newBase;
 			}
 
@@ -215,6 +218,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 		static void SetValue(PropertyDescriptor prop, object instance, object value)
 		{
 			prop.SetValue(instance, value);
+		}
+
+		private static object ToDictionary(Type dictionaryType, IEnumerable pairs)
+		{
+			var result = (IDictionary)Activator.CreateInstance(dictionaryType);
+			foreach (dynamic pair in pairs)
+			{
+				result[pair.Key] = pair.Value;
+			}
+			return result;
 		}
 
 		public static T CreateDiff<T>(this T oldItem, T newItem) where T : class, new()
@@ -313,7 +326,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 									copyUp.SymmetricExceptWith((dynamic)newValue);
 									if (copyUp.Count > 0)
 									{
-										SetValue(prop, diff, Enumerable.ToList(copyUp));
+										SetValue(prop, diff, prop.PropertyType.GetGenericTypeDefinition() == typeof(Dictionary<,>) ? ToDictionary(prop.PropertyType, (IEnumerable)copyUp) : Enumerable.ToList(copyUp));
 										hasDiff = true;
 									}
 								}
@@ -343,7 +356,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 								newList.ExceptWith((dynamic)oldValue);
 								if (newList.Count > 0)
 								{
-									SetValue(prop, diff, Enumerable.ToList(newList));
+									SetValue(prop, diff, prop.PropertyType.GetGenericTypeDefinition() == typeof(Dictionary<,>) ? ToDictionary(prop.PropertyType, (IEnumerable)newList) : Enumerable.ToList(newList));
 									hasDiff = true;
 								}
 
