@@ -58,8 +58,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
                 // They are both not null
                 return this.Key.Equals(other.Key) && this.Value.Equals(other.Value);
             }
-            // Two pairs whose Key and Value are all null are equal.
-            return (this.Key == null && this.Value == null && other.Key == null && other.Value == null);
+            // Otherwise a null field equals the other's null field; non-null fields are compared.
+            return (this.Key == null || this.Key.Equals(other.Key)) &&
+                   (this.Value == null || this.Value.Equals(other.Value));
         }
         /// <summary>
         /// The hash is computed from Key and Value, the same fields Equals compares.
