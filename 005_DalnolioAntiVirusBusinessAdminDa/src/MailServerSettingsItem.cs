@@ -38,6 +38,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
                 MailServer = MailServer,
                 SmtpSettings = SmtpSettings.DeepClone(),
                 MailSender = MailSender,
+                MinutesLimit = MinutesLimit,
             };
         }
 
