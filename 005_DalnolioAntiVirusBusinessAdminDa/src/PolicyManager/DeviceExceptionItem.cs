@@ -1,5 +1,6 @@
 using Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper;
 using static Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Models.TabClientdevicewhitelist;
+using System.Linq;
 using System.Runtime.Serialization;
 using _Contracts = Dalnolio.AntiVirus.Business.Admin.Server.Infrastructure.Contracts.Policy;
 
@@ -108,7 +109,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.PolicyManage
                 && this.Deleted == other.Deleted
                 && this.IsDefinedForSelectedNetgroupID == other.IsDefinedForSelectedNetgroupID
                 && this.Added == other.Added
-                && this.DatabaseHash == other.DatabaseHash;
+                && (this.DatabaseHash == other.DatabaseHash
+                    || (this.DatabaseHash != null && other.DatabaseHash != null && this.DatabaseHash.SequenceEqual(other.DatabaseHash)));
 
         }
 
