@@ -152,6 +152,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report
 				this.Tenant           = other.Tenant; 
 				this.Comment		  = other.Comment;
 				this.IsUnifiedReport   = other.IsUnifiedReport;
+				this.MachineNameAlias = other.MachineNameAlias;
+				this.HasChildren      = other.HasChildren;
+				this.IsQuarFilePresentOnMms = other.IsQuarFilePresentOnMms;
 			}
 		}
 		#endregion constructor
