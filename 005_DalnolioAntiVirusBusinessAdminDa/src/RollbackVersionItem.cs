@@ -62,7 +62,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         public override int GetHashCode()
         {
             // Uses the same four members as Equals.
-            return this.CalcHash(ServerName, Version, Date, Invalid);
+            return this.CalcHash(ServerName?.ToUpperInvariant(), Version?.ToUpperInvariant(), Date, Invalid);
         }
     }
 }
