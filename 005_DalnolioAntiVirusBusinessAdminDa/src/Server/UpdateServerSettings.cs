@@ -85,8 +85,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server
             if (!(obj is UpdateServerSettings other)) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Calls Equals on this instance's ProxySettings, so that member is expected to be
-            // non-null here.
+            // Compares ProxySettings through the static object.Equals, so either side may be
+            // null here.
             return
                 UpdateRegion == other.UpdateRegion &&
                 Username == other.Username &&
@@ -94,7 +94,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Server
                 VersionCheck == other.VersionCheck &&
                 XdrUsername == other.XdrUsername &&
                 XdrPassword == other.XdrPassword &&
-                ProxySettings.Equals(other.ProxySettings);
+                Equals(ProxySettings, other.ProxySettings);
         }
 
         public override int GetHashCode()
