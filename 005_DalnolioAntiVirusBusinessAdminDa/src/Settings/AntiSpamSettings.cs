@@ -44,8 +44,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
         public bool Equals(AntiSpamSettings other)
         {
             return Enabled == other.Enabled &&
-                   SpamPrefix.Equals(other.SpamPrefix) &&
-                   PossibleSpamPrefix.Equals(other.PossibleSpamPrefix);
+                   string.Equals(SpamPrefix, other.SpamPrefix) &&
+                   string.Equals(PossibleSpamPrefix, other.PossibleSpamPrefix);
         }
 
         /// <summary>
