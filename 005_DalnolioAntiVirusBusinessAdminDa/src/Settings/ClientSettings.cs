@@ -104,7 +104,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
             UserMayChangeGuard = other.UserMayChangeGuard;
             UserMayChangeWeb = other.UserMayChangeWeb;
             // The copy gets its own proxy settings, including credentials.
-            ProxySettings = other.ProxySettings.DeepClone();
+            ProxySettings = other.ProxySettings?.DeepClone();
         }
 
         public ClientSettings()
