@@ -24,8 +24,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant
     }
 
     /// <summary>
-    /// The constructor starts LoginUsers empty, so Clone works on a new instance. Assigning null
-    /// later makes Clone throw.
+    /// The constructor starts LoginUsers empty. A null LoginUsers, as Convert leaves it, stays null
+    /// in Clone.
     /// </summary>
     public sealed class TenantItem
     {
@@ -67,7 +67,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant
                 ServerName = this.ServerName,
                 Description = this.Description,
                 Identifier = this.Identifier,
-                LoginUsers = this.LoginUsers.Select(user => user?.Clone()),
+                LoginUsers = this.LoginUsers?.Select(user => user?.Clone()),
                 Name = this.Name,
                 DalnoLio365Id = this.DalnoLio365Id,
                 Regnumber = this.Regnumber
@@ -115,7 +115,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Tenant
                 Name = row?.Name,
                 Description = row?.Description,
                 Identifier = row?.CustomIdentifier,
-                LoginUsers = row?.LoginUsers.Select(user => new TenantLoginData()
+                LoginUsers = row?.LoginUsers?.Select(user => new TenantLoginData()
                 {
                     Id = user?.Id ?? 0,
                     UserName = user?.UserName ?? ""
