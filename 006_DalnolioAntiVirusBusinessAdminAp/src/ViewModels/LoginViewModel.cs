@@ -93,9 +93,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
                         // Clears Info when the state has just changed to BootPaused or
                         // ServicesPaused, so an earlier error text does not stay next to a
                         // login-ready server.
-                        if ((ServerState.State != MmsProgress.BootPaused || ServerState.State != MmsProgress.ServicesPaused) &&
+                        if ((ServerState?.State != MmsProgress.BootPaused || ServerState?.State != MmsProgress.ServicesPaused) &&
                             (newProgress == MmsProgress.BootPaused || newProgress == MmsProgress.ServicesPaused) &&
-                            newProgress != ServerState.State)
+                            newProgress != ServerState?.State)
                         {
                             Info = string.Empty;
                         }
@@ -465,8 +465,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
                     // A reply without a state is accepted only if the server was not busy or the
                     // last update is over 10 seconds old. E.g. busy at 0 s, stateless reply at 4 s
                     // is ignored, one at 12 s is accepted.
-                    if (!ServerState.IsBusy 
-                        || r.State != null
+                    if (ServerState?.IsBusy != true 
+                        || r?.State != null
                         || (DateTime.Now - _lastServerStateUpdate) > _maxMmsServiceStartDelay)
                     {
                         _lastServerStateUpdate = DateTime.Now;
