@@ -239,6 +239,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
           OldSettings = null;
           Settings = new PostfixAntiSpamSettingsViewModel(PostfixAntiSpamSettings.GetDefault());
           ConflictingItems.Clear();
+          NotifyPropertyChanged(nameof (IsSettingsEnabled), nameof (IsEnableAntiSpamConflictVisible), nameof (IsEnableBlacklistConflictVisible), nameof (IsEnableWhitelistConflictVisible), nameof (IsHighSpamActionConflictVisible), nameof (IsHighSpamBodyConflictVisible), nameof (IsHighSpamSubjectConflictVisible), nameof (IsLowSpamActionConflictVisible), nameof (IsLowSpamBodyConflictVisible), nameof (IsLowSpamSubjectConflictVisible), nameof (IsMediumSpamActionConflictVisible), nameof (IsMediumSpamBodyConflictVisible), nameof (IsMediumSpamSubjectConflictVisible), nameof (IsReportHighSpamConflictVisible), nameof (IsReportLowSpamConflictVisible), nameof (IsReportMediumSpamConflictVisible));
         }));
       }
     }
