@@ -197,7 +197,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                 yield return _adminService.InvokeAsync(s => s.BeginApplyAntiSpamSettings, s => s.EndApplyAntiSpamSettings, new NetgroupIDSettingsContainer<AntiSpamSettings>
                 {
                     NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.ApplyClientForGroup ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
-                    Param = Settings.AntiSpamSettings
+                    Param = newSettings
                 });
                 // Reloading after the apply resets the baseline and refreshes the status and
                 // conflicts.
