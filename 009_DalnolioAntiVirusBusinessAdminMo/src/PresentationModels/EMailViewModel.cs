@@ -189,6 +189,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                // Set after Settings is replaced so that a CloseGap-to-Both switch lands on the
                // newly loaded settings rather than on the ones being discarded.
                TreatAsCloseGap = r.TreatAsCloseGap;
+               if (TreatAsCloseGap && Settings.MailEngine == ClientParamEMailOptionsEnginesType.CloseGap)
+                 Settings.MailEngine = ClientParamEMailOptionsEnginesType.Both;
                // These properties are derived from OldSettings and Settings, so the view re-reads
                // them after every load.
                NotifyPropertyChanged(nameof(MailHttpProxyInfoText), "MailProxyInfoText",
