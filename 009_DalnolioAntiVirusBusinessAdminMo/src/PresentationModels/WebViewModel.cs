@@ -171,10 +171,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 			if (e is null) return;
 			_currenTreeItem = e.Param.Current;
 
-			// Keeps one client per TenantId, then groups by server. For example, tenants 1, 1 and
-			// 2 on srvA and tenant 3 on srvB give ([1, 2], srvA) and ([3], srvB).
+			// Keeps one client per TenantId and server, then groups by server. For example, tenants
+			// 1, 1 and 2 on srvA and tenant 3 on srvB give ([1, 2], srvA) and ([3], srvB).
 			var tenantServerMapping = e.Param.SelectedClientTreeItems
-				.Distinct((a, b) => a.TenantId == b.TenantId)
+				.Distinct((a, b) => a.TenantId == b.TenantId && a.ServerName == b.ServerName)
 				.GroupBy(item => item.ServerName)
 				.Select(item => new CollectionItemPair<long?, string>(
 					item.Select(
