@@ -142,7 +142,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
           // Pending IDs are cleared before the action runs, so a Save or Load that the action
           // triggers finds nothing left to delete.
           _deletedIDs.Clear();
-          action();
 
           IsBusy = true;
           var d = new AuditingData(AuditingDataType.DeleteItems, currentNodeName, currentNodeType)
@@ -238,6 +237,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
           // The fresh list contains the rows removed earlier, so pending deletions no longer
           // apply.
           _deletedIDs.Clear();
+          _deletedFileNames.Clear();
           IsBusy = false;
         });
     }
