@@ -198,6 +198,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                 // After a reload the list shows server state again, so any pending deletions no
                 // longer apply.
                 _deletedIDs.Clear();
+                _deletedFileNames.Clear();
                 IsBusy = false;
             });
         }
