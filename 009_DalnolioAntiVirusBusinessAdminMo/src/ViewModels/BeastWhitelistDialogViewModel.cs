@@ -134,8 +134,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                     this._deletedIDs.Clear();
                     this.IsBusy = false;
 
-                    action();
-
                     // auditing
                     this.IsBusy = true;
                     // Server is whichever name the latest delete found, so one audit record names
@@ -219,6 +217,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
 
                 this.ListEntries.ReplaceRange(r);
                 this._deletedIDs.Clear();
+                this._deletedFileNames.Clear();
                 this.IsBusy = false;
             });
         }
