@@ -181,7 +181,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
             }
             set
             {
-                ClientSigUpdateParam.UseMmsLogin = value;
+                ClientSigUpdateParam.UseMmsLogin = (value.HasValue ? !value.Value : (bool?)null);
             }
         }
 
