@@ -231,7 +231,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 		/// Builds a fresh column list on each call. Four fixed columns come first, then one column
 		/// for each feature that the options allow. Null options show every feature. As a side
 		/// effect it replaces _tenantGridViewDataColumn. When the patch management option is on or
-		/// unset, CurrentTreeItem must be non-null, because its ServerNames are read.
+		/// unset, the patch management column is left out while CurrentTreeItem is null.
 		/// </summary>
 		public IEnumerable<GridViewColumn> InitGridViewColumns()
 		{
@@ -385,7 +385,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 			{
 				// The column is added only if at least one selected server reports the
 				// PatchManagement capability. An empty ServerNames means no column.
-				if (CurrentTreeItem.ServerNames.Any(x => _serviceSettings.HasCapabilities(x, Capabilities.PatchManagement)))
+				if (CurrentTreeItem != null && CurrentTreeItem.ServerNames.Any(x => _serviceSettings.HasCapabilities(x, Capabilities.PatchManagement)))
 				{
 					columns.Add(new GridViewDataColumn()
 					{
