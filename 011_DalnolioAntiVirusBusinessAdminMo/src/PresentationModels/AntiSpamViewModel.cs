@@ -373,6 +373,25 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
                         // Conflicts from the previous selection must not remain visible next to
                         // the defaults.
                         ConflictingItems.Clear();
+                        ConflictSettings = null;
+                        NotifyPropertyChanged("IsSettingsEnabled",
+                            "IsBlacklistItemsConflictVisible",
+                            "IsEnabledConflictVisible",
+                            "IsHighProbActionConflictVisible",
+                            "IsHighProbCreateReportsConflictVisible",
+                            "IsLowProbActionConflictVisible",
+                            "IsLowProbCreateReportsConflictVisible",
+                            "IsMediumProbActionConflictVisible",
+                            "IsMediumProbCreateReportsConflictVisible",
+                            "IsSpamWarningBodyHighConflictVisible",
+                            "IsSpamWarningBodyLowConflictVisible",
+                            "IsSpamWarningBodyMediumConflictVisible",
+                            "IsSpamWarningSubjectHighConflictVisible",
+                            "IsSpamWarningSubjectLowConflictVisible",
+                            "IsSpamWarningSubjectMediumConflictVisible",
+                            "IsUseBlacklistConflictVisible",
+                            "IsUseWhitelistConflictVisible",
+                            "IsWhitelistItemsConflictVisible");
                     });
             }
         }
