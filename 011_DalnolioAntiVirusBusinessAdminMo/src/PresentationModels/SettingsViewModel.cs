@@ -264,8 +264,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
                         }
                         else
                         {
+                            OldSettings = null;
+                            ConflictSettings = null;
                             Settings =
                                 new ExchangeSettingsViewModel(ExchangeSettings.GetDefault());
+                            ConflictingItems.Clear();
                         }
 
                         // This runs after Settings has been replaced because the IsCloseGapOnly
