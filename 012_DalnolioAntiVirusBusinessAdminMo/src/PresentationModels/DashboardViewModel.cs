@@ -636,8 +636,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
             GridViewSettings gridViewSettings;
             // Reuses the saved grid settings of the clients overview when present and clears their
             // filters, so only the state filter added next applies. The stored object is changed
-            // in place. Without saved settings a fresh object is returned that is not added to
-            // GridSettings.
+            // in place. Without saved settings a fresh object is returned and stored in
+            // GridSettings, which is created if missing.
             if (_settings.GridSettings != null && _settings.GridSettings.TryGetValue("Clients.OverviewViewAVK", out gridViewSettings))
             {
                 if (gridViewSettings.FilterSettings == null)
@@ -651,6 +651,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status.PresentationModels {
                 {
                     FilterSettings = new System.Collections.Generic.List<FilterSetting>()
                 };
+                if (_settings.GridSettings == null)
+                    _settings.GridSettings = new System.Collections.Generic.Dictionary<string, GridViewSettings>();
+                _settings.GridSettings["Clients.OverviewViewAVK"] = gridViewSettings;
             }
 
             return gridViewSettings;
