@@ -197,6 +197,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
                 (List<TenantItem> result) => {
                     if (result == null) {
                         _uiVisualizer.ShowError(ResHelper<Resources.Res>.Get("ReportDefinitionDialog.ReadTenantsError"));
+                        IsBusy = false;
+                        return;
                     }
                     Tenants.ReplaceRange(result);
                     NotifyPropertyChanged(nameof(Tenants));
@@ -480,6 +482,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
                     PageIndex = AutoLoadGrids ? ++_lastPageIndex : PageIndex,
                     PageSize = AutoLoadGrids ? (int?)null : PageSize
                 }, r => {
+                    if (r?.PayLoad != null)
                     foreach (var reportDefinition in r.PayLoad)
                         FillEmptyReportDefinition(reportDefinition);
                     result = r;
