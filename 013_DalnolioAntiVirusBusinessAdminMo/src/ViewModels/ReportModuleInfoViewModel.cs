@@ -257,7 +257,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
                         }
                     case TimeRangeType.Relative:
                         DateToString = "$$$Day_0$$$";
-                        DateFromString = "$$$Day_" + RelativeDateValue + "$$$";
+                        DateFromString = "$$$" + SelectedMetric + "_" + RelativeDateValue + "$$$";
                         break;
                     default:
                         DateFrom = null;
@@ -390,7 +390,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
             // is a fixed one.
             if (double.TryParse(DateFromString, out double _) && double.TryParse(DateToString, out double _))
             {
+                var savedFrom = DateFromString;
+                var savedTo = DateToString;
                 TimeRangeType = TimeRangeType.Absolute;
+                DateFromString = savedFrom;
+                DateToString = savedTo;
             }
             else if (!string.IsNullOrEmpty(DateFromString))
             {
