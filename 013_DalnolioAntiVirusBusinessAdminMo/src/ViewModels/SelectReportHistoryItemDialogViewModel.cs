@@ -135,13 +135,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
 
         private void OnDeleteProtocol(object o)
         {
+            var toDelete = SelectedProtocols.ToList();
             _adminService.InvokeAsync(f => f.BeginDeleteReportHistoryItems, f => f.EndDeleteReportHistoryItems,
-                new IDsParam(SelectedProtocols.Cast<ReportHistoryItem>().Select(p=>p.IDParam)),
+                new IDsParam(toDelete.Select(p=>p.IDParam)),
                 () =>
                 {
                     // Runs are removed locally once the server call completes, without reloading
                     // the list.
-                    Protocols.RemoveRange(SelectedProtocols);
+                    Protocols.RemoveRange(toDelete);
                 });
         }
         #endregion
