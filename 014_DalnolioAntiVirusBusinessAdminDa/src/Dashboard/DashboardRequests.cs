@@ -286,7 +286,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Dashboard
                     alertStatistics.AvailableMmsVersion = availableMmsVersion;
                 }
 
-                var currentMmsVersion = taskResult.Value.AvailableMmsVersion;
+                var currentMmsVersion = taskResult.Value.CurrentMmsVersion;
                 if (string.IsNullOrWhiteSpace(alertStatistics.CurrentMmsVersion) ||
                     string.CompareOrdinal(alertStatistics.CurrentMmsVersion, currentMmsVersion) > 0)
                 {
