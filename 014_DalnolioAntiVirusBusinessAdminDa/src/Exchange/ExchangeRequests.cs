@@ -185,7 +185,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Exchange
                     conflictSetting.ScanArchivesConflict |= cs.ScanArchivesConflict;
                     conflictSetting.ProxySettingsConflict |= cs.ProxySettingsConflict;
                 }
-                conflictClient = r.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, r.Server)).ToList() ?? new List<DiffNetgroupItem>();
+                conflictClient.AddRange(r.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, r.Server)).ToList() ?? new List<DiffNetgroupItem>());
             }
             // This is null when no results came back or the combined value is not an
             // ExchangeSettings.
@@ -290,7 +290,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Exchange
                     conflict.ConflictSettings.SpamWarningBodyLow |= cs.SpamWarningBodyLow;
                     conflict.ConflictSettings.SpamWarningSubjectLow |= cs.SpamWarningSubjectLow;
                 }
-                conflict.ConflictingClients = taskResult.Value?.ConflictingClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>();
+                conflict.ConflictingClients = conflict.ConflictingClients.Concat(taskResult.Value?.ConflictingClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>()).ToList();
                 sdiff = ObjectComparer.UpdateDiff(sdiff, all);
             }
             var settings = (sdiff as Infrastructure.Exchange.AntiSpamSettings);
