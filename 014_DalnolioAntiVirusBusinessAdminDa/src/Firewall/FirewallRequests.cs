@@ -218,7 +218,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Firewall
                     result.ProfileItems.AddRange(taskResult.Value.Rulesets.Select(r => new ProfileItemData { ID = r.Id.Value, Name = r.Name, ServerName = taskResult.Server }));
                 }
 
-                result.ConflictingClients = taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>();
+                result.ConflictingClients.AddRange(taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>());
             }
 
             // With no servers to read, tempRes stays null, so Settings ends up null rather than
