@@ -210,7 +210,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
           result.ReportMediumSpamConflict |= r.ConflictSettings.ReportMediumSpamConflict;
         }
 
-        result.ConflictingClients = taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>();
+        result.ConflictingClients = (result.ConflictingClients ?? new List<DiffNetgroupItem>()).Concat(taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)) ?? Enumerable.Empty<DiffNetgroupItem>()).ToList();
         sum = ObjectComparer.UpdateDiff(sum, resultSettings);
       }
       // If AllItems is empty, the loop never runs and Settings stays null. The as-cast also yields
@@ -262,7 +262,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
           result.EnableAntiVirusConflict |= r.ConflictSettings.EnableAntiVirusConflict;
          }
         
-        result.ConflictingClients = taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>();
+        result.ConflictingClients = (result.ConflictingClients ?? new List<DiffNetgroupItem>()).Concat(taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)) ?? Enumerable.Empty<DiffNetgroupItem>()).ToList();
         sum = ObjectComparer.UpdateDiff(sum, resultSettings);
       }
       // Null when no server was queried.
@@ -314,7 +314,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
           result.EnableReportsConflict |= r.ConflictSettings.EnableReportsConflict;
         }
 
-        result.ConflictingClients = taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)).ToList() ?? new List<DiffNetgroupItem>();
+        result.ConflictingClients = (result.ConflictingClients ?? new List<DiffNetgroupItem>()).Concat(taskResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, taskResult.Server)) ?? Enumerable.Empty<DiffNetgroupItem>()).ToList();
         sum = ObjectComparer.UpdateDiff(sum, resultSettings);
       }
 
