@@ -106,7 +106,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
                 // SettingsApplied starts true and is AND-ed, so any one server reporting false
                 // makes the combined result false. With no results it stays true.
                 settingsWithDiff.SettingsApplied &= diffSettings.SettingsApplied;
-                settingsWithDiff.ConflictingClients = wsr.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, wsr.Server)).ToList() ?? new List<DiffNetgroupItem>();
+                settingsWithDiff.ConflictingClients = settingsWithDiff.ConflictingClients.Concat(wsr.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, wsr.Server)) ?? Enumerable.Empty<DiffNetgroupItem>()).ToList();
             }
 
             // The "as" cast gives null if diff is not a WebSettings, which includes the case where
