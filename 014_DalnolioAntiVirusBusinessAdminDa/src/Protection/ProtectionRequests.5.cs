@@ -170,9 +170,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
                     }));
                 }
 
-                result.ConflictingClients = taskResult.Value?.ConflictClients?
-                    .Select(item => DiffNetgroupItem.Convert(item, taskResult.Server))
-                    .ToList() ?? new List<DiffNetgroupItem>();
+                result.ConflictingClients = result.ConflictingClients
+                    .Concat(taskResult.Value?.ConflictClients?
+                        .Select(item => DiffNetgroupItem.Convert(item, taskResult.Server))
+                        ?? Enumerable.Empty<DiffNetgroupItem>())
+                    .ToList();
 
                 // Folds this server's settings into the running result. The first pass starts from
                 // null, and each result is passed back in, so after the loop one object covers
