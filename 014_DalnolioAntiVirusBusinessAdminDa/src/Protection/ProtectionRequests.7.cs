@@ -176,10 +176,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Protection
                                      }));
                 }
 
-                // This is rebuilt from each server's result and tagged with that server's name. A
-                // null result or a null conflict list gives an empty list rather than null.
-                result.ConflictingClients = serverResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, serverResult.Server))
-                    .ToList() ?? new List<DiffNetgroupItem>();
+                // Each server's conflicting clients are appended, tagged with that server's name. A
+                // null result or a null conflict list adds nothing.
+                result.ConflictingClients = result.ConflictingClients.Concat(serverResult.Value?.ConflictClients?.Select(item => DiffNetgroupItem.Convert(item, serverResult.Server))
+                    ?? Enumerable.Empty<DiffNetgroupItem>()).ToList();
 
                 // The merged value starts as null and is folded with each server's settings in
                 // turn. If no server returned a result, it stays null and the defaults below are
