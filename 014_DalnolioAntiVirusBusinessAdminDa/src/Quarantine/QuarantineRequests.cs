@@ -35,8 +35,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Quarantine
                 WebResponse response = request.GetResponse();
                 DownloadFile(tempFileName, response);
             }
-            catch
+            catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Dispose();
                 // Any failure returns null, including an HTTP error status, a network error or a
                 // disk error.
                 return null;
