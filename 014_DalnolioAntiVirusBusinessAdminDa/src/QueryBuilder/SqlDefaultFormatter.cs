@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data.SqlTypes;
+using System.Globalization;
 using System.Text;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Database.QueryBuilder
@@ -70,7 +71,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.QueryBuilder
                             if (isDateTimeElement)
                                 sb.Append("'" + ((DateTime) item).ToString("s") + "'");
                             else if (isValueTypeElement)
-                                sb.Append(item);
+                                sb.Append(Format(item));
                             else
                                 sb.Append("N'" + item.ToString().Replace("'", "''") + "'");
                         }
@@ -89,7 +90,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.QueryBuilder
             if (type.IsEnum)
                 return Enum.Format(type, value, "d");
 
-            return value.ToString();
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 }
