@@ -203,7 +203,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.ReportManager
                 {
                     // TopCount keeps its default when the parameter is missing or its first value
                     // is not an integer.
-                    var topCountParam = module.ValueSubstitutionInfo.ValueTypeInfo.Find(v => v.Name == "TopCount");
+                    var topCountParam = module.ValueSubstitutionInfo.ValueTypeInfo?.Find(v => v.Name == "TopCount");
                     if (topCountParam != null && int.TryParse(topCountParam.Values.FirstOrDefault(), out var topCountInt))
                     {
                         racDef.ModuleSettings.TopCount = topCountInt;
