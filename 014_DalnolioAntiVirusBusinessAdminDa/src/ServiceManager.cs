@@ -386,7 +386,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
                 // next call opens a new one.
                 if (result.Error == MmsRequestError.NoError)
                 {
-                    _treatSecExAsNotSupportedEx[item.Server] = true;
+                    lock (_treatSecExAsNotSupportedEx)
+                    {
+                        _treatSecExAsNotSupportedEx[item.Server] = true;
+                    }
                 }
                 else
                 {
@@ -506,7 +509,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
             {
                 if (error.Error == MmsRequestError.NoError)
                 {
-                    _treatSecExAsNotSupportedEx[item.Server] = true;
+                    lock (_treatSecExAsNotSupportedEx)
+                    {
+                        _treatSecExAsNotSupportedEx[item.Server] = true;
+                    }
                 }
                 else
                 {
@@ -522,10 +528,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
         {
             // A security failure on a server that never answered successfully is treated as a
             // plain communication error.
-            return (_treatSecExAsNotSupportedEx.ContainsKey(item.Server) &&
-                    _treatSecExAsNotSupportedEx[item.Server])
-                ? MmsRequestError.OutdatedProductVersion
-                : MmsRequestError.CommunicationException;
+            lock (_treatSecExAsNotSupportedEx)
+            {
+                return (_treatSecExAsNotSupportedEx.ContainsKey(item.Server) &&
+                        _treatSecExAsNotSupportedEx[item.Server])
+                    ? MmsRequestError.OutdatedProductVersion
+                    : MmsRequestError.CommunicationException;
+            }
         }
 
         internal TaskResult<TResult> Execute<TService, TResult>(string server,
@@ -543,6 +552,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
                 return result;
 
             var error = Worker(item, action, out result.Value, useToken);
+            if (!useToken)
+                item.Dispose();
             if (throwError)
                 HandleErrorIfResultFailed(result, error);
 
@@ -614,9 +625,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
                 return result;
 
             ServiceItem item;
-            if (!_server.TryGetValue(server, out item))
+            var isTemporary = !_server.TryGetValue(server, out item);
+            if (isTemporary)
                 item = new ServiceItem(new LoginData() {Server = server});
             var error = Worker(item, action, out result.Value, useToken);
+            if (isTemporary)
+                item.Dispose();
 
             // Only a value that is a QueryResult is inspected. Its licence codes 2 and 1 replace
             // whatever error the worker reported; other codes leave it unchanged.
