@@ -153,6 +153,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database
 				CloseOrAbort(channel);
 			}
 
+			if (!successful)
+				Close(true);
+
 			return successful;
 		}
 
