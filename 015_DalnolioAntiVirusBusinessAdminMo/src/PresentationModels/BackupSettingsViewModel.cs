@@ -379,7 +379,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 
             // Only servers with the MMS capability are offered; the filter is deferred and runs
             // when the dialog's Init enumerates it.
-            IEnumerable<string> serverNames = CurrentTreeItem.ServerNames.Where(
+            IEnumerable<string> serverNames = (CurrentTreeItem?.ServerNames ?? Enumerable.Empty<string>()).Where(
                 server => _serviceSettings.HasCapabilities(server, Capabilities.MMS));
 
             _uiVisualizer.ShowDialogModel<ISelectFoldersDialogViewModel>(this,
@@ -405,7 +405,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                         return true;
                     },
                     Init = o => (o as ISelectFoldersDialogViewModel)?.InitView(new List<string>(),
-                                                                      CurrentTreeItem.ServerNames.Where(server => serverNames.Contains(server)),
+                                                                      (CurrentTreeItem?.ServerNames ?? Enumerable.Empty<string>()).Where(server => serverNames.Contains(server)),
                                                                       false,
                                                                       QueryType.None,
                                                                       true,
