@@ -224,7 +224,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
             object diff = null;
 
             // The checked clients must be collected before the payload is built.
-            GetCheckedItems();
+            if (CurrentTreeItem.ServerNames.Count == 1 && !ClientSelector.IsBusy)
+            {
+                GetCheckedItems();
+            }
 
             // Only the ApplyDiff apply type sends just the changed values. Every other type
             // sends the full settings.
