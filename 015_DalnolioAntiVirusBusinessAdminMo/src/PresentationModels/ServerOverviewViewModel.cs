@@ -216,12 +216,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
     {
       if (obj is MapSelectorEventArgs)
       {
-        // A selector event replaces the whole selection. A selection-change event only appends the
-        // added items.
+        // A selector event replaces the whole selection. A selection-change event removes the
+        // removed items and appends the added items.
         _selectedItems.ReplaceRange((obj as MapSelectorEventArgs).SelectedItems.Cast<ServerItemViewModel>());
       }
       else if (obj is MapEventArgs)
       {
+        foreach (var removed in ((obj as MapEventArgs)?.EventArgs as SelectionChangeEventArgs).RemovedItems.Cast<ServerItemViewModel>().ToList())
+        {
+          _selectedItems.Remove(removed);
+        }
         _selectedItems.AddRange(((obj as MapEventArgs)?.EventArgs as SelectionChangeEventArgs).AddedItems.Cast<ServerItemViewModel>());
       }
 
@@ -229,6 +233,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
       BindClientCommand.RaiseCanExecuteChanged();
       ServerDetailsCommand.RaiseCanExecuteChanged();
       SetupWizardCommand.RaiseCanExecuteChanged();
+      SyncServerCommand.RaiseCanExecuteChanged();
+      AuthorizeServerCommand.RaiseCanExecuteChanged();
+      AllowAutoUpdateCommand.RaiseCanExecuteChanged();
     }
 
     /// <summary>
@@ -302,6 +309,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                                   {
                                     item.Authorized = true;
                                   }
+                                  _uiSync.Execute(() =>
+                                  {
+                                    AuthorizeServerCommand.RaiseCanExecuteChanged();
+                                    SyncServerCommand.RaiseCanExecuteChanged();
+                                    BindClientCommand.RaiseCanExecuteChanged();
+                                  });
                                 });
     }
 
@@ -361,6 +374,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
           {
             item.AllowAutoUpdate = true;
           }
+          _uiSync.Execute(() => AllowAutoUpdateCommand.RaiseCanExecuteChanged());
         });
     }
 
