@@ -129,6 +129,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                 return;
             }
 
+            Settings.SyncSettings.SyncTimesCronFormat = SyncTimesToCrontabString();
+
             if (ObjectComparer.CreateDiff(_oldSettings, Settings.SyncSettings) != null)
             {
                 _moduleService.ChangeModuleMessage = ResHelper<Res>.Get("Common.MsgTextSaveSettings");
