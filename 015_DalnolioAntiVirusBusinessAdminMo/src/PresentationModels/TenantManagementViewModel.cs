@@ -210,6 +210,7 @@ public class TenantManagementViewModel : ViewModel, ITenantManagementViewModel, 
                             return false;
                         }
                         tenant.LoginUsers = editTenantViewModel?.GetSelectedLoginUsers();
+                        TenantItemViewModel editedItem = SelectedTenants.First();
                         _adminService.InvokeAsync((IAdminServiceAsync b2) => b2.BeginUpdateTenant, (IAdminServiceAsync e2) => e2.EndUpdateTenant, tenant, delegate (TenantItem result)
                         {
                             if (result == null)
@@ -217,7 +218,10 @@ public class TenantManagementViewModel : ViewModel, ITenantManagementViewModel, 
                                 _uiVisualizer.ShowError(ResHelper<Res>.Get("TenantManagement.msgSaveError"));
                             }
                             _messenger.Publish(new ClientTreeReloadEvent(true), false);
-                            Replace(SelectedTenants.First(), new TenantItemViewModel(result));
+                            if (result != null && Tenants.Contains(editedItem))
+                            {
+                                Replace(editedItem, new TenantItemViewModel(result));
+                            }
                         });
                     }
                     return true;
@@ -285,7 +289,7 @@ public class TenantManagementViewModel : ViewModel, ITenantManagementViewModel, 
                 IsBusy = true;
                 _adminService.InvokeAsync((IAdminServiceAsync b) => b.BeginDeleteTenants, (IAdminServiceAsync b) => b.EndDeleteTenants, selectedTenants, delegate
                 {
-                    Tenants.RemoveRange(SelectedTenants);
+                    Tenants.RemoveRange(Tenants.Where((TenantItemViewModel item) => selectedTenants.Contains(item.TenantItem)).ToList());
                     _messenger.Publish(new ClientTreeReloadEvent(true), false);
                     IsBusy = false;
                 });
@@ -346,7 +350,10 @@ public class TenantManagementViewModel : ViewModel, ITenantManagementViewModel, 
                         {
                             _uiVisualizer.ShowError(ResHelper<Res>.Get("TenantManagement.msgCreateError"));
                         }
-                        Tenants.Add(new TenantItemViewModel(result));
+                        else
+                        {
+                            Tenants.Add(new TenantItemViewModel(result));
+                        }
                         _messenger.Publish(new ClientTreeReloadEvent(true), false);
                         IsBusy = false;
                     });
