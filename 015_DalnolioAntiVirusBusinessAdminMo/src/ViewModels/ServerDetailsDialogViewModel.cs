@@ -115,7 +115,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
 
         /// <summary>
         /// Setting MmsItem first raises change notifications for every derived label before the
-        /// client list arrives. A null or empty result leaves AssignedClients as it was.
+        /// client list arrives. A null or empty result empties AssignedClients.
         /// </summary>
         public void UpdateView(ServerItem serverItem)
         {
@@ -125,6 +125,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 {
                     if (r != null && r.Any())
                         AssignedClients.ReplaceRange(r);
+                    else
+                        AssignedClients.Clear();
 
                     IsBusy = false;
                 });
@@ -141,7 +143,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 // Every derived getter reads MmsItem, so a new MmsItem-based property refreshes in
                 // the view only if its name is added here.
                 NotifyPropertyChanged("EngineB", "EngineA", "IsBindClientEnabled", "ServerUpdateStatus", "ServerVersion","CurrentServerType", "LastAccess", 
-                    "ClientUpdateVersion", "LblEngineA", "IsBindClientEnabled");
+                    "ClientUpdateVersion", "LblEngineA", "IsBindClientEnabled", "IsEngineBVisible");
             }
         }
 
