@@ -77,7 +77,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
             {
                 // Because this property is the negation of SelectAuto, an incoming value equal to
                 // the stored SelectAuto is the case that changes state.
-                if (!(value == null && StepwiseUpdateSettingsItem.SelectAuto != null || (StepwiseUpdateSettingsItem.SelectAuto == value.Value)))
+                if (!(value == null && StepwiseUpdateSettingsItem.SelectAuto != null || (value != null && StepwiseUpdateSettingsItem.SelectAuto == value.Value)))
                 {
                     return;
                 }
