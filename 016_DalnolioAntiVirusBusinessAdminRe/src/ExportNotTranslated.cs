@@ -39,7 +39,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                     foreach (XmlNode node in baseFileDoc.SelectNodes("//data"))
                     {
                         string rawKey = node.Attributes["name"].Value;
-                        string value = node["value"].FirstChild.Value;
+                        string value = node["value"].FirstChild?.Value ?? string.Empty;
                         string comment = node["comment"]?.FirstChild?.Value;
 
                         bool translated = HasTranslation(path, rawKey, value, comment);
