@@ -33,13 +33,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                 if (cancel) break;
 
                 // After "use for all", the chosen type is applied without querying the server. A
-                // differential choice leaves both flags set, so the job appears in both ID lists.
+                // differential choice sets only the differential flag, as in the dialog branch.
                 if (useforall && type != null)
                 {
-                    job.Param = job.Param | TabBackupjob.Param.FullBackupJob;
-                    job.Param = job.Param & ~TabBackupjob.Param.Executed;
-                    if (type == TabBackupjob.Type.DiffBackup)
+                    if (type == TabBackupjob.Type.FullBackup)
+                        job.Param = job.Param | TabBackupjob.Param.FullBackupJob;
+                    else
                         job.Param = job.Param | TabBackupjob.Param.DiffBackupJob;
+                    job.Param = job.Param & ~TabBackupjob.Param.Executed;
                 }
                 else
                 {
