@@ -83,7 +83,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         break;
                     case JobItemType.RestoreJob:
                         // Restore jobs are matched by backup ID only, without the server name.
-                        if (backupJobDefinitionItems.Select(j => j.IDParam.ID).Contains(((RestoreJobViewModel)item).BackupId.Value))
+                        if (((RestoreJobViewModel)item).BackupId.HasValue && backupJobDefinitionItems.Select(j => j.IDParam.ID).Contains(((RestoreJobViewModel)item).BackupId.Value))
                             items.Add(item);
                         break;
                     case JobItemType.BackupJobDefinition:
@@ -143,11 +143,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             }
             var scans = SelectedJobItems.Where(job => job.JobItemType == JobItemType.ScanJob).Cast<ScanJobViewModel>().ToList();
             // Only the selected scans' IDs are used, so nested scans are found one level deep and
-            // are matched by ID without the server name.
-            List<int> ids = scans.Select(job => job.IDParam.ID).ToList();
+            // are matched by server name and ID.
+            List<IDParam> ids = scans.Select(job => job.IDParam).ToList();
             // nested jobs to abort
             scans.AddRange(_allJobs.Where(job => job.JobItemType == JobItemType.ScanJob).Cast<ScanJobViewModel>()
-                                   .Where(job => job.MotherID != null && ids.Contains(job.MotherID.Value)));
+                                   .Where(job => job.MotherID != null && ids.Contains(new IDParam(job.ServerName, job.MotherID.Value))));
             foreach (var s in scans)
             {
                 s.State = Server.Infrastructure.Models.TabJob.State.Aborted;
