@@ -591,7 +591,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 
             if (sel != null)
             {
-                _selMbxItems.Clear();
+                _selMbxItems = new ObservableCollection<ExchangeFolderItemViewModel>();
                 foreach (var item in sel)
                 {
                     _selMbxItems.Add(item);
