@@ -377,9 +377,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         private void SetFileNames(object obj)
         {
             RestoreJobViewModel.RestoreFiles.Clear();
-            // Clearing first keeps unticked files from lingering. The walk starts at Items[0] only
-            // and requires Items to be non-empty.
-            AddFiles(Items[0]);           
+            // Clearing first keeps unticked files from lingering. The walk covers every top-level
+            // node in Items.
+            foreach (var item in Items)
+            {
+                AddFiles(item);
+            }
         }
 	}
 }
