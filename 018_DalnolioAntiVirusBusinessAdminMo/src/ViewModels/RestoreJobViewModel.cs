@@ -236,7 +236,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                 {                    
                     _restoreJobItem.Result = value;
                     // StateDescription reads Result, so it is raised here too.
-                    NotifyPropertyChanged(nameof(Result), nameof(StateDescription));
+                    NotifyPropertyChanged(nameof(Result), nameof(StateDescription), nameof(HasDetails));
                 }                                
             }
         }
@@ -268,7 +268,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                 if (_restoreJobItem.TimeStampFinished != value)
                 {                    
                     _restoreJobItem.TimeStampFinished = value;
-                    NotifyPropertyChanged("TimeStampFinished");
+                    NotifyPropertyChanged(nameof(Date));
                 }
             }
         }
