@@ -46,7 +46,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         if (this._jobItem == value)
           return;
         this._jobItem = value;
-        this.NotifyPropertyChanged("JobItem");
+        if (this._jobFolders != null)
+        {
+          this._jobFolders.CollectionChanged -= new NotifyCollectionChangedEventHandler(this.OnJobFoldersChanged);
+          this._jobFolders = null;
+        }
+        this.NotifyPropertyChanged("JobItem", "JobFolders");
       }
     }
 
@@ -652,7 +657,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
               int? filesToScan = this.FilesToScan;
               string str2;
               // A percentage is shown only when FilesToScan is above zero, which keeps the
-              // division away from zero. Scanned must then have a value. The cast truncates, so 2
+              // division away from zero. A missing Scanned count counts as zero. The cast truncates, so 2
               // of 3 shows "66%", and 45 of 180 shows "25%". Nothing caps the result at 100.
               if (!(filesToScan.GetValueOrDefault() > 0 && filesToScan.HasValue))
               {
@@ -660,7 +665,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
               }
               else
               {
-                double percent = (double) this.Scanned.Value / (double) filesToScan.GetValueOrDefault() * 100.0;
+                double percent = (double) this.Scanned.GetValueOrDefault() / (double) filesToScan.GetValueOrDefault() * 100.0;
                 str2 = " (" + ((int) percent).ToString() + "%)";
               }
               return str1 + str2;
