@@ -71,10 +71,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 								// lazy and runs again each time Archives is enumerated.
 								Archives = a.Where(item => item.Result == Server.Infrastructure.Models.TabBackupjob.Result.Successfully &&
 														item.CountFiles > 0);
-								if (Archives.Any())
-								{
-									SelectedArchive = Archives.First();
-								}
+								SelectedArchive = Archives.FirstOrDefault();
 							}
 							IsBusy = false;
 						});
@@ -82,6 +79,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 				else
 				{
 					Archives = new List<BackupItem>();
+					SelectedArchive = null;
 				}
 			}
 		}
