@@ -164,7 +164,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                 {
                     foreach (GetExchangeMailboxResult r in result)
                     {
-                        foreach (string item in r.Items)
+                        foreach (string item in r.Items ?? Enumerable.Empty<string>())
                         {
                             _folderItems.Add(new ExchangeFolderItemViewModel { Folder = item, InUse = false , MachineName = r.MachineName });
                         }
