@@ -263,8 +263,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         {
             // The cast assumes scan-job items, which the CanExecute check guarantees. Rows leave
             // the list only after the service call completes.
+            var toDelete = SelectedProtocols.ToList();
             _adminService.InvokeAsync(service => service.BeginDeleteScanJobLogs, service => service.EndDeleteScanJobLogs,
-                new IDsParam( SelectedProtocols.Cast<ScanJobLogItem>().Select( p => p.IDParam)), () => Protocols.RemoveRange(SelectedProtocols));
+                new IDsParam( toDelete.Cast<ScanJobLogItem>().Select( p => p.IDParam)), () => Protocols.RemoveRange(toDelete));
         }
 
         #region Internal Methods
