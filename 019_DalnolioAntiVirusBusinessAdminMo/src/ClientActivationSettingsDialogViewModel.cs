@@ -335,13 +335,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             foreach (var rule in _selectedRules.OrderByDescending(item => item.Priority))
             {
                 var rule2 = Rules.OrderBy(item => item.Priority).FirstOrDefault(item => item.Priority > rule.Priority);
-                if (rule2 != null)
+                if (rule2 != null && !_selectedRules.Contains(rule2))
                 {
-                    // The swap expects neighbouring priorities to differ by exactly one: 3 and 4
-                    // become 4 and 3. Only Priority values change; the Rules collection keeps its
-                    // order.
-                    rule2.Priority--;
-                    rule.Priority++;
+                    // The two priority values are exchanged: 3 and 4 become 4 and 3. Only
+                    // Priority values change; the Rules collection keeps its order.
+                    var priority = rule2.Priority;
+                    rule2.Priority = rule.Priority;
+                    rule.Priority = priority;
                 }
             }
         }
@@ -353,10 +353,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             foreach (var rule in _selectedRules.OrderBy(item => item.Priority))
             {
                 var rule2 = Rules.OrderByDescending(item => item.Priority).FirstOrDefault(item => item.Priority < rule.Priority);
-                if (rule2 != null)
+                if (rule2 != null && !_selectedRules.Contains(rule2))
                 {
-                    rule2.Priority++;
-                    rule.Priority--;
+                    var priority = rule2.Priority;
+                    rule2.Priority = rule.Priority;
+                    rule.Priority = priority;
                 }
             }
         }
@@ -438,7 +439,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     ClientType = 15,
                     RuleType = 1,
                     GroupPattern = string.Empty,
-                    Priority = Rules.Count + 1,
+                    Priority = Rules.Any() ? Rules.Max(item => item.Priority) + 1 : 1,
                     Enabled = true
                 })),
                 Click = delegate (object o, DialogButton b)
