@@ -88,7 +88,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // The parent is replaced only on request. The two-argument overload never changes it.
             if (setParent)
             {
-                viewModel.Parent = newViewModel;
+                viewModel.Parent = newViewModel.Parent;
             }
         }
 
@@ -114,7 +114,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // root down. Each step then looks up its child in the level expanded before it.
             toExpand.Reverse();
 
-            TreeViewItemViewModel toExpandItem = SelectedTreeViewItem;
+            TreeViewItemViewModel toExpandItem = null;
 
             foreach (var item in toExpand)
             {
@@ -124,7 +124,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     continue;
                 }
 
-                toExpandItem = toExpandItem == null ? SelectedTreeViewItem : toExpandItem.Children.First(c => c == item);
+                toExpandItem = toExpandItem == null ? item : toExpandItem.Children.First(c => c == item);
                 toExpandItem.Expanded = true;
             }
         }
@@ -203,6 +203,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     // is reinitialised.
                     _messenger.Publish(new GlobalBusyEvent(false));
                     _messenger.Publish(new InitialiseConfigurationTreeEvent());
+                    onSuccess?.Invoke(null);
                 });
         }
 
