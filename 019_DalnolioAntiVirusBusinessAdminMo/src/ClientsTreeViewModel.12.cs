@@ -109,7 +109,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
         /// <summary>
         /// Returns true to abort the deletion and false to go ahead. Only the first matching case
-        /// in the else-if chain shows its warning. Each abort flag is read right after ShowDialog,
+        /// in the else-if chain shows its warning. Each abort flag is read right after the dialog call,
         /// so it counts only if the callback has run by then; otherwise the method returns false.
         /// </summary>
         private bool DeleteGroup()
@@ -210,6 +210,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
                 if (_selectedItem.Item.Type == (int)ELEMENT_TYPE.ASSET_GROUP && ClientsHelper.HasSubgroup(_selectedItem.Item.ID))
                 {
+                    bool abortDeleteGroup = false;
+
                     _uiVisualizer.Show(this,
                         new IServices.UIVisualizerService.DialogOptions
                         {
@@ -227,12 +229,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                         {
                             if (r == IServices.UIVisualizerService.CustomDialogResults.No)
                             {
+                                abortDeleteGroup = true;
                                 return true;
                             }
 
                             return false;
                         });
-                    return false;
+                    return abortDeleteGroup;
                 }
                 else if (profiles.Any())
                 {
@@ -259,6 +262,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                         // lists the backup group label and the asset group label on separate
                         // lines.
                         string groups = string.Join(Environment.NewLine, assignments.ToArray());
+                        bool abortDeleteGroup = false;
 
                         _uiVisualizer.Show(this,
                             new IServices.UIVisualizerService.DialogOptions
@@ -277,11 +281,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                             {
                                 if (r == IServices.UIVisualizerService.CustomDialogResults.No)
                                 {
+                                    abortDeleteGroup = true;
                                     return true;
                                 }
 
                                 return false;
                             });
+
+                        if (abortDeleteGroup)
+                        {
+                            return true;
+                        }
                     }
                 }
             }
@@ -346,7 +356,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             .Unwrap()
             .ContinueWith(t =>
             {
-                CachedItems(t.Result[0]);
+                CachedItems(t.Status == TaskStatus.RanToCompletion ? t.Result[0] : null);
 
                 if (checkLicenses)
                 {
