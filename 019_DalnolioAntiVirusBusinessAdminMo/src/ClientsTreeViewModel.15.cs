@@ -63,6 +63,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 					UIVisualizerService.CustomDialogIcons.Warning,
 					x =>
 					{
+						stop = x != UIVisualizerService.CustomDialogResults.Yes;
 					});
 			}
 
