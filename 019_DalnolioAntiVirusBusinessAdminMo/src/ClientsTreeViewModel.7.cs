@@ -138,7 +138,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             var newItems = new List<ClientTreeItem>();
             if (newClientNames.Count > 0)
             {
-                var parentId = _selectedItem.Item.IDParam;
+                var parentId = currentItem.Item.IDParam;
                 yield return
                     _adminService.InvokeAsync<CollectionItemPair<string, IDParam>, List<ItemPair<string, int>>>(
                         s => s.BeginActivateClients,
@@ -331,11 +331,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
         private void OnActivate(object obj)
         {
             // Uses the command parameter when one is given, otherwise the selected node.
-            var currentItem = obj != null ? obj as ClientTreeItem : _selectedItem.Item;
+            var currentItem = obj != null ? obj as ClientTreeItem : _selectedItem?.Item;
             // && binds tighter than ||, so this returns for null or for any type other than GROUP
             // or TENANT.
             if (currentItem == null || currentItem.Type != NetgroupType.GROUP &&
                 currentItem.Type != NetgroupType.TENANT) return;
+            // The activation sequence creates and shows the stubs under the selected node, so it
+            // runs only when that node is the requested group.
+            if (_selectedItem?.Item == null || _selectedItem.Item.ID != currentItem.ID ||
+                !string.Equals(_selectedItem.Item.ServerName, currentItem.ServerName,
+                    StringComparison.OrdinalIgnoreCase)) return;
             IsBusy = true;
             // IsBusy is cleared only after the whole activation sequence has run.
             _adminService.InvokeAsync(ActivateClientsTask(currentItem.TenantId), () => { IsBusy = false; });
