@@ -25,7 +25,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 _netgroupID = value;
 
                 // Activated is computed from the netgroup, so it is raised with it.
-                NotifyPropertyChanged( nameof(NetgroupID), nameof(Activated) );
+                NotifyPropertyChanged( nameof(NetgroupID), nameof(Activated), nameof(ShowNotAuthorizedWarning) );
 
             }
         }
