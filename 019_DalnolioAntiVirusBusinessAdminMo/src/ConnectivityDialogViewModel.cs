@@ -31,6 +31,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 	{
 		private readonly IConnectivityService _connectivityService;
 
+		private DispatcherTimer _retryTimer;
+
 		public ObservableCollection<ServerConnectivity> ServerConnectivity { get; } = new ObservableCollection<ServerConnectivity>();
 
 		public ObservableCollection<string> OpenCategories { get; } = new ObservableCollection<string>();
@@ -52,6 +54,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 					.Add(new PropertyGroupDescription { PropertyName = $"Server" });
 
 				this.View = new ConnectivityDialog { DataContext = this };
+				this.View.Unloaded += (_, __) => _retryTimer?.Stop();
+				this.View.Loaded += (_, __) => CheckConnectivityRetry();
 			}
 #pragma warning restore S1199 // Nested code blocks should be used only for grouping statements that otherwise wouldn't be allowed.
 		}
@@ -139,6 +143,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
 		private void CheckConnectivityRetry()
 		{
+			_retryTimer?.Stop();
+
 			// All is true for an empty list, so an empty list schedules no retry.
 			if (this.ServerConnectivity.All((status) => status.ConnectivityStatus == Services.ServerConnectionState.Ok))
 			{
@@ -153,9 +159,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			};
 			timer.Tick += (_, __) =>
 			{
-				OnRefresh(null);
 				timer.Stop();
+				OnRefresh(null);
 			};
+			_retryTimer = timer;
 			timer.Start();
 		}
 	}
