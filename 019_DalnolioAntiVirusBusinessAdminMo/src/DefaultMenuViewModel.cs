@@ -112,7 +112,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             if (e == null)
                 return;
 
-            if (e.SaveLastModuleMenu)
+            if (e.SaveLastModuleMenu && _items != null)
             {
                 // This has to run before _items is cleared below, because it searches the current
                 // list.
