@@ -66,6 +66,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 _ => SelectedItems.Any() && SelectedItems.Select(s => s.Item.ServerName).Distinct().All(s => _serviceSettings.HasWriteMode(s)));
 
             View = new ManageInstallPackagesDialog {DataContext = this};
+            // The periodic refresh runs only while the dialog is shown.
+            View.Unloaded += (s, e) => _timer.Stop();
+            View.Loaded += (s, e) =>
+            {
+                if (_tenants != null)
+                {
+                    _timer.Start();
+                }
+            };
 
             SelectedItems.CollectionChanged += SelectedItems_CollectionChanged;
         }
