@@ -205,9 +205,9 @@ public partial class SearchComputerDialogViewModel : ViewDialogModelBase, ISearc
         {
             if (_mmsNames.Count > 0)
             {
-                // Write access comes from the settings entry of the selected server name. With no
+                // Write access comes from the settings entry of the first selected server name. With no
                 // server selected, write mode is false.
-                return _serviceSettings.Server.ContainsKey(_mmsNames.SingleOrDefault()) && _serviceSettings.Server[_mmsNames.SingleOrDefault()].IsWriteMode;
+                return _serviceSettings.Server.ContainsKey(_mmsNames.FirstOrDefault()) && _serviceSettings.Server[_mmsNames.FirstOrDefault()].IsWriteMode;
             }
             return false;
         }
