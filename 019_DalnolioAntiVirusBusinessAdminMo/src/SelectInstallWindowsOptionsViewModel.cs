@@ -180,10 +180,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
       get => _tenantId;
       set
       {
-        // Only a real tenant change clears the displayed group path.
+        // Only a real tenant change clears both group paths.
         if (_tenantId == value)
           return;
         _tenantId = value;
+        DefaultGroup = "";
         LocalizedDefaultGroup = "";
       }
     }
