@@ -359,6 +359,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                          OffsiteProfile = -1
                      });
                      ConflictingItems.Clear();
+                     NotifyPropertyChanged("EnableOffsiteProfileChange", "FirewallProfile", "OffsiteProfile", "IsSettingsEnabled",
+                         "IsEnableFirewallConflictVisible", "IsEnableOffsiteConfigChangeConflictVisible",
+                         "IsEnableOffsiteConfigConflictVisible", "IsFirewallProfileConflictVisible", "IsOffsiteProfileConflictVisible",
+                         "IsReportBlockedAppsConflictVisible", "IsUserMayDeactivateFirewallConflictVisible");
                  });
             }
         }
