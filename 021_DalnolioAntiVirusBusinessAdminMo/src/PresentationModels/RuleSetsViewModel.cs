@@ -90,7 +90,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                 // non-null diff means the set's own fields changed; otherwise only rules flagged
                 // Modified or Added count.
                 if ((_oldRuleSet != null) && ObjectComparer.CreateDiff(_oldRuleSet, SelectedRuleSet.RuleSet) != null) return true;
-                return _rules.Any(rule => rule.Modified || rule.Added);
+                return _deletedIDs.Any() || _rules.Any(rule => rule.Modified || rule.Added);
             }
 
         }
@@ -130,6 +130,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
 
         private void RefreshRules()
         {
+            _deletedIDs.Clear();
             if (SelectedRuleSet != null)
             {
                 IsBusy = true;
@@ -558,6 +559,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
             if (SelectedRuleSet == null) return;
             _oldRuleSet = null;
             _rules.Clear();
+            _deletedIDs.Clear();
             IsBusy = true;
             _adminService.InvokeAsync<IDParam, FirewallRuleSet>(
                 s => s.BeginGetFirewallRuleSet,
@@ -608,6 +610,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                             rule.Added = false;
                         }
                         _oldRuleSet = new FirewallRuleSet(SelectedRuleSet.RuleSet);
+                        _deletedIDs.Clear();
                     });
         }
 
