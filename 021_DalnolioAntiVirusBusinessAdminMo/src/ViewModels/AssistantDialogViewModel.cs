@@ -293,7 +293,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
                         {
                             Direction = Direction,
                             Access = Access,
-                            Protocol = TabPolicy.Protocol.All,
+                            Protocol = Protocol,
                             StartPort = port.ToString(System.Globalization.CultureInfo.InvariantCulture),
                             UseCase = TabPolicy.UseCase.FWCase_If_apply,
                             Description = ResHelper<Res>.Get("RuleSetsView.strDefaultAssistentDescription"),
