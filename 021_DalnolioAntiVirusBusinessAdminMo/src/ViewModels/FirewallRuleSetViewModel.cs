@@ -28,13 +28,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
             get { return _ruleSet; }
             set
             {
-                // Uses FirewallRuleSet's Equals. Assigning a new set does not rebuild Rules, yet
+                // Uses FirewallRuleSet's Equals. Assigning a new set rebuilds Rules from it, and
                 // later collection changes write into the new set, because the handler reads the
                 // field.
                 if (_ruleSet.Equals(value))
                     return;
 
                 _ruleSet = value;
+                if (_ruleSet.Rules != null)
+                    Rules.ReplaceRange(_ruleSet.Rules.Select(r => new FirewallRuleViewModel(r)).ToList());
                 NotifyPropertyChanged(nameof(RuleSet));
             }
         }
