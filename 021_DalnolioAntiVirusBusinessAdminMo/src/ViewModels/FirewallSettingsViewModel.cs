@@ -24,12 +24,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
             set
             {
                 // Only a different instance counts as a change. Swapping it raises
-                // "RuleSetViewItem" only, so bindings to the flag properties below are not
-                // refreshed by this.
+                // "RuleSetViewItem" and every property that reads through to the settings.
                 if (!ReferenceEquals(_settings, value))
                 {
                     _settings = value;
                     NotifyPropertyChanged("RuleSetViewItem");
+                    NotifyPropertyChanged(nameof(Settings), nameof(EnableFirewall));
+                    NotifyPropertyChanged(nameof(EnableOffsiteConfig), nameof(EnableOffsiteConfigChange));
+                    NotifyPropertyChanged(nameof(ReportBlockedApps), nameof(ReportBlockedAppsString));
+                    NotifyPropertyChanged(nameof(UserMayDeactivateFirewall), nameof(UserMayDeactivateFirewallString));
+                    NotifyPropertyChanged(nameof(FirewallProfile), nameof(OffsiteProfile));
                 }
             }
         }
