@@ -165,8 +165,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels {
         public PortRange GetItem()
         {
             // A missing start becomes 0. The end stays null when neither SelectedEnd nor End
-            // yields a number. UsePortEnd is not consulted here.
-            return new PortRange(GetStartPort().GetValueOrDefault(), GetEndPort());
+            // yields a number, or while UsePortEnd is off.
+            return new PortRange(GetStartPort().GetValueOrDefault(), UsePortEnd ? GetEndPort() : null);
         }
 
         public bool IsValid()
