@@ -38,7 +38,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
             // This checks every loaded report, not the selection. Count > 0 is needed because
             // All() is true on an empty list.
             DeleteDependentReportsCommand = new DelegateCommand(OnDeleteDependentReports,
-                o => CurrentTreeItem.Current.Type.IsExchangeNode() && !HideDependentReports && _items.Count > 0 &&
+                o => !CurrentTreeItem.Current.Type.IsExchangeNode() && !HideDependentReports && _items.Count > 0 &&
                      _items.All(IsWriteMode));
 
             AddGuardExceptionCommand = new DelegateCommand(OnAddGuardException,
