@@ -64,27 +64,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
         {
             if (_report != null)
             {
+                var selectedItem = SelectedItem;
                 var insertParam = new InsertBehaviourWhitelistItemParam()
                 {
-                    ApplicationName = SelectedItem.FileName,
-                    Hash = SelectedItem.Hash,
+                    ApplicationName = selectedItem.FileName,
+                    Hash = selectedItem.Hash,
                     ServerNames = new System.Collections.Generic.List<string>() { _report.ServerName },
                     ReportId = _report.ID
                 };
 
-                // The success callback reads SelectedItem when the insert completes, not when the
-                // command was invoked.
+                // The success callback uses the item that was selected when the command was
+                // invoked.
                 _adminService.InvokeAsync(p => p.BeginInsertBehaviourWhitelistItem, p => p.EndInsertBehaviourWhitelistItem, insertParam, () =>
                 {
                     var auditingData = new AuditingData(Server.Infrastructure.Contracts.Log.AuditingDataType.WhitelistBBItemAdded, "TreeNodeAllMms", Server.Infrastructure.Models.TabNetgroup.NetgroupType.BbAllMms);
                     auditingData.Server = _report.ServerName;
-                    auditingData.Data.Add("1", SelectedItem.FileName);
+                    auditingData.Data.Add("1", selectedItem.FileName);
 
                     _adminService.InvokeAsync(p => p.BeginPutAuditingIntoServerLog, p => p.EndPutAuditingIntoServerLog, auditingData, null);
 
                     // Remove first so the count reflects the whitelisted process; the dialog
                     // closes once none remain.
-                    Items.Remove(SelectedItem);
+                    Items.Remove(selectedItem);
                     if (Items.Count == 0)
                     {
                         RaiseCloseRequest(true);
