@@ -109,11 +109,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 
                 if (value != null)
                 {
-                    // An item with no vendor forces the VendorRules use case and clears the vendor
+                    // An item with no vendor forces the Hash use case and clears the vendor
                     // flag. An item with a vendor leaves WhitelistUsecase as it was.
                     if (string.IsNullOrEmpty(value.Vendor))
                     {
-                        WhitelistUsecase = TabPolicy.UseCase.VendorRules;
+                        WhitelistUsecase = TabPolicy.UseCase.Hash;
                         UseWhitelistAndVendorNotEmpty = false;
                     }
                     else
