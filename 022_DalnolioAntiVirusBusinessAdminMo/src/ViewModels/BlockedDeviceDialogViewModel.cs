@@ -229,6 +229,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             // The CollectionViewSource builds its View only once Source is set. The UnblockMode
             // setter assigns a filter on that View.
             _deviceItems.Source = _devices;
+            _deviceItems.View.Filter = item => item != null && !string.IsNullOrEmpty(((DeviceExtendedData)item).VolumeID);
 
             // Created last so its bindings find the commands and rules already in place.
             View = new Dialogs.BlockedDeviceDialog();
@@ -445,7 +446,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                 return items;
             }
 
-            var regex = new Regex(@"<item>.*</item>");
+            var regex = new Regex(@"<item>.*?</item>");
             var matches = regex.Matches(xmlData);
 
             var dataStartTag = "<data type=\"1\">";
