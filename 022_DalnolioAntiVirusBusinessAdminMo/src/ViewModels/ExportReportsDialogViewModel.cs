@@ -185,7 +185,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             // The IDs are taken now, so reports added or selected after Init are not part of the
             // export.
             AllIDs = new IDsParam(items.Select(rep => rep.IDParam));
-            SelectedIDs = new IDsParam(selectedItems.Select(rep => rep.IDParam));
+            SelectedIDs = new IDsParam((selectedItems ?? Enumerable.Empty<ReportItemViewModel>()).Select(rep => rep.IDParam));
         }
 
         /// <summary>
