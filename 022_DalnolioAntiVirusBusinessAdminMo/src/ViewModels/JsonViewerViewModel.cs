@@ -115,6 +115,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             // Paths are upper-cased, so two paths that differ only in case make ToDictionary
             // throw.
             Dictionary<string, string> dictionary = tokens.ToDictionary(t => t.Path.ToUpper(), t => t.ToString());
+            Values.Clear();
             foreach (var item in dictionary)
             {
                 // The first path segment becomes the category. "A.B.C" gives category "A" and key
