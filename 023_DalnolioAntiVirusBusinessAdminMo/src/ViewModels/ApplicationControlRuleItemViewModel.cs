@@ -84,7 +84,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 				if (_item.MD5 != value)
 				{
 					_item.MD5 = value;
-					NotifyPropertyChanged( "ApplicationMD5");
+					NotifyPropertyChanged("MD5");
 				}
 			}
 		}
@@ -269,7 +269,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 		        if (_item.Added != value)
 		        {
 		            _item.Added = value;
-                    NotifyPropertyChanged("Deleted");
+                    NotifyPropertyChanged("Added");
 		        }
 		    }
 		}
@@ -282,7 +282,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 		        if (_item.IsUndef != value)
 		        {
 		            _item.IsUndef = value;
-                    NotifyPropertyChanged("Deleted");
+                    NotifyPropertyChanged("IsUndef");
 		        }
 		    }
 		}
