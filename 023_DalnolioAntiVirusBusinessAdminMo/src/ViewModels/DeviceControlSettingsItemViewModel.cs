@@ -65,6 +65,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 			{
 				if (value != _data)
 				{
+					if (_data == null)
+					{
+						_data = new ObservableCollectionEx<ClientDeviceItemViewModel>();
+						_data.CollectionChanged += OnDataCollectionChanged;
+					}
 					_data.ReplaceRange(value);
 					NotifyPropertyChanged("Data");
 				}
