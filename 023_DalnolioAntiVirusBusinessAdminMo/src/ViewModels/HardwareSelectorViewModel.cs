@@ -81,9 +81,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                 {
                     _filterType = value;
                     NotifyPropertyChanged("FilterType");
-                    // This keeps devices whose ValidFlags share at least one bit with the filter,
+                    // This keeps devices whose ValidFlags contain every bit of the filter,
                     // re-applied to the list already loaded.
-                    DeviceItems.ReplaceRange(_allDeviceItems.Where(o => (o.DeviceInfoItem.ValidFlags & (int)_filterType) > 0));
+                    DeviceItems.ReplaceRange(_allDeviceItems.Where(o => (o.DeviceInfoItem.ValidFlags & (int)_filterType) == (int)_filterType));
                 }
             }
         }
@@ -314,10 +314,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
 
                     Tenants.ReplaceRange(tenants);
                 }
-
-                if (Tenants.Any())
+                else
                 {
-                    SelectedTenantId = Tenants.First().Key;
+                    Tenants.Clear();
+                }
+
+                long? tenantId = Tenants.Any() ? Tenants.First().Key : null;
+                if (SelectedTenantId != tenantId)
+                {
+                    SelectedTenantId = tenantId;
+                }
+                else
+                {
+                    LoadMachinesNames();
                 }
             }
             else
@@ -351,7 +360,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             {
                 string message = ResHelper<Res>.Get("HardwareSelector.ClientNotClearlyIdentifiable");
 
-                DeviceItems.Clear();
+                yield return _uiSync.Execute(() => DeviceItems.Clear());
                 // The warning is skipped when the resource text is empty.
                 if (!string.IsNullOrEmpty(message))
                 {
@@ -360,9 +369,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             }
             else
             {
-                // This is null when the result has no Items; the filter below uses ?. for that
-                // case.
-                _allDeviceItems = result.Items?.Select(item => new DeviceInfoItemViewModel(item)).ToList();
+                // This is empty when the result has no Items.
+                _allDeviceItems = result.Items?.Select(item => new DeviceInfoItemViewModel(item)).ToList() ?? new List<DeviceInfoItemViewModel>();
                 // The device collections are changed through _uiSync here because this runs inside
                 // the async invoke. FromLocalMachine changes them directly on the caller.
                 yield return _uiSync.Execute(() =>
