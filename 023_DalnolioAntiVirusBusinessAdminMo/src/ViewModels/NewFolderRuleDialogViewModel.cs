@@ -96,7 +96,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             NotifyPropertyChanged(
                 nameof(ApplicationSubPath),
                 nameof(ApplicationPath),
-                nameof(Description));
+                nameof(Description),
+                nameof(IsUNCPath));
         }
 
         [ImportingConstructor]
@@ -150,7 +151,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                             // This writes Model directly and skips the ApplicationPath setter, so
                             // notifications are raised by hand.
                             Model.ApplicationPath = m.SelectedFileName;
-                            NotifyPropertyChanged(nameof(ApplicationSubPath), nameof(ApplicationPath), nameof(Description));
+                            NotifyPropertyChanged(nameof(ApplicationSubPath), nameof(ApplicationPath), nameof(Description), nameof(IsUNCPath));
                         }
                         return isValid;
                     }
