@@ -130,7 +130,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
 		{
 			EmptyDataTemplateBehavior behavior = obj as EmptyDataTemplateBehavior;
 
-			behavior?.LoadTemplateIntoGridView((bool)args.NewValue);
+			if (behavior?.AssociatedObject == null)
+			{
+				return;
+			}
+
+			behavior.LoadTemplateIntoGridView((bool)args.NewValue);
+			behavior._lastItemsCount = -1;
+			behavior.SetVisibility();
 		}
 	}
 }
