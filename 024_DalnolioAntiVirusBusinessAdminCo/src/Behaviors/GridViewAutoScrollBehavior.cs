@@ -19,7 +19,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
         private RadGridView associatedObject;
         /// <summary>
         /// Holds one instance per grid, created on first use and reused on every later IsEnabled
-        /// change for that grid.
+        /// change for that grid while it is loaded.
         /// </summary>
         private static Dictionary<RadGridView, GridViewAutoScrollBehavior> instances = new Dictionary<RadGridView, GridViewAutoScrollBehavior>();
         public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.RegisterAttached("IsEnabled", typeof(bool), typeof(GridViewAutoScrollBehavior), new PropertyMetadata(OnIsEnabledPropertyChanged));
@@ -75,6 +75,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
         {
             this.UnsubscribeFromDragDropEvents();
             this.associatedObject.Loaded -= AssociatedObject_Loaded;
+            this.associatedObject.Unloaded -= AssociatedObject_Unloaded;
+            instances.Remove(this.associatedObject);
         }
 
         private void Initialize()
@@ -83,10 +85,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
             // once the template is applied. A grid that has already loaded gets no handlers until
             // it loads again.
             this.associatedObject.Loaded += AssociatedObject_Loaded;
+            this.associatedObject.Unloaded += AssociatedObject_Unloaded;
+        }
+
+        private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
+        {
+            this.UnsubscribeFromDragDropEvents();
+            instances.Remove(this.associatedObject);
         }
 
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
         {
+            instances[this.associatedObject] = this;
             this.SubscribeToDragDropEvents();
         }
 
