@@ -269,7 +269,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
          // Suspending notifications makes the grid regroup once rather than once per default
          // descriptor.
          AssociatedObject.GroupDescriptors.SuspendNotifications();
-         AssociatedObject.GroupDescriptors.AddRange(DefaultGroups);
+         AssociatedObject.GroupDescriptors.AddRange(DefaultGroups.Where(g => !AssociatedObject.GroupDescriptors.Contains(g)).ToList());
          AssociatedObject.GroupDescriptors.ResumeNotifications();
       }
 
@@ -320,9 +320,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
                   column = grid.Columns.OfType<GridViewDataColumn>().FirstOrDefault(item => item.UniqueName == temp.UniqueName);
                   if (column == null)
                      continue;
-                  // A stored index of 0, or one at or beyond the current column count, leaves the
-                  // column where it is.
-                  if (grid.Columns.Count > temp.DisplayIndex && temp.DisplayIndex > 0)
+                  // A stored index that is negative, or at or beyond the current column count, leaves
+                  // the column where it is.
+                  if (grid.Columns.Count > temp.DisplayIndex && temp.DisplayIndex >= 0)
                      column.DisplayIndex = temp.DisplayIndex;
                   if (temp.IsAutoWidth)
                   {
