@@ -19,7 +19,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
 
 		public static bool GetEnabled(DependencyObject d)
 		{
-			return (bool)d.GetValue(EnabledProperty);
+			return (bool?)d.GetValue(EnabledProperty) ?? false;
 		}
 
 		private static void OnEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -36,7 +36,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
 				return;
 			}
 
-			bool needToAdjust = (bool)e.NewValue && !Infrastructure.Helpers.Helper.UseHardwareCapability;
+			bool needToAdjust = ((bool?)e.NewValue ?? false) && !Infrastructure.Helpers.Helper.UseHardwareCapability;
 
 			// Scroll bars are forced visible only for these three types; other ItemsControls keep
 			// their visibility but still get deferred scrolling.
