@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 
 namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
 {
@@ -31,8 +32,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
         }
 
         /// <summary>
-        /// Only a ColumnDefinition already inside a Grid is handled. Without a parent Grid the
-        /// change is not applied.
+        /// Only a ColumnDefinition inside a Grid is handled. One set before it joins a Grid is
+        /// handled once the dispatcher reaches Loaded priority; if it still has no parent Grid,
+        /// the change is not applied.
         /// </summary>
         private static void ColumnMargin_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -41,6 +43,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
             {
                 var parent = columnDefinition.Parent;
                 var grid = parent as Grid;
+                if(grid == null && parent == null)
+                {
+                    // Set in markup before the definition was added to its Grid: apply once it is.
+                    columnDefinition.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(delegate
+                    {
+                        if (columnDefinition.Parent is Grid)
+                            ColumnMargin_Changed(d, e);
+                    }));
+                }
                 if(grid != null)
                 {
                     // Reapplying on Loaded covers children that were added after the property was
