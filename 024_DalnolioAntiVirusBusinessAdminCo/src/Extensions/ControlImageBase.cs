@@ -94,8 +94,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
                         {
                             iconAdorner.Visibility = visibility;
                             // The icon height follows the element's current ActualHeight. The
-                            // tooltip is applied only when the adorner is created.
+                            // tooltip follows the current Tooltip value; a null or empty one
+                            // removes it, as in the adorner's constructor.
                             iconAdorner.IconControl.Height = frameworkElement.ActualHeight;
+                            iconAdorner.IconControl.ToolTip = string.IsNullOrEmpty(tooltip) ? null : tooltip;
                             return;
                         }
                     }
