@@ -70,9 +70,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
                 for (var i = 0; i < columns.Count(); i++)
                 {
                     var footerCell = new TableCell();
-                    if (grid.Columns[i].AggregateFunctions.Any())
+                    if (columns[i].AggregateFunctions.Any())
                     {
-                        AddHeaderValue(footerCell, grid.AggregateResults[i].FormattedValue.ToString());
+                        var functionName = columns[i].AggregateFunctions.First().FunctionName;
+                        var result = grid.AggregateResults.FirstOrDefault(a => a.FunctionName == functionName);
+                        AddHeaderValue(footerCell, result != null ? result.FormattedValue.ToString() : string.Empty);
                     }
                     else
                     {

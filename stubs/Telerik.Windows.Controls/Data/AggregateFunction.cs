@@ -10,6 +10,11 @@ namespace Telerik.Windows.Data
     {
         public string Caption { get; set; }
 
+        /// <summary>
+        /// The name that finds this function's result, made from the type and the instance.
+        /// </summary>
+        public string FunctionName => GetType().Name + "_" + GetHashCode();
+
         public string ResultFormatString { get; set; }
 
         public abstract object Calculate(IEnumerable<object> values);

@@ -9,12 +9,15 @@ namespace Telerik.Windows.Data
         public AggregateResult(object value, AggregateFunction function)
         {
             Value = value;
+            FunctionName = function.FunctionName;
             FormattedValue = string.IsNullOrEmpty(function.ResultFormatString)
                 ? value
                 : string.Format(function.ResultFormatString, value);
         }
 
         public object Value { get; }
+
+        public string FunctionName { get; }
 
         public object FormattedValue { get; }
     }
