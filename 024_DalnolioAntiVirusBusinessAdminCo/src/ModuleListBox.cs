@@ -20,7 +20,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
                 case Key.Left:
                 case Key.Up:
                     // Arrow keys wrap around. Up on the first of 4 items selects index 3.
-                    nextItem = Items[SelectedIndex == 0 ? Items.Count - 1 : SelectedIndex - 1];
+                    nextItem = Items[SelectedIndex <= 0 ? Items.Count - 1 : SelectedIndex - 1];
                     break;
                 case Key.Right:
                 case Key.Down:
