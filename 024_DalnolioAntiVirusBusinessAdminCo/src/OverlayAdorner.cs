@@ -28,7 +28,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
         }
 
         /// <summary>
-        /// Each change adds another adorner, and none is removed here. If the element has no
+        /// Each change replaces the overlay adorners on the adorned element. If the element has no
         /// adorner layer yet, the change is dropped and is not retried.
         /// </summary>
         private static void OnAdornerLayerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -41,6 +41,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
                 // The nearest ScrollViewer below the Window is adorned when there is one;
                 // otherwise the element itself is adorned.
                 adornedElement = FindParentElement<System.Windows.Controls.ScrollViewer>(adornedElement as FrameworkElement) ?? (d as UIElement);
+
+                var existing = layer.GetAdorners(adornedElement);
+                if (existing != null)
+                {
+                    foreach (var old in existing)
+                    {
+                        var oldContent = old as ContentAdorner;
+                        if (oldContent != null)
+                        {
+                            oldContent.Child = null;
+                            layer.Remove(oldContent);
+                        }
+                    }
+                }
 
                 layer.Add(new ContentAdorner(adornedElement)
                 {
@@ -114,7 +128,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
             {
                 get
                 {
-                    return 1;
+                    return _child == null ? 0 : 1;
                 }
             }
 
@@ -131,7 +145,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
             {
                 Point location = new Point(0, 0);
                 Rect newSize = new Rect(location, finalSize);
-                _child.Arrange(newSize);
+                if (_child != null)
+                {
+                    _child.Arrange(newSize);
+                }
 
                 return finalSize;
             }
