@@ -126,6 +126,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
 
             if (e.Key == Key.Return && Text.Length > 0)
             {
+                _timer.Stop();
                 RaiseDelayedTextChangedEvent();
                 e.Handled = true;
             }
