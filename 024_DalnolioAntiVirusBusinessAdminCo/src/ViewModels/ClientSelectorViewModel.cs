@@ -126,9 +126,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 {
                     Load(child as ClientTreeItemViewModel);
                     child.IsExpanded = true;
-                    // First() throws if a top-level child has no children of its own, so each one
-                    // needs at least one.
-                    var serverNode = child.Children.First();
+                    // A top-level child without children of its own is left as it is.
+                    var serverNode = child.Children.FirstOrDefault();
+                    if (serverNode == null)
+                        continue;
                     Load(serverNode as ClientTreeItemViewModel);
                     serverNode.IsExpanded = true;
                 }
@@ -246,9 +247,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                         }
                     }
 
-                    // After expanding, only agent nodes are matched, so a group ID without a view
-                    // model beforehand stays unchecked.
-                    selected = _cachedItemViewModels.Find(p => p.Item.IDParam.Equals(id) && p.Item.Type.IsAgent());
+                    // After expanding, the node with this ID is matched whatever its type.
+                    selected = _cachedItemViewModels.Find(p => p.Item.IDParam.Equals(id));
                 }
                 if (selected != null)
                 {
@@ -308,7 +308,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 
                 if (temp.Type.CanHaveChildren())
                 {
-                    foreach (ClientTreeItem child in _cachedItems.Where(item => item.ParentID == temp.ID))
+                    foreach (ClientTreeItem child in _cachedItems.Where(item => item.ParentID == temp.ID && item.ServerName == temp.ServerName))
                     {
                         if (child.Type.CanHaveChildren())
                         {
