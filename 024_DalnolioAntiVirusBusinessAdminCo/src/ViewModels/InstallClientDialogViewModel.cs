@@ -345,7 +345,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             if (_serviceSettings.Server != null)
             {
                 // Host addresses come from the first server only.
-                var addresses = _serviceSettings.Server[serverName].MmsNetworkAddresses;
+                var addresses = serverName != null && _serviceSettings.Server.ContainsKey(serverName)
+                    ? _serviceSettings.Server[serverName].MmsNetworkAddresses
+                    : null;
 
                 if (addresses != null)
                 {
@@ -463,14 +465,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             else
             {
                 LanguageCodes.ReplaceRange(languageCodes);
-                if (LanguageCodes.FirstOrDefault(l => l.Equals(_settings.UiLanguage.Replace('_', '-'),
-                        StringComparison.OrdinalIgnoreCase)) == null)
-                {
-                    SelectedLanguageCode = LanguageCodes.First();
-                }
+                SelectedLanguageCode = LanguageCodes.FirstOrDefault(l => l.Equals(_settings.UiLanguage.Replace('_', '-'),
+                        StringComparison.OrdinalIgnoreCase)) ?? LanguageCodes.First();
             }
 
-            SelectedLanguageCode = LanguageCodes.Count > 0 ? LanguageCodes.First() : string.Empty;
+            SelectedLanguageCode = LanguageCodes.Count > 0 ? SelectedLanguageCode : string.Empty;
         }
 
         /// <summary>
