@@ -116,6 +116,8 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         {
             RefreshCommand.RaiseCanExecuteChanged();
             DeleteCommand.RaiseCanExecuteChanged();
+            ShowLogCommand.RaiseCanExecuteChanged();
+            InstallCommand.RaiseCanExecuteChanged();
         }
 
         private bool IsInstallComandEnabled()
