@@ -59,7 +59,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 if (_selServerValue != value)
                 {
                     _selServerValue = value;
-                    ComputerName = value.Name;
+                    if (value != null)
+                        ComputerName = value.Name;
                     NotifyPropertyChanged(nameof(SelServerValue));
                 }
             }
