@@ -64,7 +64,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 if (_mailGroupItem.Name != value)
                 {
                     _mailGroupItem.Name = value;
-                    NotifyPropertyChanged("Name");
+                    NotifyPropertyChanged("MailGroupName");
                 }
             }
         }
