@@ -522,14 +522,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                     // r.MailServerSettings itself, so edits change that object while the clone
                     // keeps the loaded values.
                     _oldSettings = r.MailServerSettings.DeepClone();
-                    _oldMailGroups = r.MailGroups.Select(m => m.DeepClone()).ToList();
+                    // Only groups with no tenant, or whose tenant is among the items passed to
+                    // Init, are shown and kept as baseline. This requires Init to have set
+                    // _tenantItems before the first Load.
+                    var shownGroups = r.MailGroups.Where(mg => _tenantItems.Select(ti => (long?)ti.Id).Contains(mg.TenantId) || !mg.TenantId.HasValue).ToList();
+                    _oldMailGroups = shownGroups.Select(m => m.DeepClone()).ToList();
 
                     Settings = new MailOptionsItemViewModel(r.MailServerSettings);
 
-                    // Only groups with no tenant, or whose tenant is among the items passed to
-                    // Init, are shown. This requires Init to have set _tenantItems before the
-                    // first Load.
-                    MailGroups.ReplaceRange(r.MailGroups.Select(item => new MailGroupItemViewModel(item)).Where(mg => _tenantItems.Select(ti => (long?)ti.Id).Contains(mg.TenantId) || !mg.TenantId.HasValue));
+                    MailGroups.ReplaceRange(shownGroups.Select(item => new MailGroupItemViewModel(item)));
                     IsBusy = false;
                 });
         }
@@ -603,7 +604,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                                                    // into the baseline.
                                                    _oldSettings = Settings.MailServerSettingsItem.DeepClone();
                                                    _oldMailGroups.ReplaceRange(
-                                                       MailGroups.Select(m => m.MailGroupItem));
+                                                       MailGroups.Select(m => m.MailGroupItem.DeepClone()));
                                                    IsBusy = false;
                                                    // The continuation runs after the baseline reset and
                                                    // after IsBusy is cleared, so a Load started from
