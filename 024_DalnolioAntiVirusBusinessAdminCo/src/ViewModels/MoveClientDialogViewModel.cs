@@ -261,11 +261,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
       IsBusy = true;
       var idsParam = new IDsParam(netgroupIds.Select(n => new IDParam(serverName, n)));
       // This call and the node load run side by side. _canBeMovedToOtherTenant keeps true until
-      // its answer arrives and is read only when a node expands.
+      // its answer arrives; a negative answer rebuilds any nodes already built.
       _adminService.InvokeAsync<IDsParam, bool>(b => b.BeginCanBeMovedToOtherTenant, b => b.EndCanBeMovedToOtherTenant,
         idsParam, r =>
         {
           _canBeMovedToOtherTenant = r;
+          if (!r)
+          {
+            SelectedNetgroupItem = null;
+            foreach (ClientTreeItemViewModel root in _items)
+            {
+              root.IsLoadOnDemandEnabled = true;
+              Load(root);
+            }
+          }
         });
       // _taskId is passed by ref so that SaveTask can cancel this load.
       _adminService.InvokeAsync<GetNodesParam, List<ClientTreeItem>>(b => b.BeginGetNodes, b => b.EndGetNodes, new GetNodesParam
