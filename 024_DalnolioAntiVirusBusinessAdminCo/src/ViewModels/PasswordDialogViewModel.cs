@@ -195,6 +195,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                                          // The mobile rules apply only when Init requested
                                          // digits-only input.
                                          if (!_allowDigitsOnly) { return true; }
+                                         if (!MustEnterPassword && string.IsNullOrEmpty(Password)) { return true; }
                                          return Password.All(char.IsDigit) && IsValidMobilePassword(Password, true);
                                      })
 
