@@ -79,6 +79,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             // Replaces the account object. Username and Password then read and write this instance
             // directly.
             AccountParam = account;
+            NotifyPropertyChanged("Username");
+            NotifyPropertyChanged("Password");
             _validateFields = validateFields;
             UseDomain = useDomain;
             Init(caption);
@@ -195,7 +197,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 domainName = Environment.MachineName;
             }
 
-            AccountParam.Username = domainName + "\\" + Environment.UserName;
+            Username = domainName + "\\" + Environment.UserName;
         }
 
         public bool IsValid()
