@@ -64,7 +64,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 if (_securityState != value)
                 {
                     _securityState = value;
-                    NotifyPropertyChanged("SecurityState");
+                    NotifyPropertyChanged("SecurityState", "Authorized", "State", "ImageSource", "SecurityRisks");
                 }
             }
         }
