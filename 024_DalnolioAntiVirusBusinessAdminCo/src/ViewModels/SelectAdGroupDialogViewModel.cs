@@ -59,6 +59,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             set { if (_selectedServerDomainItem != value)
                   {
                       _selectedServerDomainItem = value;
+                      NotifyPropertyChanged(() => SelectedServerDomainItem);
                       RefreshCurrentTreeFromCache();
                       DeleteCommand.RaiseCanExecuteChanged();
                       EditCommand.RaiseCanExecuteChanged();
@@ -193,6 +194,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                     new GetAllAdGroupsParam { Server = _serverName, ServerDomainIds = serverDomainIDs},
                     r =>
                     {
+                        if (r == null)
+                            return;
+
                         foreach (var entry in r)
                         {
                             var groups = entry.Value.AdGroupItems;
@@ -234,6 +238,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         {
             // This runs when enumeration starts, not when Init is called.
             _serverItems.Clear(); // make sure there are no old collection items
+            _allGroupsFromAllServerDomains.Clear();
 
             // STEP 1: Request info from the server
             yield return GetAllServerDomains();
@@ -473,7 +478,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                         return false;
 
                     if (button == DialogButton.Ok)
+                    {
                         viewmodel.OnOk();
+                        _addedNewServerDomain = true;
+                    }
 
                     if (button == DialogButton.Cancel)
                     {
