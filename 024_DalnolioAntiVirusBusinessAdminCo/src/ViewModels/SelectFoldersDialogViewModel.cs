@@ -181,8 +181,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             set
             {
                 SetValue(value);
-                // IsPathValid depends on the node type, so it has to be re-raised here.
-                NotifyPropertyChanged(nameof(IsPathValid));
+                // IsPathValid and AllowPlaceHolders depend on the node type, so they have to be re-raised here.
+                NotifyPropertyChanged(nameof(IsPathValid), nameof(AllowPlaceHolders));
             }
         }
 
@@ -452,6 +452,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             AllowPlaceHolders = allowPlaceHolders;
             FileFolderMode = selectionMode;
             Servers.ReplaceRange(serverNames);
+            NotifyPropertyChanged(nameof(IsServerVisible));
 
             if (Servers.Count > 0)
                 SelectedServer = Servers.First();
@@ -510,10 +511,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 // Edit is disabled.
                 if (eventArgs.SelectedItems.Count == 0)
                 {
+                    SelectedFolders.Clear();
                     SelectedFolder = null;
                 }
                 else if (eventArgs.SelectedItems.Count == 1)
                 {
+                    SelectedFolders.Clear();
                     SelectedFolder = eventArgs.SelectedItem as string;
                 }
                 else
