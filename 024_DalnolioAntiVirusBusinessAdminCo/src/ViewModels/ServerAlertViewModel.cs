@@ -231,6 +231,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 								}
 								// Reset the unsaved-changes baseline to the reloaded groups.
 								_oldMailGroups = MailGroups.Select(m => m.MailGroupItem.DeepClone()).ToList();
+								if (SelectedMailGroup != null)
+								{
+									// Point the selection at the reloaded group so later option edits reach the saved list.
+									SelectedMailGroup = MailGroups.FirstOrDefault(m => m.ID == SelectedMailGroup.ID);
+									if (SelectedMailGroup != null)
+									{
+										SelectedMailGroup.MailGroupItem.AlertOptions = AlertSettings.MailAlertOptionsItem;
+									}
+									else
+									{
+										AlertSettings = new ServerAlertSettingsViewModel(MailAlertOptionsItem.GetDefaults());
+									}
+									NotifyPropertyChanged("IsMailGroupSelected", "AlertSettings");
+								}
 								IsBusy = false;
 							});
 					});
