@@ -263,7 +263,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             if (obj is MapSelectorEventArgs arg)
             {
                 _selectedDiffItems.ReplaceRange(arg.SelectedItems.Cast<DiffNetgroupItem>());
-                DiffItemSelectionChangedCommand.RaiseCanExecuteChanged();
+                ApplyGroupSettingsCommand.RaiseCanExecuteChanged();
+                SelectClientCommand.RaiseCanExecuteChanged();
             }
         }
         #endregion //Event handlers
