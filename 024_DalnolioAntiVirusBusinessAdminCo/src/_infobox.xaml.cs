@@ -40,9 +40,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
             set => SetValue(TypeProperty, value);
         }
 
-        public Brush BorderColor { get; set; }
+        public static readonly DependencyProperty BorderColorProperty = DependencyProperty.Register(
+            nameof(BorderColor), typeof(Brush), typeof(InfoBox));
 
-        public string VelleNiaIcon { get; set; }
+        public Brush BorderColor
+        {
+            get => (Brush)GetValue(BorderColorProperty);
+            set => SetValue(BorderColorProperty, value);
+        }
+
+        public static readonly DependencyProperty VelleNiaIconProperty = DependencyProperty.Register(
+            nameof(VelleNiaIcon), typeof(string), typeof(InfoBox));
+
+        public string VelleNiaIcon
+        {
+            get => (string)GetValue(VelleNiaIconProperty);
+            set => SetValue(VelleNiaIconProperty, value);
+        }
 
         public string Text
         {
@@ -50,7 +64,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
             set => SetValue(TextProperty, value);
         }
 
-        public string StatusText { get; set; }
+        public static readonly DependencyProperty StatusTextProperty = DependencyProperty.Register(
+            nameof(StatusText), typeof(string), typeof(InfoBox));
+
+        public string StatusText
+        {
+            get => (string)GetValue(StatusTextProperty);
+            set => SetValue(StatusTextProperty, value);
+        }
 
         /// <summary>
         /// Sets the border brush, glyph and localized label from Type. Each call creates new
@@ -89,7 +110,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
 
         public InfoBox()
         {
-            // Runs before InitializeComponent so that these plain properties already hold the
+            // Runs before InitializeComponent so that these properties already hold the
             // fallback look when the XAML first reads them.
             UpdateAppearanceBasedOnType();
             InitializeComponent();
