@@ -14,7 +14,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
             DependencyProperty.RegisterAttached("Document", typeof(string), typeof(SimpleWebBrowser),
                 new UIPropertyMetadata(null, DocumentPropertyChanged));
 
-        private static WebBrowser _browser;
+        private WebBrowser _browser;
 
         public SimpleWebBrowser()
         {
@@ -39,15 +39,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls
             // code that set the property.
             try
             {
-                // Nothing is shown until some instance has created the browser.
-                if (_browser == null) return;
+                // Nothing is shown until this instance has created the browser.
+                var control = target as SimpleWebBrowser;
+                if (control == null || control._browser == null) return;
+                var browser = control._browser;
                 var content = e.NewValue as string;
                 // Navigating to a blank page and writing empty text clears the previous document
                 // before the new text is assigned.
-                _browser.Navigate("about:blank");
-                if (_browser.Document != null)
-                    _browser.Document.Write(string.Empty);
-                _browser.DocumentText = content;
+                browser.Navigate("about:blank");
+                if (browser.Document != null)
+                    browser.Document.Write(string.Empty);
+                browser.DocumentText = content;
             }
             catch (Exception)
             {
