@@ -78,6 +78,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndReportActionMoveToQuarantine(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -94,6 +95,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndReportActionMoveFromQuarantine(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -110,6 +112,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndReportActionCureVirus(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -126,6 +129,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndReportActionCureVirusMoveFromQuarantine(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -142,6 +146,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUpdateScanJobById(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -176,6 +181,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyPostfixAntiSpamSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -210,6 +216,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyPostfixCommonSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -244,6 +251,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplySquidSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -298,6 +306,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUpdateAccountLoginById(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -314,6 +323,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUpdateAccountLoginPassword(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -333,6 +343,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndDeleteAccountLogin(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -406,6 +417,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSyncSubnetServer(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -422,6 +434,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndDeleteServer(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -438,6 +451,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndAllowSubnetAutoUpdate(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
 
@@ -494,6 +508,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUpdateComment(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
         #endregion
     }

@@ -55,12 +55,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 		}
 
 		/// <summary>
-		/// The body is empty. It does not wait for the task or read its outcome, so whether
-		/// RenameGroup succeeded can only be learned from the task itself, for example inside the
-		/// callback.
+		/// The task is passed to HandleException, so this waits for RenameGroup and an exception
+		/// from it surfaces here.
 		/// </summary>
 		public void EndRenameGroup(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginUnbindNetgroupActiveDirectory(IDParam id, AsyncCallback c, object s)
@@ -72,6 +72,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndUnbindNetgroupActiveDirectory(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginGetSelectADDialogData(IDParam id, AsyncCallback c, object s)
@@ -95,6 +96,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndAssignSubnetMms(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginMoveClient(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups.MoveClientParam param, AsyncCallback c, object s)
@@ -106,6 +108,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndMoveClient(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginMoveGroup(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups.MoveGroupParam param, AsyncCallback c, object s)
@@ -117,6 +120,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndMoveGroup(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginGetChildrenCountByNetgroupId(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Netgroups.GetChildrenCountByNetgroupIdParam param, AsyncCallback c, object s)
@@ -152,6 +156,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndApplyRuleSetChanges(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginAddFirewallPolicy(List<AddFirewallPolicyParam> param, AsyncCallback c, object s)
@@ -163,6 +168,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndAddFirewallPolicy(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginEnableApplication(NetgroupIDSettingsContainer<EnableApplicationParam> param, AsyncCallback c, object s)
@@ -174,6 +180,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndEnableApplication(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginInsertGlobalContentControlListEntry(Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructure.AddContentCtrlWhiteBlacklistItemParam param, AsyncCallback c, object s)
@@ -185,6 +192,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndInsertGlobalContentControlListEntry(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginRemoveUrlFromContentBlacklist(Dalnolio.AntiVirus.Business.Admin.Database.PolicyManager.Infrastructure.DeleteUrlFromContentBlacklistParam param, AsyncCallback c, object s)
@@ -196,6 +204,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndRemoveUrlFromContentBlacklist(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginGetFirewallSettings(GetSettingsParam param, AsyncCallback c, object s)
@@ -219,6 +228,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndInsertBehaviourWhitelistItem(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginInsertBeastWhitelistItem(InsertBeastWhitelistItemParam param, AsyncCallback c, object s)
@@ -230,6 +240,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndInsertBeastWhitelistItem(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginAddFirewallRuleSet(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Firewall.AddFirewallRuleSetData ruleSetData, AsyncCallback c, object s)
@@ -241,6 +252,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndAddFirewallRuleSet(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginDeleteFirewallRuleSet(IDParam profileId, AsyncCallback c, object s)
@@ -317,6 +329,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndAddToAntiRansomwareWhitelist(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 		public IAsyncResult BeginAddToExploitWhitelist(IDsParam ids, AsyncCallback c, object s)
 		{
@@ -327,6 +340,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndAddToExploitWhitelist(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 
 		public IAsyncResult BeginGetLogs(Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Report.GetLogsParam param, AsyncCallback c, object s)
@@ -354,6 +368,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
 		public void EndBlockKeyboard(IAsyncResult r)
 		{
+			HandleException(r as Task<bool>);
 		}
 	}
 }

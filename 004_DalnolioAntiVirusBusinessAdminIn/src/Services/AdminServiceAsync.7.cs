@@ -230,6 +230,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndSetReportsAsRead(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginSetLogsAsRead(ItemPair<IDsParam, bool> idsAndRead, AsyncCallback c, object s)
@@ -250,6 +251,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndSetLogsAsRead(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginDeleteQuarantaineFile(DeleteReportsParam param, AsyncCallback c, object s)
@@ -334,6 +336,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public void EndAddTestAlert(IAsyncResult r)
     {
+        HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginEditComments(EditCommentsParam param, AsyncCallback c, object s)

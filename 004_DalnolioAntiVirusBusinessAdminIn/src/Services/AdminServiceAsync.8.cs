@@ -95,13 +95,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         }
 
         /// <summary>
-        /// This neither waits for the task nor reads it. When it returns, the delete may still be
-        /// running, and any exception the service threw stays on the task returned by
-        /// BeginDeleteReportDefinition. Every End method of a call with no result is empty in the
-        /// same way.
+        /// The task is passed to HandleException, so this waits for the delete and any exception
+        /// the service threw surfaces here. Every End method of a call with no result does the
+        /// same.
         /// </summary>
         public void EndDeleteReportDefinition(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetMailGroupItems(List<string> serverNames, AsyncCallback c, object s)
@@ -141,6 +141,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSetMailOptions(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginCloneReportDefinitions(IDsParam param, AsyncCallback c, object s)
@@ -156,6 +157,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndCloneReportDefinitions(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetRestoreJobSummary(IDParam id, AsyncCallback c, object s)
@@ -183,6 +185,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndEnableRestoreJobs(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginAddRestoreJob(ItemPair<IDParam, AddRestoreJobParam> param, AsyncCallback c, object s)
@@ -212,6 +215,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUpdateRestoreJobsById(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetServerStatusLogFile(string serverName, AsyncCallback c, object s)
@@ -251,6 +255,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndApplyApplicationFilesUpdateSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetApplicationFilesUpdateSettings(List<string> serverNames, AsyncCallback c, object s)
@@ -278,6 +283,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndSetMoveClientSettings(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginMoveClientsByRules(SetMoveClientSettingsParam param, AsyncCallback c, object s)
@@ -293,6 +299,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndMoveClientsByRules(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetMoveClientSettings(string serverName, AsyncCallback c, object s)
@@ -337,6 +344,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndUpdateAuthorization(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginMigrateSources(IDsParam sources, AsyncCallback c, object s)
@@ -352,6 +360,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public void EndMigrateSources(IAsyncResult r)
         {
+            HandleException(r as Task<bool>);
         }
 
         public IAsyncResult BeginGetNewReportDefinitionData(List<string> serverNames, AsyncCallback c, object s)

@@ -66,7 +66,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndBlacklistPatches(IAsyncResult r) { }
+        public void EndBlacklistPatches(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginSetPatchPriority(SetPatchPriorityParam param, AsyncCallback c, object s)
         {
@@ -74,7 +74,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndSetPatchPriority(IAsyncResult r) { }
+        public void EndSetPatchPriority(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginGetPatchSettings(GetSettingsParam param, AsyncCallback c, object s)
         {
@@ -90,7 +90,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndApplyPatchSettings(IAsyncResult r) { }
+        public void EndApplyPatchSettings(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginAddNewDeployJobs(List<AddDeployJobsParam> jobs, AsyncCallback c, object s)
         {
@@ -98,7 +98,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndAddNewDeployJobs(IAsyncResult r) { }
+        public void EndAddNewDeployJobs(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginAddDeployJobsByPatchID(AddDeployJobsByPatchIDParam param, AsyncCallback c, object s)
         {
@@ -106,7 +106,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndAddDeployJobsByPatchID(IAsyncResult r) { }
+        public void EndAddDeployJobsByPatchID(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginAddNewDetectJobs(List<AddDetectJobsParam> jobs, AsyncCallback c, object s)
         {
@@ -114,7 +114,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndAddNewDetectJobs(IAsyncResult r) { }
+        public void EndAddNewDetectJobs(IAsyncResult r) => HandleException(r as Task<bool>);
 
         public IAsyncResult BeginAddDetectJobsByPatchID(AddDetectJobsByPatchIDParam param, AsyncCallback c, object s)
         {
@@ -122,6 +122,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
             if (c != null) task.ContinueWith(t => c(t));
             return task;
         }
-        public void EndAddDetectJobsByPatchID(IAsyncResult r) { }
+        public void EndAddDetectJobsByPatchID(IAsyncResult r) => HandleException(r as Task<bool>);
     }
 }
