@@ -111,5 +111,46 @@ namespace Dalnolio.AntiVirus.Business.Tests.Infrastructure
 
             Assert.False(actionRan);
         }
+
+        [Fact]
+        public void Cancel_WhileATaskRuns_EndsTheReturnedTaskAsCancelled()
+        {
+            var gate = new TaskCompletionSource<bool>();
+            var started = new ManualResetEventSlim();
+            IEnumerable<Task> Sequence()
+            {
+                started.Set();
+                yield return gate.Task;
+            }
+
+            var taskId = Guid.Empty;
+            var task = _provider.InvokeAsync(Sequence(), ref taskId, () => { });
+            Assert.True(started.Wait(TimeSpan.FromSeconds(10)));
+            Thread.Sleep(100);
+            _provider.Cancel(taskId);
+            gate.SetResult(true);
+            Wait(task);
+
+            Assert.Equal(TaskStatus.Canceled, task.Status);
+        }
+
+        [Fact]
+        public void EndOfACallWithoutResult_ReportsTheServiceFailure()
+        {
+            var actionRan = false;
+            Func<IAdminServiceAsync, Func<string, AsyncCallback, object, IAsyncResult>> begin = s => (param, callback, state) =>
+            {
+                var failed = Task.FromException<bool>(new InvalidOperationException());
+                failed.ContinueWith(t => callback(t));
+                return failed;
+            };
+            Func<IAdminServiceAsync, Action<IAsyncResult>> end = s => s.EndRemoveLogin;
+            var task = _provider.InvokeAsync(begin, end, "mms.test", () => actionRan = true);
+            Wait(task);
+
+            Assert.True(actionRan);
+            var error = Assert.Single(_errors);
+            Assert.Equal(MmsRequestError.ServerConnectionError, error.Error);
+        }
     }
 }

@@ -39,5 +39,20 @@ namespace Dalnolio.AntiVirus.Business.Tests.Infrastructure
             Assert.Equal("A|X", ex.Message);
             Assert.Equal("A", (string)Assert.Single(loaded).Key);
         }
+
+        [Fact]
+        public void LoadModule_AfterAFailedInitialization_ReportsTheErrorAgain()
+        {
+            var manager = new ModuleManager();
+            // The type exists, but its assembly exports no module under this key.
+            manager.Register("C", new ModuleInfo("C", "Module C", typeof(Assert).AssemblyQualifiedName));
+            var errors = new List<Exception>();
+
+            manager.LoadModule("C", m => errors.Add(m.Error));
+            manager.LoadModule("C", m => errors.Add(m.Error));
+
+            Assert.Equal(2, errors.Count);
+            Assert.All(errors, Assert.NotNull);
+        }
     }
 }
