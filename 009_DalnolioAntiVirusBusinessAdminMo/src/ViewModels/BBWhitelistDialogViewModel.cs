@@ -98,9 +98,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                     // started by the action sees no unsaved deletions and does not prompt again.
                     _deletedIDs.Clear();
                     IsBusy = false;
-                    // The caller's action runs here, after the delete, and again once the audit
-                    // write completes, so it must cope with being called twice.
-                    action();
                     IsBusy = true;
 
                     //async call

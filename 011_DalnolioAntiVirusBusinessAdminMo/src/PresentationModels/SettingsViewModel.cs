@@ -275,6 +275,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
                         // setter may rewrite Settings.Engines. Run earlier, it would adjust the
                         // instance being discarded. A null response counts as false.
                         IsCloseGapOnly = a?.IsCloseGapOnly ?? false;
+                        if (IsCloseGapOnly && Settings.Engines == ScanParamEngines.CloseGap)
+                            Settings.Engines = ScanParamEngines.All;
 
                         NotifyPropertyChanged(() => IsSettingsEnabled);
 
@@ -298,10 +300,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
                 yield return _uiSync.Execute(() =>
                 {
                     OldSettings = null;
+                    ConflictSettings = null;
                     Settings = new ExchangeSettingsViewModel(
                         ExchangeSettings
                             .GetDefault());
                     ConflictingItems.Clear();
+                    NotifyPropertyChanged(nameof(IsActionOnVirusConflictVisible), nameof(IsAutoUpdateProgramDataConflictVisible),
+                        nameof(IsAutoUpdateSigsConflictVisible), nameof(IsEnableOnAccessScanConflictVisible), nameof(IsFileTypeConflictVisible),
+                        nameof(IsProxySettingsConflictVisible), nameof(IsScanArchivesConflictVisible), nameof(IsUseEnginesConflictVisible),
+                        nameof(IsUseHeuristicConflictVisible));
                 });
             }
         }

@@ -428,20 +428,21 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.PresentationMod
 
             _uiVisualizer.ShowYesNo(ResHelper<Controls.Resources.Res>.Get("Common.ConfirmDelete"), CustomDialogIcons.Question, r => {
                 if (r == CustomDialogResults.Yes) {
+                    var toDelete = _selectedItems.ToList();
                     _adminService.InvokeAsync(s => s.BeginDeleteReportDefinition,
                         s => s.EndDeleteReportDefinition,
-                        new IDsParam(_selectedItems.Select(i => i.IDParam)),
+                        new IDsParam(toDelete.Select(i => i.IDParam)),
                         () => {
                             // When pages follow the current one, a reload pulls later rows
                             // forward. On the last page the rows are removed locally and the count
-                            // is lowered instead. The callback uses _selectedItems as it is when
-                            // the delete completes.
+                            // is lowered instead. The callback uses the rows that were sent for
+                            // deletion, whatever is selected when the delete completes.
                             if (PageCount > PageIndex) {
                                 OnRefresh();
                                 return;
                             }
-                            ReportDefinitionsCount -= _selectedItems.Count;
-                            ReportDefinitions.RemoveRange(_selectedItems);
+                            ReportDefinitionsCount -= toDelete.Count;
+                            ReportDefinitions.RemoveRange(toDelete);
                             // Publishes 0 as the first value, as OnSelectionChanged publishes the
                             // selection count there.
                             _messenger.Publish(new ItemsEvent(0, ReportDefinitionsCount));
