@@ -230,10 +230,11 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         private void Delete(object obj)
         {
             IsBusy = true;
-            _adminService.InvokeAsync(s => s.BeginDeleteInstallInfo, s => s.EndDeleteInstallInfo, new IDsParam(SelectedItems.Select(item => item.Item.NetgroupIDParam))
+            var selected = SelectedItems.ToList();
+            _adminService.InvokeAsync(s => s.BeginDeleteInstallInfo, s => s.EndDeleteInstallInfo, new IDsParam(selected.Select(item => item.Item.NetgroupIDParam))
                 , () =>
                 {
-                    InstallInfoItems.RemoveRange(SelectedItems);
+                    InstallInfoItems.RemoveRange(selected);
                     IsBusy = false;
                 });
         }

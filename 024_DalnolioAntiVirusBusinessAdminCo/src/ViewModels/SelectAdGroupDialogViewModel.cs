@@ -360,15 +360,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         private void Delete(object obj)
         {
             IsBusy = true;
+            var item = SelectedServerDomainItem;
             _adminService.InvokeAsync<IDsParam>(ref _taskId,
                 prov => prov.BeginDeleteAdServerDomainItem,
                 prov => prov.EndDeleteAdServerDomainItem,
-                new IDParam(_serverName, SelectedServerDomainItem.AdServerDomainItem.ID),
+                new IDParam(_serverName, item.AdServerDomainItem.ID),
                 () =>
                 {
                     // Removed locally only after the server call completes. The first remaining
                     // domain is then selected, which rebuilds the tree from the cache.
-                    ServerItems.Remove(SelectedServerDomainItem);
+                    ServerItems.Remove(item);
                     Items.Clear(); // clear UI-tree
 
                     IsBusy = false;
