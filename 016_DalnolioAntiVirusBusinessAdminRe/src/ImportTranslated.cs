@@ -41,7 +41,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                     foreach (XmlNode node in baseFileDoc.SelectNodes("//data"))
                     {
                         string rawKey = node.Attributes["name"].Value;
-                        string value = node["value"].FirstChild.Value;
+                        string value = node["value"].FirstChild?.Value ?? string.Empty;
                         // This must match the key format from Export, separators trimmed the same way.
                         string key = Path.ChangeExtension(path, null).Substring(basePath.Length).Trim('\\', '/').Replace(Path.DirectorySeparatorChar, '.') + '@' + rawKey;
                         // On a match, value is replaced by the translated text and the source text
@@ -177,7 +177,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
         private bool UpdateHash(XmlDocument baseFileDoc, XmlNode baseNode)
         {
             XmlElement commentElement = baseNode["comment"];
-            string value = baseNode["value"].FirstChild.Value;
+            string value = baseNode["value"].FirstChild?.Value ?? string.Empty;
 
             string hash = _hasher.Create(value);
             if (commentElement == null)
