@@ -72,7 +72,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// </summary>
         public override int GetHashCode()
         {
-            return this.CalcHash(ServerName, Name);
+            return this.CalcHash(ServerName?.ToUpperInvariant(), Name?.ToUpperInvariant());
         }
     }
 }
