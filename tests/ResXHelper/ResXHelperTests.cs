@@ -78,6 +78,25 @@ namespace Dalnolio.AntiVirus.Business.Tests.ResXHelper
         }
 
         [Fact]
+        public void AnEmptySourceValueIsExportedAndImportedWithoutAbortingTheRun()
+        {
+            WriteResx(Source, ("empty", ""), ("title", "Title"));
+            foreach (string lang in Languages)
+            {
+                WriteResx(Path.Combine(_root, "meta", "mimedetails2." + lang + ".resx"));
+            }
+            string exportFile = Path.Combine(_root, "export.xml");
+
+            Assert.Equal(0, Main("export", _root, exportFile));
+
+            XDocument exported = XDocument.Load(exportFile);
+            Assert.Equal(new[] { "meta.mimedetails2@empty", "meta.mimedetails2@title" },
+                exported.Root.Elements("string").Select(e => e.Attribute("name").Value).ToArray());
+            Assert.Equal(0, Main("import", _root, exportFile, "fr"));
+            Assert.Equal(2, XDocument.Load(Path.Combine(_root, "meta", "mimedetails2.fr.resx")).Root.Elements("data").Count());
+        }
+
+        [Fact]
         public void UsageErrorsGiveTheirExitCodes()
         {
             Assert.Equal(1, Main("export", _root));
