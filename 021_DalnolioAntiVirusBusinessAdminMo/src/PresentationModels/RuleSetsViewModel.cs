@@ -933,7 +933,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                     // the selected rule loses one, which swaps them when their priorities are
                     // consecutive.
                     var editItem = _rules.OrderByDescending(item => item.Priority).FirstOrDefault(item => item.Priority < selectRule.Priority && item.IsEditable);
-                    if (editItem != null)
+                    if (editItem != null && !_selectedRules.Contains(editItem))
                     {
                         editItem.Priority++;
                         selectRule.Priority--;
@@ -950,7 +950,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                     var editItem =
                         _rules.OrderBy(item => item.Priority).FirstOrDefault(
                             item => item.Priority > selectRule.Priority && item.IsEditable);
-                    if (editItem != null)
+                    if (editItem != null && !_selectedRules.Contains(editItem))
                     {
                         editItem.Priority--;
                         selectRule.Priority++;
