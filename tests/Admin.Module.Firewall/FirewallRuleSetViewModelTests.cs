@@ -20,6 +20,20 @@ namespace Dalnolio.AntiVirus.Business.Tests.Firewall
             Assert.Equal(new[] { second, first }, ruleSet.Rules);
         }
 
+        [Fact]
+        public void AnotherRuleSet_KeepsItsOwnRulesOnTheNextEdit()
+        {
+            var vm = new FirewallRuleSetViewModel(new FirewallRuleSet { ID = 1, Rules = new List<FirewallRule> { new FirewallRule { Name = "old" } } });
+            var kept = new FirewallRule { Name = "kept" };
+            var other = new FirewallRuleSet { ID = 2, Rules = new List<FirewallRule> { kept } };
+            var added = new FirewallRule { Name = "added" };
+
+            vm.RuleSet = other;
+            vm.Rules.Add(new FirewallRuleViewModel(added));
+
+            Assert.Equal(new[] { kept, added }, other.Rules);
+        }
+
         [Theory]
         [InlineData(null)]
         [InlineData("")]
