@@ -261,6 +261,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 			// IDs are grouped by server for a single delete call, e.g. IDs 4 and 7 on S1 and 9 on
 			// S2 give {S1: [4, 7], S2: [9]}.
 			var dict = new Dictionary<string, List<long>>();
+			var selectedItems = SelectedItems.ToList();
 			foreach (var item in SelectedItems)
 			{
 				if (!dict.ContainsKey(item.ServerName))
@@ -286,9 +287,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
 						() =>
 						{
 							IsBusy = false;
-							// Removes the rows that are selected when the call completes, without
-							// reloading.
-							LoginItems.RemoveRange(SelectedItems);
+							// Removes the rows that were sent for deletion, without reloading.
+							LoginItems.RemoveRange(selectedItems);
 						});
 				}, ResHelper<LocRes>.Get("UserAccountsDialog.ConfirmDelete"));
 		}

@@ -62,6 +62,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                 BackupJobIDs = new IDsParam(backupJobDefinitionItems.Select(item => item.IDParam))
             };
 
+            // The rows sent for deletion are kept, so a selection change during the call does not
+            // change which rows leave the list.
+            List<IJobItemViewModel> selectedJobItems = SelectedJobItems.ToList();
+
             // go busy
             yield return _uiSync.Execute(() => IsBusy = true);
 
@@ -69,7 +73,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
             yield return _adminService.InvokeAsync<JobIDsParam>(s => s.BeginDeleteJobs, s => s.EndDeleteJobs, param);
 
             // dependent jobs
-            List<IJobItemViewModel> items = SelectedJobItems.ToList();
+            List<IJobItemViewModel> items = selectedJobItems.ToList();
             foreach (var item in _allJobs)
             {
                 switch (item.JobItemType)
@@ -78,7 +82,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
                         // A scan job is dependent when its server name and MotherID form the ID of
                         // a selected scan job. A null MotherID becomes 0, so it is compared as ID
                         // 0 on its server.
-                        if (SelectedJobItems.Where(j => j is ScanJobViewModel).Select(j => j.IDParam).Contains(new IDParam(item.ServerName, ((ScanJobViewModel)item).MotherID.GetValueOrDefault())))
+                        if (selectedJobItems.Where(j => j is ScanJobViewModel).Select(j => j.IDParam).Contains(new IDParam(item.ServerName, ((ScanJobViewModel)item).MotherID.GetValueOrDefault())))
                             items.Add(item);
                         break;
                     case JobItemType.RestoreJob:
