@@ -27,7 +27,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 if (_serverSettingsCleanUpItem != value)
                 {
                     _serverSettingsCleanUpItem = value;
-                    NotifyPropertyChanged("ServerSettingsCleanUpItem");
+                    NotifyPropertyChanged("Settings");
                 }
             }
         }
