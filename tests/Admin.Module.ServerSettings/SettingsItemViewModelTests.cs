@@ -26,6 +26,17 @@ namespace Dalnolio.AntiVirus.Business.Tests.ServerSettings
         }
 
         [Fact]
+        public void StepwiseUpdate_ClearingAnUnsetChoiceChangesNothing()
+        {
+            var item = new StepwiseUpdateSettingsItem { SelectAuto = null };
+            var vm = new StepwiseUpdateSettingsItemViewModel(item);
+
+            vm.SelectManually = null;
+
+            Assert.Null(item.SelectAuto);
+        }
+
+        [Fact]
         public void SyncInterval_DaysNeedATimeOfDayAndHoursDropIt()
         {
             var vm = new SyncSettingsItemViewModel(new SyncSettings { ADSyncIntervalUnit = ADSyncIntervalTimeUnit.Hour }, false);
