@@ -306,8 +306,8 @@ public class TenantManagementViewModel : ViewModel, ITenantManagementViewModel, 
         IEnumerable<TenantItemViewModel> source = Tenants.Where((TenantItemViewModel tenant) => !SelectedTenants.Contains(tenant));
         // Example: deleting A (u1, u2) while unselected B holds u2 yields ["u2"]. A name is listed
         // once per selected tenant that holds it, because only this inner set is made distinct.
-        IEnumerable<string> nonSelectedTenantUsers = source.SelectMany((TenantItemViewModel tenant) => tenant.TenantItem.LoginUsers).Select((TenantLoginData tenant) => tenant.UserName).Distinct();
-        return delTenants.SelectMany((TenantItem tenant) => tenant.LoginUsers.Where((TenantLoginData loginUser) => nonSelectedTenantUsers.Contains(loginUser.UserName))).Select((TenantLoginData tenant) => tenant.UserName)
+        IEnumerable<string> nonSelectedTenantUsers = source.SelectMany((TenantItemViewModel tenant) => tenant.TenantItem.LoginUsers ?? Enumerable.Empty<TenantLoginData>()).Select((TenantLoginData tenant) => tenant.UserName).Distinct();
+        return delTenants.SelectMany((TenantItem tenant) => (tenant.LoginUsers ?? Enumerable.Empty<TenantLoginData>()).Where((TenantLoginData loginUser) => nonSelectedTenantUsers.Contains(loginUser.UserName))).Select((TenantLoginData tenant) => tenant.UserName)
             .ToArray();
     }
 

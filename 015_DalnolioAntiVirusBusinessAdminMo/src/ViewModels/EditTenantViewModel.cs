@@ -158,8 +158,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 // The selection is the tenant's stored login ids plus the ticks taken above. For
                 // example, stored {3, 5} and ticked {5, 9} give {3, 5, 9}.
                 var selectedUserIds = selectedUsers.Length != 0
-                    ? _tenant.LoginUsers.Select(loginUser => loginUser.Id).Union(selectedUsers).ToList()
-                    : _tenant.LoginUsers.Select(loginUser => loginUser.Id).ToList();
+                    ? (_tenant.LoginUsers ?? Enumerable.Empty<TenantLoginData>()).Select(loginUser => loginUser.Id).Union(selectedUsers).ToList()
+                    : (_tenant.LoginUsers ?? Enumerable.Empty<TenantLoginData>()).Select(loginUser => loginUser.Id).ToList();
 
                 // Ids of accounts created just now are appended so they show up selected after the
                 // reload.

@@ -45,7 +45,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
         /// Names joined with ", ", for example "admin, ops". No change is raised when LoginUsers
         /// changes.
         /// </summary>
-        public string Logins { get { return String.Join(", ", _tenant.LoginUsers.Select(user => user.UserName)); } }
+        public string Logins { get { return String.Join(", ", _tenant.LoginUsers?.Select(user => user.UserName) ?? Enumerable.Empty<string>()); } }
 
         public TenantItemViewModel()
             : this(new TenantItem())
