@@ -313,7 +313,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 
             // The removal is handed to the message dialog's send callback. Cancelling that dialog
             // leaves the item in the list.
-            SendMessage(true, () => ApplicationItems.Remove(SelectedApplicationItem));
+            var selectedApplicationItem = SelectedApplicationItem;
+            SendMessage(true, () => ApplicationItems.Remove(selectedApplicationItem));
             UnblockCommand.RaiseCanExecuteChanged();
             DenyCommand.RaiseCanExecuteChanged();
         }

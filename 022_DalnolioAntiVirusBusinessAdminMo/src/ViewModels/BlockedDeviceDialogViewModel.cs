@@ -147,7 +147,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                 // Compared by reference, so only a different instance re-evaluates the commands.
                 if (ReferenceEquals(value, _selectedDeviceItem)) return;
                 _selectedDeviceItem = value;
-                NotifyPropertyChanged("SelectedDeviceItems");
+                NotifyPropertyChanged("SelectedDeviceItem");
                 UnblockCommand.RaiseCanExecuteChanged();
                 DenyCommand.RaiseCanExecuteChanged();
             }
@@ -266,11 +266,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                 // The exception is only sent inside the message callback, after the administrator
                 // commits the message dialog. If that dialog is cancelled, no exception is sent
                 // and the device stays listed.
+                // Read now so the exception and the removal below use the item the message names.
+                var deviceItem = SelectedDeviceItem;
                 SendMessage(false,
                     () =>
                     {
-                        // Read once so the exception and the removal below use the same item.
-                        var deviceItem = SelectedDeviceItem;
                         // In device mode, a user list becomes a wildcard whitelist entry for the
                         // device type. Without users, a device-type exception is sent with the
                         // chosen access and an optional duration.
@@ -281,7 +281,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             
                             if (!string.IsNullOrEmpty(Users))
                             {
-                                FakeDeviceException();
+                                FakeDeviceException(deviceItem);
                             }
                             else
                             {
@@ -342,7 +342,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
         /// <summary>
         /// add a devicetype exception faking the device unblocking
         /// </summary>
-        private void FakeDeviceException()
+        private void FakeDeviceException(DeviceExtendedData deviceItem)
         {
             // create device exception
             _adminService.InvokeAsync(
@@ -360,7 +360,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             Users != null
                                 ? Users.Split(new[] { '\r', '\n', ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Join("|", false)
                                 : string.Empty,
-                        DeviceType = SelectedDeviceItem.DeviceType,
+                        DeviceType = deviceItem.DeviceType,
                     },
                     NetgroupIDs = SelectedMachines
                 });
@@ -373,8 +373,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
         {
             if (Validate())
             {
+                var deviceItem = SelectedDeviceItem;
                 SendMessage(true, () =>
-                { _devices.Remove(SelectedDeviceItem); });
+                { _devices.Remove(deviceItem); });
                 UnblockCommand.RaiseCanExecuteChanged();
                 DenyCommand.RaiseCanExecuteChanged();
             }
