@@ -22,6 +22,19 @@ namespace Dalnolio.AntiVirus.Business.Tests.Reports
         }
 
         [Fact]
+        public void Convert_ListsEachDeviceOfItemsOnOneLine()
+        {
+            var report = new ReportItem
+            {
+                Sender = TabReport.Sender.DeviceControl,
+                ExtendedData = "<item><data type=\"1\"><friendlyname>Stick</friendlyname></data></item>" +
+                               "<item><data type=\"1\"><friendlyname>Camera</friendlyname></data></item>"
+            };
+
+            Assert.Equal("Stick, Camera", ReportItemToDirectoryConverter.Convert(report));
+        }
+
+        [Fact]
         public void Convert_GivesTheFolderOfAScannedFile()
         {
             var report = new ReportItem { Sender = TabReport.Sender.Guard, FileName = @"C:\Users\x\evil.exe" };

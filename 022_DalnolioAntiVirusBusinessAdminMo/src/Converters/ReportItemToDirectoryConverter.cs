@@ -26,7 +26,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
 		/// Without RegexOptions.Singleline, '.' stops at a line break, so each match stays within
 		/// one line of ExtendedData.
 		/// </summary>
-		private static readonly Regex _regexItem = new Regex(@"<item>(?<value>.*)</item>");
+		private static readonly Regex _regexItem = new Regex(@"<item>(?<value>.*?)</item>");
 
 		private static readonly Regex _regexFriendlyname =
 			new Regex(@"<friendlyname>(?<value>.*)</friendlyname>");

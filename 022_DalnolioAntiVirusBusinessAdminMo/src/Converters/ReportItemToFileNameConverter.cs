@@ -24,7 +24,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Converters
 		/// </summary>
 		private static readonly string _dataDevCtrlType = @"<data type=""" + 1.ToString(CultureInfo.InvariantCulture) + @""">";
 		private static readonly Regex _regexBrowserName = new Regex(@"<browser>(?<value>.*)</browser>");
-		private static readonly Regex _regexItem = new Regex(@"<item>(?<value>.*)</item>");
+		private static readonly Regex _regexItem = new Regex(@"<item>(?<value>.*?)</item>");
 		private static readonly Regex _regexSupportedVersion = new Regex(@"<supportedVersion>(?<value>.*)</supportedVersion>");
 		private static readonly Regex _regexVersion = new Regex(@"<version>(?<value>.*)</version>");
 		private static readonly Regex _regexVolumelabel = new Regex(@"<volumelabel>(?<value>.*)</volumelabel>");
