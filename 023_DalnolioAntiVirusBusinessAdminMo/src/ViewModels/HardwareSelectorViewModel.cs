@@ -331,9 +331,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
             }
             else
             {
-                // In Azure no tenant list is shown, and the machine list is not reloaded from
-                // here.
+                // In Azure no tenant list is shown; the machine list offers only the local search.
                 Tenants.Clear();
+                LoadMachinesNames();
             }
 
             NotifyPropertyChanged("IsTenantVisible");
