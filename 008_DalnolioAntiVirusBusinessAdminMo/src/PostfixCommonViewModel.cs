@@ -239,6 +239,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
                     OldSettings = null;
                     Settings = new PostfixCommonSettingsViewModel(PostfixCommonSettings.GetDefault());
                     ConflictingItems.Clear();
+                    NotifyPropertyChanged("IsSettingsEnabled", "IsAntiVirusActionConflictVisible", "IsAntiVirusBodyConflictVisible", "IsAntiVirusSubjectConflictVisible", "IsEnableAntiVirusConflictVisible");
                 });
             }
         }

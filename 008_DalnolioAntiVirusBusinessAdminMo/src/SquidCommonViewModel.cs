@@ -418,6 +418,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
                     OldSettings = null;
                     Settings = new SquidSettingsViewModel(SquidSettings.GetDefault());
                     ConflictingItems.Clear();
+                    NotifyPropertyChanged(new [] { nameof(IsSettingsEnabled), nameof(IsEnableReportsConflictVisible), nameof(IsEnableSecSrvConflictVisible), nameof(IsEnableVirusScanConflictVisible) });
                 });
             }
         }

@@ -259,6 +259,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                                          OldSettings = null;
                                          Settings = new PatchSettingsItemViewModel(PatchSettings.GetDefault());
                                          ConflictingItems.Clear();
+                                         NotifyPropertyChanged(nameof(IsSettingsEnabled),
+                                                               nameof(IsActivatePatchManagementConflictVisible),
+                                                               nameof(IsAllowPatchRejectsConflictVisible),
+                                                               nameof(IsAllowPatchRequestsConflictVisible),
+                                                               nameof(IsAutoPatchModeConflictVisible),
+                                                               nameof(IsLockClientWhilePatchingConflictVisible),
+                                                               nameof(IsNumberOfPatchRetriesConflictVisible),
+                                                               nameof(IsTimeBetweenPatchRetriesConflictVisible));
                                        });
       }
     }
