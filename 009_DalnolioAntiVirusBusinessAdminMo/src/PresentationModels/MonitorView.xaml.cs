@@ -505,7 +505,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             _currentTreeItem = e.Param;
             // One entry per tenant and server, as the web page builds it for its exclusions dialog.
             _tenantServerMapping = e.Param.SelectedClientTreeItems
-                .Distinct((a, b) => a.TenantId == b.TenantId)
+                .Distinct((a, b) => a.TenantId == b.TenantId && a.ServerName == b.ServerName)
                 .GroupBy(item => item.ServerName)
                 .Select(item => new CollectionItemPair<long?, string>(item.Select(client => client.TenantId).ToList(), item.Key))
                 .ToList();
@@ -586,6 +586,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                             // Must follow the Settings assignment, because the setter may move
                             // Settings.Engines off CloseGap on the newly loaded instance.
                             TreatAsCloseGap = r.ContainsCloseGapClient;
+                            if (TreatAsCloseGap && Settings.Engines == GuardParamEngineType.CloseGap)
+                                Settings.Engines = GuardParamEngineType.CommonCloud;
                             // Server aliases are resolved here so each conflict row shows the
                             // alias configured for its server.
                             ConflictingItems.ReplaceRange(r.ConflictingClients.Select(diff =>
