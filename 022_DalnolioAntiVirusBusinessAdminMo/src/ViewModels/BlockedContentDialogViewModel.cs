@@ -211,6 +211,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             {
                 // Only blocking sends a deny message. Every unblock combination sends an allow
                 // message.
+                var selectedContentItem = SelectedContentItem;
                 SendMessage(UnblockMode == WebContentAction.BlockByBlacklist, () =>
                 {
                     // блокировка по ЧС
@@ -219,7 +220,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             new AddContentCtrlWhiteBlacklistItemParam()
                             {
                                 ProfileType = TabProfile.Type.Content_Blacklist,
-                                Url = SelectedContentItem.Url,
+                                Url = selectedContentItem.Url,
                                 NetgroupIds = SelectedMachines
                             });
                     else
@@ -230,7 +231,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                                 new AddContentCtrlWhiteBlacklistItemParam()
                                 {
                                     ProfileType = TabProfile.Type.Content_Whitelist,
-                                    Url = SelectedContentItem.Url,
+                                    Url = selectedContentItem.Url,
                                     NetgroupIds = SelectedMachines
                                 });
 
@@ -239,7 +240,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             _adminService.InvokeAsync(x => x.BeginRemoveUrlFromContentBlacklist, x => x.EndRemoveUrlFromContentBlacklist,
                             new DeleteUrlFromContentBlacklistParam()
                             {
-                                Url = SelectedContentItem.Url,
+                                Url = selectedContentItem.Url,
                                 NetgroupIds = SelectedMachines
                             });
 
@@ -248,13 +249,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             _adminService.InvokeAsync(x => x.BeginUnblockWebContentCategory, x => x.EndUnblockWebContentCategory,
                                 new UnblockWebContentParam()
                                 {
-                                    CategoryTags = SelectedContentItem.CategoryTags,
+                                    CategoryTags = selectedContentItem.CategoryTags,
                                     NetgroupIDs = SelectedMachines
                                 });
                     }
 
                     // The dialog closes once every blocked item has been handled.
-                    ContentItems.Remove(SelectedContentItem);
+                    ContentItems.Remove(selectedContentItem);
                     if (ContentItems.Count == 0)
                         RaiseCloseRequest(true);
                 });
@@ -269,9 +270,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             {
                 // Deny only messages the user and drops the item from the list. Block and allow
                 // lists are left untouched.
+                var selectedContentItem = SelectedContentItem;
                 SendMessage(true, () =>
                 {
-                    _contentItems.Remove(SelectedContentItem);
+                    _contentItems.Remove(selectedContentItem);
                 });
                 SendMessageCommand.RaiseCanExecuteChanged();
                 PerformActionCommand.RaiseCanExecuteChanged();
@@ -316,7 +318,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
         public void ParseContentExtendedData(string xmlData)
         {
             var rows = new List<ContentExtendedData>();
-            var regex = new System.Text.RegularExpressions.Regex("<item>.*</item>");
+            var regex = new System.Text.RegularExpressions.Regex("<item>.*?</item>");
             foreach (System.Text.RegularExpressions.Match match in regex.Matches(xmlData))
             {
                 // Only items carrying a data element with type 2 are kept. All other items are
