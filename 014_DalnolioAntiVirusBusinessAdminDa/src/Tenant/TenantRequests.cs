@@ -41,7 +41,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Tenant
                 Server = item.Key,
                 Action =
                     s => s.DeleteTenants(item.Select(i => i.Id).ToArray(),
-                        item.SelectMany(i => i.LoginUsers.Select(user => user.Id)).ToArray())
+                        item.SelectMany(i => i.LoginUsers?.Select(user => user.Id) ?? Enumerable.Empty<long>()).ToArray())
             }).ToList();
 
             RequestManager.Service.Execute<ITenantWcfController>(tenantTasks);
