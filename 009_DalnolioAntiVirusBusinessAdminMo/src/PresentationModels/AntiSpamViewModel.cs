@@ -183,6 +183,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                     OldSettings = null;
                     Settings = new AntiSpamSettingsItemViewModel(AntiSpamSettings.GetDefault());
                     ConflictingItems.Clear();
+                    NotifyPropertyChanged(nameof(IsSettingsEnabled), nameof(IsEnabledGroupConflictVisible), nameof(IsPossibleSpamPrefixGroupConflictVisible), nameof(IsSpamPrefixGroupConflictVisible));
                 });
             }
         }

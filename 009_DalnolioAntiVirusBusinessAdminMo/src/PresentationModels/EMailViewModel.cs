@@ -217,6 +217,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
           OldSettings = null;
           Settings = new EMailSettingsItemViewModel(Database.Infrastructure.EMailSettings.GetDefault());
           ConflictingItems.Clear();
+          NotifyPropertyChanged(nameof(MailHttpProxyInfoText), "MailProxyInfoText", "IsSettingsEnabled", nameof(IsAddReportInfectedConflictVisible),
+            nameof(IsAddReportOutgoingConflictVisible), nameof(IsMailActionConflictVisible), nameof(IsMailEngineConflictVisible), nameof(IsMailProxyConflictVisible),
+            nameof(IsMailProxyHasConflictVisible), nameof(IsMailUserNotifyConflictVisible), nameof(IsOutbreakShieldConflictVisible), nameof(IsOutlookPluginConflictVisible),
+            nameof(IsScanOutgoingConflictVisible), nameof(IsScanReceivedConflictVisible), nameof(IsMailProtectionEnabledConflictVisible));
         });
     }
 

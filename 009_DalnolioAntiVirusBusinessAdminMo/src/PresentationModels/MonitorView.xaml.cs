@@ -648,6 +648,18 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                     defaultSettings = OverwriteUnsupportedMonitorSettings(CurrentTreeItem.Current.Type, defaultSettings);
                     Settings = new MonitorSettingsViewModel(defaultSettings);
                     ConflictingItems.Clear();
+                    NotifyPropertyChanged("IsSettingsEnabled", nameof(IsActionOnExploitConflictVisible), nameof(IsActionOnInfectedArchiveConflictVisible),
+                        nameof(IsActionOnRansomwareConflictVisible), nameof(IsActionOnVirusConflictVisible), nameof(IsAmsiEnabledConflictVisible),
+                        nameof(IsAmsiNotifyUserEnabledConflictVisible), nameof(IsBeastActionConflictVisible), nameof(IsBeastAutoWhiteListEnabled_DateTimeConflictVisible),
+                        nameof(IsBeastAutoWhiteListEnabledConflictVisible), nameof(IsBeastEnabledConflictVisible), nameof(IsBehaviourBlockerActionConflictVisible),
+                        nameof(IsBehaviourBlockerEnabledConflictVisible), nameof(IsCheckNetworkAccessConflictVisible), nameof(IsCheckSystemAreaOnMediaChangeConflictVisible),
+                        nameof(IsCheckSystemAreaOnStartConflictVisible), nameof(IsDeepRayEnabledConflictVisible), nameof(IsEnableAntiRansomwareConflictVisible),
+                        nameof(IsEnableExploitProtectionConflictVisible), nameof(IsEngineTypeConflictVisible), nameof(IsFileTypesConflictVisible),
+                        nameof(IsKeyboardGuardEnabledConflictVisible), nameof(IsMonitorArchiveLimitConflictVisible), nameof(IsMonitorEnabledConflictVisible),
+                        nameof(IsMonitorFileLimitConflictVisible), nameof(IsNotifyUserOnBeastDetectionConflictVisible), nameof(IsNotifyUserOnExploitConflictVisible),
+                        nameof(IsNotifyUserOnInfectionConflictVisible), nameof(IsNotifyUserOnRansomwareConflictVisible), nameof(IsScanArchivesConflictVisible),
+                        nameof(IsScanDialerSpywareRiskwareConflictVisible), nameof(IsScanEMailArchivesConflictVisible), nameof(IsScanModeConflictVisible),
+                        nameof(IsUseHeuristicConflictVisible), nameof(IsNotifyUserOnDeepRayDetectionConflictVisible));
                 });
             }
             // Runs in both branches, because previously selected exclusion rows belong to the list

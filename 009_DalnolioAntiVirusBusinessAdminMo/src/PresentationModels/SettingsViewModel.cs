@@ -647,6 +647,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 					OldSettings = null;
 					Settings = new ClientSettingsViewModel(ClientSettings.GetDefault());
 					ConflictingItems.Clear();
+					NotifyPropertyChanged(nameof(IsSettingsEnabled), nameof(IsBackgroundScanEnabledConflictVisible), nameof(IsAllowClientIUpdateConflictVisible),
+						nameof(IsAllowQuarantineConflictVisible), nameof(IsAllowScanjobConflictVisible), nameof(IsAssignedServerConflictVisible),
+						nameof(IsAutoUpdateProgramConflictVisible), nameof(IsAutoUpdateVirusDBConflictVisible), nameof(IsMiiEnabledConflictVisible),
+						nameof(IsProxyPasswordConflictVisible), nameof(IsProxyPortConflictVisible), nameof(IsProxyServerConflictVisible),
+						nameof(IsProxyUsernameConflictVisible), nameof(IsRebootModeConflictVisible), nameof(IsTrayIconModeConflictVisible),
+						nameof(IsUserMayChangeEMailConflictVisible), nameof(IsUserMayChangeGuardConflictVisible), nameof(IsUserMayChangeWebConflictVisible),
+						nameof(IsProxyTypeConflictVisible), nameof(IsHasBackgroundScanFolderUndefVisible), nameof(IsAssignedRemoteScanServerConflictVisible));
 				});
 			}
 

@@ -295,6 +295,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 					OldSettings = null;
 					Settings = new WebSettingsItemViewModel(WebSettings.GetDefault());
 					ConflictingItems.Clear();
+					NotifyPropertyChanged(nameof(IsSettingsEnabled), nameof(IsAVAuditSizeLimitSizeConflictVisible), nameof(IsEnableBankGuardConflictVisible),
+						nameof(IsHttpAvoidTimeoutConflictVisible), nameof(IsHttpAVScanSizeLimitConflictVisible), nameof(IsHttpPortConflictVisible),
+						nameof(IsHttpScanEnabledConflictVisible), nameof(IsWebExtensionEnabledConflictVisible));
 				});
 			}
 		}

@@ -290,6 +290,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                     OldSettings = null;
                     Settings = new WebContentSettingsViewModel(WebContentSettings.GetDefaults(new List<WebContentCategoryItem>()), TenantItems);
                     ConflictingItems.Clear();
+                    NotifyPropertyChanged(() => IsGridEnabled, () => IsSettingsEnabled, () => IsAskNotifyConflictVisible, () => IsStateConflictVisible);
                 });
             }
         }

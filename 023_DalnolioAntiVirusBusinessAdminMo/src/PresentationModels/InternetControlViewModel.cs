@@ -294,6 +294,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                         OldSettings = null;
                         Settings.Replace(new InternetControlSettings(InternetControlSettings.GetDefault()));
                         ConflictingItems.Clear();
+                        NotifyPropertyChanged(() => IsSettingsEnabled, () => IsActivateUsingTimeConflictVisible, () => IsMaxFridayConflictVisible,
+                                              () => IsMaxMondayConflictVisible, () => IsMaxMonthConflictVisible, () => IsMaxSaturdayConflictVisible,
+                                              () => IsMaxSundayConflictVisible, () => IsMaxThursdayConflictVisible, () => IsMaxTuesdayConflictVisible,
+                                              () => IsMaxWednesdayConflictVisible, () => IsMaxWeekConflictVisible, () => IsStateConflictVisible);
                     });
             }
         }
