@@ -231,8 +231,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
         }
 
         /// <summary>
-        /// Replaces the cache with the server's nodes (as .12's CachedItems, which is left out of
-        /// the build with the rest of .12).
+        /// Replaces the cache with the server's nodes (as CachedItems in CloseDeleteAndSettings,
+        /// which is left out of the build with the rest of that piece).
         /// </summary>
         private void CachedItems(List<ClientTreeItem> result)
         {
