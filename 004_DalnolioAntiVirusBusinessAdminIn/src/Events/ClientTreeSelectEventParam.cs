@@ -115,8 +115,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Events
             // Example: with Current.ID 0 and exactly one selected item of rootType, that item is
             // returned; with ID 5, Current is returned. If no selected item matches, Current
             // is returned.
-            var current = (Current.ID <= 0 && rootItems.Count == 1) ? rootItems.Single() : Current;
-            return current;
+            return (Current.ID <= 0 && rootItems.Count == 1) ? rootItems.Single() : Current;
         }
 
         /// <summary>

@@ -134,29 +134,29 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
         {
             LastError = String.Empty; LastStatusCode = null;
             ServicePointManager.Expect100Continue = false;
-            HttpWebRequest l; HttpWebResponse response;
+            HttpWebRequest webRequest; HttpWebResponse response;
             try {
-                l = Create(method: method, operation: operation, credential: credential);
+                webRequest = Create(method: method, operation: operation, credential: credential);
                 // Add the app token header if set
                 if (!String.IsNullOrEmpty(HeaderAppToken)) {
-                    l.Headers.Add("X-App-Token", HeaderAppToken);
+                    webRequest.Headers.Add("X-App-Token", HeaderAppToken);
                 }
                 // Add additional headers if set
                 if (headers != null) {
                     foreach (var h in headers) {
-                        l.Headers.Add(h);
+                        webRequest.Headers.Add(h);
                     }
                 }
                 // If the request exists, serialize it.
                 if (request != null) {
-                    using (var rs = new System.IO.StreamWriter(l.GetRequestStream(), _encoding)) {
+                    using (var rs = new System.IO.StreamWriter(webRequest.GetRequestStream(), _encoding)) {
                         _serializer.Serialize(rs, request);
                         rs.Flush();
                         rs.Close();
                     }
                 }
-                if (l.GetResponse() is HttpWebResponse response1) {
-                    response = response1;
+                if (webRequest.GetResponse() is HttpWebResponse webResponse) {
+                    response = webResponse;
                     try {
                         LastStatusCode = response.StatusCode;
                         LastError = response.StatusDescription;
@@ -172,15 +172,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
                         }
                         if (typeof(T) == typeof(HttpStatusCode))
                         {
-                            var ret = (T)(Object)response.StatusCode;
-                            return ret;
+                            return (T)(Object)response.StatusCode;
                         }
                         using (var s = response.GetResponseStream()) {
                             if (s != null) {
                                 using (var sr = new System.IO.StreamReader(s, _encoding)) {
                                     if (response.ContentType.StartsWith(ContentType, StringComparison.OrdinalIgnoreCase)) {
-                                        var ret = (T)_serializer.Deserialize(sr, typeof(T));
-                                        return ret;
+                                        return (T)_serializer.Deserialize(sr, typeof(T));
                                     }
                                 }
                             }
@@ -204,8 +202,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
                     LastError = hwr.StatusDescription;
                     if (typeof(T) == typeof(HttpStatusCode))
                     {
-                        var ret = (T)(Object)hwr.StatusCode;
-                        return ret;
+                        return (T)(Object)hwr.StatusCode;
                     }
                     try
                     {
@@ -218,8 +215,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
                                     if (hwr.ContentType.StartsWith(ContentType, StringComparison.OrdinalIgnoreCase))
                                     {
                                         LastError = sr.ReadToEnd();
-                                        var ret = (T)_serializer.Deserialize(new System.IO.StringReader(LastError), typeof(T));
-                                        return ret;
+                                        return (T)_serializer.Deserialize(new System.IO.StringReader(LastError), typeof(T));
                                     }
                                 }
                             }

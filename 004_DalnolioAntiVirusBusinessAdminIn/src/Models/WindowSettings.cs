@@ -40,7 +40,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models
         /// <returns>The hash code of the instance.</returns>
         public override Integer GetHashCode()
         {
-            return ((Object)this).CalcHash(State, Location);
+            return this.CalcHash(State, Location);
         }
         /// <summary>
         /// Creates exact copy of the current window properties.
@@ -48,7 +48,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Models
         /// <returns>The cloned window properties.</returns>
         public WindowSettings DeepClone()
         {
-            return ((WindowSettings)this).CloneValueTypes();
+            return this.CloneValueTypes();
         }
         /// <summary>
         /// Get the <see cref="System.Windows.Rect"/> from <see cref="Location"/>.

@@ -46,9 +46,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         {
             // The as-cast yields null for anything that is not a Task<DeviceInfoResult>. Only the
             // object returned by BeginGetDeviceInfo, or handed to its callback, matches this type.
-            var objRes = r as System.Threading.Tasks.Task<DeviceInfoResult>;
-
-            return HandleException<DeviceInfoResult>(objRes);
+            return HandleException<DeviceInfoResult>(r as System.Threading.Tasks.Task<DeviceInfoResult>);
         }
         #endregion
 
@@ -126,9 +124,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public GetClientMessagesResult EndGetClientMessageItems(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<GetClientMessagesResult>;
-
-            return HandleException<GetClientMessagesResult>(objRes);
+            return HandleException<GetClientMessagesResult>(r as System.Threading.Tasks.Task<GetClientMessagesResult>);
         }
         #endregion
 
@@ -152,9 +148,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// </summary>
         public IEnumerable<ServerEndpointConnectivity> EndCheckConnectivity(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<IEnumerable<ServerEndpointConnectivity>>;
-
-            return HandleException<IEnumerable<ServerEndpointConnectivity>>(objRes);
+            return HandleException<IEnumerable<ServerEndpointConnectivity>>(r as System.Threading.Tasks.Task<IEnumerable<ServerEndpointConnectivity>>);
         }
         #endregion
 
@@ -180,9 +174,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// </summary>
         public bool? EndIsAntiSpamEnabled(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<bool?>;
-
-            return HandleException<bool?>(objRes);
+            return HandleException<bool?>(r as System.Threading.Tasks.Task<bool?>);
         }
         #endregion
 
@@ -202,9 +194,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public GetExchangeMobileSettingsResult EndGetMobileExchangeSettings(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<GetExchangeMobileSettingsResult>;
-
-            return HandleException<GetExchangeMobileSettingsResult>(objRes);
+            return HandleException<GetExchangeMobileSettingsResult>(r as System.Threading.Tasks.Task<GetExchangeMobileSettingsResult>);
         }
         #endregion
 
@@ -229,9 +219,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// </summary>
         public bool EndIsExchangeScanJobEnabled(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<bool>;
-
-            return HandleException<bool>(objRes);
+            return HandleException<bool>(r as System.Threading.Tasks.Task<bool>);
         }
 
         public IAsyncResult BeginGetExchangeSettings(GetSettingsParam netgroupIDs, AsyncCallback c, object s)
@@ -249,9 +237,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public GetExchangeSettingsResult EndGetExchangeSettings(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<GetExchangeSettingsResult>;
-
-            return HandleException<GetExchangeSettingsResult>(objRes);
+            return HandleException<GetExchangeSettingsResult>(r as System.Threading.Tasks.Task<GetExchangeSettingsResult>);
         }
 
         public IAsyncResult BeginApplyExchangeSettings(ItemPair<IDsParam, ExchangeSettings> machineNamesAndItem, AsyncCallback c, object s)
@@ -296,9 +282,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// </summary>
         public List<GetExchangeMailboxResult> EndGetExchangeMailboxes(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<List<GetExchangeMailboxResult>>;
-
-            return HandleException<List<GetExchangeMailboxResult>>(objRes);
+            return HandleException<List<GetExchangeMailboxResult>>(r as System.Threading.Tasks.Task<List<GetExchangeMailboxResult>>);
         }
         #endregion
 
@@ -318,9 +302,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public InitExchangeScanJobData EndGetInitExchangeScanJobData(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<InitExchangeScanJobData>;
-
-            return HandleException<InitExchangeScanJobData>(objRes);
+            return HandleException<InitExchangeScanJobData>(r as System.Threading.Tasks.Task<InitExchangeScanJobData>);
         }
         #endregion
 
@@ -343,9 +325,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// </summary>
         public ItemPair<bool?, GetExchangeAntiSpamSettingsResult> EndGetExchangeAntiSpamSettings(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<ItemPair<bool?, GetExchangeAntiSpamSettingsResult>>;
-
-            return HandleException<ItemPair<bool?, GetExchangeAntiSpamSettingsResult>>(objRes);
+            return HandleException<ItemPair<bool?, GetExchangeAntiSpamSettingsResult>>(r as System.Threading.Tasks.Task<ItemPair<bool?, GetExchangeAntiSpamSettingsResult>>);
         }
 
         public IAsyncResult BeginApplyExchangeAntiSpamSettings(ApplySettingsByIDParam<AntiSpamSettings> p, AsyncCallback c, object s)
@@ -393,9 +373,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
         /// </summary>
         public CreateInstallPackageResult EndCreateLiMaInstallScript(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<CreateInstallPackageResult>;
-
-            return HandleException<CreateInstallPackageResult>(objRes);
+            return HandleException<CreateInstallPackageResult>(r as System.Threading.Tasks.Task<CreateInstallPackageResult>);
         }
 
         /// <summary>
@@ -417,9 +395,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public CreateInstallPackageResult EndCreateMacInstallPackage(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<CreateInstallPackageResult>;
-
-            return HandleException<CreateInstallPackageResult>(objRes);
+            return HandleException<CreateInstallPackageResult>(r as System.Threading.Tasks.Task<CreateInstallPackageResult>);
         }
 
         public IAsyncResult BeginCreateWindowsInstallPackage(CreateWindowsInstallPackageParam param, AsyncCallback c, object s)
@@ -437,9 +413,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public CreateInstallPackageResult EndCreateWindowsInstallPackage(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<CreateInstallPackageResult>;
-
-            return HandleException<CreateInstallPackageResult>(objRes);
+            return HandleException<CreateInstallPackageResult>(r as System.Threading.Tasks.Task<CreateInstallPackageResult>);
         }
         #endregion
 
@@ -486,9 +460,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Services
 
         public LoadJobsResult EndLoadJobs(IAsyncResult r)
         {
-            var objRes = r as System.Threading.Tasks.Task<LoadJobsResult>;
-
-            return HandleException<LoadJobsResult>(objRes);
+            return HandleException<LoadJobsResult>(r as System.Threading.Tasks.Task<LoadJobsResult>);
         }
 
         /// <summary>

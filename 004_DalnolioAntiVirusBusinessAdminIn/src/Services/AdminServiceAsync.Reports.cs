@@ -96,9 +96,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
         // The as cast yields null unless r is a Task of exactly this result type, so r must come
         // from the matching Begin method. A result from a method with another result type reaches
         // HandleException as null.
-        var l = HandleException<List<ReportItem>>(r as Task<List<ReportItem>>);
-
-        return l;
+        return HandleException<List<ReportItem>>(r as Task<List<ReportItem>>);
     }
 
     /// <summary>
@@ -121,9 +119,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public List<InfectionInfo> EndGetToplistInfectedClients(IAsyncResult r)
     {
-        var l = HandleException<List<InfectionInfo>>(r as Task<List<InfectionInfo>>);
-
-        return l;
+        return HandleException<List<InfectionInfo>>(r as Task<List<InfectionInfo>>);
     }
 
     public IAsyncResult BeginGetToplistVirusNames(StatisticParam param, AsyncCallback c, object s)
@@ -142,9 +138,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public List<ItemPair<string, int>> EndGetToplistVirusNames(IAsyncResult r)
     {
-        var l = HandleException<List<ItemPair<string, int>>>(r as Task<List<ItemPair<string, int>>>);
-
-        return l;
+        return HandleException<List<ItemPair<string, int>>>(r as Task<List<ItemPair<string, int>>>);
     }
 
     public IAsyncResult BeginGetToplistSenders(StatisticParam param, AsyncCallback c, object s)
@@ -163,9 +157,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public Dictionary<Sender, int> EndGetToplistSenders(IAsyncResult r)
     {
-        var l = HandleException<Dictionary<Sender, int>>(r as Task<Dictionary<Sender, int>>);
-
-        return l;
+        return HandleException<Dictionary<Sender, int>>(r as Task<Dictionary<Sender, int>>);
     }
 
     public IAsyncResult BeginGetReportItems(NetgroupIDSettingsContainer<GetReportItemsParam> param, AsyncCallback c, object s)
@@ -184,9 +176,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public PagedDataResult<ReportItem> EndGetReportItems(IAsyncResult r)
     {
-        var l = HandleException<PagedDataResult<ReportItem>>(r as Task<PagedDataResult<ReportItem>>);
-
-        return l;
+        return HandleException<PagedDataResult<ReportItem>>(r as Task<PagedDataResult<ReportItem>>);
     }
 
     public IAsyncResult BeginGetReportItemsById(IDsParam param, AsyncCallback c, object s)
@@ -207,9 +197,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
     {
         // The result type is the same as in EndLoadReportChildren, so the cast also accepts a task
         // from BeginLoadReportChildren without yielding null.
-        var l = HandleException<List<ReportItem>>(r as Task<List<ReportItem>>);
-
-        return l;
+        return HandleException<List<ReportItem>>(r as Task<List<ReportItem>>);
     }
 
     public IAsyncResult BeginSetReportsAsRead(ItemPair<IDsParam, bool> idsAndRead, AsyncCallback c, object s)
@@ -312,9 +300,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public List<ExportReportItem> EndExportReportItems(IAsyncResult r)
     {
-        var l = HandleException<List<ExportReportItem>>(r as Task<List<ExportReportItem>>);
-
-        return l;
+        return HandleException<List<ExportReportItem>>(r as Task<List<ExportReportItem>>);
     }
 
     public IAsyncResult BeginAddTestAlert(AddTestAlertParam param, AsyncCallback c, object s)
@@ -377,9 +363,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public List<CommentItem> EndGetCommentHistory(IAsyncResult r)
     {
-        var l = HandleException<List<CommentItem>>(r as Task<List<CommentItem>>);
-
-        return l;
+        return HandleException<List<CommentItem>>(r as Task<List<CommentItem>>);
     }
 
     public IAsyncResult BeginDownloadQuarantineFile(IDParam param, AsyncCallback c, object s)
@@ -398,8 +382,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public string EndDownloadQuarantineFile(IAsyncResult r)
     {
-        var str = HandleException<string>(r as Task<string>);
-        return str;
+        return HandleException<string>(r as Task<string>);
     }
 
     public IAsyncResult BeginDeleteReportHistoryItems(IDsParam p, AsyncCallback c, object s)
@@ -462,8 +445,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public string EndGetExecutedReport(IAsyncResult r)
     {
-        var str = HandleException<string>(r as Task<string>);
-        return str;
+        return HandleException<string>(r as Task<string>);
     }
 
     public IAsyncResult BeginGetReportHistory(IDParam param, AsyncCallback c, object s)
@@ -482,9 +464,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public List<ReportHistoryItem> EndGetReportHistory(IAsyncResult r)
     {
-        var l = HandleException<List<ReportHistoryItem>>(r as Task<List<ReportHistoryItem>>);
-
-        return l;
+        return HandleException<List<ReportHistoryItem>>(r as Task<List<ReportHistoryItem>>);
     }
 
     public IAsyncResult BeginUpdateReportDefinition(UpdateReportDefinitionParam report, AsyncCallback c, object s)
@@ -506,8 +486,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public bool EndUpdateReportDefinition(IAsyncResult r)
     {
-        var res = HandleException<bool>(r as Task<bool>);
-        return res;
+        return HandleException<bool>(r as Task<bool>);
     }
 
     public IAsyncResult BeginUpdateReportDefinitionByStartupWizard(UpdateReportDefinitionByGuid definition, AsyncCallback c, object s)
@@ -548,8 +527,7 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public List<IDParam> EndDeleteMailGroups(IAsyncResult r)
     {
-        var items = HandleException<List<IDParam>>(r as Task<List<IDParam>>);
-        return items;
+        return HandleException<List<IDParam>>(r as Task<List<IDParam>>);
     }
 
     public IAsyncResult BeginAddMailGroups(AddMailGroupItemsParam items, AsyncCallback c, object s)
@@ -590,7 +568,6 @@ internal sealed partial class AdminServiceAsync : IAdminServiceAsync
 
     public GetReportDefinitionResult EndGetReportDefinition(IAsyncResult r)
     {
-        var res = HandleException<GetReportDefinitionResult>(r as Task<GetReportDefinitionResult>);
-        return res;
+        return HandleException<GetReportDefinitionResult>(r as Task<GetReportDefinitionResult>);
     }
 }

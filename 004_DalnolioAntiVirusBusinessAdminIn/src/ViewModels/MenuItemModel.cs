@@ -227,9 +227,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.ViewModels
         return;
       }
 
-      var item2 = model.Children.Descendants(item => item.Children).FirstOrDefault(item => group.Equals(item.Group) && commandParameter.Equals(item.CommandParameter));
-      if (item2 != null)
-        item2.IsChecked = true;
+      var match = model.Children.Descendants(item => item.Children).FirstOrDefault(item => group.Equals(item.Group) && commandParameter.Equals(item.CommandParameter));
+      if (match != null)
+        match.IsChecked = true;
     }
   }
 }

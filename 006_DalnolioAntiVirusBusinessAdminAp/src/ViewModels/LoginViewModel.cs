@@ -86,8 +86,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
             {
                 if (value != null)
                 {
-                    MmsProgress? newPro = value.State;
-                    if (newPro != null)
+                    if (value.State != null)
                     {
                         MmsProgress newProgress = (MmsProgress)value.State;
                         // Clears Info when the state has just changed to BootPaused or
@@ -315,12 +314,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
                 if (SetValue(nameof(SelectedLanguage), value) && value != null)
                 {
                     // update locale
-                    var temp = value.Value.ToString().Replace('_', '-');
-                    if (!temp.Equals(_settings.UiLanguage, StringComparison.OrdinalIgnoreCase))
+                    var cultureName = value.Value.ToString().Replace('_', '-');
+                    if (!cultureName.Equals(_settings.UiLanguage, StringComparison.OrdinalIgnoreCase))
                     {
-                        _settings.UiLanguage = temp;
+                        _settings.UiLanguage = cultureName;
                     }
-                    ResourceManagerService.ChangeLocale(temp);
+                    ResourceManagerService.ChangeLocale(cultureName);
                     // Forces the auth combo box to rebuild its entries with the new locale's
                     // texts.
                     NotifyPropertyChanged(nameof(LoginAuthItems), nameof(LoginAuthSelected));
@@ -409,7 +408,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Application.ViewModels
                 lastServer = Environment.MachineName;
             LoginServer = lastServer;
             // Auth value 2 means Mixed. Any other value, including none, falls back to Windows.
-            LoginAuthSelected = _settings.LastServerLogin.Auth == 2 ? LoginAuthMode.Mixed : LoginAuthMode.Windows;
+            LoginAuthSelected = _settings.LastServerLogin.Auth == (int)LoginAuthMode.Mixed ? LoginAuthMode.Mixed : LoginAuthMode.Windows;
             var lastUser = _settings.LastServerLogin.Username;
             if (string.IsNullOrEmpty(lastUser))
                 lastUser = new WindowsPrincipal(WindowsIdentity.GetCurrent()).Identity.Name;
