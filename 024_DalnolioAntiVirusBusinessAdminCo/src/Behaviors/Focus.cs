@@ -45,11 +45,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Behaviors
 
 				// Records this control as the focused element of the enclosing UserControl, if
 				// there is one.
-				UserControl userXontrol = AssociatedObject.ParentOfType<UserControl>();
+				UserControl userControl = AssociatedObject.ParentOfType<UserControl>();
 
-				if (userXontrol != null)
+				if (userControl != null)
 				{
-					FocusManager.SetFocusedElement(userXontrol, AssociatedObject);
+					FocusManager.SetFocusedElement(userControl, AssociatedObject);
 				}
 			}
 		}

@@ -20,10 +20,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Converters
         {
             // Casting with "as" to a nullable enum yields null for null or any other type, so the
             // method never throws on a mismatched binding.
-            var tstart = (value as TrayIconModeType?);
-            if(tstart.HasValue)
+            var mode = (value as TrayIconModeType?);
+            if(mode.HasValue)
             {
-                switch(tstart.Value)
+                switch(mode.Value)
                 {
                     case TrayIconModeType.Ever:
                         return ResHelper<Res>.Get("Common.cmbxItemTrayEver");

@@ -138,9 +138,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
         /// </summary>
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo cultureInfo, object source)
         {
-            string s = source as string;
-            if (s != null)
-                return FromString(s, cultureInfo);
+            string text = source as string;
+            if (text != null)
+                return FromString(text, cultureInfo);
 
             if (source is double)
             {
@@ -156,19 +156,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
             // gives Left 4 and Right 8. A culture with a comma decimal separator cannot write
             // fractions here: "1,5" is read as 1 and 5. double.Parse throws FormatException for a
             // non-number.
-            double[] array = input.Split(new[] { ' ', ',' })
+            double[] values = input.Split(new[] { ' ', ',' })
                     .Where(item => !string.IsNullOrEmpty(item))
                     .Select(item => double.Parse(item.Trim(), cultureInfo))
                     .ToArray();
 
             // One value sets both sides. Any other count, including an empty string, yields zero.
-            if (array.Count() == 1)
+            if (values.Count() == 1)
             {
-                return new ColumnThickness(array[0]);
+                return new ColumnThickness(values[0]);
             }
-            if (array.Count() == 2)
+            if (values.Count() == 2)
             {
-                return new ColumnThickness(array[0], array[1]);
+                return new ColumnThickness(values[0], values[1]);
             }
             return new ColumnThickness(0);
         }

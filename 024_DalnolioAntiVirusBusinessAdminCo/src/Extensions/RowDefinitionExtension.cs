@@ -127,9 +127,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
         /// </summary>
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo cultureInfo, object source)
         {
-            string s = source as string;
-            if (s != null)
-                return FromString(s, cultureInfo);
+            string text = source as string;
+            if (text != null)
+                return FromString(text, cultureInfo);
 
             if (source is double)
             {
@@ -145,19 +145,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Extensions
             // gives Top 4 and Bottom 8. A culture with a comma decimal separator cannot write
             // fractions here: "1,5" is read as 1 and 5. double.Parse throws FormatException for a
             // non-number.
-            double[] array = input.Split(new[] { ' ', ',' })
+            double[] values = input.Split(new[] { ' ', ',' })
                     .Where(item => !string.IsNullOrEmpty(item))
                     .Select(item => double.Parse(item.Trim(), cultureInfo))
                     .ToArray();
 
             // One value sets both sides. Any other count, including an empty string, yields zero.
-            if (array.Count() == 1)
+            if (values.Count() == 1)
             {
-                return new RowThickness(array[0]);
+                return new RowThickness(values[0]);
             }
-            if (array.Count() == 2)
+            if (values.Count() == 2)
             {
-                return new RowThickness(array[0], array[1]);
+                return new RowThickness(values[0], values[1]);
             }
             return new RowThickness(0);
         }

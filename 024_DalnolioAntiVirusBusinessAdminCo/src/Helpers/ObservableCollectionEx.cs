@@ -53,9 +53,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Helpers
 		{
 			// A null argument throws here. Remove drops only the first equal element, and items
 			// that are absent are ignored.
-			foreach (T obj in collection)
+			foreach (T item in collection)
 			{
-				Items.Remove(obj);
+				Items.Remove(item);
 			}
 			ProcessCollectionChanged();
 		}

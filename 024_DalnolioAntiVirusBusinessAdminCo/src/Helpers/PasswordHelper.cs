@@ -58,10 +58,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Helpers
         {
             // The dialog is shown again only when the user declines removing the password
             // protection.
-            bool fDoAgain = true;
-            while (fDoAgain)
+            bool showAgain = true;
+            while (showAgain)
             {
-                fDoAgain = false;
+                showAgain = false;
                 yield return _uiVisualizer.ShowDialogModel<IPasswordDialogViewModel>(parent, new DialogOptions
                 {
                     Title = title,
@@ -102,7 +102,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.Helpers
                     {
                         if (r == CustomDialogResults.No)
                         {
-                            fDoAgain = true;
+                            showAgain = true;
                         }
                     });
                 }

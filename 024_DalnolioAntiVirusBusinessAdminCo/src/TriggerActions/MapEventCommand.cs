@@ -113,9 +113,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.TriggerActions
         {
             get
             {
-                DependencyObject obj = OriginalSource as DependencyObject;
+                DependencyObject element = OriginalSource as DependencyObject;
                 // True when the source lies at any depth inside a ListBox or RadListBox.
-                return (obj != null && (obj.ParentOfType<ListBox>() != null || obj.ParentOfType<RadListBox>() != null));
+                return (element != null && (element.ParentOfType<ListBox>() != null || element.ParentOfType<RadListBox>() != null));
             }
         }
     }

@@ -214,12 +214,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 {
                     Stack<ClientTreeItem> parents = new Stack<ClientTreeItem>();
 
-                    ClientTreeItem temp = _cachedItems.Find(p => id.Equals(p.IDParam));
+                    ClientTreeItem node = _cachedItems.Find(p => id.Equals(p.IDParam));
                     // Climbs the flat parent chain until an ID of zero or less, a parent missing
                     // from the cache, or a parent whose children are already loaded.
-                    while (temp != null && temp.ID > 0)
+                    while (node != null && node.ID > 0)
                     {
-                        var parent = _cachedItemViewModels.Find(p => p.Item.IDParam.Equals(temp.ParentIdParam));
+                        var parent = _cachedItemViewModels.Find(p => p.Item.IDParam.Equals(node.ParentIdParam));
                         // A parent with load-on-demand disabled already has view models for its
                         // children, so climbing further is not needed.
                         if (parent != null && !parent.IsLoadOnDemandEnabled)
@@ -227,8 +227,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                             // Eltern sind schon geladen
                             break;
                         }
-                        parents.Push(_cachedItems.Find(p => p.IDParam.Equals(temp.ParentIdParam)));
-                        temp = _cachedItems.Find(p => p.IDParam.Equals(temp.ParentIdParam));
+                        parents.Push(_cachedItems.Find(p => p.IDParam.Equals(node.ParentIdParam)));
+                        node = _cachedItems.Find(p => p.IDParam.Equals(node.ParentIdParam));
                     }
 
                     // Sollte immer &uuml;ber die Root-Gruppe gehen, also nur root-Gruppe geladen sein
@@ -303,12 +303,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             // it, and leaves are added directly.
             while (children.Count > 0)
             {
-                ClientTreeItem temp = children.Pop();
-                result.Add(temp);
+                ClientTreeItem node = children.Pop();
+                result.Add(node);
 
-                if (temp.Type.CanHaveChildren())
+                if (node.Type.CanHaveChildren())
                 {
-                    foreach (ClientTreeItem child in _cachedItems.Where(item => item.ParentID == temp.ID && item.ServerName == temp.ServerName))
+                    foreach (ClientTreeItem child in _cachedItems.Where(item => item.ParentID == node.ID && item.ServerName == node.ServerName))
                     {
                         if (child.Type.CanHaveChildren())
                         {
@@ -325,11 +325,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             return result;
         }
 
-        private void Load(object p)
+        private void Load(object parameter)
         {
             // Tree events pass a MapEventArgs whose item is expected to be a
             // ClientTreeItemViewModel.
-            Load((p as MapEventArgs)?.RadTreeViewItemItem as ClientTreeItemViewModel);
+            Load((parameter as MapEventArgs)?.RadTreeViewItemItem as ClientTreeItemViewModel);
         }
 
         private void Load(ClientTreeItemViewModel parent)

@@ -286,7 +286,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             };
         }
 
-        private void DownloadRss(object a)
+        private void DownloadRss(object parameter)
         {
             // The feed link uses the first server's update login and the two-letter language of
             // the current UI culture.

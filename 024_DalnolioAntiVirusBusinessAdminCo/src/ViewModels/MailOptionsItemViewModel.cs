@@ -103,8 +103,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         {
             get
             {
-                var valid = Validate("MailSender", "MailServer", "MailPort");
-                return valid;
+                return Validate("MailSender", "MailServer", "MailPort");
             }
         }
 

@@ -313,10 +313,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
       });
     }
 
-    private ClientTreeItemViewModel GetRoot(string serverName, List<ClientTreeItem> r)
+    private ClientTreeItemViewModel GetRoot(string serverName, List<ClientTreeItem> items)
     {
       ClientTreeItemViewModel viewModel;
-      // For this case r must hold a UhdsRootNetgroup item, because First throws without one.
+      // For this case items must hold a UhdsRootNetgroup item, because First throws without one.
       if (!_settings.IsMasterAdmin && !_settings.IsSuperUserMode)
       {
         // for singe tenant admin virtual root is tenant
@@ -324,9 +324,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
           new ClientTreeItem
           {
             ServerName = serverName,
-            Name = r.First(item => item.Type == NetgroupType.UhdsRootNetgroup).DisplayName,
+            Name = items.First(item => item.Type == NetgroupType.UhdsRootNetgroup).DisplayName,
             Type = NetgroupType.UhdsRootNetgroup,
-            ID = r.First(item => item.Type == NetgroupType.UhdsRootNetgroup).ID
+            ID = items.First(item => item.Type == NetgroupType.UhdsRootNetgroup).ID
           })
         {
           IsLoadOnDemandEnabled = true
@@ -343,7 +343,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
               ? serverName
               : _serviceSettings.Server[serverName].Alias + " (" + serverName + ")",
             Type = NetgroupType.ServerClientTree,
-            ID = r.FirstOrDefault(item => item.Type == NetgroupType.ServerClientTree)?.ID ?? 0
+            ID = items.FirstOrDefault(item => item.Type == NetgroupType.ServerClientTree)?.ID ?? 0
           })
         {
           IsLoadOnDemandEnabled = true
@@ -378,9 +378,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
           _cachedItems.Where(item => item.ParentID == parent.Item.ID && !item.TenantId.HasValue)
             .OrderBy(item => item.Name);
       parent.Children.Clear();
-      foreach (ClientTreeItem obj in clientTreeItems)
+      foreach (ClientTreeItem clientTreeItem in clientTreeItems)
       {
-        ClientTreeItemViewModel viewModel = new ClientTreeItemViewModel(parent, obj);
+        ClientTreeItemViewModel viewModel = new ClientTreeItemViewModel(parent, clientTreeItem);
         // Agents are leaves and are never expanded.
         if (viewModel.Item.Type.IsAgent())
           viewModel.IsLoadOnDemandEnabled = false;

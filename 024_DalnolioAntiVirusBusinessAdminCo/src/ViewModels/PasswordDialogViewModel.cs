@@ -125,31 +125,31 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 }
             }
 
-            var goDifferentChars = new List<Char>();
-            var goDifference = new List<Int32>();
+            var distinctChars = new List<Char>();
+            var steps = new List<Int32>();
 
             for (int i = 0; i < password.Length; i++)
             {
-                if (!goDifferentChars.Contains(password[i]))
+                if (!distinctChars.Contains(password[i]))
                 {
-                    goDifferentChars.Add(password[i]);
+                    distinctChars.Add(password[i]);
                 }
                 // The difference between character codes equals the numeric step for digits. Each
                 // distinct step is kept once.
-                if ((i > 0) && (!goDifference.Contains(password[i] - password[i - 1])))
+                if ((i > 0) && (!steps.Contains(password[i] - password[i - 1])))
                 {
-                    goDifference.Add(password[i] - password[i - 1]);
+                    steps.Add(password[i] - password[i - 1]);
                 }
             }
 
             // This rejects only when every step is the same ±1. "1212" has steps {1, -1} and gets
             // past this check, but fails the distinct-character check.
-            if ((goDifference.Count == 1) && (Math.Abs(goDifference[0]) == 1))
+            if ((steps.Count == 1) && (Math.Abs(steps[0]) == 1))
             {
                 return false;
             }
 
-            if (goDifferentChars.Count < 3)
+            if (distinctChars.Count < 3)
             {
                 return false;
             }

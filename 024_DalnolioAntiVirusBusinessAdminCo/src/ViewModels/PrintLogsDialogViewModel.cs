@@ -110,11 +110,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 
             // The chosen items are copied with ToList at this moment, so later changes to the
             // source lists do not reach the printout.
-            var ph = new Printing.PrintHelper(PageOrientation.Portrait, ResHelper<Res>.Get("Common.Protocols"), new TemplatedProtocolsPaginator(PrintArea == PrintAreaType.PrintAll ? _items.ToList() : _selected.ToList() , columns));
+            var printHelper = new Printing.PrintHelper(PageOrientation.Portrait, ResHelper<Res>.Get("Common.Protocols"), new TemplatedProtocolsPaginator(PrintArea == PrintAreaType.PrintAll ? _items.ToList() : _selected.ToList() , columns));
 
             if (!preview)
             {
-                ph.Print();
+                printHelper.Print();
             }
             else
             {
@@ -135,7 +135,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
 
                             if (modelReport != null)
                             {
-                                modelReport.Init(ph);
+                                modelReport.Init(printHelper);
                             }
                         },
                         Title = ResHelper<Res>.Get("Common.PrintPreview") + " - " + ResHelper<Res>.Get("LogsView.Title")

@@ -425,8 +425,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             }
 
             pathBuilder.Append("," + SelectedItem.Name);
-            var path = pathBuilder.ToString();
-            return path;
+            return pathBuilder.ToString();
         }
 
         private IEnumerable<Task> UpdateAfterAddingServerDomain()

@@ -880,7 +880,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         /// </summary>
         private void Export(StreamWriter sw)
         {
-            int n = 0;
+            int exportedCount = 0;
 
             try
             {
@@ -889,7 +889,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                     foreach (string row in Folders)
                     {
                         sw.WriteLine(row);
-                        n++;
+                        exportedCount++;
                     }
                 }
             }
@@ -901,7 +901,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 sw?.Close();
                 // The count is reported even after a write failure; it is the number of lines
                 // written before the failure.
-                string message = string.Format(ResHelper<Res>.Get("SelectFoldersDialog.FormatExportCount"), n);
+                string message = string.Format(ResHelper<Res>.Get("SelectFoldersDialog.FormatExportCount"), exportedCount);
                 _uiVisualizer.ShowInformation(message);
             }
         }
@@ -911,7 +911,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         /// </summary>
         private void Import(StreamReader sr)
         {
-            int n = 0;
+            int importedCount = 0;
 
             if (sr != null)
             {
@@ -925,14 +925,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                     if (Folders.All(f => string.Compare(f, line, StringComparison.Ordinal) != 0))
                     {
                         Folders.Add(line);
-                        n++;
+                        importedCount++;
                     }
 
                     line = sr.ReadLine();
                 }
             }
 
-            string message = string.Format(ResHelper<Res>.Get("SelectFoldersDialog.FormatImportCount"), n);
+            string message = string.Format(ResHelper<Res>.Get("SelectFoldersDialog.FormatImportCount"), importedCount);
             _uiVisualizer.ShowInformation(message);
         }
         #endregion

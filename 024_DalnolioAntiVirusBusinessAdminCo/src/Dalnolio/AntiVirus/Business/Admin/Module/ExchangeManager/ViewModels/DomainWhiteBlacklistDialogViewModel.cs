@@ -150,11 +150,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.ViewModels
                             })));
                         }
                     }
-                    catch (Exception excp)
+                    catch (Exception ex)
                     {
                         // Setting error makes the check below report the failure. The user sees
                         // only the generic import error text, not this message.
-                        error = excp.Message;
+                        error = ex.Message;
                     }
                 }
 
