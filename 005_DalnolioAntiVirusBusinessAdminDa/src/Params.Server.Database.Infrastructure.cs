@@ -109,14 +109,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 
         public void Add(NamesParamElem param)
         {
-            var vv = Names.Find(item =>
+            var existing = Names.Find(item =>
                 string.Compare(item.ServerName, param.ServerName, StringComparison.OrdinalIgnoreCase) == 0);
 
             // A result without a ServerName counts as not found, so an element whose server name
             // is empty is always appended rather than merged.
-            if (!string.IsNullOrEmpty(vv.ServerName))
+            if (!string.IsNullOrEmpty(existing.ServerName))
             {
-                vv.Names.AddRange(param.Names);
+                existing.Names.AddRange(param.Names);
             }
             else
             {
@@ -126,12 +126,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 
         public void Add(string serverName, IEnumerable<string> names)
         {
-            var vv = Names.Find(item =>
+            var existing = Names.Find(item =>
                 string.Compare(item.ServerName, serverName, StringComparison.OrdinalIgnoreCase) == 0);
 
-            if (!string.IsNullOrEmpty(vv.ServerName))
+            if (!string.IsNullOrEmpty(existing.ServerName))
             {
-                vv.Names.AddRange(names);
+                existing.Names.AddRange(names);
             }
             else
             {
@@ -301,16 +301,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
             // removed.
             foreach (var item in ids.GroupBy(p => p.ServerName, p => p.ID, StringComparer.OrdinalIgnoreCase).Select(p => new KeyValuePair<string, int[]>(p.Key, p.ToArray())))
             {
-                var vv = IDs.Find(p => string.Compare(p.ServerName, item.Key, StringComparison.OrdinalIgnoreCase) == 0);
+                var existing = IDs.Find(p => string.Compare(p.ServerName, item.Key, StringComparison.OrdinalIgnoreCase) == 0);
 
                 // Find returns default(IDsParamElem) on a miss, whose ServerName is null, so a
                 // miss appends a new element. An element stored with an empty server name is never
                 // merged into either.
-                if (!string.IsNullOrEmpty(vv.ServerName))
+                if (!string.IsNullOrEmpty(existing.ServerName))
                 {
-                    // vv is a copy of the stored struct, but its IDs list is the same instance, so
+                    // existing is a copy of the stored struct, but its IDs list is the same instance, so
                     // AddRange updates the element already held in IDs.
-                    vv.IDs.AddRange(item.Value);
+                    existing.IDs.AddRange(item.Value);
                 }
                 else
                 {
@@ -321,11 +321,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
 
         public void Add(IDParam item)
         {
-            var vv = IDs.Find(k => string.Compare(item.ServerName, k.ServerName, StringComparison.OrdinalIgnoreCase) == 0);
+            var existing = IDs.Find(k => string.Compare(item.ServerName, k.ServerName, StringComparison.OrdinalIgnoreCase) == 0);
 
-            if (!string.IsNullOrEmpty(vv.ServerName))
+            if (!string.IsNullOrEmpty(existing.ServerName))
             {
-                vv.IDs.Add(item.ID);
+                existing.IDs.Add(item.ID);
             }
             else
             {

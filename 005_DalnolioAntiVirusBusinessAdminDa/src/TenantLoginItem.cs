@@ -29,8 +29,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure
         /// </summary>
         public TenantLoginItem DeepClone()
         {
-            var result = this.CloneValueTypes();
-            return result;
+            return this.CloneValueTypes();
         }
 
         #endregion

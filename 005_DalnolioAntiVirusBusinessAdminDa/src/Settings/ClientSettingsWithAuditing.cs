@@ -32,13 +32,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
             WriteAuditingData(GetUpdateAuditingData());
             WriteAuditingData(GetProxyServerAuditingData());
             WriteAuditingData(GetClientFunctionAuditingData());
-            var (auditingData, auditingData2) = GetScanjobExcludesAuditingData();
-            WriteAuditingData(auditingData);
-            WriteAuditingData(auditingData2);
+            var (addedScanjobExcludes, deletedScanjobExcludes) = GetScanjobExcludesAuditingData();
+            WriteAuditingData(addedScanjobExcludes);
+            WriteAuditingData(deletedScanjobExcludes);
             WriteAuditingData(GetIdleScanAuditingData());
-            var (auditingData3, auditingData4) = GetIdleScanExcludesAuditingData();
-            WriteAuditingData(auditingData3);
-            WriteAuditingData(auditingData4);
+            var (addedIdleScanPaths, deletedIdleScanPaths) = GetIdleScanExcludesAuditingData();
+            WriteAuditingData(addedIdleScanPaths);
+            WriteAuditingData(deletedIdleScanPaths);
         }
 
         /// <summary>
@@ -207,25 +207,25 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
         /// </summary>
         private (AuditingData Added, AuditingData Deleted) GetScanjobExcludesAuditingData()
         {
-            var auditingData = CreateAuditingData(AuditingDataType.ClientScanjobExcludes);
-            var auditingData2 = CreateAuditingData(AuditingDataType.ClientScanjobExcludesDeleted);
+            var added = CreateAuditingData(AuditingDataType.ClientScanjobExcludes);
+            var deleted = CreateAuditingData(AuditingDataType.ClientScanjobExcludesDeleted);
             // A null exclude list yields two empty entries.
             if (ClientSettings.ScanJobExcludes == null)
             {
-                return (Added: auditingData, Deleted: auditingData2);
+                return (Added: added, Deleted: deleted);
             }
-            var array = ClientSettings.ScanJobExcludes.Where((ExcludeItem e) => e.Added).ToArray();
-            var array2 = ClientSettings.ScanJobExcludes.Where((ExcludeItem e) => e.Deleted).ToArray();
-            for (var i = 0; i < array.Length; i++)
+            var addedItems = ClientSettings.ScanJobExcludes.Where((ExcludeItem e) => e.Added).ToArray();
+            var deletedItems = ClientSettings.ScanJobExcludes.Where((ExcludeItem e) => e.Deleted).ToArray();
+            for (var i = 0; i < addedItems.Length; i++)
             {
-                auditingData.Data.Add((i + 1).ToString(), array[i].Definition);
+                added.Data.Add((i + 1).ToString(), addedItems[i].Definition);
             }
-            for (var j = 0; j < array2.Length; j++)
+            for (var j = 0; j < deletedItems.Length; j++)
             {
-                auditingData2.Data.Add((j + 1).ToString(), array2[j].Definition);
+                deleted.Data.Add((j + 1).ToString(), deletedItems[j].Definition);
             }
 
-            return (Added: auditingData, Deleted: auditingData2);
+            return (Added: added, Deleted: deleted);
         }
 
         private AuditingData GetIdleScanAuditingData()
@@ -245,25 +245,25 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Settings
         /// </summary>
         private (AuditingData Added, AuditingData Deleted) GetIdleScanExcludesAuditingData()
         {
-            var auditingData = CreateAuditingData(AuditingDataType.ClientIdleScanPathInclude);
-            var auditingData2 = CreateAuditingData(AuditingDataType.ClientIdleScanPathIncludeDeleted);
+            var added = CreateAuditingData(AuditingDataType.ClientIdleScanPathInclude);
+            var deleted = CreateAuditingData(AuditingDataType.ClientIdleScanPathIncludeDeleted);
             // A null folder list yields two empty entries.
             if (ClientSettings.BackgroundScanFolders == null)
             {
-                return (Added: auditingData, Deleted: auditingData2);
+                return (Added: added, Deleted: deleted);
             }
-            var array = ClientSettings.BackgroundScanFolders.Where((FolderItem e) => e.Added).ToArray();
-            var array2 = ClientSettings.BackgroundScanFolders.Where((FolderItem e) => e.Deleted).ToArray();
-            for (var i = 0; i < array.Length; i++)
+            var addedItems = ClientSettings.BackgroundScanFolders.Where((FolderItem e) => e.Added).ToArray();
+            var deletedItems = ClientSettings.BackgroundScanFolders.Where((FolderItem e) => e.Deleted).ToArray();
+            for (var i = 0; i < addedItems.Length; i++)
             {
-                auditingData.Data.Add((i + 1).ToString(), array[i].Folder);
+                added.Data.Add((i + 1).ToString(), addedItems[i].Folder);
             }
-            for (var j = 0; j < array2.Length; j++)
+            for (var j = 0; j < deletedItems.Length; j++)
             {
-                auditingData2.Data.Add((j + 1).ToString(), array2[j].Folder);
+                deleted.Data.Add((j + 1).ToString(), deletedItems[j].Folder);
             }
 
-            return (Added: auditingData, Deleted: auditingData2);
+            return (Added: added, Deleted: deleted);
         }
     }
 }

@@ -37,52 +37,51 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Extensions
                 length = 2 * s.Length;
             }
 
-            var str = new byte[length];
+            var buffer = new byte[length];
             for (int i = 0; i < length; i++)
             {
-                str[i] = 0xea;
+                buffer[i] = 0xea;
             }
 
-            var array = new int[0x100];
-            string str2 = s;
+            var decodeTable = new int[0x100];
             for (var j = 0; j < 0x100; j++)
             {
-                array[j] = -2;
+                decodeTable[j] = -2;
             }
 
             for (var k = 0; k < 0x40; k++)
             {
-                array[(int) _base64Alphabet[k]] = k;
-                array[_base64Alphabet[k] | 0x80] = k;
-                array[0x3d] = -1;
-                array[0xbd] = -1;
+                decodeTable[_base64Alphabet[k]] = k;
+                decodeTable[_base64Alphabet[k] | 0x80] = k;
+                decodeTable[0x3d] = -1;
+                decodeTable[0xbd] = -1;
             }
 
             _bitsRemaining = 0;
             _bitStorage = 0;
-            var num4 = 0;
-            var num6 = 0;
-            for (var m = 0; m < str2.Length; m++)
+            var character = 0;
+            var bytesWritten = 0;
+            for (var m = 0; m < s.Length; m++)
             {
-                num4 = str2[m];
-                var num3 = array[num4 & 0x7f];
-                if ((num3 >= -1) && (num3 >= 0))
+                character = s[m];
+                var sextet = decodeTable[character & 0x7f];
+                if ((sextet >= -1) && (sextet >= 0))
                 {
-                    WriteBits((uint) (num3 & 0x3f), 6, ref str, ref num6);
+                    WriteBits((uint) (sextet & 0x3f), 6, ref buffer, ref bytesWritten);
                 }
             }
 
-            new RC4Key(key).DoIt(ref str, num6 - 1);
+            new RC4Key(key).DoIt(ref buffer, bytesWritten - 1);
             for (var n = 0; n < length; n++)
             {
-                if (str[n] == 0)
+                if (buffer[n] == 0)
                 {
                     length = n;
                     break;
                 }
             }
 
-            return Encoding.UTF8.GetString(str, 0, length);
+            return Encoding.UTF8.GetString(buffer, 0, length);
         }
 
         public string Encode(string s, uint key)
@@ -94,53 +93,52 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Extensions
             _input = Encoding.UTF8.GetBytes(s);
             Array.Resize(ref _input, _input.Length + 1);
             _inputSize = _input.Length;
-            var entry = new RC4Key(key);
-            entry.DoIt(ref _input, _input.Length - 1);
-            var obj2 = new StringBuilder();
+            var rc4Key = new RC4Key(key);
+            rc4Key.DoIt(ref _input, _input.Length - 1);
+            var encoded = new StringBuilder();
             var numBits = 6;
             uint bits;
-            var lp = 0;
+            var position = 0;
             _bitsRemaining = 0;
             _bitStorage = 0;
-            for (bits = ReadBits(numBits, ref numBits, ref lp); numBits > 0; bits = ReadBits(numBits, ref numBits, ref lp))
+            for (bits = ReadBits(numBits, ref numBits, ref position); numBits > 0; bits = ReadBits(numBits, ref numBits, ref position))
             {
-                obj2.Append((char) _base64Alphabet[(int) bits]);
+                encoded.Append((char) _base64Alphabet[(int) bits]);
             }
 
-            while ((obj2.Length % 4) != 0)
+            while ((encoded.Length % 4) != 0)
             {
-                obj2.Append("=");
+                encoded.Append("=");
             }
 
-            return obj2.ToString();
+            return encoded.ToString();
         }
 
-        private uint ReadBits(int numBits, ref int bitsRead, ref int lp)
+        private uint ReadBits(int numBits, ref int bitsRead, ref int position)
         {
-            uint num;
-            while ((_bitsRemaining < numBits) && (lp < _inputSize))
+            uint bits;
+            while ((_bitsRemaining < numBits) && (position < _inputSize))
             {
-                var num2 = _input[lp++];
+                var nextByte = _input[position++];
                 _bitStorage = _bitStorage << 8;
-                var num3 = _bitStorage;
-                _bitStorage = (uint) (num3 | (num2 & 0xff));
+                _bitStorage = (uint) (_bitStorage | (nextByte & 0xff));
                 _bitsRemaining += 8;
             }
 
             if (_bitsRemaining < numBits)
             {
-                num = _bitStorage << (numBits - _bitsRemaining);
+                bits = _bitStorage << (numBits - _bitsRemaining);
                 bitsRead = _bitsRemaining;
                 _bitsRemaining = 0;
             }
             else
             {
-                num = _bitStorage >> (_bitsRemaining - numBits);
+                bits = _bitStorage >> (_bitsRemaining - numBits);
                 bitsRead = numBits;
                 _bitsRemaining -= numBits;
             }
 
-            return (uint) (num & _mask[numBits]);
+            return (uint) (bits & _mask[numBits]);
         }
 
         private void WriteBits(uint bits, int numBits, ref byte[] output, ref int i)
@@ -149,8 +147,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Extensions
             _bitsRemaining += numBits;
             while (_bitsRemaining > 7)
             {
-                var num = (int) (_bitStorage >> (_bitsRemaining - 8));
-                output[i++] = (byte) (num & 0xff);
+                var nextByte = (int) (_bitStorage >> (_bitsRemaining - 8));
+                output[i++] = (byte) (nextByte & 0xff);
                 _bitsRemaining -= 8;
             }
         }
@@ -187,37 +185,37 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Extensions
 
                 _state[0x100] = 0;
                 _state[0x101] = 0;
-                byte num2 = 0;
+                byte keyIndex = 0;
                 byte index = 0;
                 for (var j = 0; j < 0x100; j++)
                 {
-                    index = (byte) ((buffer[num2] + _state[j]) + index);
+                    index = (byte) ((buffer[keyIndex] + _state[j]) + index);
                     SwapByte(ref _state[j], ref _state[index]);
-                    num2 = (byte) ((num2 + 1) % buffer.Length);
+                    keyIndex = (byte) ((keyIndex + 1) % buffer.Length);
                 }
             }
 
             public void DoIt(ref byte[] buffer, int bufLen)
             {
-                var num = _state[256];
-                var num2 = _state[257];
+                var stateIndex = _state[256];
+                var swapIndex = _state[257];
                 for (var i = 0; i < bufLen; i++)
                 {
-                    num += 1;
-                    num2 = (byte) (num2 + _state[num]);
-                    SwapByte(ref _state[num], ref _state[num2]);
-                    buffer[i] = (byte) (buffer[i] ^ _state[(((byte) (_state[num] + _state[num2])) & 0xff)]);
+                    stateIndex += 1;
+                    swapIndex = (byte) (swapIndex + _state[stateIndex]);
+                    SwapByte(ref _state[stateIndex], ref _state[swapIndex]);
+                    buffer[i] = (byte) (buffer[i] ^ _state[(((byte) (_state[stateIndex] + _state[swapIndex])) & 0xff)]);
                 }
 
-                _state[256] = num;
-                _state[257] = num2;
+                _state[256] = stateIndex;
+                _state[257] = swapIndex;
             }
 
             private static void SwapByte(ref byte b1, ref byte b2)
             {
-                var num = b1;
+                var temp = b1;
                 b1 = b2;
-                b2 = num;
+                b2 = temp;
             }
         }
     }

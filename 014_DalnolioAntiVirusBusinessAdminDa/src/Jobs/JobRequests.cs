@@ -56,14 +56,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Jobs
             var tasks = new List<TaskParam<IJobWcfController>>();
             foreach ( IDsParamElem p in param )
             {
-                // Each Action runs later inside Execute, so it has to hold this iteration's
-                // element. p1 is that per-iteration reference, and Server and Action refer to the
-                // same element.
-                IDsParamElem p1 = p;
                 tasks.Add( new TaskParam<IJobWcfController>
                            {
                                Server = p.ServerName,
-                               Action = s => s.AbortScanJobs( p1.IDs.ToArray() )
+                               Action = s => s.AbortScanJobs( p.IDs.ToArray() )
                            } );
             }
             RequestManager.Service.Execute( tasks );
@@ -173,12 +169,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Jobs
             var tasks = new List<TaskParam<IJobWcfController>>();
             foreach ( IDsParamElem p in reportIDs )
             {
-                // Per-iteration reference for the deferred Action, as in AbortScanJobs.
-                IDsParamElem p1 = p;
                 tasks.Add( new TaskParam<IJobWcfController>
                            {
                                Server = p.ServerName,
-                               Action = s => s.BlockKeyboards( p1.IDs.ToArray() )
+                               Action = s => s.BlockKeyboards( p.IDs.ToArray() )
                            } );
             }
             RequestManager.Service.Execute( tasks );
@@ -299,12 +293,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Jobs
             var tasks = new List<TaskParam<IJobWcfController>>();
             foreach (IDsParamElem p in param)
             {
-                // Per-iteration reference for the deferred Action, as in AbortScanJobs.
-                IDsParamElem p1 = p;
                 tasks.Add(new TaskParam<IJobWcfController>
                           {
                               Server = p.ServerName,
-                              Action = s => s.DeleteScanJobLogs(p1.IDs.ToArray())
+                              Action = s => s.DeleteScanJobLogs(p.IDs.ToArray())
                           });
             }
             RequestManager.Service.Execute(tasks);
@@ -479,11 +471,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Jobs
                                            } ).ToList( );
             var res = RequestManager.Service.Execute( tasks );
             var result = new List<JobItem>();
-            foreach ( var result1 in res )
+            foreach ( var serverResult in res )
             {
                 // Scan jobs from all servers are appended in result order, each tagged with its
                 // answering server. verbose is passed unchanged to every server.
-                result.AddRange( result1.Value.Select( jobItem => JobItem.Convert( jobItem , result1.Server ) ) );
+                result.AddRange( serverResult.Value.Select( jobItem => JobItem.Convert( jobItem , serverResult.Server ) ) );
             }
             return result;
         }
@@ -547,12 +539,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Jobs
             var tasks = new List<TaskParam<IJobWcfController>>();
             foreach (IDsParamElem p in ids)
             {
-                // Per-iteration reference for the deferred Action, as in AbortScanJobs.
-                IDsParamElem p1 = p;
                 tasks.Add(new TaskParam<IJobWcfController>
                           {
                               Server = p.ServerName,
-                              Action = s => s.RestartScanJobs(p1.IDs.ToArray())
+                              Action = s => s.RestartScanJobs(p.IDs.ToArray())
                           });
             }
             RequestManager.Service.Execute(tasks);

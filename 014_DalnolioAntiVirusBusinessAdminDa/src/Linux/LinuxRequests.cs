@@ -152,12 +152,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
                                                }));
 
       // Each result carries the server it came from, which is used to tag conflicting clients.
-      var asks2 = RequestManager.Service.Execute(asks);
+      var taskResults = RequestManager.Service.Execute(asks);
       var result = new GetPostfixAntiSpamSettingsResult();
 
       // Starts as null, so the first UpdateDiff call gets null as its previous merged value.
       object sum = null;
-      foreach (var taskResult in asks2)
+      foreach (var taskResult in taskResults)
       {
         // Value, Settings and ConflictSettings are dereferenced without a null check, so every
         // server must return all three.
@@ -235,11 +235,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
         asks.Add(ask);
       }
 
-      var asks2 = RequestManager.Service.Execute(asks);
+      var taskResults = RequestManager.Service.Execute(asks);
       var result = new GetPostfixCommonSettingsResult();
 
       object sum = null;
-      foreach (var taskResult in asks2)
+      foreach (var taskResult in taskResults)
       {
         var r = taskResult.Value;
         var set = new PostfixCommonSettings
@@ -285,11 +285,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Linux
         asks.Add(ask);
       }
 
-      var asks2 = RequestManager.Service.Execute(asks);
+      var taskResults = RequestManager.Service.Execute(asks);
       var result = new GetSquidSettingsResult();
 
       object sum = null;
-      foreach (var taskResult in asks2)
+      foreach (var taskResult in taskResults)
       {
         var r = taskResult.Value;
         var set = new SquidSettings

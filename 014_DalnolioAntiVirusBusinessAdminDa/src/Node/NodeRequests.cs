@@ -64,23 +64,23 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 
         public void AllowSubnetAutoUpdate(IDsParam param)
         {
-            var param2 = param.Select(p => new TaskParam<INodeWcfController>
+            var tasks = param.Select(p => new TaskParam<INodeWcfController>
             {
                 Server = p.ServerName,
                 Action = s => s.AllowSubnetAutoUpdate(p.IDs),
             }).ToList();
-            RequestManager.Service.Execute(param2);
+            RequestManager.Service.Execute(tasks);
         }
         public bool CanBeMovedToOtherTenant(IDsParam param)
         {
-            var param2 = param.Select(p => new TaskParam<INodeWcfController, bool>
+            var tasks = param.Select(p => new TaskParam<INodeWcfController, bool>
             {
                 Server = p.ServerName,
                 Action = s => s.CanBeMovedToOtherTenant(p.IDs),
             }).ToList();
             // All returns true for empty input, so an empty IDsParam sends no calls and reports
             // that the move is possible.
-            return RequestManager.Service.Execute(param2).All(r => r.Value);
+            return RequestManager.Service.Execute(tasks).All(r => r.Value);
         }
 
         public FileFolderResult GetClientFileFolder(FileFolderQueryItem param)
@@ -328,7 +328,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
             var serversCounts = groups.ToDictionary(t => t.Server, t => t.Value);
             r.TotalCount = GetPaging(serversCounts,
                 param.PageIndex, param.PageSize, out var paging);
-            var tasks2 = new List<TaskParam<INodeWcfController, List<Server.Infrastructure.Contracts.Node.SoftwareInventoryItem>>>();
+            var pageTasks = new List<TaskParam<INodeWcfController, List<Server.Infrastructure.Contracts.Node.SoftwareInventoryItem>>>();
             foreach (var id in param.NetgroupIDs)
             {
                 // A server that is missing from paging, or that got Limit 0, has no rows on the
@@ -346,13 +346,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                             Limit = paging[id.ServerName].Limit
                         })
                     };
-                    tasks2.Add(task);
+                    pageTasks.Add(task);
                 }
             }
-            var r2 = RequestManager.Service.Execute(tasks2);
+            var pageResults = RequestManager.Service.Execute(pageTasks);
             // Server results are concatenated in the order Execute returns them, with no sort
             // across servers. ServerName records the origin of each row.
-            r.PayLoad = r2.SelectMany(result => result.Value.Select(row => new SoftwareInventoryItem
+            r.PayLoad = pageResults.SelectMany(result => result.Value.Select(row => new SoftwareInventoryItem
             {
                 ID = row.Id,
                 MachineName = row.MachineName,
@@ -406,9 +406,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         public GetClientMessagesResult GetClientMessageItems(GetClientMessagesParam param)
         {
             var r = new GetClientMessagesResult { Items = new List<ClientMessageItem>() };
-            var tasks1 = param.NetgroupIds.Select(n =>
+            var countTasks = param.NetgroupIds.Select(n =>
             {
-                var task = new TaskParam<INodeWcfController, int>
+                return new TaskParam<INodeWcfController, int>
                 {
                     Server = n.ServerName,
                     Action = s => s.GetClientMessagesCount(new Server.Infrastructure.Contracts.Node.GetClientMessagesParam
@@ -418,14 +418,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                         ShowOnlyUnreadMessages = param.ShowOnlyUnreadMessages
                     })
                 };
-                return task;
             }).ToList();
             // Same count-then-page scheme as the software inventory. A repeated server name in
             // NetgroupIds throws here, because the dictionary is keyed by server.
-            var serversCounts = RequestManager.Service.Execute(tasks1).ToDictionary(t => t.Server, t => t.Value);
+            var serversCounts = RequestManager.Service.Execute(countTasks).ToDictionary(t => t.Server, t => t.Value);
             r.TotalCount = GetPaging(serversCounts,
                 param.PageIndex, param.PageSize, out var paging);
-            var tasks2 = new List<TaskParam<INodeWcfController, List<Server.Infrastructure.Contracts.Node.ClientMessage>>>();
+            var pageTasks = new List<TaskParam<INodeWcfController, List<Server.Infrastructure.Contracts.Node.ClientMessage>>>();
             foreach (var n in param.NetgroupIds)
             {
                 // Servers with no rows on this page are skipped.
@@ -444,10 +443,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                             ShowOnlyUnreadMessages = param.ShowOnlyUnreadMessages
                         })
                     };
-                    tasks2.Add(task);
+                    pageTasks.Add(task);
                 }
             }
-            foreach (var group in RequestManager.Service.Execute(tasks2))
+            foreach (var group in RequestManager.Service.Execute(pageTasks))
             {
                 foreach (var message in group.Value)
                 {
@@ -542,7 +541,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
             };
             r.TotalCount = GetPaging(netgroupIdServerNamelist,
                 param.Param.PageIndex, param.Param.PageSize, out var paging);
-            var tasks2 = new List<TaskParam<INodeWcfController, List<Server.Infrastructure.Contracts.Node.HardwareInventoryItem>>>();
+            var pageTasks = new List<TaskParam<INodeWcfController, List<Server.Infrastructure.Contracts.Node.HardwareInventoryItem>>>();
             foreach (var id in param.NetgroupIDs)
             {
                 if (paging.ContainsKey(id.ServerName) && paging[id.ServerName].Limit != 0)
@@ -557,10 +556,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                             PageSize = paging[id.ServerName].Limit,
                         })
                     };
-                    tasks2.Add(task);
+                    pageTasks.Add(task);
                 }
             }
-            foreach (var hardwareGroup in RequestManager.Service.Execute(tasks2))
+            foreach (var hardwareGroup in RequestManager.Service.Execute(pageTasks))
             {
                 foreach (var row in hardwareGroup.Value)
                 {
@@ -770,14 +769,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
 
         public void DeleteAdServerDomainItem(IDsParam param)
         {
-            var param2 = new List<TaskParam<INodeWcfController>>();
+            var tasks = new List<TaskParam<INodeWcfController>>();
             foreach (var p in param)
-                param2.Add(new TaskParam<INodeWcfController>
+                tasks.Add(new TaskParam<INodeWcfController>
                 {
                     Server = p.ServerName,
                     Action = s => s.DeleteAdServerDomain(p.IDs),
                 });
-            RequestManager.Service.Execute(param2);
+            RequestManager.Service.Execute(tasks);
         }
         /// <summary>
         /// A permanent AD assignment always counts as in Active Directory. An assignment group
@@ -992,9 +991,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
         }
         public void SetComment(IDsParam param, string comment)
         {
-            var param2 = new List<TaskParam<INodeWcfController>>();
+            var tasks = new List<TaskParam<INodeWcfController>>();
             foreach (var p in param)
-                param2.Add(new TaskParam<INodeWcfController>
+                tasks.Add(new TaskParam<INodeWcfController>
                 {
                     Server = p.ServerName,
                     Action = s => s.SetComment(new SetCommentParam
@@ -1003,7 +1002,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Node
                         Comment = comment
                     }),
                 });
-            RequestManager.Service.Execute(param2);
+            RequestManager.Service.Execute(tasks);
         }
         public void MoveClient(IDsParamElem netgroupIDs, IDParam targetNetgroupId,
             bool preserveClientJobs = false, bool preserveClientExclusions = false)

@@ -480,7 +480,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.ReportManager
                     case Type.Weekly:
                         var sWeekly = CalculateNextMonday();
                         schedule.ScheduleDayOfMonth = sWeekly.Day.ToString();
-                        schedule.ScheduleDayOfWeek = 1.ToString(); // "1" stands for Monday. This is how the UI identifies it. 
+                        schedule.ScheduleDayOfWeek = ((int)DayOfWeek.Monday).ToString(); // "1" stands for Monday. This is how the UI identifies it. 
                         schedule.ScheduleMonth = sWeekly.Month.ToString();
                         break;
                     case Type.Monthly:
