@@ -23,7 +23,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Status
 
         public object SettingsView
         {
-            get { return (object)GetValue(SettingsViewProperty); }
+            get { return GetValue(SettingsViewProperty); }
             set { SetValue(SettingsViewProperty, value); }
         }
 

@@ -662,8 +662,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
             var day = DateTime.Now.ToString("dd");
             var year = DateTime.Now.ToString("yyyy");
 
-            var date = month + "/" + day + "/" + year;
-            return date;
+            return month + "/" + day + "/" + year;
         }
 
         private MailGroupItemViewModel CreateMailGroupItemViewModel(MailGroupItem item)

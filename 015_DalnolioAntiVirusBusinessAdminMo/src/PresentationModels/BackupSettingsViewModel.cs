@@ -438,9 +438,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                 Click = (o2, b2) =>
                 {
                     if (!b2.IsCommit()) return true;
-                    var v = o2 as GetBackupPasswordDialogViewModel;
+                    var passwordDialog = o2 as GetBackupPasswordDialogViewModel;
                     // An invalid password keeps the dialog open so it can be corrected.
-                    if (!v.IsValid()) return false;
+                    if (!passwordDialog.IsValid()) return false;
                     IsBusy = true;
                     // The call is not waited on, so the message says the import is running, not
                     // that it has finished, and IsBusy is cleared right away.
@@ -448,7 +448,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
                         new ImportBackupArchivesParam
                         {
                             Paths = folders,
-                            Password = v.Password,
+                            Password = passwordDialog.Password,
                             ServerName = serverName
                         });
                     _uiVisualizer.ShowInformation(ResHelper<Res>.Get("BackupSettingsView.BackupImportRunning"));

@@ -31,7 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         {
             // A selection is valid only for a group node or for the one other type value tested
             // here.
-            get { return CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.Group || (int)CurrentTreeItem.Current.Type == 10001; }
+            get { return CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.Group || CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.AdminGroupServer; }
         }
 
         public bool IsExchangeMode

@@ -53,7 +53,7 @@ public class TenantManagementViewModel : ViewModel, ITenantManagementViewModel, 
             // Write mode needs a client node (or type 10001) and every selected server to be
             // known, writable and, if it is the home server, licensed. All() over an empty server
             // list yields true.
-            if (_currentTreeItem != null && (_currentTreeItem.Current.Type == NetgroupType.TypeClient || (int)_currentTreeItem.Current.Type == 10001))
+            if (_currentTreeItem != null && (_currentTreeItem.Current.Type == NetgroupType.TypeClient || _currentTreeItem.Current.Type == NetgroupType.AdminGroupServer))
             {
                 return _currentTreeItem.ServerNames.All((string item) => _serviceSettings.Server.ContainsKey(item) && _serviceSettings.HasWriteMode(item) && (!_serviceSettings.Server[item].IsHomeServer || _serviceSettings.Server[item].IsValidLicense));
             }

@@ -42,7 +42,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.PresentationMo
         protected override bool IsSelectionValid =>
                  CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.SecWeb
               || CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.SecMms
-              || (int)CurrentTreeItem.Current.Type == 10001;
+              || CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.AdminGroupServer;
         public bool IsSecMmsSelected => CurrentTreeItem.Current.Type == TabNetgroup.NetgroupType.SecMms;
         public bool HasMigrationLicense => _serviceSettings.HasCapabilities(CurrentTreeItem.Current.ServerName, Capabilities.PremiumProxyServices);
         /// <summary>

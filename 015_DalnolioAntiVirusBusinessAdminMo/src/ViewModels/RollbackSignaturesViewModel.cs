@@ -48,7 +48,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
         /// Type 10001 counts only when it resolves to exactly one server, because ApplyTask sends
         /// to ServerNames.First().
         /// </summary>
-        protected override bool IsSelectionValid => base.CurrentTreeItem.Current.Type == NetgroupType.Server || (int)base.CurrentTreeItem.Current.Type == 10001 && base.CurrentTreeItem.ServerNames.Count == 1;
+        protected override bool IsSelectionValid => base.CurrentTreeItem.Current.Type == NetgroupType.Server || base.CurrentTreeItem.Current.Type == NetgroupType.AdminGroupServer && base.CurrentTreeItem.ServerNames.Count == 1;
 
         [ImportingConstructor]
         public RollbackSignaturesViewModel(IMessenger messenger, IViewSaveProxy saveProxy, IUIVisualizerService uiVisualizer, IAdminServiceSettings serviceSettings, IUISyncContext uiSync, IAdminServiceProvider adminService, IModuleContextService moduleService, IAdminSettings settings)
@@ -138,13 +138,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ServerSettings.ViewModels
                 yield return base._uiVisualizer.ShowWarning(ResHelper<Res>.Get("RollbackSigDialog.msgRollbackMinimumOneMustBeEnabled"), null, null);
                 yield break;
             }
-            object obj = null;
             // ApplyDiff sends just the diff against the snapshot; the other apply types send the full
             // settings. A null diff means no change, so nothing is sent.
-            obj = ((applyType != ApplyType.ApplyDiff) ? ((object)Settings.Settings) : ((object)ObjectComparer.CreateDiff(_oldSettings, Settings.Settings)));
-            if (obj != null)
+            RollbackSettings settingsToSend = (applyType != ApplyType.ApplyDiff) ? Settings.Settings : ObjectComparer.CreateDiff(_oldSettings, Settings.Settings);
+            if (settingsToSend != null)
             {
-                yield return base._adminService.InvokeAsync((IAdminServiceAsync b) => b.BeginSetEngineRollbackSettings, (IAdminServiceAsync e) => e.EndSetEngineRollbackSettings, new ItemPair<string, RollbackSettings>(base.CurrentTreeItem.ServerNames.First(), obj as RollbackSettings), delegate
+                yield return base._adminService.InvokeAsync((IAdminServiceAsync b) => b.BeginSetEngineRollbackSettings, (IAdminServiceAsync e) => e.EndSetEngineRollbackSettings, new ItemPair<string, RollbackSettings>(base.CurrentTreeItem.ServerNames.First(), settingsToSend), delegate
                 {
                     // The baseline moves only in the success callback, so a failed save keeps the
                     // older snapshot.

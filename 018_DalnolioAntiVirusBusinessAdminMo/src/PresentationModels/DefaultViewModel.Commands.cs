@@ -38,12 +38,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 			// Deletion needs a non-empty selection on servers that are all writable. Each selected
 			// backup definition must be ungrouped (GroupJobID null or 0) or the head of its group
 			// (GroupJobID equal to its own ID).
-			DeleteJobCommand = new DelegateCommand(OnDeleteJob, (object _) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode) && ((Collection<IJobItemViewModel>)SelectedJobItems).Count > 0 && SelectedJobItems.OfType<BackupJobDefinitionViewModel>().All((BackupJobDefinitionViewModel job) => job.GroupJobID.GetValueOrDefault() == 0 || job.GroupJobID == job.IDParam.ID));
+			DeleteJobCommand = new DelegateCommand(OnDeleteJob, (object _) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode) && SelectedJobItems.Count > 0 && SelectedJobItems.OfType<BackupJobDefinitionViewModel>().All((BackupJobDefinitionViewModel job) => job.GroupJobID.GetValueOrDefault() == 0 || job.GroupJobID == job.IDParam.ID));
 			AbortJobCommand = new DelegateCommand(OnAbortJob, delegate
 			{
 				// Every selected item must pass the checks below, so one item that cannot be
 				// aborted disables the command for the whole selection.
-				if (!SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode) || ((Collection<IJobItemViewModel>)SelectedJobItems).Count == 0)
+				if (!SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode) || SelectedJobItems.Count == 0)
 				{
 					return false;
 				}
@@ -102,7 +102,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 				return true;
 			});
 			// Unlike abort, restart needs only one selected item that CanRestartJob accepts.
-			ReStartJobCommand = new DelegateCommand(OnReStartJob, (object o) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All((string s) => IsWriteMode(s)) && ((Collection<IJobItemViewModel>)SelectedJobItems).Count != 0 && SelectedJobItems.Any(CanRestartJob));
+			ReStartJobCommand = new DelegateCommand(OnReStartJob, (object o) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All((string s) => IsWriteMode(s)) && SelectedJobItems.Count != 0 && SelectedJobItems.Any(CanRestartJob));
 			CancelCommand = new DelegateCommand(OnCancel);
 			RefreshCommand = new DelegateCommand(OnRefresh);
 			ShowDetailsCommand = new DelegateCommand(OnShowDetails, CanExecuteForSingleJob);
@@ -110,7 +110,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 			{
 				// Protocols need exactly one selected item. Restore jobs qualify even without
 				// details. Patch-management backups never qualify.
-				if (((Collection<IJobItemViewModel>)SelectedJobItems).Count != 1)
+				if (SelectedJobItems.Count != 1)
 				{
 					return false;
 				}
@@ -121,7 +121,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 			EnableJobCommand = new DelegateCommand(OnEnableJob, (object o) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode));
 			ShowProtocolsCommand = new DelegateCommand(OnShowProtocols);
 			// Only a single selected backup job can be restored.
-			RestoreBackupCommand = new DelegateCommand(OnRestoreBackup, (object _) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode) && ((Collection<IJobItemViewModel>)SelectedJobItems).Count == 1 && SelectedJobItems.All((IJobItemViewModel j) => j.JobItemType == JobItemType.Backup));
+			RestoreBackupCommand = new DelegateCommand(OnRestoreBackup, (object _) => SelectedJobItems.Select((IJobItemViewModel s) => s.ServerName).Distinct().All(IsWriteMode) && SelectedJobItems.Count == 1 && SelectedJobItems.All((IJobItemViewModel j) => j.JobItemType == JobItemType.Backup));
 		}
 
 		private bool IsOnlyDefaultTenantSelected()

@@ -672,8 +672,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         {
             get
             {
-                var ret = _mbxType != FolderType.All;
-                return ret;
+                return _mbxType != FolderType.All;
             }
         }
 

@@ -144,11 +144,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         /// Depth-first search by full name. Return only ends the current level, so sibling subtrees
         /// are still searched.
         /// </summary>
-        private void CheckItem(IEnumerable<FileFolderSelectorItemViewModel> items,string p)
+        private void CheckItem(IEnumerable<FileFolderSelectorItemViewModel> items,string fullFileName)
         {
             foreach (var item in items)
             {
-                if (item.Item.FullFileName == p)
+                if (item.Item.FullFileName == fullFileName)
                 {
                     item.IsChecked = true;
                     return;
@@ -156,7 +156,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
             }
             foreach (var item in items)
             {
-                CheckItem(item.Children.Cast<FileFolderSelectorItemViewModel>(), p);
+                CheckItem(item.Children.Cast<FileFolderSelectorItemViewModel>(), fullFileName);
             }
         }
         private readonly IUIVisualizerService _uiVisualizer;

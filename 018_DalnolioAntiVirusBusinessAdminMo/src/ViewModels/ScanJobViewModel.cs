@@ -59,16 +59,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     {
       get
       {
-        bool? isEnabled = this.JobParam.IsEnabled;
-        return isEnabled.GetValueOrDefault();
+        return this.JobParam.IsEnabled.GetValueOrDefault();
       }
       set
       {
-        bool? isEnabled1 = this.JobParam.IsEnabled;
-        bool flag = value;
+        bool? isEnabled = this.JobParam.IsEnabled;
         // Returns only when a value is stored and equal. A stored null set to false therefore
         // becomes an explicit false and still raises a change.
-        if ((isEnabled1.GetValueOrDefault() == flag ? (!isEnabled1.HasValue ? 0 : 1) : 0) != 0)
+        if ((isEnabled.GetValueOrDefault() == value ? (!isEnabled.HasValue ? 0 : 1) : 0) != 0)
           return;
         this.JobParam.IsEnabled = new bool?(value);
         this.NotifyPropertyChanged("IsEnabled");
@@ -156,9 +154,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        DateTime? date = this._jobItem.Date;
-        DateTime? nullable = value;
-        if (date.HasValue == nullable.HasValue && (!date.HasValue || date.GetValueOrDefault() == nullable.GetValueOrDefault()))
+        if (this._jobItem.Date == value)
           return;
         this._jobItem.Date = value;
         this.NotifyPropertyChanged("Date");
@@ -169,13 +165,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     {
       get
       {
-        return (DateTime?)this._jobItem.StartDate;
+        return this._jobItem.StartDate;
       }
       set
       {
-        DateTime? startDate = this._jobItem.StartDate;
-        DateTime? nullable = value;
-        if (startDate.HasValue == nullable.HasValue && (!startDate.HasValue || startDate.GetValueOrDefault() == nullable.GetValueOrDefault()))
+        if (this._jobItem.StartDate == value)
           return;
         this._jobItem.StartDate = value;
         this.NotifyPropertyChanged("StartDate");
@@ -201,13 +195,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     {
       get
       {
-        return (int?)this._jobItem.Error;
+        return this._jobItem.Error;
       }
       set
       {
-        int? error = this._jobItem.Error;
-        int? nullable = value;
-        if (error.GetValueOrDefault() == nullable.GetValueOrDefault() && error.HasValue == nullable.HasValue)
+        if (this._jobItem.Error == value)
           return;
         this._jobItem.Error = value;
         this.NotifyPropertyChanged("ErrorType");
@@ -230,9 +222,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        int? filesToScan = this._jobItem.FilesToScan;
-        int? nullable = value;
-        if (filesToScan.GetValueOrDefault() == nullable.GetValueOrDefault() && filesToScan.HasValue == nullable.HasValue)
+        if (this._jobItem.FilesToScan == value)
           return;
         this._jobItem.FilesToScan = value;
         // The working percentage in StateDescription depends on this count.
@@ -248,9 +238,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        int? infected = this._jobItem.Infected;
-        int? nullable = value;
-        if (infected.GetValueOrDefault() == nullable.GetValueOrDefault() && infected.HasValue == nullable.HasValue)
+        if (this._jobItem.Infected == value)
           return;
         this._jobItem.Infected = value;
         this.NotifyPropertyChanged("Infected", "StateDescription");
@@ -262,12 +250,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       get
       {
         // A job is a group job when it is its own mother.
-        int? motherId1 = this._jobItem.MotherID;
-        if (!motherId1.HasValue)
+        int? motherId = this._jobItem.MotherID;
+        if (!motherId.HasValue)
           return false;
-        motherId1 = this._jobItem.MotherID;
-        int id = this._jobItem.ID;
-        return motherId1.GetValueOrDefault() == id;
+        motherId = this._jobItem.MotherID;
+        return motherId.GetValueOrDefault() == this._jobItem.ID;
       }
     }
 
@@ -311,9 +298,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        bool? useStartTime = this._jobItem.Interval.UseStartTime;
-        bool? nullable = value;
-        if (useStartTime.GetValueOrDefault() == nullable.GetValueOrDefault() && useStartTime.HasValue == nullable.HasValue)
+        if (this._jobItem.Interval.UseStartTime == value)
           return;
         this._jobItem.Interval.UseStartTime = value;
         this.NotifyPropertyChanged("UseStartTime");
@@ -342,10 +327,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
             // entries, so blank slots survive. Other jobs use "|" and drop empties, so "a||b"
             // yields two folders. The join in OnJobFoldersChanged must use the same separator, or
             // the stored string no longer round-trips.
-            this._jobFolders = this.JobType != TabJob.Type.BackupExchangeOnce && this.JobType != TabJob.Type.BackupExchangePeriodic ? new ObservableCollectionEx<string>((IEnumerable<string>) this._jobItem.JobFolders.Split(new string[1]
+            this._jobFolders = this.JobType != TabJob.Type.BackupExchangeOnce && this.JobType != TabJob.Type.BackupExchangePeriodic ? new ObservableCollectionEx<string>(this._jobItem.JobFolders.Split(new string[1]
             {
               "|"
-            }, StringSplitOptions.RemoveEmptyEntries)) : new ObservableCollectionEx<string>((IEnumerable<string>) this._jobItem.JobFolders.Split(new string[1]
+            }, StringSplitOptions.RemoveEmptyEntries)) : new ObservableCollectionEx<string>(this._jobItem.JobFolders.Split(new string[1]
             {
               "||"
             }, StringSplitOptions.None));
@@ -426,9 +411,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        int? motherId = this._jobItem.MotherID;
-        int? nullable = value;
-        if (motherId.GetValueOrDefault() == nullable.GetValueOrDefault() && motherId.HasValue == nullable.HasValue)
+        if (this._jobItem.MotherID == value)
           return;
         this._jobItem.MotherID = value;
         this.NotifyPropertyChanged("MotherID");
@@ -469,9 +452,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        DateTime? periodic = this._jobItem.Periodic;
-        DateTime? nullable = value;
-        if (periodic.HasValue == nullable.HasValue && (!periodic.HasValue || periodic.GetValueOrDefault() == nullable.GetValueOrDefault()))
+        if (this._jobItem.Periodic == value)
           return;
         this._jobItem.Periodic = value;
         this.NotifyPropertyChanged("Periodic");
@@ -502,9 +483,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       set
       {
         int? scheduleMinutes = this.ScheduleMinutes;
-        int? nullable = value;
         // Null and unchanged values are ignored.
-        if ((scheduleMinutes.GetValueOrDefault() == nullable.GetValueOrDefault() && scheduleMinutes.HasValue == nullable.HasValue ? 0 : (value.HasValue ? 1 : 0)) == 0)
+        if ((scheduleMinutes.GetValueOrDefault() == value.GetValueOrDefault() && scheduleMinutes.HasValue == value.HasValue ? 0 : (value.HasValue ? 1 : 0)) == 0)
           return;
         // Keeps the date and hour of Periodic, replaces the minute and sets seconds and
         // milliseconds to zero. For example, 14:37:25 with value 5 becomes 14:05:00. A value
@@ -537,9 +517,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        int? reportId = this._jobItem.ReportID;
-        int? nullable = value;
-        if (reportId.GetValueOrDefault() == nullable.GetValueOrDefault() && reportId.HasValue == nullable.HasValue)
+        if (this._jobItem.ReportID == value)
           return;
         this._jobItem.ReportID = value;
         this.NotifyPropertyChanged("ReportID");
@@ -554,9 +532,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        int? scanned = this._jobItem.Scanned;
-        int? nullable = value;
-        if (scanned.GetValueOrDefault() == nullable.GetValueOrDefault() && scanned.HasValue == nullable.HasValue)
+        if (this._jobItem.Scanned == value)
           return;
         this._jobItem.Scanned = value;
         // Feeds both the ready counts and the working percentage in StateDescription.
@@ -595,9 +571,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
       }
       set
       {
-        TabJob.State? state = this._jobItem.State;
-        TabJob.State? nullable = value;
-        if (state.GetValueOrDefault() == nullable.GetValueOrDefault() && state.HasValue == nullable.HasValue)
+        if (this._jobItem.State == value)
           return;
         this._jobItem.State = value;
         this.NotifyPropertyChanged("State", "StateDescription");
@@ -623,10 +597,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     {
       get
       {
-        int? motherId = this.MotherID;
         // A group job compares MotherID with IDParam.ID, where IsGroupJob uses ID. It shows a
         // pointer to its clients instead of its own state.
-        if (motherId.GetValueOrDefault() == this.IDParam.ID && motherId.HasValue)
+        if (this.MotherID == this.IDParam.ID)
           return ResHelper<Res>.Get("DefaultView.BackupGroupJobSeeClients");
         TabJob.State? state = this.JobItem.State;
         if (state.HasValue)
@@ -646,29 +619,29 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
               // Exchange jobs count mails, the rest count files. The result reads like "<ready
               // text> (3 <infected>, 120 <scanned>)", and a null counter prints as an empty
               // string.
-              string str4 = this.JobType == TabJob.Type.BackupExchangeOnce || this.JobType == TabJob.Type.BackupExchangePeriodic ? ResHelper<Res>.Get("DefaultView.InfectedMails") : ResHelper<Res>.Get("DefaultView.infectedFiles");
-              string str5 = this.JobType == TabJob.Type.BackupExchangeOnce || this.JobType == TabJob.Type.BackupExchangePeriodic ? ResHelper<Res>.Get("DefaultView.scannedMails") : ResHelper<Res>.Get("DefaultView.scannedFiles");
-              string format = ResHelper<Res>.Get("DefaultView.JobParamStateReady") + " ({0} " + str4 + ", {1} " + str5 + ")";
-              return string.Format(format, (object) this.Infected, (object) this.Scanned);
+              string infectedLabel = this.JobType == TabJob.Type.BackupExchangeOnce || this.JobType == TabJob.Type.BackupExchangePeriodic ? ResHelper<Res>.Get("DefaultView.InfectedMails") : ResHelper<Res>.Get("DefaultView.infectedFiles");
+              string scannedLabel = this.JobType == TabJob.Type.BackupExchangeOnce || this.JobType == TabJob.Type.BackupExchangePeriodic ? ResHelper<Res>.Get("DefaultView.scannedMails") : ResHelper<Res>.Get("DefaultView.scannedFiles");
+              string format = ResHelper<Res>.Get("DefaultView.JobParamStateReady") +  " ({0} " + infectedLabel + ", {1} " + scannedLabel + ")";
+              return string.Format(format, this.Infected, this.Scanned);
             case TabJob.State.Stopped:
               return ResHelper<Res>.Get("DefaultView.JobParamStateStop");
             case TabJob.State.Working:
-              string str1 = ResHelper<Res>.Get("DefaultView.JobParamStateWorking");
+              string workingText = ResHelper<Res>.Get("DefaultView.JobParamStateWorking");
               int? filesToScan = this.FilesToScan;
-              string str2;
+              string percentText;
               // A percentage is shown only when FilesToScan is above zero, which keeps the
               // division away from zero. A missing Scanned count counts as zero. The cast truncates, so 2
               // of 3 shows "66%", and 45 of 180 shows "25%". Nothing caps the result at 100.
               if (!(filesToScan.GetValueOrDefault() > 0 && filesToScan.HasValue))
               {
-                str2 = "";
+                percentText = "";
               }
               else
               {
                 double percent = (double) this.Scanned.GetValueOrDefault() / (double) filesToScan.GetValueOrDefault() * 100.0;
-                str2 = " (" + ((int) percent).ToString() + "%)";
+                percentText = " (" + ((int) percent).ToString() + "%)";
               }
-              return str1 + str2;
+              return workingText + percentText;
           }
         }
         // Returned for a null state and for states without a case above.
@@ -695,21 +668,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     {
       get
       {
-        string str = string.Empty;
+        string summary = string.Empty;
         if (this.JobType == TabJob.Type.BackupExchangeOnce || this.JobType == TabJob.Type.BackupExchangePeriodic)
         {
-          str = TargetToLocalizedTextConverter.ExchangeConvertStatic(this);
+          summary = TargetToLocalizedTextConverter.ExchangeConvertStatic(this);
         }
         else
         {
-          IEnumerable<string> strings = (IEnumerable<string>) this.JobFolders;
-          str = TargetToLocalizedTextConverter.ConvertStatic(strings.ToList<string>(), this.Target);
+          summary = TargetToLocalizedTextConverter.ConvertStatic(this.JobFolders.ToList<string>(), this.Target);
         }
         // Long folder lists are cut to 200 characters plus "...", so the result is at most 203
         // characters.
-        if (str.Length > 200)
-          str = str.Substring(0, 200) + "...";
-        return str;
+        if (summary.Length > 200)
+          summary = summary.Substring(0, 200) + "...";
+        return summary;
       }
     }
 
@@ -739,11 +711,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
     public ScanJobViewModel(IAdminSettings settings, JobItem scanjob)
     {
       this._jobItem = scanjob;
-      this.AddRule("JobFolders", (IValidateRule) new ValidateRule((Func<bool>) (() =>
+      this.AddRule("JobFolders", new ValidateRule(() =>
       {
         // Passes when at least one folder is given, or when the target is not a folder list.
-        return ((IEnumerable<string>) this.JobFolders).Any<string>() || this.Target != TabJob.Target.Folders;
-      })));
+        return this.JobFolders.Any<string>() || this.Target != TabJob.Target.Folders;
+      }));
       this.JobItemType = JobItemType.Scan;
       // The alias is resolved once from the current ServerName. A later ServerName change needs
       // another SetAlias call.
@@ -763,13 +735,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         {
           case TabJob.Type.ScanOnce:
           case TabJob.Type.BackupExchangeOnce:
-            return Application.Current.Resources[(object) "Vellenia-Glyph-Analysis_Search"].ToString();
+            return Application.Current.Resources["Vellenia-Glyph-Analysis_Search"].ToString();
           case TabJob.Type.ScanPeriodic:
           case TabJob.Type.BackupExchangePeriodic:
-            return Application.Current.Resources[(object) "Vellenia-Glyph-Searchprotocol"].ToString();
+            return Application.Current.Resources["Vellenia-Glyph-Searchprotocol"].ToString();
           default:
             // Job types other than the four scan kinds have no glyph.
-            return (string) null;
+            return null;
         }
       }
     }

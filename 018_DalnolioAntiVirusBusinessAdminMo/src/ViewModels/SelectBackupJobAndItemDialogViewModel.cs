@@ -161,13 +161,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 			(View).DataContext = this;
 		}
 
-		public void Init(IEnumerable<ClientTreeItem> r, IEnumerable<BackupJobDefinitionViewModel> jobs)
+		public void Init(IEnumerable<ClientTreeItem> clients, IEnumerable<BackupJobDefinitionViewModel> jobs)
 		{
 			// Clients are filled before the first job is chosen so the job setter can find its
 			// client. A null or empty list keeps the previous clients.
-			if (r != null && r.Any())
+			if (clients != null && clients.Any())
 			{
-				ClientTreeItems.ReplaceRange(r);
+				ClientTreeItems.ReplaceRange(clients);
 				SelClientTreeItem = ClientTreeItems.First();
 			}
 

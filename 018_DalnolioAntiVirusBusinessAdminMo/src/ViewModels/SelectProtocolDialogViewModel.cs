@@ -272,10 +272,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
 
         internal void RefreshSelection(object obj)
         {
-            var obj2 = obj as MapSelectorEventArgs;
-            if (obj2 != null)
+            var selectionArgs = obj as MapSelectorEventArgs;
+            if (selectionArgs != null)
             {
-                SelectedProtocols.ReplaceRange(obj2.SelectedItems.Cast<IJobDetailItem>());
+                SelectedProtocols.ReplaceRange(selectionArgs.SelectedItems.Cast<IJobDetailItem>());
             }
 
             // Raised even when the argument was not a selection event.

@@ -43,9 +43,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.Views
                 {
                     _lastExpandedRow.IsExpanded = false;
 
-                    var m = DataContext as DefaultViewModel;
-                    if (m != null)
-                        m.SelectedPatchItems.Clear();
+                    var viewModel = DataContext as DefaultViewModel;
+                    if (viewModel != null)
+                        viewModel.SelectedPatchItems.Clear();
                 }
                 _lastExpandedRow = (GridViewRow)e.Row;
             }
