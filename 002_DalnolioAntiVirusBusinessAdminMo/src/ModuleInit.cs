@@ -43,9 +43,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching
 					switch (patchingModule)
 					{
 						case PatchingModule.Overview:
-							IOverviewViewModel obj1 = _container.Resolve<IOverviewViewModel>();
-							if (obj1 != null)
-								return obj1.View;
+							IOverviewViewModel overviewModel = _container.Resolve<IOverviewViewModel>();
+							if (overviewModel != null)
+								return overviewModel.View;
 
 							break;
 						case PatchingModule.Settings:
@@ -55,9 +55,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching
 
 							break;
 						case PatchingModule.Patching:
-							IPatchesViewModel obj2 = _container.Resolve<IPatchesViewModel>();
-							if (obj2 != null)
-								return obj2.View;
+							IPatchesViewModel patchesModel = _container.Resolve<IPatchesViewModel>();
+							if (patchesModel != null)
+								return patchesModel.View;
 
 							break;
 					}

@@ -139,7 +139,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
       PostfixAntiSpamSettings diff;
       // Any apply type other than the default one, or having no loaded baseline, sends a full copy
       // of every setting. Otherwise only the fields that differ from the loaded settings are sent.
-      if (applyType != 0 || OldSettings == null)
+      if (applyType != ApplyType.Default || OldSettings == null)
       {
         diff = Settings.Settings.DeepClone();
       }
@@ -162,7 +162,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Linux.PresentationModels
           ? CurrentTreeItem.ClientSiblings.ToIDsParam()
           : CurrentTreeItem.SelectedPostfixNodes.ToIDsParam(),
         PayLoad = diff,
-        ApplyForGroup = applyType != 0
+        ApplyForGroup = applyType != ApplyType.Default
       };
       yield return _adminService.InvokeAsync<ApplySettingsByIDParam<PostfixAntiSpamSettings>>((Func<IAdminServiceAsync, Func<ApplySettingsByIDParam<PostfixAntiSpamSettings>, AsyncCallback, object, IAsyncResult>>) (b => b.BeginApplyPostfixAntiSpamSettings), (Func<IAdminServiceAsync, Action<IAsyncResult>>) (e => e.EndApplyPostfixAntiSpamSettings), param, (Action) null);
       // Reloading after the apply resets the baseline and the conflict list to what the servers

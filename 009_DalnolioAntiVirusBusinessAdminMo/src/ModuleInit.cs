@@ -42,9 +42,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings
                 // null.
                 if (module is SettingsModule)
                 {
-                    var m = (SettingsModule) module;
-
-                    switch (m)
+                    switch ((SettingsModule) module)
                     {
                         case SettingsModule.Settings:
                             var vmSettings = _container.Resolve<ISettingsViewModel>();

@@ -86,11 +86,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.Converters
         switch (crit.Value)
         {
           case Criticality.High:
-            return blacklisted.Value ? (Brush)HighBlacklistedBrush : (Brush)HighBrush;
+            return blacklisted.Value ? HighBlacklistedBrush : HighBrush;
           case Criticality.Medium:
-            return blacklisted.Value ? (Brush)MediumBlacklistedBrush : (Brush)MediumBrush;
+            return blacklisted.Value ? MediumBlacklistedBrush : MediumBrush;
           case Criticality.Low:
-            return blacklisted.Value ? (Brush)LowBlacklistedBrush : (Brush)LowBrush;
+            return blacklisted.Value ? LowBlacklistedBrush : LowBrush;
         }
       }
       return null;

@@ -56,11 +56,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
 				{
 					// Check if module change is allowed
 #pragma warning disable 618
-					var m = new RequestModuleChangeEvent(null);
+					var changeRequest = new RequestModuleChangeEvent(null);
 #pragma warning restore 618
 					// The selection, its saved value and the change event are applied only inside
 					// this callback, so a refused switch leaves the old sub-module selected.
-					this._moduleService.SaveSettingsIfNecessary(m, () =>
+					this._moduleService.SaveSettingsIfNecessary(changeRequest, () =>
 					{
 						_selectedSubModule = value;
 						NotifyPropertyChanged("SelectedSubModule");

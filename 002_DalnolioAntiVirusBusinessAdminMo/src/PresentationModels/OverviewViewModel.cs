@@ -452,11 +452,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels {
                                                                    AllowResize = true,
                                                                    Title = ResHelper<Resources.Res>.Get("PatchesView.Detect"),
                                                                    Init = o2 => {
-                                                                            var m = o2 as IDetectJobDialogViewModel;
-                                                                            if (m != null) {
+                                                                            var dialog = o2 as IDetectJobDialogViewModel;
+                                                                            if (dialog != null) {
                                                                               // The machine name is prefilled only when exactly
                                                                               // one row is selected.
-                                                                              m.Init(SelectedItems.Count == 1 ? SelectedItems.First().MachineName : string.Empty,
+                                                                              dialog.Init(SelectedItems.Count == 1 ? SelectedItems.First().MachineName : string.Empty,
                                                                                      false,
                                                                                      IsWriteMode,
                                                                                      new DetectConfigJobViewModel(DetectJobConfigItem.GetDefault()),
@@ -506,9 +506,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels {
                                                                    AllowResize = true,
                                                                    Title = ResHelper<Resources.Res>.Get("PatchesView.Deploy"),
                                                                    Init = o2 => {
-                                                                            var m = o2 as IDeployJobDialogViewModel;
-                                                                            if (m != null) {
-                                                                              m.Init(SelectedItems.Count == 1 ? SelectedItems.First().MachineName : string.Empty,
+                                                                            var dialog = o2 as IDeployJobDialogViewModel;
+                                                                            if (dialog != null) {
+                                                                              dialog.Init(SelectedItems.Count == 1 ? SelectedItems.First().MachineName : string.Empty,
                                                                                      false,
                                                                                      TabPpxdeployjobconfig.Option.Default,
                                                                                      0, null, DateTime.Now, true, null);

@@ -301,10 +301,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
             if (_settings.GridSettings != null && _settings.GridSettings.ContainsKey("Patching.PatchesView"))
             {
                 var name = PropertyNameHelper.GetPropertyName<T>(a);
-                var c = _settings.GridSettings["Patching.PatchesView"].ColumnSettings.Find(g => g.UniqueName == name);
-                if (c != null)
+                var column = _settings.GridSettings["Patching.PatchesView"].ColumnSettings.Find(g => g.UniqueName == name);
+                if (column != null)
                 {
-                    return c.IsVisible;
+                    return column.IsVisible;
                 }
             }
             return defaultValue;
@@ -628,7 +628,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
             // and the top 5 are kept when the tile is minimized, otherwise the top 10. With 12
             // vendors, a minimized tile shows the 5 largest.
             var vendorItems = new ObservableCollectionEx<Database.Infrastructure.ChartItem>(
-                    tmp.Where(item => filter == null || filter((object)item))
+                    tmp.Where(item => filter == null || filter(item))
                     .GroupBy(k => k.VendorID)
                     .OrderByDescending(k => k.Count())
                     .Take(VendorTileState == TileViewItemState.Minimized ? 5 : 10)
@@ -652,7 +652,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
             // containing "windows" becomes "Windows". Distinct runs per patch, so "Windows
             // 10,Windows 11,Office" counts once for Windows and once for Office.
             var tmpProducts = tmp
-                .Where(item => filter == null || filter((object)item))
+                .Where(item => filter == null || filter(item))
                 .SelectMany(k => k.Product.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(item => item.Contains("windows server", StringComparison.OrdinalIgnoreCase) || item.Contains("datacenter edition", StringComparison.OrdinalIgnoreCase) ? "Windows Server" : item.Contains("windows", StringComparison.OrdinalIgnoreCase) ? "Windows" : item).Distinct())
                 .ToList();
@@ -789,11 +789,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
 
         private void OnChangeCriticality(object obj)
         {
-            var a = obj as MapEventArgs;
-            if (a != null)
+            var args = obj as MapEventArgs;
+            if (args != null)
             {
-                var e = a.EventArgs as SelectionChangedEventArgs;
-                var item = a.CommandArgument as PatchSignatureItemViewModel;
+                var e = args.EventArgs as SelectionChangedEventArgs;
+                var item = args.CommandArgument as PatchSignatureItemViewModel;
                 var itemsToChange = new List<PatchSignatureItemViewModel> { item };
                 // When the edited row is part of the multi-selection, the new priority is applied
                 // to the whole selection.
@@ -859,12 +859,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                 Title = ResHelper<Module.Patching.Resources.Res>.Get("PatchesView.Deploy"),
                 Init = o2 =>
                 {
-                    var o = o2 as IDeployJobDialogViewModel;
-                    if (o != null)
+                    var dialog = o2 as IDeployJobDialogViewModel;
+                    if (dialog != null)
                     {
                         // The deploy dialog opens with defaults of no name, run now, zero minutes
                         // and the current time. It is given the selected nodes and patches.
-                        o.Init(string.Empty, false, TabPpxpdeployjobconfig.Option.Now, 0, string.Empty, DateTime.Now, true, _currentTreeItem.SelectedWindowsNodes.ToIDsParam(), SelectedSignatureItems.Select(item => item.IDParam));
+                        dialog.Init(string.Empty, false, TabPpxpdeployjobconfig.Option.Now, 0, string.Empty, DateTime.Now, true, _currentTreeItem.SelectedWindowsNodes.ToIDsParam(), SelectedSignatureItems.Select(item => item.IDParam));
                     }
                 },
                 Click = (o2, b) =>
@@ -900,11 +900,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                 Title = ResHelper<Res>.Get("DetectJobDialog.Title"),
                 Init = o2 =>
                 {
-                    var o = o2 as IDetectJobDialogViewModel;
-                    if (o != null)
+                    var dialog = o2 as IDetectJobDialogViewModel;
+                    if (dialog != null)
                     {
                         // Patch ids are narrowed to int for the detect job configuration.
-                        o.Init(string.Empty, false, IsWriteMode, new DetectConfigJobViewModel(new Database.Infrastructure.DetectJobConfigItem { DateTime = DateTime.Now, Interval = IntervalMode.Now, Type = DetectJobType.Patching, PatchSignatureIDs = SelectedSignatureItems.Select(item => (int)item.IDParam.ID).ToList() }), _currentTreeItem.SelectedWindowsNodes.ToIDsParam(), SelectedSignatureItems.Select(item => item.IDParam));
+                        dialog.Init(string.Empty, false, IsWriteMode, new DetectConfigJobViewModel(new Database.Infrastructure.DetectJobConfigItem { DateTime = DateTime.Now, Interval = IntervalMode.Now, Type = DetectJobType.Patching, PatchSignatureIDs = SelectedSignatureItems.Select(item => (int)item.IDParam.ID).ToList() }), _currentTreeItem.SelectedWindowsNodes.ToIDsParam(), SelectedSignatureItems.Select(item => item.IDParam));
                     }
                 },
                 Click = (o2, b) =>
@@ -966,7 +966,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                         {
                             // At least one page is always reported. For example, 25001 total with
                             // PageSize 10000 gives 3 pages, and a total of 0 gives 1.
-                            PageCount = Math.Max(1, (int)Math.Ceiling((double)result.TotalCount / (double)PageSize));
+                            PageCount = Math.Max(1, (int)Math.Ceiling((double)result.TotalCount / PageSize));
                         }
                         if (result.Signatures.Any())
                         {

@@ -58,9 +58,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.Views
 		/// Only RequestPatchesStates has an effect. It filters the grid to high-priority,
 		/// not-installed, non-blacklisted patches. Null and other values leave the grid unchanged.
 		/// </summary>
-		public void ApplyFilters(NotificationBarRequestType? t)
+		public void ApplyFilters(NotificationBarRequestType? requestType)
 		{
-			if (t.HasValue && t.Value == NotificationBarRequestType.RequestPatchesStates)
+			if (requestType.HasValue && requestType.Value == NotificationBarRequestType.RequestPatchesStates)
 			{
 				IAdminSettings settings = CompositionResolver.Instance.Resolve<IAdminSettings>();
 				// The settings dictionary is created before GridFilterSettings is given the

@@ -318,7 +318,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
           if ((result.Items?.Any() ?? false))
           {
 
-            _items.AddRange((IEnumerable<MessageItemViewModel>)result.Items.Select
+            _items.AddRange(result.Items.Select
             (
               msg =>
               {

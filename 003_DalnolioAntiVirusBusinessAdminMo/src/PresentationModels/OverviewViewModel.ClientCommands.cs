@@ -91,12 +91,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 
         private void UpdateAuthorization(bool authorize)
         {
-            var IDs = new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam));
+            var netgroupIDs = new IDsParam(_selectedItems.Select(item => item.NetgroupIDParam));
             // The local Authorized flags change only in the completion callback, after the server
             // call returns.
             _adminService.InvokeAsync<UpdateAuthorizationParam>(asi => asi.BeginUpdateAuthorization, asi => asi.EndUpdateAuthorization, new UpdateAuthorizationParam()
             {
-                NetgroupIDs = IDs,
+                NetgroupIDs = netgroupIDs,
                 Authorize = authorize
             }, () =>
             {
@@ -147,8 +147,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             if (item.Type.IsLimaAgent())
             {
                 IsBusy = true;
-                var ih = CompositionResolver.Instance.Resolve<InstallHelper>();
-                _adminService.InvokeAsync(ih.RemoteInstallClientTask(this, _selectedItems.First().NetgroupIDParam.ID, new IDsParam(_selectedItems.Select(topItem => topItem.NetgroupIDParam)), true), () =>
+                var installHelper = CompositionResolver.Instance.Resolve<InstallHelper>();
+                _adminService.InvokeAsync(installHelper.RemoteInstallClientTask(this, _selectedItems.First().NetgroupIDParam.ID, new IDsParam(_selectedItems.Select(topItem => topItem.NetgroupIDParam)), true), () =>
                 {
                     IsBusy = false;
                 });
@@ -156,8 +156,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
             else if (item.Type.IsWindowsAgent() || item.Type == NetgroupType.SccmCollectionMember)
             {
                 IsBusy = true;
-                var ih = CompositionResolver.Instance.Resolve<InstallHelper>();
-                _adminService.InvokeAsync(ih.RemoteInstallClientTask(this, item.NetgroupIDParam.ID, new IDsParam(_selectedItems.Select(topItem => topItem.NetgroupIDParam)), true), () =>
+                var installHelper = CompositionResolver.Instance.Resolve<InstallHelper>();
+                _adminService.InvokeAsync(installHelper.RemoteInstallClientTask(this, item.NetgroupIDParam.ID, new IDsParam(_selectedItems.Select(topItem => topItem.NetgroupIDParam)), true), () =>
                 {
                     IsBusy = false;
                 });

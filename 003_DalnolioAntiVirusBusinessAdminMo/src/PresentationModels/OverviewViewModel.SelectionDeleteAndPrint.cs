@@ -35,7 +35,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 		/// </summary>
 		private bool IsRssDeletionForbidden()
 		{
-			var t = false;
+			var forbidden = false;
 			var selectedRss = _selectedItems.Where(rss => rss.Type.IsRssAgent()).ToList();
 			if (!selectedRss.Any())
 			{
@@ -51,12 +51,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 				// parent never forbids deletion.
 				if (!laClients.Where(la => la.ParentID == rss.ParentID).All(laRss => _selectedItems.Any(selectedItem => selectedItem.NetgroupIDParam.ID == laRss.ID)))
 				{
-					t = true;
+					forbidden = true;
 					break;
 				}
 			}
 
-			return t;
+			return forbidden;
 		}
 
 		private void OnDelete(object obj)

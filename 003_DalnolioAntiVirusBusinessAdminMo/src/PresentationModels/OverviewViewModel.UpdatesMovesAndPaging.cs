@@ -71,22 +71,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 					{
 						return true;
 					}
-					if (o is IMoveClientDialogViewModel iMoveClientDialogViewModel)
+					if (o is IMoveClientDialogViewModel moveDialog)
 					{
 						// A disallowed selection is reported only when something is selected. No
 						// selection gives the warning below.
-						if (!iMoveClientDialogViewModel.IsSelectionAllowed() && iMoveClientDialogViewModel.HasSelection())
+						if (!moveDialog.IsSelectionAllowed() && moveDialog.HasSelection())
 						{
 							_uiVisualizer.ShowError(ResHelper<Res>.Get("MoveClientDialog.msgSelectionNotAllowed"), null, null);
 							return false;
 						}
-						if (!iMoveClientDialogViewModel.HasSelection())
+						if (!moveDialog.HasSelection())
 						{
 							_uiVisualizer.ShowWarning(ResHelper<Res>.Get("MoveClientDialog.msgGroupIsNotSelected"), null, null);
 							return false;
 						}
 						// Only agent-type clients are moved.
-						iMoveClientDialogViewModel.Save(new IDsParamElem(serverName, from item in _selectedItems
+						moveDialog.Save(new IDsParamElem(serverName, from item in _selectedItems
 							where item.Type.IsAgent()
 							select item.NetgroupIDParam.ID), netgroupType, null);
 					}
@@ -172,7 +172,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
 					// PageSize 100 gives 3.
 					if (!AutoLoadGrids || _lastPageIndex == 1)
 					{
-						base.PageCount = Math.Max(1, (int)Math.Ceiling((double)result.TotalCount / (double)PageSize));
+						base.PageCount = Math.Max(1, (int)Math.Ceiling((double)result.TotalCount / PageSize));
 					}
 					if (result.Items != null && result.Items.Any())
 					{

@@ -132,10 +132,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                 {
                     si.Updates.ReplaceRange(r.Updates.Select(item =>
                     {
-                        var c = new Controls.Converters.TenantNameConverter();
+                        var tenantNameConverter = new Controls.Converters.TenantNameConverter();
                         return new SoftwareInventoryItemViewModel(item, _settings)
                         {
-                            TenantName = c.GetNameFromTenants(item.TenantId, TenantItems)
+                            TenantName = tenantNameConverter.GetNameFromTenants(item.TenantId, TenantItems)
                         };
                     }));
                 }));
@@ -228,10 +228,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.PresentationModels
                     {
                         _items.AddRange(result.PayLoad.Select(sig =>
                         {
-                            var c = new Controls.Converters.TenantNameConverter();
+                            var tenantNameConverter = new Controls.Converters.TenantNameConverter();
                             return new SoftwareInventoryItemViewModel(sig, _settings)
                             {
-                                TenantName = c.GetNameFromTenants(sig.TenantId, TenantItems)
+                                TenantName = tenantNameConverter.GetNameFromTenants(sig.TenantId, TenantItems)
                             };
                         }));
                     }

@@ -20,7 +20,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.ViewModels
         /// Without a model the grid keeps its settings name. Request types not listed here add no
         /// filter; the saved grid settings then apply without their filters.
         /// </summary>
-        public static void Update(IAdminSettings adminSettings, RadGridViewSettings gridViewSettings, NotificationBarRequestType t, OverviewViewModel model)
+        public static void Update(IAdminSettings adminSettings, RadGridViewSettings gridViewSettings, NotificationBarRequestType requestType, OverviewViewModel model)
         {
             if (model != null)
             {
@@ -30,7 +30,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.ViewModels
             var filter = new GridFilterSettings(adminSettings, gridViewSettings.SettingsName);
             var column = PropertyNameHelper.GetPropertyName((ClientItemViewModel u) => u.SecurityState) + "." +
                          PropertyNameHelper.GetPropertyName((SecurityStateViewModel u) => u.State);
-            switch (t)
+            switch (requestType)
             {
                 case NotificationBarRequestType.ObsoleteClients:
                     // Clients that no longer report: both texts of an offline client.

@@ -41,16 +41,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Clients.Views
     /// Only the outdated-clients and old-signatures requests change the filter. A null or other
     /// request type leaves the grid untouched.
     /// </summary>
-    public void ApplyFilters(IAdminSettings adminSettings, NotificationBarRequestType? t)
+    public void ApplyFilters(IAdminSettings adminSettings, NotificationBarRequestType? requestType)
     {
-      if (t.HasValue &&
-          (t.Value == NotificationBarRequestType.ObsoleteClients
-           || t.Value == NotificationBarRequestType.OldSignatures))
+      if (requestType.HasValue &&
+          (requestType.Value == NotificationBarRequestType.ObsoleteClients
+           || requestType.Value == NotificationBarRequestType.OldSignatures))
       {
         var vm = DataContext as OverviewViewModel;
         // Update still runs when the DataContext is not an OverviewViewModel; only the refresh is
         // skipped in that case.
-        ClientsViewFilterSettings.Update(adminSettings, GridViewSettings, t.Value, vm);
+        ClientsViewFilterSettings.Update(adminSettings, GridViewSettings, requestType.Value, vm);
         vm?.RefreshCommand.Execute(null);
       }
     }

@@ -748,32 +748,32 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                 yield break;
             }
 
-            MonitorSettings s;
+            MonitorSettings payload;
             if (applyType != ApplyType.ApplyDiff)
             {
                 // Group and all-clients applies send the full settings rather than a diff.
                 // Exclusions flagged Deleted are stripped from that list first.
-                s = Settings.MonitorSettings;
-                s.MonitorExcludes.RemoveRange(s.MonitorExcludes.Where(e => e.Deleted).ToList());
+                payload = Settings.MonitorSettings;
+                payload.MonitorExcludes.RemoveRange(payload.MonitorExcludes.Where(e => e.Deleted).ToList());
             }
             else
             {
                 // Individual apply sends only what differs from the loaded baseline. A null diff
                 // means nothing changed, so no request is sent and no refresh follows.
-                s = ObjectComparer.CreateDiff(OldSettings.Settings, Settings.MonitorSettings);
+                payload = ObjectComparer.CreateDiff(OldSettings.Settings, Settings.MonitorSettings);
                 // Within the diff, exclusions that were neither added nor deleted are dropped, so
                 // only changed exclusion entries reach the server.
-                s?.MonitorExcludes?.RemoveAll(e => e.Deleted == false && e.Added == false);
+                payload?.MonitorExcludes?.RemoveAll(e => e.Deleted == false && e.Added == false);
             }
 
-            if (s != null)
+            if (payload != null)
             {
                 yield return _adminService.InvokeAsync(service => service.BeginApplyMonitorSettings, service => service.EndApplyMonitorSettings, new ApplySettingsByIDParam<MonitorSettingsWithAuditing>
                 {
                     NetgroupIDs = netgroupIDs ?? (applyType == ApplyType.ApplyClientForGroup ? CurrentTreeItem.ClientSiblings.ToIDsParam() : CurrentTreeItem.SelectedWindowsLinuxMacNodes.ToIDsParam()),
                     PayLoad = new MonitorSettingsWithAuditing
                     {
-                        MonitorSettings = s,
+                        MonitorSettings = payload,
                         CurrentNode = _currentTreeItem.Current.Name,
                         CurrentNodeType = _currentTreeItem.Current.Type,
                         GroupNetgroupId = (netgroupIDs?.Count() ?? 0) == 0 ? CurrentTreeItem.Current.ID : -1
@@ -793,17 +793,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                 Title = ResHelper<Resources.Res>.Get("MonitorComprOptionDialog.lblDlgTitel"),
                 Init = o =>
                 {
-                    if (o is MonitorComprOptionDialogViewModel m)
+                    if (o is MonitorComprOptionDialogViewModel dialog)
                     {
-                        m.Limit = Settings.ArchiveLimit;
+                        dialog.Limit = Settings.ArchiveLimit;
                     }
                 },
                 Click = (o, b) =>
                 {
-                    MonitorComprOptionDialogViewModel v = o as MonitorComprOptionDialogViewModel;
+                    MonitorComprOptionDialogViewModel dialog = o as MonitorComprOptionDialogViewModel;
                     if (b.IsCommit())
                     {
-                        Settings.ArchiveLimit = v?.Limit;
+                        Settings.ArchiveLimit = dialog?.Limit;
                     }
 
                     return true;
@@ -822,17 +822,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                 Title = ResHelper<Resources.Res>.Get("MonitorComprOptionDialog.lblDlgTitel"),
                 Init = o =>
                 {
-                    if (o is MonitorComprOptionDialogViewModel m)
+                    if (o is MonitorComprOptionDialogViewModel dialog)
                     {
-                        m.Limit = Settings.FileLimit;
+                        dialog.Limit = Settings.FileLimit;
                     }
                 },
                 Click = (o, b) =>
                 {
-                    MonitorComprOptionDialogViewModel v = o as MonitorComprOptionDialogViewModel;
+                    MonitorComprOptionDialogViewModel dialog = o as MonitorComprOptionDialogViewModel;
                     if (b.IsCommit())
                     {
-                        Settings.FileLimit = v?.Limit;
+                        Settings.FileLimit = dialog?.Limit;
                     }
 
                     return true;
@@ -1093,13 +1093,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                 // Matches on both the action and the current node type. For a light agent whose
                 // action has no entry, such as Quarantine, which is filtered out for them,
                 // Block is shown without being written back.
-                ActionEntryWithNodeType vontrols = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == _monitorSettings.ActionOnVirus && n.ClientNodeType == _currentTreeItem.Current.Type);
-                if (vontrols == null && IsLightAgent)
+                ActionEntryWithNodeType selectedEntry = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == _monitorSettings.ActionOnVirus && n.ClientNodeType == _currentTreeItem.Current.Type);
+                if (selectedEntry == null && IsLightAgent)
                 {
-                    vontrols = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == GuardParamActionType.Block);
+                    selectedEntry = _actionEntriesWithNodeTypeProperty.FirstOrDefault(n => n.ActionEntry == GuardParamActionType.Block);
                 }
 
-                return vontrols;
+                return selectedEntry;
             }
             // Setting null clears the stored action.
             set { _monitorSettings.ActionOnVirus = value?.ActionEntry; }
@@ -1144,16 +1144,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
         {
             get
             {
-                ArchiveActionEntryWithNodeType controls = _archiveActionEntriesWithNodeTypeProperty.FirstOrDefault(n =>
+                ArchiveActionEntryWithNodeType selectedEntry = _archiveActionEntriesWithNodeTypeProperty.FirstOrDefault(n =>
                     n.ActionEntry == _monitorSettings.ActionOnInfectedArchive
                     && n.ClientNodeType == _currentTreeItem.Current.Type);
-                if (controls == null && IsLightAgent)
+                if (selectedEntry == null && IsLightAgent)
                 {
-                    controls = _archiveActionEntriesWithNodeTypeProperty.FirstOrDefault(n =>
+                    selectedEntry = _archiveActionEntriesWithNodeTypeProperty.FirstOrDefault(n =>
                         n.ActionEntry == GuardParamActionArchiveType.DetectOnly_Exception);
                 }
 
-                return controls;
+                return selectedEntry;
             }
             set { _monitorSettings.ActionOnInfectedArchive = value?.ActionEntry; }
         }

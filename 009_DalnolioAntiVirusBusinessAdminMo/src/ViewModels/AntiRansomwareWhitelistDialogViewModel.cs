@@ -144,7 +144,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
           _deletedIDs.Clear();
 
           IsBusy = true;
-          var d = new AuditingData(AuditingDataType.DeleteItems, currentNodeName, currentNodeType)
+          var audit = new AuditingData(AuditingDataType.DeleteItems, currentNodeName, currentNodeType)
           {
             Server = _deletedFileServerName,
             NetgroupId = CurrentTreeItem.Current.ID,
@@ -153,11 +153,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
           // example, two deleted files give keys "1" and "2" in every UI language.
           for (var i = 0; i < _deletedFileNames.Count; i++)
           {
-            d.Data.Add((i + 1).ToString(CultureInfo.InvariantCulture), _deletedFileNames[i]);
+            audit.Data.Add((i + 1).ToString(CultureInfo.InvariantCulture), _deletedFileNames[i]);
           }
           _deletedFileNames.Clear();
 
-          _adminService.InvokeAsync(s => s.BeginPutAuditingIntoServerLog, s => s.EndPutAuditingIntoServerLog, d, () =>
+          _adminService.InvokeAsync(s => s.BeginPutAuditingIntoServerLog, s => s.EndPutAuditingIntoServerLog, audit, () =>
           {
             IsBusy = false;
             action();

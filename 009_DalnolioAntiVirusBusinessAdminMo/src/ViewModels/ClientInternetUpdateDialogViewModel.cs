@@ -84,11 +84,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
                     Title = ResHelper<Res>.Get("ClientUpdateSettingsDialog.lblDglTitel"),
                     Init = (l) =>
                     {
-                        var res = (l as IClientUpdateSettingsDialogViewModel);
+                        var updateSettingsDialog = (l as IClientUpdateSettingsDialogViewModel);
                         // The child dialog gets another new settings object. A cancel therefore
                         // leaves this dialog's settings as they were, since only a valid commit
                         // reassigns them.
-                        res.InitView(new ClientSigUpdateSettings(ClientSigUpdateSettings.ClientSigUpdateSettings),
+                        updateSettingsDialog.InitView(new ClientSigUpdateSettings(ClientSigUpdateSettings.ClientSigUpdateSettings),
                                      ClientUpdateConflicts);
                         
                     },

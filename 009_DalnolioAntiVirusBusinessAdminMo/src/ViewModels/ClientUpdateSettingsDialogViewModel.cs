@@ -176,8 +176,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
             get
             {
                 // The getter reports the negation of UseMmsLogin, and null passes through as null.
-                var res = ClientSigUpdateParam.UseMmsLogin;
-                return (res.HasValue ? !res.Value : (bool?)null);
+                var useMmsLogin = ClientSigUpdateParam.UseMmsLogin;
+                return (useMmsLogin.HasValue ? !useMmsLogin.Value : (bool?)null);
             }
             set
             {
@@ -197,13 +197,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.ViewModels
         public bool IsValid()
         {
             // Only the two login fields are validated here. A failure selects tab 0.
-            bool res = this.Validate("LoginUserName", "LoginPassword");
-            if (!res)
+            bool isValid = this.Validate("LoginUserName", "LoginPassword");
+            if (!isValid)
             {
                 SelectedTabIndex = 0;
             }
 
-            return res;
+            return isValid;
         }
 
         #endregion

@@ -85,8 +85,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 
 		public DisplayMode ChartVisibility
 		{
-			// A missing stored mode is read as DisplayMode 0.
-			get => (DisplayMode)(_settings.StatisticsClientsViewMode ?? 0);
+			// A missing stored mode is read as Table.
+			get => (DisplayMode)(_settings.StatisticsClientsViewMode ?? (int)DisplayMode.Table);
 			set
 			{
 				// Writes straight into the stored admin settings, so the chosen mode carries over

@@ -127,9 +127,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
 
       public DisplayMode ChartVisibility
       {
-         // With no stored view mode, the display falls back to the DisplayMode whose value is 1.
+         // With no stored view mode, the display falls back to BarChart.
          // The mode is persisted as an int.
-         get { return (DisplayMode) _settings.StatisticsHitlistClientsViewMode.GetValueOrDefault(1); }
+         get { return (DisplayMode) _settings.StatisticsHitlistClientsViewMode.GetValueOrDefault((int)DisplayMode.BarChart); }
          set
          {
             if (ChartVisibility != value)
@@ -173,27 +173,27 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
             {DialogButton.Ok, DialogButton.Cancel},
             Init = o =>
             {
-               var m = o as SelectTimeRangeDialogViewModel;
+               var dialog = o as SelectTimeRangeDialogViewModel;
                // Init only accepts SelectTimeRangeDialogViewModel and throws for anything else.
-               if (m == null) throw new ArgumentNullException("o");
+               if (dialog == null) throw new ArgumentNullException("o");
                if (DateFrom.HasValue)
-                  m.DateFrom = DateFrom.Value;
+                  dialog.DateFrom = DateFrom.Value;
                if (DateTo.HasValue)
-                  m.DateTo = DateTo.Value;
-               m.TimeRangeType = TimeRangeType;
+                  dialog.DateTo = DateTo.Value;
+               dialog.TimeRangeType = TimeRangeType;
             },
             Click = (vm, b) =>
             {
                // Non-commit buttons return true without applying anything.
                if (!b.IsCommit()) return true;
-               var m = vm as SelectTimeRangeDialogViewModel;
-               if (m == null) return false;
+               var dialog = vm as SelectTimeRangeDialogViewModel;
+               if (dialog == null) return false;
                // The range is set before the dates because its setter overwrites them for presets.
                // This lets the dialog's dates win. OnRefresh then recomputes them for non-Custom
                // ranges.
-               TimeRangeType = m.TimeRangeType;
-               DateFrom = m.DateFrom;
-               DateTo = m.DateTo;
+               TimeRangeType = dialog.TimeRangeType;
+               DateFrom = dialog.DateFrom;
+               DateTo = dialog.DateTo;
                OnRefresh();
                return true;
             }

@@ -140,8 +140,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
             get
             {
                 // The stored value is an int that is cast to DisplayMode. When nothing is stored,
-                // 2 is used.
-                return (DisplayMode)_settings.StatisticsHitlistSenderViewMode.GetValueOrDefault(2);
+                // PieChart is used.
+                return (DisplayMode)_settings.StatisticsHitlistSenderViewMode.GetValueOrDefault((int)DisplayMode.PieChart);
             }
             set
             {
@@ -440,7 +440,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
             /// The share is formatted with P2. For example, Count 3 and TotalCount 12 give 0.25,
             /// which is shown as 25.00 % in the current culture's format.
             /// </summary>
-            public string LegendLabel { get { return String.Format("{0}: {1} ({2:P2})", Source, Count, (double)Count / (double)TotalCount); } }
+            public string LegendLabel { get { return String.Format("{0}: {1} ({2:P2})", Source, Count, (double)Count / TotalCount); } }
             public Server.Infrastructure.Models.TabReport.Sender Sender { get; set; }
         }
     }

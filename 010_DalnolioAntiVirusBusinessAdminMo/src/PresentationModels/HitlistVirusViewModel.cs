@@ -135,8 +135,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Statistic.PresentationModels
         {
             get
             {
-                // Stored as an int in the settings; when nothing is stored, the value 1 is used.
-                return (DisplayMode)(_settings.StatisticsHitlistVirusViewMode ?? 1);
+                // Stored as an int in the settings; when nothing is stored, BarChart is used.
+                return (DisplayMode)(_settings.StatisticsHitlistVirusViewMode ?? (int)DisplayMode.BarChart);
             }
             set
             {
