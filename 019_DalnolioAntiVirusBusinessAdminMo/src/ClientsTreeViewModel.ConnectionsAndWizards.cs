@@ -41,12 +41,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 					select item).ToList());
 				// Only direct children of each root are collected, and they are materialised
 				// before being detached from their parents.
-				List<ClientTreeItemViewModel> list = Clients.Union(Servers).SelectMany((ClientTreeItemViewModel root) => from s in root.Children.Cast<ClientTreeItemViewModel>()
+				List<ClientTreeItemViewModel> children = Clients.Union(Servers).SelectMany((ClientTreeItemViewModel root) => from s in root.Children.Cast<ClientTreeItemViewModel>()
 					where string.Equals(s.Item.ServerName, login.Server, StringComparison.OrdinalIgnoreCase)
 					select s).ToList();
-				foreach (ClientTreeItemViewModel item2 in list)
+				foreach (ClientTreeItemViewModel child in children)
 				{
-					item2.Parent.Children.Remove(item2);
+					child.Parent.Children.Remove(child);
 				}
 				_settings.ServerData.Remove(login);
 				_serviceSettings.Server.Remove(login.Server);
@@ -173,11 +173,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 		{
 			try
 			{
-				string name = "SOFTWARE\\G DATA\\AVK ManagementServer";
-				string name2 = "EnableTestingMigration";
-				using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(name))
+				string keyPath = "SOFTWARE\\G DATA\\AVK ManagementServer";
+				string valueName = "EnableTestingMigration";
+				using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(keyPath))
 				{
-					if (registryKey != null && (int)registryKey.GetValue(name2, 0) > 0)
+					if (registryKey != null && (int)registryKey.GetValue(valueName, 0) > 0)
 					{
 						return true;
 					}
@@ -205,8 +205,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			if (_selectedItem.IsExpanded)
 			{
 				_selectedItem.IsExpanded = false;
-				IEnumerable<TreeViewItemViewModel> enumerable = ((IEnumerable<TreeViewItemViewModel>)_selectedItem.Children).Descendants((TreeViewItemViewModel c) => c.Children);
-				foreach (TreeViewItemViewModel item in enumerable)
+				foreach (TreeViewItemViewModel item in _selectedItem.Children.Descendants((TreeViewItemViewModel c) => c.Children))
 				{
 					item.IsExpanded = false;
 				}
@@ -243,7 +242,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			{
 				list.Add(_selectedItem.IDParam);
 			}
-			list.AddRange(from item in ((IEnumerable<TreeViewItemViewModel>)_selectedItem.Children).Descendants((TreeViewItemViewModel c) => c.Children).Cast<ClientTreeItemViewModel>()
+			list.AddRange(from item in _selectedItem.Children.Descendants((TreeViewItemViewModel c) => c.Children).Cast<ClientTreeItemViewModel>()
 				where item.Type.IsAgent()
 				select item.IDParam);
 			IDsParam param = new IDsParam(list);
@@ -273,8 +272,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 		{
 			if (_selectedItem.Item.IsInActiveDirectory)
 			{
-				ClientTreeItemViewModel clientTreeItemViewModel = _selectedItem.Parent as ClientTreeItemViewModel;
-				return clientTreeItemViewModel?.IsInActiveDirectory != true;
+				return (_selectedItem.Parent as ClientTreeItemViewModel)?.IsInActiveDirectory != true;
 			}
 			return true;
 		}

@@ -129,8 +129,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 {
                     // For STG clients with no stored choice, no dialog is shown and jobs stay
                     // unpreserved.
-                    bool isSTG = modelSource.Item.Type == TabNetgroup.NetgroupType.STG;
-                    if (!isSTG)
+                    if (modelSource.Item.Type != TabNetgroup.NetgroupType.STG)
                     {
                         yield return _uiVisualizer.ShowDialogModel<IYesNoSaveDialogViewModel>(this,
                             new UIVisualizerService.DialogOptions()
@@ -173,8 +172,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 // no stored value keeps false.
                 if (!_settings.PreserveClientExclusions.HasValue)
                 {
-                    bool isSTG = modelSource.Item.Type == TabNetgroup.NetgroupType.STG;
-                    if (!isSTG)
+                    if (modelSource.Item.Type != TabNetgroup.NetgroupType.STG)
                     {
                         yield return _uiVisualizer.ShowDialogModel<IYesNoSaveDialogViewModel>(this,
                             new UIVisualizerService.DialogOptions()

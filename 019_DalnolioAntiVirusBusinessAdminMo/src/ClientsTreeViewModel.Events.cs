@@ -281,8 +281,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 						var child = selected?.Children.FirstOrDefault() as ClientTreeItemViewModel;
 						if (child != null)
 						{
-							var selectedPath2 = GetSelectedPath(child);
-							selected = Expand(selectedPath2);
+							selected = Expand(GetSelectedPath(child));
 						}
 					}
 					if (selected == null)
@@ -318,10 +317,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 			var list = new List<string>();
 			while (current != null)
 			{
-				var m = current as ClientTreeItemViewModel;
-				if (m?.Item != null)
+				var clientItem = current as ClientTreeItemViewModel;
+				if (clientItem?.Item != null)
 				{
-					list.Add(m.Item.Name);
+					list.Add(clientItem.Item.Name);
 				}
 				current = current.Parent;
 			}

@@ -126,9 +126,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             // Any mix of line breaks, spaces, commas and semicolons separates names. For example
             // "a, b;c\r\nd" gives a, b, c and d.
             var names = text.Split(new[] {'\r', '\n', ' ', ',', ';'}, StringSplitOptions.RemoveEmptyEntries);
-            foreach (var name1 in names)
+            foreach (var clientName in names)
             {
-                var trimmed = name1.Trim();
+                var trimmed = clientName.Trim();
                 if (string.IsNullOrEmpty(trimmed)) continue;
                 if (IsClientWithSameNameInSubTree(trimmed))
                     existingNames.Add(trimmed);

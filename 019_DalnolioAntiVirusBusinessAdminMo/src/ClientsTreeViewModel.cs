@@ -67,7 +67,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
             _moduleService = moduleService;
             Clients = new ObservableCollection<ClientTreeItemViewModel>();
             Servers = new ObservableCollection<ClientTreeItemViewModel>();
-            ((ObservableCollection<ClientTreeItem>)_cachedItems).CollectionChanged += delegate { UpdateIsSuperUserMode(); };
+            _cachedItems.CollectionChanged += delegate { UpdateIsSuperUserMode(); };
             _messenger.Subscribe<ClientTreeReloadEvent>(OnClientTreeReload);
             _messenger.Subscribe<ClientTreeServerAddedEvent>(OnServerDataAdded);
             _messenger.Subscribe<InitViewEvent>(InitView);

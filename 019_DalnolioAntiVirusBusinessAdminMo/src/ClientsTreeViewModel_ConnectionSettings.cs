@@ -234,30 +234,30 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
         private void SendTelemetry(string server)
         {
-            var d = new SetTelemetryParam { ServerName = server };
+            var telemetry = new SetTelemetryParam { ServerName = server };
             // The reported value depends on two things: master-admin mode and whether the console
             // was started from the launcher.
             if (IsMasterAdmin)
-                d.Guid = _settings.StartedFromLauncher ? TelemetryGuids.MasterAdminStartedFromLauncher : TelemetryGuids.MasterAdminStarted;
+                telemetry.Guid = _settings.StartedFromLauncher ? TelemetryGuids.MasterAdminStartedFromLauncher : TelemetryGuids.MasterAdminStarted;
             else
-                d.Guid = _settings.StartedFromLauncher ? TelemetryGuids.AdminStartedFromLauncher : TelemetryGuids.AdminStarted;
+                telemetry.Guid = _settings.StartedFromLauncher ? TelemetryGuids.AdminStartedFromLauncher : TelemetryGuids.AdminStarted;
 
-            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, d);
+            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, telemetry);
         }
 
         private void SendAdminRunOnMmsHostTelemetry(string server)
         {
-            var d = new SetTelemetryParam { ServerName = server };
-            d.Guid = IsAdminRunOnMmsHost(d.ServerName)
+            var telemetry = new SetTelemetryParam { ServerName = server };
+            telemetry.Guid = IsAdminRunOnMmsHost(telemetry.ServerName)
                 ? TelemetryGuids.AdminRunOnMmsHost
                 : TelemetryGuids.AdminRunOnDifferentHost;
 
-            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, d);
+            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, telemetry);
         }
 
         private void SendAdminAssociatedWithRdp(string server)
         {
-            var d = new SetTelemetryParam
+            var telemetry = new SetTelemetryParam
             {
                 ServerName = server,
                 Guid = System.Windows.SystemParameters.IsRemoteSession
@@ -265,7 +265,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     : TelemetryGuids.AdminNotAssociatedWithRdp
             };
 
-            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, d);
+            _adminService.InvokeAsync(s => s.BeginSetTelemetry, s => s.EndSetTelemetry, telemetry);
         }
 
         /// <summary>

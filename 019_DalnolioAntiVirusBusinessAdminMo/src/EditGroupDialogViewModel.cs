@@ -209,17 +209,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                         IsModal = true,
                         Click = (o2, b) =>
                         {
-                            var r = b == DialogButton.Yes;
+                            var preserve = b == DialogButton.Yes;
                             // The choice is stored only when the dialog is a
                             // YesNoSaveDialogViewModel and its save option is checked. After that,
                             // later saves skip the question and use the setting.
                             if ((o2 as YesNoSaveDialogViewModel)?.SaveSelection == true)
                             {
-                                _settings.PreserveClientJobs = r;
+                                _settings.PreserveClientJobs = preserve;
                             }
     
-                            moveToGroup.PreserveClientJobs = r;
-                            moveToRoot.PreserveClientJobs = r;
+                            moveToGroup.PreserveClientJobs = preserve;
+                            moveToRoot.PreserveClientJobs = preserve;
 
                             return true;
                         }
@@ -241,14 +241,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                         IsModal = true,
                         Click = (o2, b) =>
                         {
-                            var r = b == DialogButton.Yes;
+                            var preserve = b == DialogButton.Yes;
                             if ((o2 as YesNoSaveDialogViewModel)?.SaveSelection == true)
                             {
-                                _settings.PreserveClientExclusions = r;
+                                _settings.PreserveClientExclusions = preserve;
                             }
                             
-                            moveToGroup.PreserveClientExclusions = r;
-                            moveToRoot.PreserveClientExclusions = r;
+                            moveToGroup.PreserveClientExclusions = preserve;
+                            moveToRoot.PreserveClientExclusions = preserve;
 
                             return true;
                         }

@@ -241,14 +241,14 @@ public partial class SearchComputerDialogViewModel : ViewDialogModelBase, ISearc
             {
                 return true;
             }
-            if (!IPAddress.TryParse(EndIPStr, out var result))
+            if (!IPAddress.TryParse(EndIPStr, out var endAddress))
             {
                 return true;
             }
             // This returns true whenever either side fails to parse, because that case is already
             // reported by the WrongFormat rules. It fails only when both addresses parse into
             // different address families.
-            return !IPAddress.TryParse(StartIPStr, out var result2) || result.AddressFamily == result2.AddressFamily;
+            return !IPAddress.TryParse(StartIPStr, out var startAddress) || endAddress.AddressFamily == startAddress.AddressFamily;
         }));
         AddRule("CidrRange", new ValidateRule("WrongCIDRFormat", delegate
         {
@@ -256,10 +256,10 @@ public partial class SearchComputerDialogViewModel : ViewDialogModelBase, ISearc
             {
                 return true;
             }
-            string[] array = CidrRange.Split(new char[1] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = CidrRange.Split(new char[1] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             // Only the shape is checked here. The prefix may be any integer, including negative or
             // above 32/128. TryCidrToRange copes with such values as described there.
-            return array.Length == 2 && IPAddress.TryParse(array[0], out _) && int.TryParse(array[1], out var _);
+            return parts.Length == 2 && IPAddress.TryParse(parts[0], out _) && int.TryParse(parts[1], out var _);
         }));
         // Searching is unavailable when the first selected server is exchange-only.
         StartSearchCommand = new DelegateCommand(OnStartSearch, (object _) => !_serviceSettings.IsExchangeOnly(_mmsNames.FirstOrDefault()));
@@ -354,37 +354,37 @@ public partial class SearchComputerDialogViewModel : ViewDialogModelBase, ISearc
     {
         try
         {
-            string[] array = CidrRange.Split(new char[1] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (array.Length != 2)
+            string[] parts = CidrRange.Split(new char[1] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 2)
             {
                 return;
             }
-            if (!IPAddress.TryParse(array[0], out var address))
+            if (!IPAddress.TryParse(parts[0], out var address))
             {
                 return;
             }
-            if (!int.TryParse(array[1], out var value))
+            if (!int.TryParse(parts[1], out var prefixLength))
             {
                 return;
             }
             // The address bytes are reversed so BitArray index 0 is the lowest bit of the last
             // octet. Indices from (length - prefix - 1) down to 0 are then exactly the host bits.
             BitArray bitArray = new BitArray(address.GetAddressBytes().Reverse().ToArray());
-            for (int num = bitArray.Length - value - 1; num >= 0; num--)
+            for (int bit = bitArray.Length - prefixLength - 1; bit >= 0; bit--)
             {
-                bitArray[num] = false;
+                bitArray[bit] = false;
             }
-            byte[] array2 = new byte[bitArray.Length / 8];
-            bitArray.CopyTo(array2, 0);
+            byte[] addressBytes = new byte[bitArray.Length / 8];
+            bitArray.CopyTo(addressBytes, 0);
             // The backing fields are written directly because the property setters would empty
             // CidrRange again and discard the range just derived from it.
-            _startIPStr = new IPAddress(array2.Reverse().ToArray()).ToString();
-            for (int num2 = bitArray.Length - value - 1; num2 >= 0; num2--)
+            _startIPStr = new IPAddress(addressBytes.Reverse().ToArray()).ToString();
+            for (int bit = bitArray.Length - prefixLength - 1; bit >= 0; bit--)
             {
-                bitArray[num2] = true;
+                bitArray[bit] = true;
             }
-            bitArray.CopyTo(array2, 0);
-            _endIPStr = new IPAddress(array2.Reverse().ToArray()).ToString();
+            bitArray.CopyTo(addressBytes, 0);
+            _endIPStr = new IPAddress(addressBytes.Reverse().ToArray()).ToString();
             NotifyPropertyChanged("EndIPStr", "StartIPStr");
         }
         catch

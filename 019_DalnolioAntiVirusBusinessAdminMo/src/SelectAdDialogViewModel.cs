@@ -145,11 +145,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                 Click = (o, b) =>
                 {
                     var vm = o as SelectAdGroupDialogViewModel;
-                    var cb = true;
+                    var canClose = true;
                     if (b.IsCommit())
                     {
                         bool isAdGroupSelected = vm?.IsValid() ?? false;
-                        cb = isAdGroupSelected;
+                        canClose = isAdGroupSelected;
                         if (isAdGroupSelected)
                         {
                             // Domain and server are kept so the picker reopens on them and the
@@ -161,7 +161,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                             _adGuid = vm.SelectedItem.Guid;
                             // Returning here skips Cancel, so the picked group stays as the
                             // result.
-                            return cb;
+                            return canClose;
                         }
                     }
 
@@ -169,7 +169,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
                     // Both paths cancel the picker.
                     vm?.Cancel();
 
-                    return cb;
+                    return canClose;
                 }
             });
         }
@@ -229,14 +229,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Default.ViewModels
 
         public bool Validate()
         {
-            var cb = Validate("AdPath", "IsAutoInstall");
+            var isValid = Validate("AdPath", "IsAutoInstall");
             if (IsAutoInstall)
             {
                 // The credentials are validated only when auto install is on.
-                cb &= Validate("LogonUsername", "LogonPassword");
+                isValid &= Validate("LogonUsername", "LogonPassword");
             }
 
-            return Mode == SelectAdDialogModeType.Assign ? cb : cb ? true : false;
+            return Mode == SelectAdDialogModeType.Assign ? isValid : isValid ? true : false;
         }
 
         public void OnOk()

@@ -872,7 +872,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                 // order. Example: editable rules at 3,4,5,6 with 5 and 6 selected give 5→3, 6→4,
                 // 3→5, 4→6.
                 var index = 1;
-                var firstEditable = _rules.OrderBy(item2 => item2.Priority).FirstOrDefault(item => item.IsEditable);
+                var firstEditable = _rules.OrderBy(item => item.Priority).FirstOrDefault(item => item.IsEditable);
                 if (firstEditable != null)
                     index = firstEditable.Priority;
                 foreach (var selectRule in _selectedRules.OrderBy(item => item.Priority))
@@ -900,7 +900,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.PresentationModels
                 // count if there is none). Example: editable rules at 3,4,5,6 with 3 and 4
                 // selected give 4→6, 3→5, 6→4, 5→3.
                 var index = _rules.Count;
-                var lastEditable = _rules.OrderByDescending(item2 => item2.Priority).FirstOrDefault(item => item.IsEditable);
+                var lastEditable = _rules.OrderByDescending(item => item.Priority).FirstOrDefault(item => item.IsEditable);
                 if (lastEditable != null)
                     index = lastEditable.Priority;
                 foreach (var selectRule in _selectedRules.OrderByDescending(item => item.Priority))

@@ -171,9 +171,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
             _tenantItems = tenantItems;
             // A null item or a PreventEditing of true both make the dialog read-only.
             IsEditable = item?.PreventEditing == false;
-            var b = item?.UseCase;
-            SpecifyProtocol = b.HasFlag(TabPolicy.UseCase.Protocol);
-            SpecifyTimeWindow = b.HasFlag(TabPolicy.UseCase.TimeWindow);
+            var useCase = item?.UseCase;
+            SpecifyProtocol = useCase.HasFlag(TabPolicy.UseCase.Protocol);
+            SpecifyTimeWindow = useCase.HasFlag(TabPolicy.UseCase.TimeWindow);
             // An unset time, or one equal to DateTimeEx.MinValue, is not copied. StartTime and
             // EndTime then keep their DateTimeEx.MinValue default.
             if (FirewallRule.StartTime.HasValue && FirewallRule.StartTime != DateTimeEx.MinValue) StartTime = FirewallRule.StartTime.Value;
@@ -182,8 +182,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
 
             // Any address type, whether a range or one of DNS, Gateway or WINS, turns on the
             // address section.
-            SpecifyAddress = b.HasFlag(TabPolicy.UseCase.IPRange) || b.HasFlag(TabPolicy.UseCase.RangeIp) || b.HasFlag(TabPolicy.UseCase.Gateway) || b.HasFlag(TabPolicy.UseCase.DNS) || b.HasFlag(TabPolicy.UseCase.Wins);
-            SpecifyAddressTo = b.HasFlag(TabPolicy.UseCase.RangeIp);
+            SpecifyAddress = useCase.HasFlag(TabPolicy.UseCase.IPRange) || useCase.HasFlag(TabPolicy.UseCase.RangeIp) || useCase.HasFlag(TabPolicy.UseCase.Gateway) || useCase.HasFlag(TabPolicy.UseCase.DNS) || useCase.HasFlag(TabPolicy.UseCase.Wins);
+            SpecifyAddressTo = useCase.HasFlag(TabPolicy.UseCase.RangeIp);
             if (FirewallRule.IPRangeStart != null) IPRangeStart = FirewallRule.IPRangeStart;
             if (FirewallRule.IPRangeEnd != null) IPRangeEnd   = FirewallRule.IPRangeEnd;
         }

@@ -32,31 +32,31 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers
 				{
 					// With no parameters, one localized "unknown" placeholder becomes the format
 					// argument, so a {0} in the resource text still gets a value.
-					List<string> obj = ((Parameter != null && Parameter.Count >= 1) ? Parameter : new List<string>
+					List<string> arguments = ((Parameter != null && Parameter.Count >= 1) ? Parameter : new List<string>
 					{
 						ResHelper<Res>.Get("AntiRansomwareDetailsDialog.Unknown")
 					});
 					// The name is compared upper-cased, so "write" and "Write" both match WRITE; a
 					// null or empty name falls through to the custom text.
-					string text = (string.IsNullOrEmpty(Name) ? string.Empty : Name.ToUpperInvariant());
-					switch (text)
+					string upperName = (string.IsNullOrEmpty(Name) ? string.Empty : Name.ToUpperInvariant());
+					switch (upperName)
 					{
 					case "WRITE":
-						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionWrite"), obj.Cast<object>().ToArray());
+						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionWrite"), arguments.Cast<object>().ToArray());
 					case "DELETE":
-						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionDelete"), obj.Cast<object>().ToArray());
+						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionDelete"), arguments.Cast<object>().ToArray());
 					case "RENAME":
-						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionRename"), obj.Cast<object>().ToArray());
+						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionRename"), arguments.Cast<object>().ToArray());
 					case "CREATE":
-						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionCreate"), obj.Cast<object>().ToArray());
+						return string.Format(ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionCreate"), arguments.Cast<object>().ToArray());
 					}
 					// For other names, Description is used as a format string over the parameters.
 					// Without a description the parameters are joined, e.g. "a, b".
 					if (!string.IsNullOrEmpty(Description))
 					{
-						return ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionCustom") + " " + string.Format(Description, obj.Cast<object>().ToArray());
+						return ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionCustom") + " " + string.Format(Description, arguments.Cast<object>().ToArray());
 					}
-					return ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionCustom") + " " + string.Join(", ", obj);
+					return ResHelper<Res>.Get("AntiRansomwareDetailsDialog.ActionCustom") + " " + string.Join(", ", arguments);
 				}
 			}
 

@@ -40,11 +40,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 				Title = Controls.Helpers.ResHelper<Res>.Get("ReportsView.mnuEditComment"),
 				Click = (o, button) =>
 				{
-					var my = o as EditCommentDialogViewModel;
+					var dialog = o as EditCommentDialogViewModel;
 
-					if (button == UIVisualizerService.DialogButton.Ok && !string.IsNullOrEmpty(my.Comment))
+					if (button == UIVisualizerService.DialogButton.Ok && !string.IsNullOrEmpty(dialog.Comment))
 					{
-						_adminService.InvokeAsync<EditCommentsParam>(wc => wc.BeginEditComments, wc => wc.EndEditComments, new EditCommentsParam { Comment = my.Comment.Trim(), IdParams = parameters }, null
+						_adminService.InvokeAsync<EditCommentsParam>(wc => wc.BeginEditComments, wc => wc.EndEditComments, new EditCommentsParam { Comment = dialog.Comment.Trim(), IdParams = parameters }, null
 						);
 
 						RefreshViewCommand.Execute(null);
@@ -187,28 +187,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 				Buttons = new[] { UIVisualizerService.DialogButton.Ok, UIVisualizerService.DialogButton.Cancel },
 				Init = (o) =>
 				{
-					Controls.ViewModels.SelectTimeRangeDialogViewModel my = o as Controls.ViewModels.SelectTimeRangeDialogViewModel;
+					Controls.ViewModels.SelectTimeRangeDialogViewModel dialog = o as Controls.ViewModels.SelectTimeRangeDialogViewModel;
 					// The dates are nullable; when one is unset, the dialog keeps its own default
 					// for it.
 					if (DateFrom != null)
-						my.DateFrom = DateFrom.Value;
+						dialog.DateFrom = DateFrom.Value;
 					if (DateTo != null)
-						my.DateTo = DateTo.Value;
-					my.TimeRangeType = TimeRangeType;
+						dialog.DateTo = DateTo.Value;
+					dialog.TimeRangeType = TimeRangeType;
 				},
 				Click = (o, button) =>
 				{
 					// Returns false for any result object other than the time range dialog model.
-					if (!(o is Controls.ViewModels.SelectTimeRangeDialogViewModel my))
+					if (!(o is Controls.ViewModels.SelectTimeRangeDialogViewModel dialog))
 						return false;
 					// Cancel closes the dialog and keeps the current range.
 					if (button == UIVisualizerService.DialogButton.Cancel)
 						return true;
-					if (button == UIVisualizerService.DialogButton.Ok && my.IsValid())
+					if (button == UIVisualizerService.DialogButton.Ok && dialog.IsValid())
 					{
-						DateFrom = my.DateFrom;
-						DateTo = my.DateTo;
-						TimeRangeType = my.TimeRangeType;
+						DateFrom = dialog.DateFrom;
+						DateTo = dialog.DateTo;
+						TimeRangeType = dialog.TimeRangeType;
 						NotifyPropertyChanged(nameof(DateFrom), nameof(DateTo));
 						// The list is loaded again for the new range.
 						OnRefresh(null);
@@ -218,7 +218,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.PresentationModels
 						// On invalid input, only the range type is taken over and false is
 						// returned, so the dialog stays open. DateFrom and DateTo keep their
 						// previous values.
-						TimeRangeType = my.TimeRangeType;
+						TimeRangeType = dialog.TimeRangeType;
 						return false;
 					}
 					return true;

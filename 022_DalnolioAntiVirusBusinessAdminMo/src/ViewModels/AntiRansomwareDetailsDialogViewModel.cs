@@ -82,8 +82,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
 		{
 			// Only the report ID is sent. The dialog closes when the call completes, not when it
 			// starts.
-			IDsParam dom = _id;
-			_adminService.InvokeAsync<IDsParam>(c => c.BeginAddToAntiRansomwareWhitelist, c => c.EndAddToAntiRansomwareWhitelist, dom, () =>
+			IDsParam ids = _id;
+			_adminService.InvokeAsync<IDsParam>(c => c.BeginAddToAntiRansomwareWhitelist, c => c.EndAddToAntiRansomwareWhitelist, ids, () =>
 			{
 				RaiseCloseRequest(true);
 			});

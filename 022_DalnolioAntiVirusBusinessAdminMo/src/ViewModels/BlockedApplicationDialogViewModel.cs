@@ -235,13 +235,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             var itemMatches = itemRegex.Matches(xmlData);
             // Only items containing the marker `<data type="0">` are turned into application rows.
             // Other items in the report are skipped.
-            var pattern2 = "<data type=\"" + 0 + "\">";
+            var dataMarker = "<data type=\"" + 0 + "\">";
 
             foreach (Match match in itemMatches)
             {
-                if (match.Value.Contains(pattern2))
+                if (match.Value.Contains(dataMarker))
                 {
-                    var tmp = new ApplicationExtendedData
+                    var application = new ApplicationExtendedData
                     {
                         FileName = Helper.GetPropertyFromXmlString("filename", match.Value),
                         Checksum = Helper.GetPropertyFromXmlString("checksum", match.Value),
@@ -251,7 +251,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                         VersionEnd = Helper.GetPropertyFromXmlString("fileversion", match.Value),
                         Vendor = Helper.GetPropertyFromXmlString("filevendor", match.Value),
                     };
-                    applications.Add(tmp);
+                    applications.Add(application);
                 }
             }
             return applications;

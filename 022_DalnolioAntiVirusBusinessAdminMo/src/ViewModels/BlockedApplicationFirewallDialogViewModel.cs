@@ -191,8 +191,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
             // string throws at Split.
             foreach (var item in data.Split(new[] { "<N:>" }, StringSplitOptions.RemoveEmptyEntries))
             {
-                var i = new FirewallExtendedData();
-                i.ID = id++;
+                var entry = new FirewallExtendedData();
+                entry.ID = id++;
                 var matches = Regex.Matches(item, "<[A-Z]+:>");
                 var matchList = new List<KeyValuePair<string, int>>();
                 foreach (Match kvp in matches)
@@ -216,19 +216,19 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             // Index 0 is skipped; ProfileId and PolicyId come from the second and
                             // third fields and are 0 when absent.
                             var idData = dataText.Split('|');
-                            i.ProfileId = idData.Length > 1 ? idData[1].ToInt() : 0;
-                            i.PolicyId = idData.Length > 2 ? idData[2].ToInt() : 0;
+                            entry.ProfileId = idData.Length > 1 ? idData[1].ToInt() : 0;
+                            entry.PolicyId = idData.Length > 2 ? idData[2].ToInt() : 0;
                             break;
                         case "<P:>":
-                            i.ReferenceApplication = dataText.Trim('|');
+                            entry.ReferenceApplication = dataText.Trim('|');
                             break;
                         case "<C:>":
-                            i.ApplicationName = dataText.Trim('|');
+                            entry.ApplicationName = dataText.Trim('|');
                             break;
                         case "<D:>":
                             var descData = dataText.Split('|');
-                            i.Name = descData.Length > 1 ? descData[1] : string.Empty;
-                            i.Reason = descData.Length > 2 ? descData[2] : string.Empty;
+                            entry.Name = descData.Length > 1 ? descData[1] : string.Empty;
+                            entry.Reason = descData.Length > 2 ? descData[2] : string.Empty;
                             // With fewer than four fields the direction is InBound; with a code
                             // other than 1 to 3 it keeps whatever value the object already held.
                             if (descData.Length > 3)
@@ -236,13 +236,13 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                                 switch (descData[3].ToInt())
                                 {
                                         case 1:
-                                        i.Direction = Direction.InBound;
+                                        entry.Direction = Direction.InBound;
                                         break;
                                         case 2:
-                                        i.Direction = Direction.OutBound;
+                                        entry.Direction = Direction.OutBound;
                                         break;
                                         case 3:
-                                        i.Direction = Direction.Both;
+                                        entry.Direction = Direction.Both;
                                         break;
                                         default:
                                         break;
@@ -250,9 +250,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                             }
                             else
                             {
-                                i.Direction = Direction.InBound;
+                                entry.Direction = Direction.InBound;
                             }
-                            i.Protocol = descData.Length > 4 ? descData[4].ToInt() : 0;
+                            entry.Protocol = descData.Length > 4 ? descData[4].ToInt() : 0;
                             break;
                         case "<PL:>":
                             var portData = dataText.Split('|');
@@ -266,16 +266,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.ViewModels
                                 sPortSB.Append(portData[k] + "|");
                                 ePortSB.Append(portData[k + 1] + "|");
                             }
-                            i.StartPort = sPortSB.ToString().Trim('|');
-                            i.EndPort = ePortSB.ToString().Trim('|');
+                            entry.StartPort = sPortSB.ToString().Trim('|');
+                            entry.EndPort = ePortSB.ToString().Trim('|');
                             break;
                     }
                     textLen = kvp.Value;
                 }
                 // Names are converted once per record, after all tags are read.
-                i.ApplicationName = FileNameConverter.Convert(i.ApplicationName);
-                i.ReferenceApplication = FileNameConverter.Convert(i.ReferenceApplication);
-                result.Add(i);
+                entry.ApplicationName = FileNameConverter.Convert(entry.ApplicationName);
+                entry.ReferenceApplication = FileNameConverter.Convert(entry.ReferenceApplication);
+                result.Add(entry);
             }
             return result;
         }

@@ -84,20 +84,20 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                     {
                         // Relies on Init having been called first, because _currentTreeItem
                         // supplies the client list and tenants.
-                        var m = o as FileFolderSelectorDialogViewModel;
-                        m.Init(
+                        var selector = o as FileFolderSelectorDialogViewModel;
+                        selector.Init(
                             ClientItemSelectorType.File, _currentTreeItem.SelectedWindowsClients, _currentTreeItem.ReadTenants(),
                             false);
                     },
                     Click = (o, b) =>
                     {
-                        var m = o as FileFolderSelectorDialogViewModel;
+                        var selector = o as FileFolderSelectorDialogViewModel;
                         // Non-commit buttons close the selector without reading any file.
                         if (b.IsCommit())
                         {
                             // Returning false keeps the selector open so the user can correct the
                             // choice.
-                            if (!m.IsValid)
+                            if (!selector.IsValid)
                                 return false;
 
                             // The selector closes right away while file info is still being
@@ -105,7 +105,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                             IsBusy = true;
 
                             _adminService.InvokeAsync(
-                                GetFileInfoTask(m),
+                                GetFileInfoTask(selector),
                                 () => IsBusy = false);
                         }
                         return true;
@@ -195,32 +195,32 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                         if (b != DialogButton.OK)
                             return true;
 
-                        var m = o as SelectPropertiesDialogViewModel;    
+                        var properties = o as SelectPropertiesDialogViewModel;    
 
                         // An unticked property is set to an empty string, not left alone, so
                         // values from an earlier pick never survive.
-                        if ((o as SelectPropertiesDialogViewModel).UseCopyright)
+                        if (properties.UseCopyright)
                             Model.Copyright = fileRuleItem.Copyright;
                         else
                             Model.Copyright = String.Empty;
 
-                        if (m.UseMD5)
+                        if (properties.UseMD5)
                             Model.MD5 = fileRuleItem.MD5;
                         else
                             Model.MD5 = String.Empty;
 
-                        if(m.UseName)
+                        if(properties.UseName)
                             Model.ApplicationName = fileRuleItem.ApplicationName;
                         else
                             Model.ApplicationName = String.Empty;
 
-                        if (m.UseProductName)
+                        if (properties.UseProductName)
                             Model.ProductName = fileRuleItem.ProductName;
                         else
                             Model.ProductName = String.Empty;
 
                         // Start and end move together, so the range is never half set.
-                        if (m.UseVersion)
+                        if (properties.UseVersion)
                         {
                             Model.VersionEnd = fileRuleItem.VersionEnd;
                             Model.VersionStart = fileRuleItem.VersionStart;
@@ -247,9 +247,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
         /// <summary>
         /// Must run before the view is shown. p supplies the clients offered by the file selector.
         /// </summary>
-        public void Init(ApplicationControlRuleItemViewModel m, ClientTreeSelectEventParam p)
+        public void Init(ApplicationControlRuleItemViewModel model, ClientTreeSelectEventParam p)
         {
-            Model = m;
+            Model = model;
             _currentTreeItem = p;
         }
     }

@@ -131,8 +131,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                     Title = ResHelper<ControlsRes>.Get("ExcludePathsDialog.SearchFolder"),
                     Init = o =>
                     {
-                        var m = o as FileFolderSelectorDialogViewModel;
-                        m.Init(
+                        var selector = o as FileFolderSelectorDialogViewModel;
+                        selector.Init(
                             ClientItemSelectorType.Folder, _currentTreeItem.SelectedWindowsClients,
                             _currentTreeItem.ReadTenants(), true);
                     },
@@ -142,15 +142,15 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.ViewModels
                         if (!b.IsCommit())
                             return true;
 
-                        var m = o as FileFolderSelectorDialogViewModel;
+                        var selector = o as FileFolderSelectorDialogViewModel;
 
-                        var isValid = m.IsValid;
+                        var isValid = selector.IsValid;
                         // An invalid selection returns false and keeps the selector open.
                         if (isValid)
                         {
                             // This writes Model directly and skips the ApplicationPath setter, so
                             // notifications are raised by hand.
-                            Model.ApplicationPath = m.SelectedFileName;
+                            Model.ApplicationPath = selector.SelectedFileName;
                             NotifyPropertyChanged(nameof(ApplicationSubPath), nameof(ApplicationPath), nameof(Description), nameof(IsUNCPath));
                         }
                         return isValid;

@@ -10,16 +10,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Amsi
 		{
 			// Invalid Base64 throws here, outside the retry below.
 			byte[] bytes = Convert.FromBase64String(data);
-			string @string = Encoding.Unicode.GetString(bytes);
+			string json = Encoding.Unicode.GetString(bytes);
 			try
 			{
-				return JsonConvert.DeserializeObject<AmsiReportExtendedData>(@string);
+				return JsonConvert.DeserializeObject<AmsiReportExtendedData>(json);
 			}
 			catch (JsonReaderException)
 			{
 				// The retry doubles every backslash so unescaped Windows paths, e.g. C:\x, parse
 				// as JSON strings.
-				return JsonConvert.DeserializeObject<AmsiReportExtendedData>(@string.Replace("\\", "\\\\"));
+				return JsonConvert.DeserializeObject<AmsiReportExtendedData>(json.Replace("\\", "\\\\"));
 			}
 		}
 	}

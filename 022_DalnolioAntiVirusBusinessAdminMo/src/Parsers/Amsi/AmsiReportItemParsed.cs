@@ -37,10 +37,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Amsi
 		public string ToDetailsText()
 		{
 			var list = new List<string>();
-			string text = ResHelper<Res>.Get("BeastReportDetailsDialog.ActionMalformed");
+			string malformedText = ResHelper<Res>.Get("BeastReportDetailsDialog.ActionMalformed");
 			if (ExtendedData == null)
 			{
-				return text;
+				return malformedText;
 			}
 			var stringBuilder = new StringBuilder();
 			// The last detection is the current one. Detections must not be null; an empty list
@@ -175,7 +175,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Amsi
 			// At least two blocks are required; a single block alone yields the malformed message.
 			if (list.Count <= 1)
 			{
-				return text;
+				return malformedText;
 			}
 			return string.Join(Environment.NewLine, list);
 		}

@@ -11,16 +11,16 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Beast
 		{
 			// Invalid Base64 throws here, outside the retry below.
 			byte[] bytes = Convert.FromBase64String(jsonString);
-			string @string = Encoding.Unicode.GetString(bytes);
+			string json = Encoding.Unicode.GetString(bytes);
 			try
 			{
-				return JsonConvert.DeserializeObject<BeastReportExtendedData>(@string);
+				return JsonConvert.DeserializeObject<BeastReportExtendedData>(json);
 			}
 			catch (JsonReaderException)
 			{
 				// The retry doubles every backslash so unescaped Windows paths, e.g. C:\x, parse
 				// as JSON strings.
-				return JsonConvert.DeserializeObject<BeastReportExtendedData>(@string.Replace("\\", "\\\\"));
+				return JsonConvert.DeserializeObject<BeastReportExtendedData>(json.Replace("\\", "\\\\"));
 			}
 		}
 	}

@@ -34,10 +34,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Beast
 		/// </summary>
 		public string ToDetailsText()
 		{
-			string text = ResHelper<Res>.Get("BeastReportDetailsDialog.ActionMalformed");
+			string malformedText = ResHelper<Res>.Get("BeastReportDetailsDialog.ActionMalformed");
 			if (ExtendedData == null)
 			{
-				return text;
+				return malformedText;
 			}
 			StringBuilder stringBuilder = new StringBuilder();
 			if (!string.IsNullOrWhiteSpace(ExtendedData.Threat))
@@ -73,31 +73,31 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Beast
 			stringBuilder.AppendLine();
 			if (ExtendedData.Data != null)
 			{
-				string value = ResHelper<Res>.Get("BeastReportDetailsDialog.FurtherInformation") + ":";
+				string heading = ResHelper<Res>.Get("BeastReportDetailsDialog.FurtherInformation") + ":";
 				// The flag makes the "further information" heading appear once, before whichever
 				// of the three entries comes first.
-				bool flag = false;
+				bool headingWritten = false;
 				if (!string.IsNullOrWhiteSpace(ExtendedData.Data.Reportstring))
 				{
-					stringBuilder.AppendLine(value);
-					flag = true;
+					stringBuilder.AppendLine(heading);
+					headingWritten = true;
 					stringBuilder.AppendLine(ResHelper<Res>.Get("BeastReportDetailsDialog.columnSignature") + ": " + ExtendedData.Data.Reportstring);
 				}
 				if (!string.IsNullOrWhiteSpace(ExtendedData.Data.Additional))
 				{
-					if (!flag)
+					if (!headingWritten)
 					{
-						stringBuilder.AppendLine(value);
-						flag = true;
+						stringBuilder.AppendLine(heading);
+						headingWritten = true;
 					}
 					stringBuilder.AppendLine(ExtendedData.Data.Additional);
 				}
 				if (ExtendedData.Data.CanAutoWhitelist)
 				{
-					if (!flag)
+					if (!headingWritten)
 					{
-						stringBuilder.AppendLine(value);
-						flag = true;
+						stringBuilder.AppendLine(heading);
+						headingWritten = true;
 					}
 					// This line is written only when the value is true, so it always reads True.
 					stringBuilder.AppendLine($"CanAutoWhitelist: {ExtendedData.Data.CanAutoWhitelist}");
@@ -105,7 +105,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Reports.Parsers.Beast
 			}
 			if (stringBuilder.Length < 1)
 			{
-				return text;
+				return malformedText;
 			}
 			return stringBuilder.ToString();
 		}
