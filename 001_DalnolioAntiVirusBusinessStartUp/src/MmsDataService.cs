@@ -73,8 +73,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.Repo
 				LoginRight.RestoreBackup
 			};
 
-			var isLoginAllowed = loginResult.Result && permissions.Contains(loginResult.Right);
-			return isLoginAllowed;
+			return loginResult.Result && permissions.Contains(loginResult.Right);
 		}
 	}
 }

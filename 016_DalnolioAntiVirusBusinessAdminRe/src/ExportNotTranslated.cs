@@ -30,8 +30,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                 // "Strings.resx" splits into 2 parts and counts as a default file;
                 // "Strings.fr.resx" splits into 3 and is skipped. A base name that itself contains
                 // a dot is also skipped.
-                bool defaultFile = filename.Split('.').Length < 3;
-                if (defaultFile)
+                if (filename.Split('.').Length < 3)
                 {
                     XmlDocument baseFileDoc = new XmlDocument();
                     baseFileDoc.Load(path);
@@ -42,8 +41,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                         string value = node["value"].FirstChild?.Value ?? string.Empty;
                         string comment = node["comment"]?.FirstChild?.Value;
 
-                        bool translated = HasTranslation(path, rawKey, value, comment);
-                        if (!translated)
+                        if (!HasTranslation(path, rawKey, value, comment))
                         {
                             // Import rebuilds this same key, so the two formats must stay in step.
                             // For example, base "C:\res" and "C:\res\meta\mimedetails2.resx" give

@@ -20,8 +20,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
             Dictionary<string, string> translations = new Dictionary<string, string>();
 
             XDocument xDocument = XDocument.Load(importFile);
-            var items = xDocument.Descendants("string");
-            foreach (XElement node in items)
+            foreach (XElement node in xDocument.Descendants("string"))
             {
                 string key = node.Attribute("name").Value;
                 // If a key appears more than once, the last entry wins.
@@ -32,8 +31,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
             {
                 string filename = Path.GetFileName(path);
 
-                bool defaultFile = filename.Split('.').Length < 3;
-                if (defaultFile)
+                if (filename.Split('.').Length < 3)
                 {
                     XmlDocument baseFileDoc = new XmlDocument();
                     baseFileDoc.Load(path);
@@ -75,7 +73,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
         /// Creates or updates the entry in the language file. Its comment gets the hash of the
         /// translated text, unlike the source comment, which holds the source hash.
         /// </summary>
-        private void AddTranslation(string targetFile, string rawKey, string specValue)
+        private void AddTranslation(string targetFile, string rawKey, string translatedValue)
         {
             //meta@mimedetails2.title
             //meta.mimedetails2.title@META-Title
@@ -100,7 +98,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                     // saved.
                     node.AppendChild(fileDoc.CreateSignificantWhitespace("  "));
                     XmlElement valElement = fileDoc.CreateElement("value");
-                    valElement.InnerText = specValue;
+                    valElement.InnerText = translatedValue;
                     node.AppendChild(valElement);
 
                     node.AppendChild(fileDoc.CreateSignificantWhitespace("\r\n  "));
@@ -110,11 +108,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                     // An empty value element has no text child, so FirstChild.Value cannot be set.
                     if (valueElement.FirstChild == null)
                     {
-                        valueElement.InnerText = specValue;
+                        valueElement.InnerText = translatedValue;
                     }
                     else
                     {
-                        valueElement.FirstChild.Value = specValue;
+                        valueElement.FirstChild.Value = translatedValue;
                     }
                 }
 
@@ -124,7 +122,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                     node.AppendChild(fileDoc.CreateSignificantWhitespace("  "));
 
                     XmlElement commElement = fileDoc.CreateElement("comment");
-                    commElement.InnerText = _hasher.Create(specValue);
+                    commElement.InnerText = _hasher.Create(translatedValue);
                     node.AppendChild(commElement);
 
                     node.AppendChild(fileDoc.CreateSignificantWhitespace("\r\n  "));
@@ -133,11 +131,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                 {
                     if (commentElement.FirstChild == null)
                     {
-                        commentElement.InnerText = _hasher.Create(specValue);
+                        commentElement.InnerText = _hasher.Create(translatedValue);
                     }
                     else
                     {
-                        commentElement.FirstChild.Value = _hasher.Create(specValue);
+                        commentElement.FirstChild.Value = _hasher.Create(translatedValue);
                     }
                 }
             }
@@ -156,11 +154,11 @@ namespace Dalnolio.AntiVirus.Business.Admin.ResXHelper
                 mainElement.Attributes.Append(attr);
 
                 XmlElement valElement = fileDoc.CreateElement("value");
-                valElement.InnerText = specValue;
+                valElement.InnerText = translatedValue;
                 mainElement.AppendChild(valElement);
                 mainElement.AppendChild(fileDoc.CreateSignificantWhitespace("\r\n    "));
                 XmlElement commElement = fileDoc.CreateElement("comment");
-                commElement.InnerText = _hasher.Create(specValue);
+                commElement.InnerText = _hasher.Create(translatedValue);
                 mainElement.AppendChild(commElement);
                 mainElement.AppendChild(fileDoc.CreateSignificantWhitespace("\r\n  "));
 

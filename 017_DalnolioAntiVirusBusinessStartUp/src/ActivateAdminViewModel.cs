@@ -42,7 +42,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
     /// Reads the client data anew on each click, blocking until it arrives, to find the report
     /// path.
     /// </summary>
-    private void OnShowProtectionTechnologyReport(object obj)
+    private void OnShowProtectionTechnologyReport(object parameter)
     {
       var reportFilePath =
         Task.Run(() => _service.GetClientSecureDataAsync()).Result

@@ -52,7 +52,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
     /// Fetches the client data anew on each click, blocking until it arrives, to get the report
     /// path.
     /// </summary>
-    private void OnShowProtectionTechnologyReport(object obj)
+    private void OnShowProtectionTechnologyReport(object parameter)
     {
       var reportFilePath =
         Task.Run(() => _service.GetClientSecureDataAsync()).Result

@@ -34,7 +34,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
       _triggeredPropertyNames = new HashSet<string>();
       // Every property change passes through this handler, but only Name and Password start a
       // validation.
-      PropertyChanged += Step3ViewModel_PropertyChanged;
+      PropertyChanged += LoginStepViewModel_PropertyChanged;
     }
 
     #endregion Public Constructors
@@ -144,10 +144,9 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
       var mode = SelectedAuthMode == AuthMode.None
         ? Core.AuthMode.None
         : Core.AuthMode.ApiUser;
-      var response = await _service
+      return await _service
         .ValidateCredentialsAsync(mode, new InvariantName(Name), Password)
         .ConfigureAwait(false);
-      return response;
     }
     #endregion Private Methods
 
@@ -193,7 +192,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
 
     #region Private Methods
 
-    private void Step3ViewModel_PropertyChanged(object sender,
+    private void LoginStepViewModel_PropertyChanged(object sender,
       PropertyChangedEventArgs e)
     {
       if (UpdateTriggeredPropertyNames(e))

@@ -125,13 +125,13 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
 
     #region Private Methods
 
-    private bool BackCanExecute(object arg)
+    private bool BackCanExecute(object parameter)
     {
       // Back needs both the workflow and the current step to allow it.
       return _workflow.CanMoveBack() && _content.BackCanExecute();
     }
 
-    private void BackExecute(object obj)
+    private void BackExecute(object parameter)
     {
       // A step vetoes by returning false, and the workflow is then not moved; Next and Cancel work
       // the same way.
@@ -149,7 +149,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
       OnPropertyChanged(nameof(IsNextVisible));
     }
 
-    private void ExitExecute(object obj)
+    private void ExitExecute(object parameter)
     {
       if (!_content.CancelExecute())
       {
@@ -185,12 +185,12 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.UI.ViewModels
       CancelCommand = new DelegateCommand(ExitExecute);
     }
 
-    private bool NextCanExecute(object arg)
+    private bool NextCanExecute(object parameter)
     {
       return _content.NextCanExecute();
     }
 
-    private void NextExecute(object obj)
+    private void NextExecute(object parameter)
     {
       if (!_content.NextExecute())
       {

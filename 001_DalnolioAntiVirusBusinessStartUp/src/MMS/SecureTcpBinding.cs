@@ -87,9 +87,9 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.Repo.MMS
 					sec.LocalServiceSettings.SessionKeyRenewalInterval = skew;
 					sec.LocalClientSettings.CookieRenewalThresholdPercentage = 100;
 
-					if (sec.ProtectionTokenParameters is SecureConversationSecurityTokenParameters t)
+					if (sec.ProtectionTokenParameters is SecureConversationSecurityTokenParameters secureConversation)
 					{
-						var bootstrap = t.BootstrapSecurityBindingElement;
+						var bootstrap = secureConversation.BootstrapSecurityBindingElement;
 						bootstrap.LocalClientSettings.MaxClockSkew = skew;
 						bootstrap.LocalServiceSettings.MaxClockSkew = skew;
 						bootstrap.LocalClientSettings.SessionKeyRenewalInterval = skew;
