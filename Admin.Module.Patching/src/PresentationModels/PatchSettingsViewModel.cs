@@ -210,6 +210,22 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
       }
     }
 
+    /// <summary>
+    /// Raises the properties that read OldSettings, Settings or ConflictingItems, which a load
+    /// and a reset both change.
+    /// </summary>
+    private void NotifyConflictFlagsChanged()
+    {
+      NotifyPropertyChanged(nameof(IsSettingsEnabled),
+                            nameof(IsActivatePatchManagementConflictVisible),
+                            nameof(IsAllowPatchRejectsConflictVisible),
+                            nameof(IsAllowPatchRequestsConflictVisible),
+                            nameof(IsAutoPatchModeConflictVisible),
+                            nameof(IsLockClientWhilePatchingConflictVisible),
+                            nameof(IsNumberOfPatchRetriesConflictVisible),
+                            nameof(IsTimeBetweenPatchRetriesConflictVisible));
+    }
+
     protected override IEnumerable<Task> RefreshTask()
     {
       if (IsSelectionValid)
@@ -238,14 +254,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                                                                       }));
               // The conflict visibility getters read OldSettings, so they are raised only after it
               // has been replaced.
-              NotifyPropertyChanged(nameof(IsSettingsEnabled),
-                                    nameof(IsActivatePatchManagementConflictVisible),
-                                    nameof(IsAllowPatchRejectsConflictVisible),
-                                    nameof(IsAllowPatchRequestsConflictVisible),
-                                    nameof(IsAutoPatchModeConflictVisible),
-                                    nameof(IsLockClientWhilePatchingConflictVisible),
-                                    nameof(IsNumberOfPatchRetriesConflictVisible),
-                                    nameof(IsTimeBetweenPatchRetriesConflictVisible));
+              NotifyConflictFlagsChanged();
             }
           }
           );
@@ -259,14 +268,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Patching.PresentationModels
                                          OldSettings = null;
                                          Settings = new PatchSettingsItemViewModel(PatchSettings.GetDefault());
                                          ConflictingItems.Clear();
-                                         NotifyPropertyChanged(nameof(IsSettingsEnabled),
-                                                               nameof(IsActivatePatchManagementConflictVisible),
-                                                               nameof(IsAllowPatchRejectsConflictVisible),
-                                                               nameof(IsAllowPatchRequestsConflictVisible),
-                                                               nameof(IsAutoPatchModeConflictVisible),
-                                                               nameof(IsLockClientWhilePatchingConflictVisible),
-                                                               nameof(IsNumberOfPatchRetriesConflictVisible),
-                                                               nameof(IsTimeBetweenPatchRetriesConflictVisible));
+                                         NotifyConflictFlagsChanged();
                                        });
       }
     }

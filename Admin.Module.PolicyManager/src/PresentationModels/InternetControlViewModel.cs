@@ -234,6 +234,26 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
             NotifyPropertyChanged(() => IsDefaultMode);
         }
 
+        /// <summary>
+        /// Raises the properties that read OldSettings, Settings or ConflictingItems, which a load
+        /// and a reset both change.
+        /// </summary>
+        private void NotifyConflictFlagsChanged()
+        {
+            NotifyPropertyChanged(() => IsSettingsEnabled, 
+                                  () => IsActivateUsingTimeConflictVisible,
+                                  () => IsMaxFridayConflictVisible,
+                                  () => IsMaxMondayConflictVisible,
+                                  () => IsMaxMonthConflictVisible,
+                                  () => IsMaxSaturdayConflictVisible,
+                                  () => IsMaxSundayConflictVisible,
+                                  () => IsMaxThursdayConflictVisible,
+                                  () => IsMaxTuesdayConflictVisible,
+                                  () => IsMaxWednesdayConflictVisible,
+                                  () => IsMaxWeekConflictVisible,
+                                  () => IsStateConflictVisible);
+        }
+
         protected override IEnumerable<Task> RefreshTask()
         {
             if (IsSelectionValid)
@@ -270,18 +290,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                                 // The conflict flags and IsSettingsEnabled have no setters of
                                 // their own, so they must be raised here after OldSettings
                                 // changes.
-                                NotifyPropertyChanged(() => IsSettingsEnabled, 
-                                                      () => IsActivateUsingTimeConflictVisible,
-                                                      () => IsMaxFridayConflictVisible,
-                                                      () => IsMaxMondayConflictVisible,
-                                                      () => IsMaxMonthConflictVisible,
-                                                      () => IsMaxSaturdayConflictVisible,
-                                                      () => IsMaxSundayConflictVisible,
-                                                      () => IsMaxThursdayConflictVisible,
-                                                      () => IsMaxTuesdayConflictVisible,
-                                                      () => IsMaxWednesdayConflictVisible,
-                                                      () => IsMaxWeekConflictVisible,
-                                                      () => IsStateConflictVisible);
+                                NotifyConflictFlagsChanged();
                             }
                         });
             }
@@ -294,10 +303,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                         OldSettings = null;
                         Settings.Replace(new InternetControlSettings(InternetControlSettings.GetDefault()));
                         ConflictingItems.Clear();
-                        NotifyPropertyChanged(() => IsSettingsEnabled, () => IsActivateUsingTimeConflictVisible, () => IsMaxFridayConflictVisible,
-                                              () => IsMaxMondayConflictVisible, () => IsMaxMonthConflictVisible, () => IsMaxSaturdayConflictVisible,
-                                              () => IsMaxSundayConflictVisible, () => IsMaxThursdayConflictVisible, () => IsMaxTuesdayConflictVisible,
-                                              () => IsMaxWednesdayConflictVisible, () => IsMaxWeekConflictVisible, () => IsStateConflictVisible);
+                        NotifyConflictFlagsChanged();
                     });
             }
         }

@@ -158,6 +158,28 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
       }
     }
 
+    /// <summary>
+    /// Raises the properties that read OldSettings, Settings or ConflictingItems, which a load
+    /// and a reset both change.
+    /// </summary>
+    private void NotifyConflictFlagsChanged()
+    {
+      NotifyPropertyChanged(nameof(MailHttpProxyInfoText), "MailProxyInfoText",
+           "IsSettingsEnabled",
+           nameof(IsAddReportInfectedConflictVisible),
+           nameof(IsAddReportOutgoingConflictVisible),
+           nameof(IsMailActionConflictVisible),
+           nameof(IsMailEngineConflictVisible),
+           nameof(IsMailProxyConflictVisible),
+           nameof(IsMailProxyHasConflictVisible),
+           nameof(IsMailUserNotifyConflictVisible),
+           nameof(IsOutbreakShieldConflictVisible),
+           nameof(IsOutlookPluginConflictVisible),
+           nameof(IsScanOutgoingConflictVisible),
+           nameof(IsScanReceivedConflictVisible),
+           nameof(IsMailProtectionEnabledConflictVisible));
+    }
+
     protected override System.Collections.Generic.IEnumerable<System.Threading.Tasks.Task> RefreshTask()
     {
       if (IsSelectionValid)
@@ -193,20 +215,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                  Settings.MailEngine = ClientParamEMailOptionsEnginesType.Both;
                // These properties are derived from OldSettings and Settings, so the view re-reads
                // them after every load.
-               NotifyPropertyChanged(nameof(MailHttpProxyInfoText), "MailProxyInfoText",
-                    "IsSettingsEnabled",
-                    nameof(IsAddReportInfectedConflictVisible),
-                    nameof(IsAddReportOutgoingConflictVisible),
-                    nameof(IsMailActionConflictVisible),
-                    nameof(IsMailEngineConflictVisible),
-                    nameof(IsMailProxyConflictVisible),
-                    nameof(IsMailProxyHasConflictVisible),
-                    nameof(IsMailUserNotifyConflictVisible),
-                    nameof(IsOutbreakShieldConflictVisible),
-                    nameof(IsOutlookPluginConflictVisible),
-                    nameof(IsScanOutgoingConflictVisible),
-                    nameof(IsScanReceivedConflictVisible),
-                    nameof(IsMailProtectionEnabledConflictVisible));
+               NotifyConflictFlagsChanged();
              }
            });
       else
@@ -217,10 +226,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
           OldSettings = null;
           Settings = new EMailSettingsItemViewModel(Database.Infrastructure.EMailSettings.GetDefault());
           ConflictingItems.Clear();
-          NotifyPropertyChanged(nameof(MailHttpProxyInfoText), "MailProxyInfoText", "IsSettingsEnabled", nameof(IsAddReportInfectedConflictVisible),
-            nameof(IsAddReportOutgoingConflictVisible), nameof(IsMailActionConflictVisible), nameof(IsMailEngineConflictVisible), nameof(IsMailProxyConflictVisible),
-            nameof(IsMailProxyHasConflictVisible), nameof(IsMailUserNotifyConflictVisible), nameof(IsOutbreakShieldConflictVisible), nameof(IsOutlookPluginConflictVisible),
-            nameof(IsScanOutgoingConflictVisible), nameof(IsScanReceivedConflictVisible), nameof(IsMailProtectionEnabledConflictVisible));
+          NotifyConflictFlagsChanged();
         });
     }
 

@@ -553,6 +553,50 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
             }
         }
 
+        /// <summary>
+        /// Raises the properties that read OldSettings, Settings or ConflictingItems, which a load
+        /// and a reset both change.
+        /// </summary>
+        private void NotifyConflictFlagsChanged()
+        {
+            NotifyPropertyChanged("IsSettingsEnabled",
+                nameof(IsActionOnExploitConflictVisible),
+                nameof(IsActionOnInfectedArchiveConflictVisible),
+                nameof(IsActionOnRansomwareConflictVisible),
+                nameof(IsActionOnVirusConflictVisible),
+                nameof(IsAmsiEnabledConflictVisible),
+                nameof(IsAmsiNotifyUserEnabledConflictVisible),
+                nameof(IsBeastActionConflictVisible),
+                nameof(IsBeastAutoWhiteListEnabled_DateTimeConflictVisible),
+                nameof(IsBeastAutoWhiteListEnabledConflictVisible),
+                nameof(IsBeastEnabledConflictVisible),
+                nameof(IsBehaviourBlockerActionConflictVisible),
+                nameof(IsBehaviourBlockerEnabledConflictVisible),
+                nameof(IsCheckNetworkAccessConflictVisible),
+                nameof(IsCheckSystemAreaOnMediaChangeConflictVisible),
+                nameof(IsCheckSystemAreaOnStartConflictVisible),
+                nameof(IsDeepRayEnabledConflictVisible),
+                nameof(IsEnableAntiRansomwareConflictVisible),
+                nameof(IsEnableExploitProtectionConflictVisible),
+                nameof(IsEngineTypeConflictVisible),
+                nameof(IsFileTypesConflictVisible),
+                nameof(IsKeyboardGuardEnabledConflictVisible),
+                nameof(IsMonitorArchiveLimitConflictVisible),
+                nameof(IsMonitorEnabledConflictVisible),
+                nameof(IsMonitorFileLimitConflictVisible),
+                nameof(IsNotifyUserOnBeastDetectionConflictVisible),
+                nameof(IsNotifyUserOnExploitConflictVisible),
+                nameof(IsNotifyUserOnInfectionConflictVisible),
+                nameof(IsNotifyUserOnRansomwareConflictVisible),
+                nameof(IsScanArchivesConflictVisible),
+                nameof(IsScanDialerSpywareRiskwareConflictVisible),
+                nameof(IsScanEMailArchivesConflictVisible),
+                nameof(IsScanModeConflictVisible),
+                nameof(IsUseHeuristicConflictVisible),
+                nameof(IsNotifyUserOnDeepRayDetectionConflictVisible)
+            );
+        }
+
         protected override IEnumerable<System.Threading.Tasks.Task> RefreshTask()
         {
             if (IsSelectionValid)
@@ -597,42 +641,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                             }));
                             // Every conflict flag reads OldSettings, so all of them are raised
                             // together after it has been replaced.
-                            NotifyPropertyChanged("IsSettingsEnabled",
-                                nameof(IsActionOnExploitConflictVisible),
-                                nameof(IsActionOnInfectedArchiveConflictVisible),
-                                nameof(IsActionOnRansomwareConflictVisible),
-                                nameof(IsActionOnVirusConflictVisible),
-                                nameof(IsAmsiEnabledConflictVisible),
-                                nameof(IsAmsiNotifyUserEnabledConflictVisible),
-                                nameof(IsBeastActionConflictVisible),
-                                nameof(IsBeastAutoWhiteListEnabled_DateTimeConflictVisible),
-                                nameof(IsBeastAutoWhiteListEnabledConflictVisible),
-                                nameof(IsBeastEnabledConflictVisible),
-                                nameof(IsBehaviourBlockerActionConflictVisible),
-                                nameof(IsBehaviourBlockerEnabledConflictVisible),
-                                nameof(IsCheckNetworkAccessConflictVisible),
-                                nameof(IsCheckSystemAreaOnMediaChangeConflictVisible),
-                                nameof(IsCheckSystemAreaOnStartConflictVisible),
-                                nameof(IsDeepRayEnabledConflictVisible),
-                                nameof(IsEnableAntiRansomwareConflictVisible),
-                                nameof(IsEnableExploitProtectionConflictVisible),
-                                nameof(IsEngineTypeConflictVisible),
-                                nameof(IsFileTypesConflictVisible),
-                                nameof(IsKeyboardGuardEnabledConflictVisible),
-                                nameof(IsMonitorArchiveLimitConflictVisible),
-                                nameof(IsMonitorEnabledConflictVisible),
-                                nameof(IsMonitorFileLimitConflictVisible),
-                                nameof(IsNotifyUserOnBeastDetectionConflictVisible),
-                                nameof(IsNotifyUserOnExploitConflictVisible),
-                                nameof(IsNotifyUserOnInfectionConflictVisible),
-                                nameof(IsNotifyUserOnRansomwareConflictVisible),
-                                nameof(IsScanArchivesConflictVisible),
-                                nameof(IsScanDialerSpywareRiskwareConflictVisible),
-                                nameof(IsScanEMailArchivesConflictVisible),
-                                nameof(IsScanModeConflictVisible),
-                                nameof(IsUseHeuristicConflictVisible),
-                                nameof(IsNotifyUserOnDeepRayDetectionConflictVisible)
-                            );
+                            NotifyConflictFlagsChanged();
                         }
                     });
             }
@@ -648,18 +657,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
                     defaultSettings = OverwriteUnsupportedMonitorSettings(CurrentTreeItem.Current.Type, defaultSettings);
                     Settings = new MonitorSettingsViewModel(defaultSettings);
                     ConflictingItems.Clear();
-                    NotifyPropertyChanged("IsSettingsEnabled", nameof(IsActionOnExploitConflictVisible), nameof(IsActionOnInfectedArchiveConflictVisible),
-                        nameof(IsActionOnRansomwareConflictVisible), nameof(IsActionOnVirusConflictVisible), nameof(IsAmsiEnabledConflictVisible),
-                        nameof(IsAmsiNotifyUserEnabledConflictVisible), nameof(IsBeastActionConflictVisible), nameof(IsBeastAutoWhiteListEnabled_DateTimeConflictVisible),
-                        nameof(IsBeastAutoWhiteListEnabledConflictVisible), nameof(IsBeastEnabledConflictVisible), nameof(IsBehaviourBlockerActionConflictVisible),
-                        nameof(IsBehaviourBlockerEnabledConflictVisible), nameof(IsCheckNetworkAccessConflictVisible), nameof(IsCheckSystemAreaOnMediaChangeConflictVisible),
-                        nameof(IsCheckSystemAreaOnStartConflictVisible), nameof(IsDeepRayEnabledConflictVisible), nameof(IsEnableAntiRansomwareConflictVisible),
-                        nameof(IsEnableExploitProtectionConflictVisible), nameof(IsEngineTypeConflictVisible), nameof(IsFileTypesConflictVisible),
-                        nameof(IsKeyboardGuardEnabledConflictVisible), nameof(IsMonitorArchiveLimitConflictVisible), nameof(IsMonitorEnabledConflictVisible),
-                        nameof(IsMonitorFileLimitConflictVisible), nameof(IsNotifyUserOnBeastDetectionConflictVisible), nameof(IsNotifyUserOnExploitConflictVisible),
-                        nameof(IsNotifyUserOnInfectionConflictVisible), nameof(IsNotifyUserOnRansomwareConflictVisible), nameof(IsScanArchivesConflictVisible),
-                        nameof(IsScanDialerSpywareRiskwareConflictVisible), nameof(IsScanEMailArchivesConflictVisible), nameof(IsScanModeConflictVisible),
-                        nameof(IsUseHeuristicConflictVisible), nameof(IsNotifyUserOnDeepRayDetectionConflictVisible));
+                    NotifyConflictFlagsChanged();
                 });
             }
             // Runs in both branches, because previously selected exclusion rows belong to the list

@@ -531,6 +531,35 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 				nameof(IsRemoteScanServerSelectionVisible), nameof(IsRemoteScanServerAddressAndPortVisible), nameof(RemoteScanServerAddressPort), nameof(IsAssignedRemoteScanServerConflictVisible), nameof(IsAutoUpdateVirusdatabaseVisible));
 		}
 
+		/// <summary>
+		/// Raises the properties that read OldSettings, Settings or ConflictingItems, which a load
+		/// and a reset both change.
+		/// </summary>
+		private void NotifyConflictFlagsChanged()
+		{
+			NotifyPropertyChanged(nameof(IsSettingsEnabled),
+
+				nameof(IsBackgroundScanEnabledConflictVisible),
+				nameof(IsAllowClientIUpdateConflictVisible),
+				nameof(IsAllowQuarantineConflictVisible),
+				nameof(IsAllowScanjobConflictVisible),
+				nameof(IsAssignedServerConflictVisible),
+				nameof(IsAutoUpdateProgramConflictVisible),
+				nameof(IsAutoUpdateVirusDBConflictVisible),
+				nameof(IsMiiEnabledConflictVisible),
+				nameof(IsProxyPasswordConflictVisible),
+				nameof(IsProxyPortConflictVisible),
+				nameof(IsProxyServerConflictVisible),
+				nameof(IsProxyUsernameConflictVisible),
+				nameof(IsRebootModeConflictVisible),
+				nameof(IsTrayIconModeConflictVisible),
+				nameof(IsUserMayChangeEMailConflictVisible),
+				nameof(IsUserMayChangeGuardConflictVisible),
+				nameof(IsUserMayChangeWebConflictVisible),
+				nameof(IsProxyTypeConflictVisible),
+				nameof(IsHasBackgroundScanFolderUndefVisible));
+		}
+
 		protected override IEnumerable<Task> RefreshTask()
 		{
 			if (IsSelectionValid)
@@ -610,27 +639,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 								// Settings is replaced. Client functions stay off for a scan
 								// server group and for any tray mode other than Ever or null.
 								IsClientFunctionEnabled = !(CurrentTreeItem != null && CurrentTreeItem.Current.Type.Equals(NetgroupType.ScanServerGroup)) && (TrayIconMode == TrayIconModeType.Ever || TrayIconMode == null);
-								NotifyPropertyChanged(nameof(IsSettingsEnabled),
-
-									nameof(IsBackgroundScanEnabledConflictVisible),
-									nameof(IsAllowClientIUpdateConflictVisible),
-									nameof(IsAllowQuarantineConflictVisible),
-									nameof(IsAllowScanjobConflictVisible),
-									nameof(IsAssignedServerConflictVisible),
-									nameof(IsAutoUpdateProgramConflictVisible),
-									nameof(IsAutoUpdateVirusDBConflictVisible),
-									nameof(IsMiiEnabledConflictVisible),
-									nameof(IsProxyPasswordConflictVisible),
-									nameof(IsProxyPortConflictVisible),
-									nameof(IsProxyServerConflictVisible),
-									nameof(IsProxyUsernameConflictVisible),
-									nameof(IsRebootModeConflictVisible),
-									nameof(IsTrayIconModeConflictVisible),
-									nameof(IsUserMayChangeEMailConflictVisible),
-									nameof(IsUserMayChangeGuardConflictVisible),
-									nameof(IsUserMayChangeWebConflictVisible),
-									nameof(IsProxyTypeConflictVisible),
-									nameof(IsHasBackgroundScanFolderUndefVisible));
+								NotifyConflictFlagsChanged();
 							}
 						});
 
@@ -647,13 +656,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 					OldSettings = null;
 					Settings = new ClientSettingsViewModel(ClientSettings.GetDefault());
 					ConflictingItems.Clear();
-					NotifyPropertyChanged(nameof(IsSettingsEnabled), nameof(IsBackgroundScanEnabledConflictVisible), nameof(IsAllowClientIUpdateConflictVisible),
-						nameof(IsAllowQuarantineConflictVisible), nameof(IsAllowScanjobConflictVisible), nameof(IsAssignedServerConflictVisible),
-						nameof(IsAutoUpdateProgramConflictVisible), nameof(IsAutoUpdateVirusDBConflictVisible), nameof(IsMiiEnabledConflictVisible),
-						nameof(IsProxyPasswordConflictVisible), nameof(IsProxyPortConflictVisible), nameof(IsProxyServerConflictVisible),
-						nameof(IsProxyUsernameConflictVisible), nameof(IsRebootModeConflictVisible), nameof(IsTrayIconModeConflictVisible),
-						nameof(IsUserMayChangeEMailConflictVisible), nameof(IsUserMayChangeGuardConflictVisible), nameof(IsUserMayChangeWebConflictVisible),
-						nameof(IsProxyTypeConflictVisible), nameof(IsHasBackgroundScanFolderUndefVisible), nameof(IsAssignedRemoteScanServerConflictVisible));
+					NotifyConflictFlagsChanged();
+					NotifyPropertyChanged(nameof(IsAssignedRemoteScanServerConflictVisible));
 				});
 			}
 
