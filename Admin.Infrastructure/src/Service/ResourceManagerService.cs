@@ -55,10 +55,14 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Service
       // The base name is the type's namespace plus managerName, e.g. "X.Y" and "Strings" give
       // "X.Y.Strings", looked up in the type's assembly.
       var key = type.Namespace + "." + managerName;
-      if (!_managers.TryGetValue(key, out manager))
+      // Texts are also read from background tasks, so the cache is read and filled under a lock.
+      lock (_managers)
       {
-        manager = new ResourceManager(key, type.Assembly);
-        _managers.Add(key, manager);
+        if (!_managers.TryGetValue(key, out manager))
+        {
+          manager = new ResourceManager(key, type.Assembly);
+          _managers.Add(key, manager);
+        }
       }
       return manager;
     }
