@@ -34,6 +34,18 @@ namespace Dalnolio.AntiVirus.Business.Tests.Firewall
             Assert.Equal(new[] { kept, added }, other.Rules);
         }
 
+        [Fact]
+        public void ARuleSetWithoutARuleList_TakesTheFirstAddedRule()
+        {
+            var ruleSet = new FirewallRuleSet { Rules = null };
+            var vm = new FirewallRuleSetViewModel(ruleSet);
+            var added = new FirewallRule { Name = "added" };
+
+            vm.Rules.Add(new FirewallRuleViewModel(added));
+
+            Assert.Equal(new[] { added }, ruleSet.Rules);
+        }
+
         [Theory]
         [InlineData(null)]
         [InlineData("")]

@@ -129,8 +129,8 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         }
 
         /// <summary>
-        /// The statuses listed below block a retry. Any other status counts as retryable, including
-        /// enum values added later.
+        /// Only the statuses listed below can be retried. Any other status, including enum values
+        /// added later, blocks a retry.
         /// </summary>
         private bool IsRetryInstallStatus(InstallStatus installStatus)
         {
@@ -143,10 +143,10 @@ namespace  Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 case InstallStatus.sisUserlogon:
                 case InstallStatus.sisUninstall:
 
-                    return false;
+                    return true;
             }
 
-            return true;
+            return false;
         }
 
         private void OnInstall(object obj)

@@ -163,7 +163,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
         }
 
         /// <summary>
-        /// Maps to UseForAlertMessages on the item. The setter raises no change notification.
+        /// Maps to UseForAlertMessages on the item.
         /// </summary>
         public bool IsSelected
         {
@@ -171,6 +171,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             set
             {
                 _mailGroupItem.UseForAlertMessages = value;
+                NotifyPropertyChanged("IsSelected");
             }
         }
 

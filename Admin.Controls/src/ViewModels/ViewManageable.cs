@@ -364,11 +364,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
             }
 
             // Moving between a server node and the agent tree path drops the pending message
-            // without asking.
+            // without asking and loads the new selection.
             if (CurrentTreeItem.Current.Type.IsServerTreeNode() && e.Param.Current.Type.IsOnAgentTreePath()
                 || CurrentTreeItem.Current.Type.IsOnAgentTreePath() && e.Param.Current.Type.IsServerTreeNode())
             {
                 _moduleService.ChangeModuleMessage = string.Empty;
+                ApplyClientTreeSelection(e);
             }
             else
             {

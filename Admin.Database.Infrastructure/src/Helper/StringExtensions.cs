@@ -157,7 +157,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Database.Infrastructure.Helper
 
             using (var zipStream = new GZipStream(ms, CompressionMode.Decompress, false))
             {
-                zipStream.Read(buffer, 0, buffer.Length);
+                int offset = 0, read;
+                while (offset < buffer.Length && (read = zipStream.Read(buffer, offset, buffer.Length - offset)) > 0)
+                    offset += read;
             }
 
             return System.Text.Encoding.UTF8.GetString(buffer);

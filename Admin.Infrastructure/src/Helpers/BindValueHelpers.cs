@@ -18,5 +18,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
     {
         EventHandler<E> Handler { get; }
         Object Target { get; }
+        System.Reflection.MethodInfo Method { get; }
     }
 }

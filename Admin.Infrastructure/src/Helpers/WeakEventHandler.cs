@@ -27,7 +27,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
             foreach (object o in _events) {
                 if (!(o is IWeakEventHandler<E> we)) continue;
                 var t = we.Target;
-                if (t != null && eventHandler.Target.Equals(t)) {
+                if (t != null && eventHandler.Target.Equals(t) && eventHandler.Method.Equals(we.Method)) {
                     found(we.Handler);
                     _events.Remove(we);
                     return true;

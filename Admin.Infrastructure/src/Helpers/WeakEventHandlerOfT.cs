@@ -29,6 +29,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Infrastructure.Helpers
 
         public Object Target => _targetRef.Target;
 
+        public System.Reflection.MethodInfo Method => _openHandler.Method;
+
         private void Invoke(Object sender, E e)
         {
             var target = _targetRef.Target as T;

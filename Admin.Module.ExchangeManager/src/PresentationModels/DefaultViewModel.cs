@@ -113,6 +113,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ExchangeManager.PresentationM
           ev.Param.SelectedExchangeNodes.ToIDsParam(),
           enabled =>
         {
+          // The spam-filter page is listed only when the filter is on for every selected server.
+          Modules.ReplaceRange(enabled == true ? new[] { ExchangeSettingsModule.Settings, ExchangeSettingsModule.AntiSpam } : new[] { ExchangeSettingsModule.Settings });
           // The current sub-module is restored only if it is one of this list's pages; anything
           // else falls back to the first page.
           if (_moduleService.CurrentSubModule is ExchangeSettingsModule && Modules.Contains((ExchangeSettingsModule)_moduleService.CurrentSubModule)) SelectedSubModule = (ExchangeSettingsModule)_moduleService.CurrentSubModule;

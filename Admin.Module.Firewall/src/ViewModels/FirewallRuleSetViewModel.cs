@@ -131,7 +131,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Firewall.ViewModels
             Rules.CollectionChanged += (sender, args) =>
             {
                 // Each change rebuilds the model's rule list in full, in the order of the view
-                // collection.
+                // collection. A set without a list gets one.
+                _ruleSet.Rules ??= new List<FirewallRule>();
                 _ruleSet.Rules.Clear();
                 _ruleSet.Rules.AddRange(Rules.Select(r => r.FirewallRule));
             };

@@ -71,7 +71,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.PresentationModels
 
 					if (CurrentTreeItem.Current.Type.IsWindowsNode())
 					{
-						result.ScanJobs.RemoveAll(n => n.JobType == TabJob.Type.Near || n.JobType == TabJob.Type.Near);
+						result.ScanJobs.RemoveAll(n => n.JobType == TabJob.Type.Near || n.JobType == TabJob.Type.ExchangePeriodic);
 					}
 
 				});

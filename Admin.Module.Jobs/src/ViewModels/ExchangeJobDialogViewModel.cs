@@ -37,7 +37,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
             set { SetValue<bool>("IsBusy", value); }
         }
 
-        public static Dictionary<ScanParamEngines, string> EngineTypeCollection { get { return _engineTypeCollection; } }
+        public Dictionary<ScanParamEngines, string> EngineTypeCollection { get { return _engineTypeCollection; } }
 
         public static Dictionary<ExchangeScanParamAction, string> ActionTypeCollection { get { return _actionTypeCollection; } }
 
@@ -315,10 +315,10 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
         private IDsParam IdsParam { get; set; }
 
         /// <summary>
-        /// Built once per process with the resource strings of that moment. Entry order is the
-        /// order the combo shows.
+        /// Built per dialog, because the Init callback can remove engine B for this dialog only.
+        /// Entry order is the order the combo shows.
         /// </summary>
-        private static readonly Dictionary<ScanParamEngines, string> _engineTypeCollection = new Dictionary
+        private readonly Dictionary<ScanParamEngines, string> _engineTypeCollection = new Dictionary
             <ScanParamEngines, string>
         {
             {
@@ -460,8 +460,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Jobs.ViewModels
                         {
                             if (res.IsCloseGapOnly)
                             {
-                                // The dictionary is static, so engine B stays removed for every
-                                // later dialog in the process, not just this one.
+                                // Engine B is removed from this dialog's list only.
                                 _engineTypeCollection.Remove(ScanParamEngines.B);
 
                                 // A job already set to engine B is moved to Both so it does not

@@ -497,8 +497,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
             AdditionalRecipients = p.AdditionalRecipients;
 
             var usedMailGroups = p.UsedMailGroups;
-            // Items are subscribed after their initial IsSelected is set, so loading does not
-            // trigger validation once per item.
+            // The items were subscribed when SelectedTenantId rebuilt them, so each one set here
+            // revalidates the recipients.
             foreach (var item in MailGroupsItemSource)
             {
                 if (usedMailGroups.Contains(item.ID))
@@ -509,7 +509,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
                 {
                     item.IsSelected = false;
                 }
-                item.PropertyChanged += OnMailGroupItemPropertyChanged;
             }
 
 
@@ -648,10 +647,12 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
         {
             // For a concrete tenant only its own groups are listed; for the standard tenant every
             // group with a non-null TenantId is listed. The list is rebuilt with new view models
-            // each time.
+            // each time, each watched so that ticking it revalidates the recipients.
             MailGroupsItemSource.ReplaceRange(
                 _mailGroupItems.Where(e => e.TenantId == SelectedTenantId || (e.TenantId != null && SelectedTenantId == IdForStandardTenant)).Select(item => new MailGroupItemViewModel(item))
             );
+            foreach (var item in MailGroupsItemSource)
+                item.PropertyChanged += OnMailGroupItemPropertyChanged;
         }
 
         private string GetMinDate()

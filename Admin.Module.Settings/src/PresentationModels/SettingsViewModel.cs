@@ -905,7 +905,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 							// directly after it, so the change is sent as a delete plus an add.
 							SelectedExcludes.First().Deleted = true;
 
-							var settingsExcludeItems = Settings.ScanJobExcludes.Select(item => item.ExcludeItem).ToList();
+							var settingsExcludeItems = Settings.ScanJobExcludes.Select(item => item.ExcludeItem).Where(item => !item.Deleted).ToList();
 							var exclude = new ExcludeItem()
 							{
 								Definition = vm.DefName,
@@ -913,7 +913,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.Settings.PresentationModels
 								Added = true,
 								IsDefinedForSelectedNetgroupID = true
 							};
-							// An exclude equal to an existing item is not inserted again.
+							// An exclude equal to another item that is not deleted is not inserted
+							// again; one equal to the original is, as an import would bring it back.
 							if (!settingsExcludeItems.Contains(exclude))
 							{
 								Settings.ScanJobExcludes.Insert(
