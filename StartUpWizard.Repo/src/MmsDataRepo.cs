@@ -27,18 +27,21 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.Repo
 		{
 			var client = _wcfFactory.GetPreInitClient();
 			await client.SetActionGuidAsync(actionGuid).ConfigureAwait(false);
+			client.Close();
 		}
 
 		public async Task SetTelemetryAsync(Guid telemetryIdent)
 		{
 			var client = _wcfFactory.GetPreInitClient();
 			await client.SetTelemetryAsync(telemetryIdent).ConfigureAwait(false);
+			client.Close();
 		}
 
 		public async Task<ClientSecureData> GetClientSecureDataAsync()
 		{
 			var client = _wcfFactory.GetPreInitClient();
 			var result = await client.GetTechnologyCacheAsync().ConfigureAwait(false);
+			client.Close();
 			return new ClientSecureData
 			{
 				IsMinimumNumberOfClientsSecure = result.IsMinimumNumberOfClientsSecure,
@@ -60,6 +63,7 @@ namespace Dalnolio.AntiVirus.Business.StartUpWizard.Repo
 			};
 
 			var result = await client.CheckLoginAsync(loginParam).ConfigureAwait(false);
+			client.Close();
 
 			return new LoginResult(result);
 		}

@@ -407,8 +407,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 _loginIsNew = false;
             }
 
-            // Settings are loaded only when the server entry reports no request error.
-            if (_serviceSettings.Server[_login.Server].Error == MmsRequestError.None)
+            // Settings are loaded only when the server has an entry that reports no request error.
+            if (_serviceSettings.Server.ContainsKey(_login.Server) && _serviceSettings.Server[_login.Server].Error == MmsRequestError.None)
             {
                 foreach (var t in LoadSettingsTask())
                     yield return t;

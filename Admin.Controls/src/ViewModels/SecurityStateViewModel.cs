@@ -171,8 +171,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                         // Expected form is sender=error pairs separated by "|". Empty pieces are
                         // dropped, so "=5" leaves one part and is skipped, as is any segment with
                         // fewer than two parts or a non-numeric part. Parts after the second are
-                        // ignored. The first number is cast to State and the second to Error, and
-                        // the text is always attributed to RemoteScanner.
+                        // ignored. The first number names the sending module, and the second is
+                        // looked up as an error code, the way the Error sender's entries are.
                         foreach (string errorinfo in _securityState.ErrorInfoParams.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
                         {
                             string[] senderAndError = errorinfo.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
@@ -182,7 +182,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                                 int error = 0;
                                 if (int.TryParse(senderAndError[0], out sender) && int.TryParse(senderAndError[1], out error))
                                 {
-                                    list.Add(new KeyValuePair<string, string>(_error, StateToLocalizedStringConverter.ConvertSender(Sender.RemoteScanner) + ": " + StateToLocalizedStringConverter.Convert(Sender.RemoteScanner, (State)sender, (Error)error)));
+                                    list.Add(new KeyValuePair<string, string>(_error, StateToLocalizedStringConverter.ConvertSender((Sender)sender) + ": " + StateToLocalizedStringConverter.Convert(Sender.Error, (State)error, Error.NoError)));
                                 }
                             }
                         }

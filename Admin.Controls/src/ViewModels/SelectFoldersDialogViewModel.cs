@@ -523,7 +523,7 @@ namespace Dalnolio.AntiVirus.Business.Admin.Controls.ViewModels
                 {
                     SelectedFolders.ReplaceRange(eventArgs.SelectedItems.Cast<string>());
                     SelectedFolder = null;
-                    CurrentFolder = null;
+                    CurrentFolder = string.Empty;
                 }
             }
         }

@@ -271,7 +271,6 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
                             {
                                 OldSettings = r;
 
-                                Settings.Replace(new DeviceControlSettings(r.Settings));
 								var itemsClone = new DeviceControlSettingsItemViewModel(r.Settings);
 	                            DeviceType[] deviceTemplates = new DeviceType[]
 		                            {
@@ -296,6 +295,9 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.PolicyManager.PresentationMod
 				                            });
 		                            }
 	                            }
+                                // The defaults are in the result before it is copied, so they
+                                // are shown, and the unchanged page is not taken as edited.
+                                Settings.Replace(new DeviceControlSettings(r.Settings));
 
 								// The apply state reported by the server for the loaded selection
 								// decides which status message is shown.

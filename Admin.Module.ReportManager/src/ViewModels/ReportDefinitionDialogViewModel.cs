@@ -438,9 +438,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
             _adminService.InvokeAsync<List<string>, GetNewReportDefinitionDataResult>(c => c.BeginGetNewReportDefinitionData, c => c.EndGetNewReportDefinitionData,
                 serverNames, (r =>
                 {
-                    MailGroupsItemSource.ReplaceRange(r.MailGroupItems.Select(item => CreateMailGroupItemViewModel(item)));
-
                     _mailGroupItems = r.MailGroupItems;
+                    OnRefreshMailGroups();
 
                     foreach (var l in r.AvailableLanguages)
                         LanguageItems.Add(new ComboBoxEntry(l, LanguageCodeConverter.Convert(l)));
@@ -599,16 +598,17 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
         {
             if (IsValid)
             {
-                // The pseudo id is written back as null into the stored definition itself, not
-                // into a copy.
-                if (ReportItem.ReportDefinition.TenantId == IdForStandardTenant)
-                    ReportItem.ReportDefinition.TenantId = null;
+                // The pseudo id is sent as null in a copy, so the dialog keeps the standard
+                // tenant selected.
+                var reportDefinition = ReportItem.ReportDefinition.DeepClone();
+                if (reportDefinition.TenantId == IdForStandardTenant)
+                    reportDefinition.TenantId = null;
 
                 IsBusy = true;
                 _adminService.InvokeAsync<GetReportDefinitionPreviewParam, string>(c => c.BeginGetReportDefinitionPreview, c => c.EndGetReportDefinitionPreview,
                     new GetReportDefinitionPreviewParam
                     {
-                        ReportDefinition = ReportItem.ReportDefinition,
+                        ReportDefinition = reportDefinition,
                         ServerNames =
                             string.IsNullOrEmpty(ReportItem.ReportDefinition.ServerName)
                                 ? selectedServers
@@ -649,10 +649,8 @@ namespace Dalnolio.AntiVirus.Business.Admin.Module.ReportManager.ViewModels
             // group with a non-null TenantId is listed. The list is rebuilt with new view models
             // each time, each watched so that ticking it revalidates the recipients.
             MailGroupsItemSource.ReplaceRange(
-                _mailGroupItems.Where(e => e.TenantId == SelectedTenantId || (e.TenantId != null && SelectedTenantId == IdForStandardTenant)).Select(item => new MailGroupItemViewModel(item))
+                _mailGroupItems.Where(e => e.TenantId == SelectedTenantId || (e.TenantId != null && SelectedTenantId == IdForStandardTenant)).Select(item => CreateMailGroupItemViewModel(item))
             );
-            foreach (var item in MailGroupsItemSource)
-                item.PropertyChanged += OnMailGroupItemPropertyChanged;
         }
 
         private string GetMinDate()
